@@ -1,0 +1,507 @@
+using BusinessLogic;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
+
+namespace App.MarriageExam
+{
+    public partial class PremaritalBasicHandler : AppInterFace.BzInterFace
+    {
+        #region 提交妇科数据
+        /// <summary>
+        /// 提交统计分析数据
+        /// </summary>
+        private void insetTjfxywData(string daid, string xb, string lb, string lx, bool zc, bool yc)
+        {
+            DataModels.PremaritalStatRecord tjfx = new DataModels.PremaritalStatRecord();
+            List<DataModels.PremaritalStatRecord> tjfxList = bSjhjyytjfxyw.GetModelFilter(currentOperator.yhid, "and daid='" + SqlEscape(daid) + "' and xb='" + SqlEscape(xb) + "' and lb='" + SqlEscape(lb) + "'and lx='" + SqlEscape(lx) + "'");
+
+            if (tjfxList.Count > 0)
+            {
+                foreach (DataModels.PremaritalStatRecord item in tjfxList)
+                {
+                    tjfx = bSjhjyytjfxyw.GetModel(currentOperator.yhid, item.sjid);
+                    if (tjfx != null)
+                    {
+                        tjfx.zc = zc;
+                        tjfx.yc = yc;
+                        tjfx.last_modified = DateTime.Now;
+                        tjfx.zt = 0;
+
+                        JDBGeneral.DbHelper.ExecuteSql(bSjhjyytjfxyw.UpdateSql(tjfx));
+                    }
+                }
+            }
+            else
+            {
+                tjfx.yhid = requst["yhid"] == null ? currentOperator.yhid : tjfx.yhid;
+                tjfx.sjid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
+                tjfx.daid = daid;
+                tjfx.xb = xb;
+                tjfx.lb = lb;
+                tjfx.lx = lx;
+                tjfx.zc = zc;
+                tjfx.yc = yc;
+                tjfx.last_modified = DateTime.Now;
+                tjfx.zt = 0;
+                JDBGeneral.DbHelper.ExecuteSql(bSjhjyytjfxyw.AddSql(tjfx));
+            }
+        }
+        /// <summary>
+        /// 删除统计分析数据
+        /// </summary>
+        /// <param name="daid"></param>
+        /// <param name="xb"></param>
+        /// <param name="lb"></param>
+        /// <param name="lx"></param>
+        private void deleteTjfxYw(string daid, string xb, string lb, string lx)
+        {
+            DataModels.PremaritalStatRecord tjfx = new DataModels.PremaritalStatRecord();
+            List<DataModels.PremaritalStatRecord> tjfxList = bSjhjyytjfxyw.GetModelFilter(currentOperator.yhid, "and daid='" + SqlEscape(daid) + "' and xb='" + SqlEscape(xb) + "' and lb='" + SqlEscape(lb) + "'and lx='" + SqlEscape(lx) + "'");
+
+            if (tjfxList.Count > 0)
+            {
+                foreach (DataModels.PremaritalStatRecord item in tjfxList)
+                {
+                    tjfx = bSjhjyytjfxyw.GetModel(currentOperator.yhid, item.sjid);
+                    if (tjfx != null)
+                    {
+                        tjfx.last_modified = DateTime.Now;
+                        tjfx.zt = 1;
+                        JDBGeneral.DbHelper.ExecuteSql(bSjhjyytjfxyw.UpdateSql(tjfx));
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 转义SQL字符串中的单引号
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        private static string SqlEscape(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+        #endregion
+
+        #region 知情同意书保存
+        /// <summary>
+        /// 知情同意书保存
+        /// </summary>
+        /// <returns></returns>
+        public string signSaveCallBack()
+        {
+            try
+            {
+                string nSignid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);//男性身份id
+                string nfolderName = string.IsNullOrEmpty(requst["folderName"]) ? "FINGER" : requst["folderName"];
+                string nUrl = requst["nUrl"];
+                string nhttpUrl = JGeneral.JString.Base64toHttpUrl(requst, nUrl, nSignid, nfolderName);//男性知情同意书路径
+
+                string vUrl = requst["vUrl"];
+                string vSignid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);//女性身份id
+                string vhttpUrl = JGeneral.JString.Base64toHttpUrl(requst, vUrl, vSignid, nfolderName);//女性知情同意书路径
+
+
+                ArrayList sqlSingList = new ArrayList();
+                string[] strArr = requst["checkedValues"].Split(',');
+                foreach (string strItem in strArr)
+                {
+
+                    switch (strItem)
+                    {
+                        case "男性婚前医学检查表":
+                            DataModels.sj_sign_img singnItemM = new DataModels.sj_sign_img();
+                            singnItemM = singWriteModel(singnItemM, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemM));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemM, currentOperator, "add", "新增病人签名"));
+
+                            singnItemM = singWriteModel(singnItemM, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemM));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemM, currentOperator, "add", "新增病人签名"));
+                            break;
+                        case "女性婚前医学检查表":
+                            DataModels.sj_sign_img singnItemMY = new DataModels.sj_sign_img();
+                            singnItemMY = singWriteModel(singnItemMY, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemMY));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemMY, currentOperator, "add", "新增病人签名"));
+
+                            singnItemMY = singWriteModel(singnItemMY, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemMY));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemMY, currentOperator, "add", "新增病人签名"));
+                            break;
+                        case "知情同意书":
+                            DataModels.sj_sign_img singnItemZQ = new DataModels.sj_sign_img();
+                            singnItemZQ = singWriteModel(singnItemZQ, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemZQ));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemZQ, currentOperator, "add", "新增病人签名"));
+
+                            singnItemZQ = singWriteModel(singnItemZQ, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemZQ));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemZQ, currentOperator, "add", "新增病人签名"));
+                            break;
+                        case "评估结果告知书":
+                            DataModels.sj_sign_img singnItemPG = new DataModels.sj_sign_img();
+                            singnItemPG = singWriteModel(singnItemPG, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemPG));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemPG, currentOperator, "add", "新增病人签名"));
+
+                            singnItemPG = singWriteModel(singnItemPG, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemPG));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemPG, currentOperator, "add", "新增病人签名"));
+                            break;
+                        case "地贫筛查同意书":
+                            DataModels.sj_sign_img singnItemDP = new DataModels.sj_sign_img();
+                            singnItemDP = singWriteModel(singnItemDP, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemDP));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemDP, currentOperator, "add", "新增病人签名"));
+
+                            singnItemDP = singWriteModel(singnItemDP, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSingList.Add(bSjsignimg.AddSql(singnItemDP));
+                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemDP, currentOperator, "add", "新增病人签名"));
+                            break;
+                    }
+                }
+
+                if (sqlSingList.Count > 0)
+                {
+                    JDBGeneral.DbHelper.ExecuteSqlTran(sqlSingList);
+                    strCode = JGeneral.StatusCode._200;
+                    strMsg = "签名提交成功";
+                }
+                else
+                {
+                    strMsg = "没有需要执行的请求";
+                }
+            }
+            catch (Exception ex)
+            {
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+            }
+            return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
+        }
+        public DataModels.sj_sign_img singWriteModel(DataModels.sj_sign_img model, string lb, string value, string _nUrl, string _vUrl, string _groupId)
+        {
+            if (lb == "n")
+            {
+                model.url = _nUrl;
+                model.grid = requst["n_grid"] == null ? model.grid : Convert.ToString(requst["n_grid"]);
+                model.fwmc = value;
+                model.daid = requst["daid"] == null ? model.daid : Convert.ToString(requst["daid"]);
+                model.yhid = currentOperator.yhid;
+                model.signid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
+                model.signgroupid = _groupId;
+                model.txlx = requst["txlx"] == null ? model.txlx : Convert.ToString(requst["txlx"]);
+                model.fwyyid = currentOperator.dwid;
+                model.fwyymc = currentOperator.dwmc;
+                model.fwrq = DateTime.Now;
+                model.cjr = currentOperator.xm;
+                model.cjrid = currentOperator.ryid;
+                model.dyb = requst["dyb"] == null ? model.dyb : Convert.ToString(requst["dyb"]);
+                model.dybid = requst["dybid"] == null ? model.dybid : Convert.ToString(requst["dybid"]);
+                model.txsm = requst["txsm"] == null ? model.txsm : Convert.ToString(requst["txsm"]);
+                model.dwid = currentOperator.dwid;
+                model.zt = 0;
+                model.last_modified = DateTime.Now;
+            }
+            else if (lb == "v")
+            {
+                model.url = _vUrl;
+                model.grid = requst["grid"] == null ? model.grid : Convert.ToString(requst["grid"]);
+                model.fwmc = value;
+                model.daid = requst["daid"] == null ? model.daid : Convert.ToString(requst["daid"]);
+                model.yhid = currentOperator.yhid;
+                model.signid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
+                model.signgroupid = _groupId;
+                model.txlx = requst["txlx"] == null ? model.txlx : Convert.ToString(requst["txlx"]);
+                model.fwyyid = currentOperator.dwid;
+                model.fwyymc = currentOperator.dwmc;
+                model.fwrq = DateTime.Now;
+                model.cjr = currentOperator.xm;
+                model.cjrid = currentOperator.ryid;
+                model.dyb = requst["dyb"] == null ? model.dyb : Convert.ToString(requst["dyb"]);
+                model.dybid = requst["dybid"] == null ? model.dybid : Convert.ToString(requst["dybid"]);
+                model.txsm = requst["txsm"] == null ? model.txsm : Convert.ToString(requst["txsm"]);
+                model.dwid = currentOperator.dwid;
+                model.zt = 0;
+                model.last_modified = DateTime.Now;
+            }
+            return model;
+        }
+        #endregion
+
+        #region 检验检查结果保存
+        /// <summary>
+        /// 检验检查结果保存
+        /// </summary>
+        /// <param name="res"></param>
+        public static void yzjlWriteBack(System.Web.HttpRequest res)
+        {
+            string dwid = res["dwid"];
+            string yhid = res["yhid"];
+            string dwmc = res["dwmc"];
+            DataModels.loginCzy Czy = new DataModels.loginCzy();
+
+            Czy.yhid = yhid;
+            Czy.dwid = dwid;
+            Czy.dwmc = dwmc;
+            Czy.czyid = "000000";
+            Czy.xm = "admin";
+            try
+            {
+                StringBuilder sj_id = new StringBuilder();
+                List<DataModels.VisitRecord> ljList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DataModels.VisitRecord>>(res["jzjlList"]);
+                if (ljList.Count > 0)
+                {
+                    foreach (DataModels.VisitRecord item in ljList)
+                    {
+                        sj_id.Append("'" + SqlEscape(item.dybid) + "',");
+                    }
+                    List<DataModels.ExamRecord> jbzlNList = bSjhjyybsxwn.GetModelFilter(yhid, " and (sjid in (" + sj_id.ToString().TrimEnd(',') + ") or daid in (" + sj_id.ToString().TrimEnd(',') + "))");
+                    List<DataModels.FemaleHistoryRecord> jbzlVList = bSjhjyybsxwv.GetModelFilter(yhid, " and (sjid in (" + sj_id.ToString().TrimEnd(',') + ") or daid in (" + sj_id.ToString().TrimEnd(',') + "))");
+
+
+                    foreach (DataModels.ExamRecord jbzl in jbzlNList)
+                    {
+                        LoadMaleExamResults(jbzl, Czy, res, ljList[0].jzid);
+                    }
+
+                    foreach (DataModels.FemaleHistoryRecord jbzl in jbzlVList)
+                    {
+                        LoadLabResults(jbzl, Czy, res, ljList[0].jzid);
+                    }
+
+                }
+            }
+            catch (Exception ex)
+            {
+                BusinessLogic.bRzexcption.WriteExcption("yzjlWriteBack", ex, Czy);
+            }
+        }
+
+        /// <summary>
+        ///  男--化验数据更新
+        /// </summary>
+        /// <param name="jbzl"></param>
+        /// <param name="Czy"></param>
+        /// <param name="res"></param>
+        /// <param name="jzid"></param>
+        private static void LoadMaleExamResults(DataModels.ExamRecord jbzl, DataModels.loginCzy Czy, System.Web.HttpRequest res, string jzid)
+        {
+            ArrayList sqlList = new ArrayList();
+
+            DataTable dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_jzjl_hyjg where jg is not null and daid='" + SqlEscape(jbzl.daid) + "' and jzid='" + SqlEscape(jzid) + "' and yhid='" + SqlEscape(jbzl.yhid) + "'").Tables[0];
+            dt.Dispose();
+
+            //血常规
+            object xcgScalarobj = JDBGeneral.DbHelper.GetSingle("select  top 1 hyjc.hyjg from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid   where  yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='血常规'     and yzjl.jzid='" + SqlEscape(jzid) + "' and yzjl.yhid='" + SqlEscape(jbzl.yhid) + "'");
+            //尿液分析
+            object ncgScalarobj = JDBGeneral.DbHelper.GetSingle("select top 1 hyjc.hyjg  from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid  where   yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='尿液分析'     and yzjl.jzid='" + SqlEscape(jzid) + "' and yzjl.yhid='" + SqlEscape(jbzl.yhid) + "'");
+
+            if (dt.Rows.Count > 0)
+            {
+                //艾滋病
+                try
+                {
+                    DataRow[] row_HIV = dt.Select("ywsx='HIV'", "jzrq desc");
+                    if (row_HIV.Length > 0)
+                    {
+                        if (row_HIV[0]["jg"].ToString() == "阳性" || row_HIV[0]["jg"].ToString() == "+")
+                            jbzl.hivscjg = "阳性";
+                        else
+                            jbzl.hivscjg = "阴性";
+                    }
+                    //乙肝
+                    //e抗体有无
+                    //e抗体检测结果
+                    DataRow[] row_HBeAb = dt.Select("ywsx='HBeAb'", "jzrq desc");
+                    if (row_HBeAb.Length > 0)
+                    {
+                        jbzl.ygbmky_zx = "有";
+                        if (row_HBeAb[0]["jg"].ToString() == "阳性" || row_HBeAb[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.ygykt_jg = "阳性";
+                            jbzl.hbeab = "阳性";
+                        }
+                        else
+                        {
+                            jbzl.ygykt_jg = "阴性";
+                            jbzl.hbeab = "阴性";
+                        }
+                    }
+                    //e抗原检测结果
+                    DataRow[] row_HBeAg = dt.Select("ywsx='HBeAg'", "jzrq desc");
+                    if (row_HBeAg.Length > 0)
+                    {
+                        if (row_HBeAg[0]["jg"].ToString() == "阳性" || row_HBeAg[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.ygeky_jg = "阳性";
+                            jbzl.hbeag = "阳性";
+                        }
+                        else
+                        {
+                            jbzl.ygeky_jg = "阴性";
+                            jbzl.hbeag = "阴性";
+                        }
+                    }
+
+
+                    DataRow[] row_HBsAb = dt.Select("ywsx='HBsAb'", "jzrq desc");
+                    if (row_HBsAb.Length > 0)
+                    {
+                        if (row_HBsAb[0]["jg"].ToString() == "阳性" || row_HBsAb[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.ygbmkt_jg = "阳性";
+                            jbzl.hbsab = "阳性";
+                        }
+                        else
+                        {
+                            jbzl.ygbmkt_jg = "阴性";
+                            jbzl.hbsab = "阴性";
+                        }
+                    }
+
+                    DataRow[] row_HBsAg = dt.Select("ywsx='HBsAg'", "jzrq desc");
+                    if (row_HBsAg.Length > 0)
+                    {
+                        if (row_HBsAg[0]["jg"].ToString() == "阳性" || row_HBsAg[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.ygbmky_jg = "阳性";
+                            jbzl.hbsag = "阳性";
+                        }
+                        else
+                        {
+                            jbzl.ygbmky_jg = "阴性";
+                            jbzl.hbsag = "阴性";
+                        }
+                    }
+
+                    DataRow[] row_HBcAb = dt.Select("ywsx='HBcAb'", "jzrq desc");
+                    if (row_HBcAb.Length > 0)
+                    {
+                        if (row_HBcAb[0]["jg"].ToString() == "阳性" || row_HBcAb[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.yghxktjg = "阳性";
+                            jbzl.hbcab = "阳性";
+                        }
+                        else
+                        {
+                            jbzl.yghxktjg = "阴性";
+                            jbzl.hbcab = "阴性";
+                        }
+                    }
+                    //梅毒
+                    DataRow[] row_TPHA = dt.Select("ywsx='TPHA'", "jzrq desc");
+                    if (row_TPHA.Length > 0)
+                    {
+                        if (row_TPHA[0]["jg"].ToString() == "阳性" || row_TPHA[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.mdlxt = "阳性";
+                            jbzl.mdscjg = "阳性";
+                            jbzl.mdzx = "有";
+                        }
+                        else
+                        {
+                            jbzl.mdlxt = "阴性";
+                            jbzl.mdscjg = "阴性";
+                            jbzl.mdzx = "有";
+                        }
+                    }
+                    //ABO及RH血型
+                    DataRow[] row_ABO = dt.Select("ywsx='ABO'", "jzrq desc");
+                    if (row_ABO.Length > 0)
+                    {
+                        if (row_ABO[0]["jg"].ToString() == "A" || row_ABO[0]["jg"].ToString() == "A型")
+                            jbzl.abo = "A型";
+                        else if (row_ABO[0]["jg"].ToString() == "B" || row_ABO[0]["jg"].ToString() == "B型")
+                            jbzl.abo = "B型";
+                        else if (row_ABO[0]["jg"].ToString() == "AB" || row_ABO[0]["jg"].ToString() == "AB型")
+                            jbzl.abo = "AB型";
+                        else if (row_ABO[0]["jg"].ToString() == "O" || row_ABO[0]["jg"].ToString() == "O型")
+                            jbzl.abo = "O型";
+                    }
+                    DataRow[] row_RH = dt.Select("ywsx='RH'", "jzrq desc");
+                    if (row_RH.Length > 0)
+                    {
+                        if (row_RH[0]["jg"].ToString() == "阳性" || row_RH[0]["jg"].ToString() == "+")
+                            jbzl.rh = "阳性";
+                        else
+                            jbzl.rh = "阴性";
+                    }
+                    DataRow[] row_Cr = dt.Select("ywsx='Cr'", "jzrq desc");
+                    if (row_Cr.Length > 0)
+                    {
+                        if (!string.IsNullOrEmpty(row_Cr[0]["jg"].ToString()))
+                            jbzl.jg = Convert.ToDecimal(row_Cr[0]["jg"].ToString());
+                    }
+                    DataRow[] row_LQJSC = dt.Select("ywsx='LQJSC'", "jzrq desc");
+                    if (row_LQJSC.Length > 0)
+                    {
+                        if (row_LQJSC[0]["jg"].ToString() == "阳性" || row_LQJSC[0]["jg"].ToString() == "+")
+                        {
+                            jbzl.lqjjc = "阳性";
+                        }
+                        else
+                        {
+                            jbzl.lqjjc = "阴性";
+                        }
+                    }
+                    DataRow[] row_GB = dt.Select("ywsx='ALT'", "jzrq desc");
+                    if (row_GB.Length > 0)
+                    {
+                        if (!string.IsNullOrEmpty(row_GB[0]["jg"].ToString()))
+                        {
+                            jbzl.gbzam = Convert.ToDecimal(row_GB[0]["jg"].ToString());
+                            jbzl.zam_yc = row_GB[0]["jg"].ToString();
+                            if (Convert.ToDecimal(row_GB[0]["jg"].ToString()) > 40)
+                            {
+                                jbzl.zam = "异常";
+                            }
+                        }
+                    }
+
+                    if (ncgScalarobj != null)
+                    {
+                        if (ncgScalarobj.ToString() == "未见异常" || ncgScalarobj.ToString() == "正常")
+                        {
+                            jbzl.ncg = "正常";
+                        }
+                        else if (ncgScalarobj.ToString() == "异常")
+                        {
+                            jbzl.ncg = "异常";
+                        }
+                    }
+                    if (xcgScalarobj != null)
+                    {
+                        if (xcgScalarobj.ToString() == "未见异常" || xcgScalarobj.ToString() == "正常")
+                        {
+                            jbzl.xcg = "正常";
+                        }
+                        else if (xcgScalarobj.ToString() == "异常")
+                        {
+                            jbzl.xcg = "异常";
+                        }
+                    }
+
+                    sqlList.Add(bSjhjyybsxwn.UpdateSql(jbzl));
+
+
+                    DataModels.ExamRecord logModel = bSjhjyybsxwn.GetModel(jbzl.yhid, jbzl.sjid);
+                    sqlList.Add(bRzsjhjyybsxwn.WrieteRzSql(logModel, Czy, "edit", "化验数据更新"));
+                    JDBGeneral.DbHelper.ExecuteSqlTran(sqlList);
+
+                }
+                catch (Exception ex)
+                {
+                    BusinessLogic.bRzexcption.WriteExcption("nhyjgLoad[化验数据更新]", ex, Czy);
+                }
+
+            }
+        }
+        #endregion
+    }
+}
