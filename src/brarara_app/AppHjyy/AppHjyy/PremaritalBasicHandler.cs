@@ -17,7 +17,7 @@ namespace App.MarriageExam
     /// <summary>
     ///基本资料 
     /// </summary>
-    public class PremaritalBasicHandler : BzInterFace
+    public partial class PremaritalBasicHandler : BzInterFace
     {
         private loginCzy currentOperator;
         private HttpRequest requst;
@@ -134,7 +134,7 @@ namespace App.MarriageExam
                 ArrayList save_list = new ArrayList();
                 string czfs = JString.boolToCzfs(intype);
 
-                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", czfs, out strCode, out strMsg))
+                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", czfs, ref strCode, ref strMsg))
                 {
 
                     PremaritalBasicRecord model_new = new PremaritalBasicRecord();
@@ -682,7 +682,7 @@ namespace App.MarriageExam
             PremaritalBasicRecord model = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, requst["daid"]);
             if (model != null)
             {
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "delete", out strCode, out strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "delete", ref strCode, ref strMsg))
                 {
                     if (model.dwid != currentOperator.dwid)
                     {

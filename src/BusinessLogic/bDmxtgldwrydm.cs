@@ -1,0 +1,9 @@
+using DataModels;
+
+namespace BusinessLogic
+{
+    [DbTable("_DM", "dm_xtgl_dwrydm", "yhid", "ryid")]
+    public class bDmxtgldwrydm : DbTable<StaffCode, bDmxtgldwrydm>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_hjyy_jbzl", "daid")]
+    public class bRzsjhjyyjbzl : LogWriter<bRzsjhjyyjbzl>
+    {
+    }
+}

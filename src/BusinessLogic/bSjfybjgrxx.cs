@@ -1,0 +1,9 @@
+using DataModels;
+
+namespace BusinessLogic
+{
+    [DbTable("_FN", "sj_fybj_grxx", "yhid", "grid")]
+    public class bSjfybjgrxx : DbTable<FeeBasicRecord, bSjfybjgrxx>
+    {
+    }
+}

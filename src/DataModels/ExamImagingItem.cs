@@ -1,0 +1,9 @@
+using System;
+
+namespace DataModels
+{
+    public class ExamImagingItem
+    {
+        public bool img { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace DataModels
+{
+    public class ExamOrderLabResult
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace DataModels
+{
+    public class PremaritalStatRecord
+    {
+        public string daid { get; set; }
+        public DateTime last_modified { get; set; }
+        public string lb { get; set; }
+        public string lx { get; set; }
+        public string sjid { get; set; }
+        public string xb { get; set; }
+        public string yc { get; set; }
+        public string yhid { get; set; }
+        public string zc { get; set; }
+        public byte zt { get; set; }
+    }
+}

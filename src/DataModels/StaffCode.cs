@@ -1,0 +1,9 @@
+using System;
+
+namespace DataModels
+{
+    public class StaffCode
+    {
+        public string xm { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DataModels
+{
+    public class SystemSetting
+    {
+        public string dqz { get; set; }
+    }
+}

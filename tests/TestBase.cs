@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Web;
+using AppInterFace;
+using JDBGeneral;
+using Newtonsoft.Json.Linq;
+using SqlServer.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace App.MarriageExam.Tests
+{
+    /// <summary>
+    /// Each test runs on a fresh database made from db/schema.sql and db/seed.sql,
+    /// and calls the program through its start class as the browser does.
+    /// </summary>
+    public abstract class TestBase : IDisposable
+    {
+        private static readonly string Root = FindRoot();
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "hjyy-test-" + Guid.NewGuid().ToString("N") + ".db");
+
+        protected TestBase()
+        {
+            DbHelper._FN = "sehr_fn200";
+            DbHelper._DM = "sehr_dmk200";
+            DbHelper._PH = "sehr_photo200";
+            DbHelper._HIS = "sehr_his200";
+            DbHelper.Factory = StandInFactory.Instance;
+            DbHelper.ConnectionString = "Data Source=" + _file;
+            Sql(File.ReadAllText(Path.Combine(Root, "db", "schema.sql")));
+            Sql(File.ReadAllText(Path.Combine(Root, "db", "seed.sql")));
+        }
+
+        public void Dispose()
+        {
+            File.Delete(_file);
+        }
+
+        private static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "App.MarriageExam.csproj")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            return dir;
+        }
+
+        /// <summary>Runs SQL on the test database.</summary>
+        protected static void Sql(string sql)
+        {
+            DbHelper.ExecuteSql(sql);
+        }
+
+        protected static object Scalar(string sql)
+        {
+            return DbHelper.GetSingle(sql);
+        }
+
+        protected static long Number(string sql)
+        {
+            return Convert.ToInt64(DbHelper.GetSingle(sql));
+        }
+
+        /// <summary>Calls an action through the start class as operator czyid (the seeded one by default).</summary>
+        protected static JObject Call(string method, params (string, string)[] args)
+        {
+            return CallAs("czy01", method, args);
+        }
+
+        protected static JObject CallAs(string czyid, string method, params (string, string)[] args)
+        {
+            string query = "method=" + method + "&czyid=" + czyid + "&czyksid=ks01" + string.Concat(args.Select(a => "&" + a.Item1 + "=" + HttpUtility.UrlEncode(a.Item2)));
+            StringWriter writer = new StringWriter();
+            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/PremaritalBasicHandler.ashx", query), new HttpResponse(writer));
+            new BzHandler().ProcessRequest(context);
+            return JObject.Parse(writer.ToString());
+        }
+    }
+}
