@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_gtb_hqbj", "sjid")]
+    public class NationalTableLogWriter : LogWriter<NationalTableLogWriter>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_fybj_jzjl", "jzid")]
+    public class VisitRecordLogWriter : LogWriter<VisitRecordLogWriter>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("dm_xtgl_jkzd", "zdid")]
+    public class bRzdmxtgljkzd : LogWriter<bRzdmxtgljkzd>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_gtb_yqys", "sjid")]
+    public class bRzsjgtbyqys : LogWriter<bRzsjgtbyqys>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_hjyy_zysfdj", "sjid")]
+    public class bRzsjhjyyzysfdj : LogWriter<bRzsjhjyyzysfdj>
+    {
+    }
+}
