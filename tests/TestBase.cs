@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Web;
 using AppInterFace;
+using AppOpenIFS;
 using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using SqlServer.StandIn;
+using StandIns;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -19,6 +23,16 @@ namespace App.MarriageExam.Tests
     public abstract class TestBase : IDisposable
     {
         private static readonly string Root = FindRoot();
+        private static readonly Lazy<string> StandIns = new Lazy<string>(() =>
+        {
+            global::StandIns.Program.RegisterAll();
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            StandInServer.Start(port);
+            return "http://127.0.0.1:" + port + "/";
+        });
         private readonly string _file = Path.Combine(Path.GetTempPath(), "hjyy-test-" + Guid.NewGuid().ToString("N") + ".db");
 
         protected TestBase()
@@ -29,6 +43,7 @@ namespace App.MarriageExam.Tests
             DbHelper._HIS = "sehr_his200";
             DbHelper.Factory = StandInFactory.Instance;
             DbHelper.ConnectionString = "Data Source=" + _file;
+            OpenIFS.Url = StandIns.Value + "app/";
             Sql(File.ReadAllText(Path.Combine(Root, "db", "schema.sql")));
             Sql(File.ReadAllText(Path.Combine(Root, "db", "seed.sql")));
         }

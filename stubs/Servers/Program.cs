@@ -9,6 +9,7 @@ namespace StandIns
         /// <summary>Registers every stand-in's paths.</summary>
         public static void RegisterAll()
         {
+            AppStandIn.Register();
         }
 
         public static void Main(string[] args)
