@@ -1137,3 +1137,21 @@ create table sj_ycf_ck_xsedj (
     primary key (yhid, etid)
 );
 
+
+-- HIS registrations of the day, copied in as the HIS lists them (no key: each listing is appended)
+create table sj_his_HjyyGhxx (
+    PatientID varchar(500),
+    Name varchar(500),
+    Gender varchar(500),
+    ContactID varchar(500),
+    BirtDay varchar(500),
+    Age int,
+    PhoneNumber varchar(500),
+    Nationality varchar(500),
+    EthnicGroup varchar(500),
+    Maritalstatus varchar(500),
+    Occupation varchar(500),
+    DegreeCode varchar(500),
+    WorkPlaceName varchar(500),
+    RegisterTime datetime
+);

@@ -28,6 +28,23 @@ namespace JGeneral
             return s == null ? "" : s.Replace("\r", " ").Replace("\n", " ").Replace("\"", "'");
         }
 
+        /// <summary>
+        /// 地区编码去掉末尾为 0 的下级(省2 市2 县2 乡3 村3 位), 供 like 'dqid%' 使用; 空值为空串
+        /// </summary>
+        public static string ShorDqid(string dqid)
+        {
+            string s = (dqid ?? "").Trim();
+            int[] ends = { 2, 4, 6, 9, 12 };
+            for (int i = ends.Length - 1; i > 0; i--)
+            {
+                if (s.Length == ends[i] && s.Substring(ends[i - 1]).Trim('0').Length == 0)
+                {
+                    s = s.Substring(0, ends[i - 1]);
+                }
+            }
+            return s;
+        }
+
         public static string boolToCzfs(bool isAdd)
         {
             return isAdd ? "add" : "edit";

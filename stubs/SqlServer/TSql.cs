@@ -209,8 +209,9 @@ namespace SqlServer.StandIn
                 }
                 else if (sql[j] == '+' && (StringBefore(sql, j) || StringAfter(sql, j)))
                 {
-                    sb[j] = '|';
-                    sb.Insert(j + (sb.Length - sql.Length), "|");
+                    int at = j + (sb.Length - sql.Length);
+                    sb[at] = '|';
+                    sb.Insert(at, "|");
                 }
             }
             return sb.ToString();
