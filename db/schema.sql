@@ -987,9 +987,9 @@ create table sj_hjyy_tjfxyw (
     lx varchar(500),
     sjid varchar(500) not null,
     xb varchar(500),
-    yc varchar(500),
+    yc bit,
     yhid varchar(500) not null,
-    zc varchar(500),
+    zc bit,
     zt tinyint,
     primary key (yhid, sjid)
 );
@@ -1122,7 +1122,7 @@ create table sj_ycf_ck_qxedj_mx (
 create table sj_ycf_ck_xsedj (
     ckid varchar(500),
     csjj varchar(500),
-    csqx varchar(500),
+    csqx bit,
     cssj varchar(500),
     csyz varchar(500),
     etid varchar(500) not null,
@@ -1135,5 +1135,78 @@ create table sj_ycf_ck_xsedj (
     yhid varchar(50) not null,
     zt tinyint,
     primary key (yhid, etid)
+);
+
+create table sj_fybj_yzjl (
+    dwid varchar(500),
+    dy bit,
+    free bit,
+    jzid varchar(500),
+    last_modified datetime,
+    lrr varchar(500),
+    lrrid varchar(500),
+    lrsj datetime,
+    process varchar(500),
+    sjid varchar(500) not null,
+    sl int,
+    xh tinyint,
+    yhid varchar(500) not null,
+    yzdh varchar(500),
+    yzfl varchar(500),
+    yzid varchar(500),
+    yzmc varchar(500),
+    zt tinyint,
+    primary key (yhid, sjid)
+);
+
+create table sj_fybj_yzjl_yxjc (
+    dwid varchar(500),
+    img bit,
+    jglx varchar(500),
+    jzid varchar(500) not null,
+    last_modified datetime,
+    shsj datetime,
+    shys varchar(500),
+    shysid varchar(500),
+    xh tinyint,
+    yhid varchar(500) not null,
+    yxid varchar(500),
+    yxjg varchar(500),
+    yxlr varchar(500),
+    yzid varchar(500) not null,
+    zt tinyint,
+    zxsj datetime,
+    zxys varchar(500),
+    zxysid varchar(500),
+    primary key (yhid, jzid, yzid)
+);
+
+create table sj_ycf_ck_qxedj (
+    ckid varchar(500),
+    dwid varchar(500),
+    etid varchar(500) not null,
+    jxqzsj datetime,
+    last_modified datetime,
+    tbjgid varchar(500),
+    tbjgmc varchar(500),
+    tbrq datetime,
+    tbys varchar(500),
+    tbysid varchar(500),
+    xb varchar(500),
+    xm varchar(500),
+    yhid varchar(500) not null,
+    zdyj varchar(500),
+    zdyj_qt varchar(500),
+    zt tinyint,
+    primary key (yhid, etid)
+);
+
+create table sj_ycf_ck_fmdj (
+    fmfs varchar(500),
+    fmyz varchar(500),
+    ckid varchar(500) not null,
+    yhid varchar(500) not null,
+    zt tinyint,
+    primary key (yhid, ckid)
 );
 

@@ -6,7 +6,7 @@ namespace DataModels
     {
         public string ckid { get; set; }
         public string csjj { get; set; }
-        public string csqx { get; set; }
+        public bool csqx { get; set; }
         public string cssj { get; set; }
         public string csyz { get; set; }
         public string etid { get; set; }

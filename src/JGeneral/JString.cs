@@ -69,5 +69,18 @@ namespace JGeneral
         {
             return JsonHelper.SerializeObject(dt);
         }
+
+        /// <summary>
+        /// base64 图像(可带 data:...;base64, 前缀)存入站点 upload/文件夹/编号.png, 返回其网址
+        /// </summary>
+        public static string Base64toHttpUrl(System.Web.HttpRequest request, string img, string id, string folderName)
+        {
+            string data = img.Substring(img.IndexOf(',') + 1);
+            string root = System.Web.HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
+            string dir = System.IO.Path.Combine(root, "upload", folderName);
+            System.IO.Directory.CreateDirectory(dir);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, id + ".png"), Convert.FromBase64String(data));
+            return request.Url.GetLeftPart(UriPartial.Authority) + (System.Web.HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/') + "/upload/" + folderName + "/" + id + ".png";
+        }
     }
 }

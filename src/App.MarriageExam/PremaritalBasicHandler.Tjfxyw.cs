@@ -1,0 +1,63 @@
+using BusinessLogic;
+using System;
+using System.Collections.Generic;
+
+namespace App.MarriageExam
+{
+    /// <summary>
+    /// 统计分析数据(sj_hjyy_tjfxyw): 与知情同意书部分的同名方法相同, 合并时保留一份
+    /// </summary>
+    public partial class PremaritalBasicHandler : AppInterFace.BzInterFace
+    {
+        /// <summary>
+        /// 提交统计分析数据
+        /// </summary>
+        private void insetTjfxywData(string daid, string xb, string lb, string lx, bool zc, bool yc)
+        {
+            DataModels.PremaritalStatRecord tjfx = new DataModels.PremaritalStatRecord();
+            List<DataModels.PremaritalStatRecord> tjfxList = bSjhjyytjfxyw.GetModelFilter(currentOperator.yhid, "and daid='" + SqlEscape(daid) + "' and xb='" + SqlEscape(xb) + "' and lb='" + SqlEscape(lb) + "'and lx='" + SqlEscape(lx) + "'");
+
+            if (tjfxList.Count > 0)
+            {
+                foreach (DataModels.PremaritalStatRecord item in tjfxList)
+                {
+                    tjfx = bSjhjyytjfxyw.GetModel(currentOperator.yhid, item.sjid);
+                    if (tjfx != null)
+                    {
+                        tjfx.zc = zc;
+                        tjfx.yc = yc;
+                        tjfx.last_modified = DateTime.Now;
+                        tjfx.zt = 0;
+
+                        JDBGeneral.DbHelper.ExecuteSql(bSjhjyytjfxyw.UpdateSql(tjfx));
+                    }
+                }
+            }
+            else
+            {
+                tjfx.yhid = requst["yhid"] == null ? currentOperator.yhid : tjfx.yhid;
+                tjfx.sjid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
+                tjfx.daid = daid;
+                tjfx.xb = xb;
+                tjfx.lb = lb;
+                tjfx.lx = lx;
+                tjfx.zc = zc;
+                tjfx.yc = yc;
+                tjfx.last_modified = DateTime.Now;
+                tjfx.zt = 0;
+                JDBGeneral.DbHelper.ExecuteSql(bSjhjyytjfxyw.AddSql(tjfx));
+            }
+        }
+
+
+        /// <summary>
+        /// 转义SQL字符串中的单引号
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        private static string SqlEscape(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_fybj_yzjl_yxjc", "yxid")]
+    public class bRzsjfybjyzjlyxjc : LogWriter<bRzsjfybjyzjlyxjc>
+    {
+    }
+}
