@@ -987,9 +987,9 @@ create table sj_hjyy_tjfxyw (
     lx varchar(500),
     sjid varchar(500) not null,
     xb varchar(500),
-    yc varchar(500),
+    yc bit,
     yhid varchar(500) not null,
-    zc varchar(500),
+    zc bit,
     zt tinyint,
     primary key (yhid, sjid)
 );
@@ -1135,5 +1135,54 @@ create table sj_ycf_ck_xsedj (
     yhid varchar(50) not null,
     zt tinyint,
     primary key (yhid, etid)
+);
+
+create table sj_fybj_yzjl (
+    dwid varchar(500),
+    dy bit,
+    free bit,
+    jzid varchar(500),
+    last_modified datetime,
+    lrr varchar(500),
+    lrrid varchar(500),
+    lrsj datetime,
+    process varchar(500),
+    sjid varchar(500),
+    sl varchar(500),
+    xh tinyint,
+    yhid varchar(500) not null,
+    yzdh varchar(500),
+    yzfl varchar(500),
+    yzid varchar(500) not null,
+    yzmc varchar(500),
+    zt tinyint,
+    primary key (yhid, yzid)
+);
+
+create table sj_fybj_yzjl_hyjc (
+    jzid varchar(500) not null,
+    hyjg varchar(500),
+    zt tinyint,
+    primary key (jzid)
+);
+
+-- the lab results of a visit's orders (filled by the lab interface)
+create table vw_fybj_jzjl_hyjg (
+    yhid varchar(500) not null,
+    daid varchar(500),
+    jzid varchar(500) not null,
+    ywsx varchar(500) not null,
+    jzrq datetime,
+    jg varchar(500),
+    primary key (yhid, jzid, ywsx)
+);
+
+-- the hospital LIS's results view (in the HIS database)
+create table vw_hjyy_LisData_jg (
+    sqdh varchar(500) not null,
+    ywsx varchar(500) not null,
+    sqrq datetime not null,
+    result varchar(500),
+    primary key (sqdh, ywsx, sqrq)
 );
 

@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using System.Web;
 using App.MarriageExam;
@@ -25,7 +26,7 @@ namespace AppInterFace
         {
             string method = request["method"];
             MethodInfo m = string.IsNullOrEmpty(method) ? null : typeof(PremaritalBasicHandler).GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
-            if (m == null || m.ReturnType != typeof(string))
+            if (m == null || (m.ReturnType != typeof(string) && !m.IsStatic))
             {
                 return JString.CallBackCode(StatusCode._400, "没有方法" + method, "data", "");
             }
@@ -33,7 +34,7 @@ namespace AppInterFace
             {
                 if (m.IsStatic)
                 {
-                    return (string)m.Invoke(null, new object[] { request });
+                    return Convert.ToString(m.Invoke(null, new object[] { request }));
                 }
                 return (string)m.Invoke(new PremaritalBasicHandler(request, null), null);
             }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using Newtonsoft.Json.Linq;
 
 namespace JDBGeneral
 {
@@ -112,6 +113,14 @@ namespace JDBGeneral
                 da.Fill(ds);
                 return ds;
             }
+        }
+
+        /// <summary>
+        /// 查询结果转为 JSON 数组, 每行一个对象(空值为 null)
+        /// </summary>
+        public static JArray QueryArr(string sql)
+        {
+            return JArray.FromObject(Query(sql).Tables[0]);
         }
 
         /// <summary>

@@ -1,8 +1,10 @@
 using System;
 using System.Data;
 using System.Globalization;
+using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Web;
 using Newtonsoft.Json;
 
 namespace JGeneral
@@ -68,6 +70,22 @@ namespace JGeneral
         public static string DataTableToJson(DataTable dt)
         {
             return JsonHelper.SerializeObject(dt);
+        }
+
+        /// <summary>
+        /// base64 图片(可带 data:image/..;base64, 前缀)存为网站目录 folderName 下的 id.png, 返回其访问地址; 无图片时返回空串
+        /// </summary>
+        public static string Base64toHttpUrl(HttpRequest request, string base64, string id, string folderName)
+        {
+            if (string.IsNullOrEmpty(base64))
+            {
+                return "";
+            }
+            folderName = Path.GetFileName(folderName);
+            string dir = Path.Combine(HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory, folderName);
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, id + ".png"), Convert.FromBase64String(base64.Substring(base64.IndexOf(',') + 1)));
+            return request.Url.GetLeftPart(UriPartial.Authority) + (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/') + "/" + folderName + "/" + id + ".png";
         }
     }
 }
