@@ -1228,3 +1228,30 @@ create table sj_ycf_ck_fmdj (
     primary key (yhid, ckid)
 );
 
+create table sj_fybj_yzjl_hyjc (
+    jzid varchar(500) not null,
+    hyjg varchar(500),
+    zt tinyint,
+    primary key (jzid)
+);
+
+-- the lab results of a visit's orders (filled by the lab interface)
+create table vw_fybj_jzjl_hyjg (
+    yhid varchar(500) not null,
+    daid varchar(500),
+    jzid varchar(500) not null,
+    ywsx varchar(500) not null,
+    jzrq datetime,
+    jg varchar(500),
+    primary key (yhid, jzid, ywsx)
+);
+
+-- the hospital LIS's results view (in the HIS database)
+create table vw_hjyy_LisData_jg (
+    sqdh varchar(500) not null,
+    ywsx varchar(500) not null,
+    sqrq datetime not null,
+    result varchar(500),
+    primary key (sqdh, ywsx, sqrq)
+);
+

@@ -18,3 +18,4 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy01','sj_hjyy_jbz
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202001','婚检基本资料列表可开单','False');
 insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_hjyy_bsxwv','add'),('yh01','czy01','sj_hjyy_bsxwv','edit'),('yh01','czy01','sj_hjyy_bsxwv','delete'),('yh01','czy01','sj_hjyy_jbzl','print');
+insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202004','是否使用HIS系统','False');

@@ -1,8 +1,10 @@
 using System;
 using System.Data;
 using System.Globalization;
+using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Web;
 using Newtonsoft.Json;
 
 namespace JGeneral
@@ -88,16 +90,19 @@ namespace JGeneral
         }
 
         /// <summary>
-        /// base64 图像(可带 data:...;base64, 前缀)存入站点 upload/文件夹/编号.png, 返回其网址
+        /// base64 图片(可带 data:image/..;base64, 前缀)存为网站 upload/folderName 下的 id.png, 返回其访问地址; 无图片时返回空串
         /// </summary>
-        public static string Base64toHttpUrl(System.Web.HttpRequest request, string img, string id, string folderName)
+        public static string Base64toHttpUrl(HttpRequest request, string base64, string id, string folderName)
         {
-            string data = img.Substring(img.IndexOf(',') + 1);
-            string root = System.Web.HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
-            string dir = System.IO.Path.Combine(root, "upload", folderName);
-            System.IO.Directory.CreateDirectory(dir);
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, id + ".png"), Convert.FromBase64String(data));
-            return request.Url.GetLeftPart(UriPartial.Authority) + (System.Web.HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/') + "/upload/" + folderName + "/" + id + ".png";
+            if (string.IsNullOrEmpty(base64))
+            {
+                return "";
+            }
+            folderName = Path.GetFileName(folderName);
+            string dir = Path.Combine(HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory, "upload", folderName);
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, id + ".png"), Convert.FromBase64String(base64.Substring(base64.IndexOf(',') + 1)));
+            return request.Url.GetLeftPart(UriPartial.Authority) + (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/') + "/upload/" + folderName + "/" + id + ".png";
         }
     }
 }
