@@ -295,6 +295,10 @@ create table dm_xtgl_fxyszd_lb (
     zdlbid varchar(500) not null,
     yhid varchar(50) not null,
     zt tinyint,
+    mkid varchar(50),
+    mc varchar(500),
+    yz bit,
+    zdlbid_f varchar(500),
     primary key (yhid, zdlbid)
 );
 
@@ -1133,6 +1137,28 @@ create table sj_ycf_ck_xsedj (
     xb varchar(500),
     xm varchar(500),
     yhid varchar(50) not null,
+    zt tinyint,
+    jkzk varchar(500),
+    sc varchar(500),
+    primary key (yhid, etid)
+);
+
+create table sj_ycf_ck_qxedj (
+    ckid varchar(500),
+    dwid varchar(500),
+    etid varchar(500) not null,
+    jxqzsj datetime,
+    last_modified datetime,
+    tbjgid varchar(500),
+    tbjgmc varchar(500),
+    tbrq datetime,
+    tbys varchar(500),
+    tbysid varchar(500),
+    xb varchar(500),
+    xm varchar(500),
+    yhid varchar(500) not null,
+    zdyj varchar(500),
+    zdyj_qt varchar(500),
     zt tinyint,
     primary key (yhid, etid)
 );

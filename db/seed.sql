@@ -14,3 +14,20 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_hjyy_jbzl','add'),('yh01','czy01','sj_hjyy_jbzl','edit'),('yh01','czy01','sj_hjyy_jbzl','delete');
 insert into dm_xtgl_cd(yhid,cdid,mkid,mc,url,zt) values('yh01','2020101','202','婚检基本资料','hjyy/sj_hjyy_jbzl/sj_hjyy_jbzl',0);
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202003','婚检基本资料使用诊室版','False');
+-- Risk-factor dictionary categories (婚检孕优 -> 男/女 -> the items' categories), and the rights on the
+-- defect registration and the dictionaries.
+insert into dm_xtgl_fxyszd_lb(yhid,zdlbid,zdlbid_f,mkid,mc,lb,fzlb,bzjb,yz,sd,zt) values
+ ('yh01','01','-1','202','婚检孕优','婚检孕优','hjyy','1',0,1,0),
+ ('yh01','011','01','202','男性','男性','hjyy','1',0,1,0),
+ ('yh01','012','01','202','女性','女性','hjyy','1',0,1,0),
+ ('yh01','01101','011','202','男性病史询问','病史询问','hjyy','1',1,0,0),
+ ('yh01','01102','011','202','男性体格检查','体格检查','hjyy','1',1,0,0),
+ ('yh01','01201','012','202','女性病史询问','病史询问','hjyy','1',1,0,0),
+ ('yh01','01202','012','202','女性体格检查','体格检查','hjyy','1',1,0,0);
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01',t.bm,t.czfs from (
+ select 'sj_hjyy_jbzl' as bm,'browse' as czfs union all select 'sj_ycf_ck_qxedj','add' union all select 'sj_ycf_ck_qxedj','edit' union all select 'sj_ycf_ck_qxedj','delete'
+ union all select 'dm_xtgl_fxyszd','add' union all select 'dm_xtgl_fxyszd','edit' union all select 'dm_xtgl_fxyszd','delete'
+ union all select 'dm_xtgl_fxyszd_xm','add' union all select 'dm_xtgl_fxyszd_xm','edit' union all select 'dm_xtgl_fxyszd_xm','delete'
+ union all select 'dm_xtgl_fxyszd_xm_mx','add' union all select 'dm_xtgl_fxyszd_xm_mx','edit' union all select 'dm_xtgl_fxyszd_xm_mx','delete'
+ union all select 'dm_xtgl_jkzd','add' union all select 'dm_xtgl_jkzd','edit' union all select 'dm_xtgl_jkzd','delete') t
+ where not exists (select 1 from dm_xtgl_czyqx q where q.yhid='yh01' and q.czyid='czy01' and q.bm=t.bm and q.czfs=t.czfs);

@@ -5,7 +5,7 @@ namespace DataModels
     public class loginCzy
     {
         public string czyid { get; set; }
-        public string czyjb { get; set; }
+        public int czyjb { get; set; }
         public string czyjbmc { get; set; }
         public string dqid { get; set; }
         public string dwid { get; set; }

@@ -15,7 +15,7 @@ namespace JGeneral
         /// <summary>
         /// 返回结果: {"code":..,"msg":..,"data":..}; data 为空时返回空串
         /// </summary>
-        public static string CallBackCode(string code, string msg, string name, string json)
+        public static string CallBackCode(this string code, string msg, string name, string json)
         {
             return "{\"code\":" + JsonConvert.ToString(code) + ",\"msg\":" + JsonConvert.ToString(msg ?? "") + ",\"" + name + "\":" + (string.IsNullOrEmpty(json) ? "\"\"" : json) + "}";
         }
@@ -23,12 +23,12 @@ namespace JGeneral
         /// <summary>
         /// 去掉会破坏返回结果的字符
         /// </summary>
-        public static string ReplaceAll(string s)
+        public static string ReplaceAll(this string s)
         {
             return s == null ? "" : s.Replace("\r", " ").Replace("\n", " ").Replace("\"", "'");
         }
 
-        public static string boolToCzfs(bool isAdd)
+        public static string boolToCzfs(this bool isAdd)
         {
             return isAdd ? "add" : "edit";
         }
@@ -68,6 +68,52 @@ namespace JGeneral
         public static string DataTableToJson(DataTable dt)
         {
             return JsonHelper.SerializeObject(dt);
+        }
+
+        /// <summary>
+        /// 操作员级别(1省 2市 3区县 4乡镇 5村)对应的辖区地区编码
+        /// </summary>
+        public static string GetDqid_xq(int czyjb, string dqid)
+        {
+            int[] len = { 0, 2, 4, 6, 9, 12 };
+            int n = czyjb < 1 || czyjb > 5 ? 12 : len[czyjb];
+            dqid = dqid ?? "";
+            return dqid.Length <= n ? dqid : dqid.Substring(0, n).PadRight(12, '0');
+        }
+
+        /// <summary>
+        /// 去掉地区编码末尾为零的级别(12位: 2-2-2-3-3), 用于前缀查询
+        /// </summary>
+        public static string ShorDqid(string dqid)
+        {
+            string s = dqid ?? "";
+            foreach (int n in new[] { 9, 6, 4, 2, 0 })
+            {
+                if (s.Length > n && s.Substring(n).Trim('0').Length == 0)
+                {
+                    s = s.Substring(0, n);
+                }
+            }
+            return s;
+        }
+
+        /// <summary>
+        /// 汉字拼音首字母(其他字符原样)
+        /// </summary>
+        public static string GetChineseSpell(this string s)
+        {
+            int[] areas = { 1601, 1637, 1833, 2078, 2274, 2302, 2433, 2594, 2787, 3106, 3212, 3472, 3635, 3722, 3730, 3858, 4027, 4086, 4390, 4558, 4684, 4925, 5249, 5590 };
+            string letters = "ABCDEFGHJKLMNOPQRSTWXYZ";
+            Encoding gb = Encoding.GetEncoding("gb2312");
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in s ?? "")
+            {
+                byte[] b = gb.GetBytes(c.ToString());
+                int code = b.Length == 2 ? (b[0] - 160) * 100 + b[1] - 160 : 0;
+                int i = Array.FindLastIndex(areas, a => code >= a);
+                sb.Append(code >= 1601 && code < 5590 && i < letters.Length ? letters[i] : c);
+            }
+            return sb.ToString();
         }
     }
 }

@@ -13,11 +13,6 @@ namespace App.MarriageExam
 {
     public partial class PremaritalBasicHandler : BzInterFace
     {
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// 风险因素类别项目
         /// </summary>
