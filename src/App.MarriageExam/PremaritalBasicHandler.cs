@@ -820,11 +820,6 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
         }
 
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static bool IsSafeSortField(string value)
         {
             return !string.IsNullOrEmpty(value) && Regex.IsMatch(value, "^[A-Za-z0-9_.]+$");
