@@ -987,9 +987,9 @@ create table sj_hjyy_tjfxyw (
     lx varchar(500),
     sjid varchar(500) not null,
     xb varchar(500),
-    yc varchar(500),
+    yc bit,
     yhid varchar(500) not null,
-    zc varchar(500),
+    zc bit,
     zt tinyint,
     primary key (yhid, sjid)
 );

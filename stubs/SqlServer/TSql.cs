@@ -209,8 +209,9 @@ namespace SqlServer.StandIn
                 }
                 else if (sql[j] == '+' && (StringBefore(sql, j) || StringAfter(sql, j)))
                 {
-                    sb[j] = '|';
-                    sb.Insert(j + (sb.Length - sql.Length), "|");
+                    int shift = sb.Length - sql.Length;
+                    sb[j + shift] = '|';
+                    sb.Insert(j + shift, "|");
                 }
             }
             return sb.ToString();

@@ -1067,10 +1067,5 @@ namespace App.MarriageExam
             model.last_modified = DateTime.Now;
             return model;
         }
-
-        private static string EscapeSqlLiteral(object value)
-        {
-            return value == null ? null : value.ToString().Replace("'", "''");
-        }
     }
 }
