@@ -71,6 +71,11 @@ namespace App.MarriageExam.Tests
             r = CallAs("czy02", "bsxwnSaveCallBack", Bsxw(daid, "婚检", "bsxw"));
             Assert.Contains("权限", (string)r["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_hjyy_bsxwn"));
+
+            Save(daid);
+            r = Call("bsxwnSaveCallBack", Bsxw(daid, "婚检", "bsxw"));
+            Assert.Equal("该人员当日已有病史询问记录存在!", (string)r["msg"]);
+            Assert.Equal(1, Number("select count(*) from sj_hjyy_bsxwn"));
         }
 
         [Fact]

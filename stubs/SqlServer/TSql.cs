@@ -51,7 +51,23 @@ namespace SqlServer.StandIn
             sql = Calls(sql, "month", a => "cast(strftime('%m'," + a[0] + ") as integer)");
             sql = Calls(sql, "fun_pub_loadimg", a => "(select imgbase from sj_photo_img where yhid=" + a[0] + " and dyb=" + a[1] + " and dybid=" + a[2] + " and zt=0)");
             sql = Top(sql);
-            return sql;
+            return Dates(sql);
+        }
+
+        /// <summary>A date literal written by DateTime.ToString() (M/d/yyyy or yyyy/M/d) becomes 'yyyy-MM-dd HH:mm:ss', as SQL Server reads it.</summary>
+        private static string Dates(string sql)
+        {
+            Regex date = new Regex(@"'(?:(\d{1,2})/(\d{1,2})/(\d{4})|(\d{4})/(\d{1,2})/(\d{1,2})) (\d{1,2}):(\d{2}):(\d{2})( [AP]M)?'");
+            return date.Replace(sql, m =>
+            {
+                if (InLiteral(sql, m.Index)) return m.Value;
+                int y = int.Parse(m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Value);
+                int mo = int.Parse(m.Groups[3].Success ? m.Groups[1].Value : m.Groups[5].Value);
+                int d = int.Parse(m.Groups[3].Success ? m.Groups[2].Value : m.Groups[6].Value);
+                int h = int.Parse(m.Groups[7].Value);
+                if (m.Groups[10].Success) h = h % 12 + (m.Groups[10].Value == " PM" ? 12 : 0);
+                return string.Format("'{0:0000}-{1:00}-{2:00} {3:00}:{4}:{5}'", y, mo, d, h, m.Groups[8].Value, m.Groups[9].Value);
+            });
         }
 
         /// <summary>Applies f to the parts of sql outside string literals.</summary>
