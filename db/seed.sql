@@ -36,3 +36,5 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01',t.bm,t.czfs 
  union all select 'dm_xtgl_fxyszd_xm_mx','add' union all select 'dm_xtgl_fxyszd_xm_mx','edit' union all select 'dm_xtgl_fxyszd_xm_mx','delete'
  union all select 'dm_xtgl_jkzd','add' union all select 'dm_xtgl_jkzd','edit' union all select 'dm_xtgl_jkzd','delete') t
  where not exists (select 1 from dm_xtgl_czyqx q where q.yhid='yh01' and q.czyid='czy01' and q.bm=t.bm and q.czfs=t.czfs);
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_hjyy_bsxwn','add'),('yh01','czy01','sj_hjyy_bsxwn','edit'),('yh01','czy01','sj_hjyy_bsxwn','delete');
