@@ -987,9 +987,9 @@ create table sj_hjyy_tjfxyw (
     lx varchar(500),
     sjid varchar(500) not null,
     xb varchar(500),
-    yc varchar(500),
+    yc bit,
     yhid varchar(500) not null,
-    zc varchar(500),
+    zc bit,
     zt tinyint,
     primary key (yhid, sjid)
 );
@@ -1135,5 +1135,135 @@ create table sj_ycf_ck_xsedj (
     yhid varchar(50) not null,
     zt tinyint,
     primary key (yhid, etid)
+);
+
+
+create table sj_fybj_yzjl (
+    dwid varchar(500),
+    dy bit,
+    free bit,
+    jzid varchar(500),
+    last_modified datetime,
+    lrr varchar(500),
+    lrrid varchar(500),
+    lrsj datetime,
+    process varchar(500),
+    sjid varchar(500),
+    sl varchar(500),
+    xh tinyint,
+    yhid varchar(500) not null,
+    yzdh varchar(500),
+    yzfl varchar(500),
+    yzid varchar(500) not null,
+    yzmc varchar(500),
+    zt tinyint,
+    primary key (yhid, yzid)
+);
+
+create view vw_fybj_yzjl_bgd as select yhid,jzid,yzid,yzfl,yzmc,process from sj_fybj_yzjl where zt=0;
+
+create table vw_fybj_yzjl_hyjg (
+    yzid varchar(500) not null,
+    xmmc varchar(500) not null,
+    jg varchar(500),
+    dw varchar(500),
+    ckz varchar(500),
+    yhid varchar(500) not null,
+    primary key (yhid, yzid, xmmc)
+);
+
+create table dm_xtgl_yzdm_mx (
+    yzid varchar(500) not null,
+    xh tinyint not null,
+    xmmc varchar(500),
+    dw varchar(500),
+    ckz varchar(500),
+    yhid varchar(500) not null,
+    primary key (yhid, yzid, xh)
+);
+
+create table sj_fybj_yzjl_yxjc (
+    dwid varchar(500),
+    img bit,
+    jglx varchar(500),
+    jzid varchar(500),
+    last_modified datetime,
+    shsj datetime,
+    shys varchar(500),
+    shysid varchar(500),
+    xh tinyint,
+    yhid varchar(500) not null,
+    yxid varchar(500) not null,
+    yxjg varchar(500),
+    yxjl varchar(500),
+    yxlr varchar(500),
+    yzid varchar(500),
+    zt tinyint,
+    zxsj datetime,
+    zxys varchar(500),
+    zxysid varchar(500),
+    primary key (yhid, yxid)
+);
+
+create table sj_fybj_yzjl_yxjc_yx (
+    img text,
+    yhid varchar(500) not null,
+    yxid varchar(500) not null,
+    xh tinyint not null,
+    primary key (yhid, yxid, xh)
+);
+
+create table sj_ycf_jbzl (
+    ar_csrq datetime,
+    ar_lxdh varchar(500),
+    ar_sfzhm varchar(500),
+    ar_xm varchar(500),
+    chxydz_arrdqid varchar(500),
+    dyb varchar(500),
+    dybid varchar(500),
+    fmrq datetime,
+    grid varchar(500),
+    hyzk varchar(500),
+    jdrq datetime,
+    lxdh varchar(500),
+    mcyj datetime,
+    ycfid varchar(500) not null,
+    yhid varchar(500) not null,
+    sfz_hm varchar(500),
+    dwid varchar(500),
+    cjczyid varchar(500),
+    cjczyxm varchar(500),
+    cjrq datetime,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, ycfid)
+);
+
+create table sj_ycf_ck_fmdj (
+    fmfs varchar(500),
+    fmyz varchar(500),
+    yhid varchar(500) not null,
+    fmid varchar(500) not null,
+    ckid varchar(500),
+    zt tinyint,
+    primary key (yhid, fmid)
+);
+
+create table dm_xtgl_sjzd_lb (
+    yhid varchar(500) not null,
+    zdlbid varchar(500) not null,
+    zdlbid_f varchar(500),
+    mc varchar(500),
+    zt tinyint,
+    primary key (yhid, zdlbid)
+);
+
+create table dm_xtgl_sjzd_xm (
+    yhid varchar(500) not null,
+    zdxmid varchar(500) not null,
+    zdlbid varchar(500),
+    mc varchar(500),
+    zt tinyint,
+    primary key (yhid, zdxmid)
 );
 

@@ -14,3 +14,13 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_hjyy_jbzl','add'),('yh01','czy01','sj_hjyy_jbzl','edit'),('yh01','czy01','sj_hjyy_jbzl','delete');
 insert into dm_xtgl_cd(yhid,cdid,mkid,mc,url,zt) values('yh01','2020101','202','婚检基本资料','hjyy/sj_hjyy_jbzl/sj_hjyy_jbzl',0);
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202003','婚检基本资料使用诊室版','False');
+
+-- assessment report, early-pregnancy follow-up and pregnancy outcome
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_hjyy_pgbg','browse'),('yh01','czy01','sj_hjyy_pgbg','delete'),
+ ('yh01','czy01','sj_hjyy_zysfdj','browse'),('yh01','czy01','sj_hjyy_zysfdj','add'),('yh01','czy01','sj_hjyy_zysfdj','edit'),('yh01','czy01','sj_hjyy_zysfdj','delete'),
+ ('yh01','czy01','sj_hjyy_rsjjdj','browse');
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsxwv','add' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_bsxwv' and czfs='add');
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsxwv','edit' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_bsxwv' and czfs='edit');
+insert into dm_xtgl_sjzd_lb(yhid,zdlbid,zdlbid_f,mc,zt) values('yh01','010601','0106','神经管缺陷',0),('yh01','010602','0106','先天性心脏病',0);
+insert into dm_xtgl_sjzd_xm(yhid,zdxmid,zdlbid,mc,zt) values('yh01','01060101','010601','无脑畸形',0),('yh01','01060102','010601','脊柱裂',0),('yh01','01060201','010602','室间隔缺损',0);

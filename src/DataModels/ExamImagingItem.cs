@@ -4,6 +4,6 @@ namespace DataModels
 {
     public class ExamImagingItem
     {
-        public bool img { get; set; }
+        public string img { get; set; }
     }
 }

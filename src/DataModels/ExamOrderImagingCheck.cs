@@ -16,6 +16,7 @@ namespace DataModels
         public string yhid { get; set; }
         public string yxid { get; set; }
         public string yxjg { get; set; }
+        public string yxjl { get; set; }
         public string yxlr { get; set; }
         public string yzid { get; set; }
         public byte zt { get; set; }

@@ -10,9 +10,9 @@ namespace DataModels
         public string lx { get; set; }
         public string sjid { get; set; }
         public string xb { get; set; }
-        public string yc { get; set; }
+        public bool yc { get; set; }
         public string yhid { get; set; }
-        public string zc { get; set; }
+        public bool zc { get; set; }
         public byte zt { get; set; }
     }
 }

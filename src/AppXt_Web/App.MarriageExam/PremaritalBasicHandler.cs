@@ -130,7 +130,7 @@ namespace App.MarriageExam
         {
             try
             {
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_pgbg", "browse", out this.strCode, out this.strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_pgbg", "browse", ref this.strCode, ref this.strMsg))
                 {
                     string fileds_ini = string.Empty;
                     string from_ini = string.Empty;
@@ -261,7 +261,7 @@ namespace App.MarriageExam
                 }
                 ArrayList arrList = new ArrayList();
                 string CzType = JGeneral.JString.boolToCzfs(flag);
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_bsxwv", CzType, out this.strCode, out this.strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_bsxwv", CzType, ref this.strCode, ref this.strMsg))
                 {
                     //评估报告
                     DataModels.AssessmentRecord model = new DataModels.AssessmentRecord();
@@ -458,7 +458,7 @@ namespace App.MarriageExam
             DataModels.AssessmentRecord model = BusinessLogic.bSjhjyypgbg.GetModel(currentOperator.yhid, this.requst["sjid"]);
             if (model != null)
             {
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_pgbg", "delete", out this.strCode, out this.strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_pgbg", "delete", ref this.strCode, ref this.strMsg))
                 {
                     if (model.dwid != currentOperator.dwid)
                     {

@@ -864,10 +864,5 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString().TrimEnd(','));
         }
         #endregion
-
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }
