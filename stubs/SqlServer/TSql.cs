@@ -51,6 +51,7 @@ namespace SqlServer.StandIn
             sql = Calls(sql, "month", a => "cast(strftime('%m'," + a[0] + ") as integer)");
             sql = Calls(sql, "fun_pub_loadimg", a => "(select imgbase from sj_photo_img where yhid=" + a[0] + " and dyb=" + a[1] + " and dybid=" + a[2] + " and zt=0)");
             sql = Top(sql);
+            sql = DistinctNames(sql);
             return sql;
         }
 
@@ -209,8 +210,9 @@ namespace SqlServer.StandIn
                 }
                 else if (sql[j] == '+' && (StringBefore(sql, j) || StringAfter(sql, j)))
                 {
-                    sb[j] = '|';
-                    sb.Insert(j + (sb.Length - sql.Length), "|");
+                    int shift = sb.Length - sql.Length;
+                    sb[j + shift] = '|';
+                    sb.Insert(j + shift, "|");
                 }
             }
             return sb.ToString();
@@ -276,6 +278,29 @@ namespace SqlServer.StandIn
                 string body = sql.Substring(m.Index + m.Length, end - m.Index - m.Length).TrimEnd().TrimEnd(';');
                 sql = sql.Substring(0, m.Index) + "select " + body + " limit " + m.Groups[1].Value + sql.Substring(end);
             }
+        }
+        /// <summary>
+        /// In SQL Server an order by of a select distinct names its output columns; SQLite may read such a name
+        /// as a column of another joined table, so a plain qualified column of the list gets its name as alias.
+        /// </summary>
+        private static string DistinctNames(string sql)
+        {
+            Regex distinct = new Regex(@"\bselect\s+distinct\s", RegexOptions.IgnoreCase);
+            Match m = Next(sql, distinct, 0);
+            if (m == null) return sql;
+            int start = m.Index + m.Length, end = -1, depth = 0;
+            for (int j = start; j < sql.Length && end < 0; j++)
+            {
+                char c = sql[j];
+                if (c == '\'') j = LiteralEnd(sql, j) - 1;
+                else if (c == '(') depth++;
+                else if (c == ')') depth--;
+                else if (depth == 0 && Regex.IsMatch(sql.Substring(j), @"^\sfrom\s", RegexOptions.IgnoreCase)) end = j;
+            }
+            if (end < 0) return sql;
+            string list = "(" + sql.Substring(start, end - start) + ")";
+            IEnumerable<string> items = Args(list, 0, list.Length - 1).Select(a => Regex.Replace(a, @"^(\s*\w+\.(\w+))\s*$", "$1 as $2"));
+            return sql.Substring(0, start) + string.Join(",", items) + sql.Substring(end);
         }
     }
 }

@@ -273,6 +273,7 @@ namespace App.MarriageExam
                     {
                         model.sjid = sjid;
                         modelOld = BusinessLogic.bSjhjyypgbg.GetModel(currentOperator.yhid, model.sjid);//原值
+                        model.cjczyid = modelOld.cjczyid; model.cjczyxm = modelOld.cjczyxm; model.cjrq = modelOld.cjrq;
 
                     }
                     if (flag)
