@@ -1163,7 +1163,6 @@ create table sj_ycf_ck_qxedj (
     primary key (yhid, etid)
 );
 
-
 -- HIS registrations of the day, copied in as the HIS lists them (no key: each listing is appended)
 create table sj_his_HjyyGhxx (
     PatientID varchar(500),
@@ -1181,6 +1180,7 @@ create table sj_his_HjyyGhxx (
     WorkPlaceName varchar(500),
     RegisterTime datetime
 );
+
 create table sj_fybj_yzjl (
     dwid varchar(500),
     dy bit,
@@ -1222,6 +1222,7 @@ create table sj_fybj_yzjl_yxjc (
     zxsj datetime,
     zxys varchar(500),
     zxysid varchar(500),
+    yxjl varchar(500),
     primary key (yhid, jzid, yzid)
 );
 
@@ -1231,6 +1232,7 @@ create table sj_ycf_ck_fmdj (
     ckid varchar(500) not null,
     yhid varchar(500) not null,
     zt tinyint,
+    fmid varchar(500),
     primary key (yhid, ckid)
 );
 
@@ -1261,3 +1263,76 @@ create table vw_hjyy_LisData_jg (
     primary key (sqdh, ywsx, sqrq)
 );
 
+create view vw_fybj_yzjl_bgd as select yhid,jzid,yzid,yzfl,yzmc,process from sj_fybj_yzjl where zt=0;
+
+create table vw_fybj_yzjl_hyjg (
+    yzid varchar(500) not null,
+    xmmc varchar(500) not null,
+    jg varchar(500),
+    dw varchar(500),
+    ckz varchar(500),
+    yhid varchar(500) not null,
+    primary key (yhid, yzid, xmmc)
+);
+
+create table dm_xtgl_yzdm_mx (
+    yzid varchar(500) not null,
+    xh tinyint not null,
+    xmmc varchar(500),
+    dw varchar(500),
+    ckz varchar(500),
+    yhid varchar(500) not null,
+    primary key (yhid, yzid, xh)
+);
+
+create table sj_fybj_yzjl_yxjc_yx (
+    img text,
+    yhid varchar(500) not null,
+    yxid varchar(500) not null,
+    xh tinyint not null,
+    primary key (yhid, yxid, xh)
+);
+
+create table sj_ycf_jbzl (
+    ar_csrq datetime,
+    ar_lxdh varchar(500),
+    ar_sfzhm varchar(500),
+    ar_xm varchar(500),
+    chxydz_arrdqid varchar(500),
+    dyb varchar(500),
+    dybid varchar(500),
+    fmrq datetime,
+    grid varchar(500),
+    hyzk varchar(500),
+    jdrq datetime,
+    lxdh varchar(500),
+    mcyj datetime,
+    ycfid varchar(500) not null,
+    yhid varchar(500) not null,
+    sfz_hm varchar(500),
+    dwid varchar(500),
+    cjczyid varchar(500),
+    cjczyxm varchar(500),
+    cjrq datetime,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, ycfid)
+);
+
+create table dm_xtgl_sjzd_lb (
+    yhid varchar(500) not null,
+    zdlbid varchar(500) not null,
+    zdlbid_f varchar(500),
+    mc varchar(500),
+    zt tinyint,
+    primary key (yhid, zdlbid)
+);
+
+create table dm_xtgl_sjzd_xm (
+    yhid varchar(500) not null,
+    zdxmid varchar(500) not null,
+    zdlbid varchar(500),
+    mc varchar(500),
+    zt tinyint,
+    primary key (yhid, zdxmid)
+);

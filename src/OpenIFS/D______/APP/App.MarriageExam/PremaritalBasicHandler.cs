@@ -722,14 +722,6 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
         }
 
-        /// <summary>
-        /// SQL字符串文本转义
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
 
     }
 }
