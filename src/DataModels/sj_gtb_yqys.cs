@@ -20,14 +20,14 @@ namespace DataModels
         public string fwjg_xiang_dqfhmc { get; set; }
         public string gxczyid { get; set; }
         public string gxczyxm { get; set; }
-        public DateTime gxrq { get; set; }
+        public DateTime? gxrq { get; set; }
         public string jb { get; set; }
         public int jd { get; set; }
         public DateTime last_modified { get; set; }
         public int nf { get; set; }
         public string scczyid { get; set; }
         public string scczyxm { get; set; }
-        public DateTime scrq { get; set; }
+        public DateTime? scrq { get; set; }
         public bool sd { get; set; }
         public string sjid { get; set; }
         public string xzdqid { get; set; }

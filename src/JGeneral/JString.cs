@@ -52,6 +52,22 @@ namespace JGeneral
         }
 
         /// <summary>
+        /// 地区号去掉末尾全为零的各级(村、乡各3位, 县、市各2位), 用作前缀查询
+        /// </summary>
+        public static string ShorDqid(string dqid)
+        {
+            foreach (int n in new[] { 3, 3, 2, 2 })
+            {
+                if (dqid == null || dqid.Length <= n || !dqid.EndsWith(new string('0', n)))
+                {
+                    break;
+                }
+                dqid = dqid.Substring(0, dqid.Length - n);
+            }
+            return dqid;
+        }
+
+        /// <summary>
         /// 分页结果 {"total":..,"rows":[..]}: 第一张表为当页数据, 第二张表为总数
         /// </summary>
         public static string DataSetToDataGrid(DataSet ds)

@@ -2,6 +2,7 @@
 // Only the forms the program's SQL uses are handled.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -15,6 +16,12 @@ namespace SqlServer.StandIn
         public static string Rewrite(string sql)
         {
             sql = OutsideLiterals(sql, s => Regex.Replace(s, @"\b\w+\.dbo\.", ""));
+            Match exec = Regex.Match(sql, @"^\s*exec\s+(\w+)\s*(.*?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (exec.Success)
+            {
+                return Procedure(exec.Groups[1].Value, exec.Groups[2].Value);
+            }
+            sql = Unpadded(sql);
             sql = Concat(sql);
             sql = OutsideLiterals(sql, s =>
             {
@@ -29,6 +36,10 @@ namespace SqlServer.StandIn
                 if (m.Success)
                 {
                     return "substr(" + a[1] + ",1," + m.Groups[2].Value + ")";
+                }
+                if (a.Count > 2 && a[2].Trim() == "23")
+                {
+                    return "substr(" + a[1] + ",1,10)";
                 }
                 string type = a[0].Trim().ToLowerInvariant();
                 if (type.StartsWith("varchar") || type.StartsWith("nvarchar") || type == "text")
@@ -50,8 +61,43 @@ namespace SqlServer.StandIn
             sql = Calls(sql, "year", a => "cast(strftime('%Y'," + a[0] + ") as integer)");
             sql = Calls(sql, "month", a => "cast(strftime('%m'," + a[0] + ") as integer)");
             sql = Calls(sql, "fun_pub_loadimg", a => "(select imgbase from sj_photo_img where yhid=" + a[0] + " and dyb=" + a[1] + " and dybid=" + a[2] + " and zt=0)");
+            sql = Calls(sql, "fun_pub_getdqmc", a => "(select dqfhmc from dm_xtgl_xzdq where dqid=substr(" + a[0] + "||'000000000000',1,12) and zt=0 limit 1)");
             sql = Top(sql);
             return sql;
+        }
+
+        /// <summary>
+        /// exec name 'a',b,...: the procedure's body is db/name.sql (SQLite SQL); its first line names
+        /// the parameters in order (@p1, @p2, ...), which are replaced by the arguments.
+        /// </summary>
+        private static string Procedure(string name, string args)
+        {
+            string[] body = File.ReadAllLines(ProcedureFile(name));
+            List<string> values = args.Length == 0 ? new List<string>() : Args("(" + args + ")", 0, args.Length + 1);
+            MatchCollection names = Regex.Matches(body[0], @"@\w+");
+            string sql = string.Join("\n", body.Skip(1));
+            for (int i = names.Count - 1; i >= 0; i--)
+            {
+                string value = i < values.Count ? values[i].Trim() : "null";
+                sql = OutsideLiterals(sql, s => Regex.Replace(s, names[i].Value + @"\b", value.Replace("$", "$$")));
+            }
+            return sql;
+        }
+
+        private static string ProcedureFile(string name)
+        {
+            for (string dir = AppDomain.CurrentDomain.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar)))
+            {
+                string file = Path.Combine(dir, "db", name + ".sql");
+                if (File.Exists(file)) return file;
+            }
+            throw new FileNotFoundException("no procedure " + name);
+        }
+
+        /// <summary>SQL Server ignores trailing spaces when comparing strings: x != 'a ' becomes x != 'a'.</summary>
+        private static string Unpadded(string sql)
+        {
+            return Regex.Replace(sql, @"(!=|<>)(\s*)'([^']*?) +'", m => InLiteral(sql, m.Index) ? m.Value : m.Groups[1].Value + m.Groups[2].Value + "'" + m.Groups[3].Value + "'");
         }
 
         /// <summary>Applies f to the parts of sql outside string literals.</summary>
@@ -209,8 +255,9 @@ namespace SqlServer.StandIn
                 }
                 else if (sql[j] == '+' && (StringBefore(sql, j) || StringAfter(sql, j)))
                 {
-                    sb[j] = '|';
-                    sb.Insert(j + (sb.Length - sql.Length), "|");
+                    int at = j + (sb.Length - sql.Length);
+                    sb[at] = '|';
+                    sb.Insert(at, "|");
                 }
             }
             return sb.ToString();

@@ -578,11 +578,6 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string ToSqlNumber(string value)
         {
             int number;
