@@ -556,14 +556,6 @@ namespace App.MarriageExam
         #endregion
 
         /// <summary>
-        /// 转义SQL文本中的单引号
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// 将数值参数转换为SQL文本，非数值时返回null
         /// </summary>
         private static string SqlNumberText(string value)
