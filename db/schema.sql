@@ -1137,3 +1137,29 @@ create table sj_ycf_ck_xsedj (
     primary key (yhid, etid)
 );
 
+
+-- the national pre-pregnancy platform's answer to each upload of one kind of a couple's records
+create table rz_yqys_unload (
+    rzid varchar(50) not null,
+    yhid varchar(50),
+    daid varchar(500),
+    lx varchar(100),
+    dxlb varchar(100),
+    fsnr text,
+    fhnr text,
+    msg text,
+    czyid varchar(50),
+    czsj datetime,
+    zt tinyint,
+    primary key (rzid)
+);
+
+-- couples whose examinations found something abnormal (ycqk), for the abnormal-result follow-up
+create view vw_hjyy_ycsfdj as
+select j.daid, j.yhid, j.dwid, j.grid, j.xm, j.sfz_hm, j.n_grid, j.n_xm, j.n_sfz_hm, j.lxdh, j.n_lxdh,
+       j.hkdz_dqid, j.xzdz_dqid, j.fwjg, j.fwjgmc, j.fwrq, j.txrq, j.cjrq,
+       coalesce((select max(v.qtjcyc) from sj_hjyy_bsxwv v where v.daid = j.daid and v.zt = 0),
+                (select max(n.qtjcyc) from sj_hjyy_bsxwn n where n.daid = j.daid and n.zt = 0)) as ycqk,
+       (select count(1) from sj_hjyy_ycsfdj s where s.daid = j.daid and s.zt = 0) as sfcs
+  from sj_hjyy_jbzl j
+ where j.zt = 0;

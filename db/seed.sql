@@ -14,3 +14,4 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_hjyy_jbzl','add'),('yh01','czy01','sj_hjyy_jbzl','edit'),('yh01','czy01','sj_hjyy_jbzl','delete');
 insert into dm_xtgl_cd(yhid,cdid,mkid,mc,url,zt) values('yh01','2020101','202','婚检基本资料','hjyy/sj_hjyy_jbzl/sj_hjyy_jbzl',0);
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202003','婚检基本资料使用诊室版','False');
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_jbzl','browse' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_jbzl' and czfs='browse');

@@ -44,6 +44,7 @@ namespace App.MarriageExam.Tests
             DbHelper.Factory = StandInFactory.Instance;
             DbHelper.ConnectionString = "Data Source=" + _file;
             OpenIFS.Url = StandIns.Value + "app/";
+            PremaritalBasicHandler.yqysPtUrl = StandIns.Value + "platform/api/";
             Sql(File.ReadAllText(Path.Combine(Root, "db", "schema.sql")));
             Sql(File.ReadAllText(Path.Combine(Root, "db", "seed.sql")));
         }

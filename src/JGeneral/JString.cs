@@ -28,6 +28,27 @@ namespace JGeneral
             return s == null ? "" : s.Replace("\r", " ").Replace("\n", " ").Replace("\"", "'");
         }
 
+        /// <summary>
+        /// 地区号(或由省到本级的地区链的末级)去掉末尾补零的级别, 供 like 'dqid%' 检索
+        /// </summary>
+        public static string ShorDqid(string dqid)
+        {
+            if (string.IsNullOrEmpty(dqid))
+            {
+                return dqid;
+            }
+            string[] ids = dqid.Trim(',').Split(',');
+            dqid = ids[ids.Length - 1];
+            foreach (int len in new[] { 2, 4, 6, 9 })
+            {
+                if (dqid.Length > len && dqid.Substring(len).Trim('0').Length == 0)
+                {
+                    return dqid.Substring(0, len);
+                }
+            }
+            return dqid;
+        }
+
         public static string boolToCzfs(bool isAdd)
         {
             return isAdd ? "add" : "edit";

@@ -10,6 +10,7 @@ namespace StandIns
         public static void RegisterAll()
         {
             AppStandIn.Register();
+            PlatformStandIn.Register();
         }
 
         public static void Main(string[] args)

@@ -2,6 +2,7 @@
 // Only the forms the program's SQL uses are handled.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -14,6 +15,11 @@ namespace SqlServer.StandIn
 
         public static string Rewrite(string sql)
         {
+            Match exec = Regex.Match(sql, @"^\s*exec(?:ute)?\s+(?:\w+\.dbo\.)?(\w+)(.*?)[\s;]*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (exec.Success)
+            {
+                return Procedure(exec.Groups[1].Value, exec.Groups[2].Value);
+            }
             sql = OutsideLiterals(sql, s => Regex.Replace(s, @"\b\w+\.dbo\.", ""));
             sql = Concat(sql);
             sql = OutsideLiterals(sql, s =>
@@ -49,9 +55,38 @@ namespace SqlServer.StandIn
             sql = Calls(sql, "right", a => "substr(" + a[0] + ",-(" + a[1] + "))");
             sql = Calls(sql, "year", a => "cast(strftime('%Y'," + a[0] + ") as integer)");
             sql = Calls(sql, "month", a => "cast(strftime('%m'," + a[0] + ") as integer)");
+            sql = Calls(sql, "fun_pub_getdqmc", a => "(select coalesce(nullif(cun,''),nullif(xiang,''),nullif(xian,''),nullif(shi,''),sheng) from dm_xtgl_xzdq where dqid=substr((" + a[0] + ")||'000000000000',1,12) limit 1)");
             sql = Calls(sql, "fun_pub_loadimg", a => "(select imgbase from sj_photo_img where yhid=" + a[0] + " and dyb=" + a[1] + " and dybid=" + a[2] + " and zt=0)");
             sql = Top(sql);
             return sql;
+        }
+
+        /// <summary>
+        /// exec of a procedure: runs db/NAME.sql (SQLite SQL), whose line "-- params: @a, @b" names
+        /// the parameters that the call's arguments fill in order.
+        /// </summary>
+        private static string Procedure(string name, string args)
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (dir != null && !File.Exists(Path.Combine(dir, "db", name + ".sql")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            if (dir == null)
+            {
+                throw new InvalidOperationException("no procedure " + name);
+            }
+            string body = File.ReadAllText(Path.Combine(dir, "db", name + ".sql"));
+            string call = "(" + args + ")";
+            List<string> values = args.Trim().Length == 0 ? new List<string>() : Args(call, 0, call.Length - 1);
+            string[] names = Regex.Match(body, @"--\s*params:(.*)").Groups[1].Value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            body = Regex.Replace(body, @"^\s*--.*$", "", RegexOptions.Multiline);
+            for (int i = 0; i < names.Length; i++)
+            {
+                string v = i < values.Count ? values[i].Trim() : "null";
+                body = OutsideLiterals(body, s => Regex.Replace(s, Regex.Escape(names[i]) + @"\b", v.Replace("$", "$$")));
+            }
+            return body;
         }
 
         /// <summary>Applies f to the parts of sql outside string literals.</summary>
@@ -209,8 +244,9 @@ namespace SqlServer.StandIn
                 }
                 else if (sql[j] == '+' && (StringBefore(sql, j) || StringAfter(sql, j)))
                 {
-                    sb[j] = '|';
-                    sb.Insert(j + (sb.Length - sql.Length), "|");
+                    int at = j + (sb.Length - sql.Length);
+                    sb[at] = '|';
+                    sb.Insert(at, "|");
                 }
             }
             return sb.ToString();

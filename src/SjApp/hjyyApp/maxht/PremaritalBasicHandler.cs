@@ -375,7 +375,7 @@ namespace App.MarriageExam
                 {
                     string author = requst["author"];
 
-                    string nmJson = httpGetNew("http://sc.egene.org.cn/api/captcha");
+                    string nmJson = httpGetNew(yqysPtUrl + "captcha");
                     strCode = StatusCode._200;
                     strMsg = "数据获取成功";
                     _json.Append(nmJson);
@@ -409,7 +409,7 @@ namespace App.MarriageExam
 
                     obj.Add("captchaKey", captchaKey);
                     obj.Add("captchaCode", captchaCode);
-                    string nmJson = PostHttps("https://sc.egene.org.cn/api/auth", obj.ToString(), "", "");
+                    string nmJson = PostHttps(yqysPtUrl + "auth", obj.ToString(), "", "");
                     strCode = StatusCode._200;
                     strMsg = "数据获取成功";
 

@@ -1,0 +1,48 @@
+using System;
+using System.Collections;
+using System.Configuration;
+using System.Data;
+using JDBGeneral;
+using Newtonsoft.Json.Linq;
+
+namespace App.MarriageExam
+{
+    public partial class PremaritalBasicHandler
+    {
+        /// <summary>孕优国家平台接口地址(Web.config yqys_pt_url)</summary>
+        public static string yqysPtUrl = ConfigurationManager.AppSettings["yqys_pt_url"] ?? "https://sc.egene.org.cn/api/";
+
+        /// <summary>
+        /// 一人一类孕优数据(proc_yqys_upload)上传到国家平台, 平台的回复记入 rz_yqys_unload
+        /// </summary>
+        private void dataLoadYw(string type, string daid, string author)
+        {
+            ArrayList sqlList = new ArrayList();
+            foreach (DataRow dr in dataList(type, daid, currentOperator.yhid).Rows)
+            {
+                JObject data = JObject.Parse(Convert.ToString(dr["data"]));
+                data["archiveId"] = Convert.ToString(dr["archiveId"]);
+                string answer, msg;
+                try
+                {
+                    answer = PostHttps(yqysPtUrl + "busi/upload?type=" + type, data.ToString(), author ?? "", "");
+                    JObject jo = JObject.Parse(answer);
+                    msg = Convert.ToString(jo["code"]) == "200" ? "上传成功" : Convert.ToString(jo["msg"]);
+                }
+                catch (Exception e)
+                {
+                    answer = e.Message;
+                    msg = "上传失败:" + e.Message;
+                }
+                sqlList.Add("insert into " + DbHelper._FN + ".dbo.rz_yqys_unload(rzid,yhid,daid,lx,dxlb,fsnr,fhnr,msg,czyid,czsj,zt) values("
+                    + SqlValue.Literal(JImportData.GetTableid(currentOperator.dwid)) + "," + SqlValue.Literal(currentOperator.yhid) + "," + SqlValue.Literal(daid) + ","
+                    + SqlValue.Literal(type) + "," + SqlValue.Literal(Convert.ToString(dr["dxlb"])) + "," + SqlValue.Literal(data.ToString()) + ","
+                    + SqlValue.Literal(answer) + "," + SqlValue.Literal(msg) + "," + SqlValue.Literal(currentOperator.czyid) + "," + SqlValue.Literal(DateTime.Now) + ",0)");
+            }
+            if (sqlList.Count > 0)
+            {
+                DbHelper.ExecuteSqlTran(sqlList);
+            }
+        }
+    }
+}
