@@ -9,7 +9,7 @@ namespace App.MarriageExam.Tests
     /// <summary>National tables (婚检/孕优国统表) and the statistics reports, on records inserted here.</summary>
     public class StatisticsReportTests : TestBase
     {
-        private static readonly (string, string)[] March = { ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "3"), ("tjfs", "xian"), ("dqid", "440100000000") };
+        private static readonly (string, string)[] March = { ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "3"), ("tjfs", "xian"), ("dqid", "440100000000"), ("tjhj", "all"), ("hkxz", "all") };
 
         public StatisticsReportTests()
         {
@@ -58,7 +58,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("200", (string)r["code"]);
             Assert.Equal(2, (int)r["data"]["total"]);
             var lw = Row(r, "440103");
-            Assert.Equal("广东省广州市荔湾区", (string)lw["dqmc"]);
+            Assert.Equal("荔湾区", (string)lw["dqmc"]);
             Assert.Equal(new[] { 1, 0, 1, 1, 1 }, new[] { "e1", "e5", "e13", "e17", "e18" }.Select(e => (int)lw[e]));
             var yx = Row(r, "440104");
             Assert.Equal(new[] { 1, 1, 1, 0 }, new[] { "e1", "e5", "e8", "e13" }.Select(e => (int)yx[e]));
@@ -124,7 +124,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal(1, Number("select count(*) from sj_gtb_yqys where dqid='440104000000' and bblx='ybb' and nf=2026 and yf=3 and bbrq2='2026-03-31 00:00:00' and jb='xian' and dzlx='n_hkdz_dqid'"));
             var rows = (JArray)Call("YqysTjfxDtb", ("tjlb", "search"), ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "3"), ("tjfs", "xian"), ("dqlx", "n_hkdz_dqid"), ("dqid", "440104000000"))["data"]["rows"];
             Assert.Single(rows);
-            Assert.Equal("广东省广州市越秀区", (string)rows[0]["dqmc"]);
+            Assert.Equal("越秀区", (string)rows[0]["dqmc"]);
 
             string sjid = (string)rows[0]["sjid"], one = "[{\"sjid\":\"" + sjid + "\"}]";
             Assert.Equal("数据锁定成功", (string)Call("YqysTjfxDtb", ("tjlb", "lock"), ("data", one))["msg"]);

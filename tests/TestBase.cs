@@ -45,6 +45,7 @@ namespace App.MarriageExam.Tests
             DbHelper.ConnectionString = "Data Source=" + _file;
             OpenIFS.Url = StandIns.Value + "app/";
             BzInterFace.HisUrl = StandIns.Value + "his/";
+            PremaritalBasicHandler.yqysPtUrl = StandIns.Value + "platform/api/";
             Sql(File.ReadAllText(Path.Combine(Root, "db", "schema.sql")));
             Sql(File.ReadAllText(Path.Combine(Root, "db", "seed.sql")));
         }

@@ -31,20 +31,24 @@ namespace JGeneral
         }
 
         /// <summary>
-        /// 地区编码去掉末尾为 0 的下级(省2 市2 县2 乡3 村3 位), 供 like 'dqid%' 使用; 空值为空串
+        /// 地区号(或由省到本级的地区链的末级)去掉末尾补零的级别, 供 like 'dqid%' 检索
         /// </summary>
         public static string ShorDqid(string dqid)
         {
-            string s = (dqid ?? "").Trim();
-            int[] ends = { 2, 4, 6, 9, 12 };
-            for (int i = ends.Length - 1; i > 0; i--)
+            if (string.IsNullOrEmpty(dqid))
             {
-                if (s.Length == ends[i] && s.Substring(ends[i - 1]).Trim('0').Length == 0)
+                return dqid;
+            }
+            string[] ids = dqid.Trim(',').Split(',');
+            dqid = ids[ids.Length - 1];
+            foreach (int len in new[] { 2, 4, 6, 9 })
+            {
+                if (dqid.Length > len && dqid.Substring(len).Trim('0').Length == 0)
                 {
-                    s = s.Substring(0, ends[i - 1]);
+                    return dqid.Substring(0, len);
                 }
             }
-            return s;
+            return dqid;
         }
 
         public static string boolToCzfs(this bool isAdd)

@@ -11,6 +11,7 @@ namespace StandIns
         {
             AppStandIn.Register();
             HisStandIn.Register();
+            PlatformStandIn.Register();
         }
 
         public static void Main(string[] args)

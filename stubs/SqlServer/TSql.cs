@@ -61,7 +61,7 @@ namespace SqlServer.StandIn
             sql = Calls(sql, "year", a => "cast(strftime('%Y'," + a[0] + ") as integer)");
             sql = Calls(sql, "month", a => "cast(strftime('%m'," + a[0] + ") as integer)");
             sql = Calls(sql, "fun_pub_loadimg", a => "(select imgbase from sj_photo_img where yhid=" + a[0] + " and dyb=" + a[1] + " and dybid=" + a[2] + " and zt=0)");
-            sql = Calls(sql, "fun_pub_getdqmc", a => "(select dqfhmc from dm_xtgl_xzdq where dqid=substr(" + a[0] + "||'000000000000',1,12) and zt=0 limit 1)");
+            sql = Calls(sql, "fun_pub_getdqmc", a => "(select coalesce(nullif(cun,''),nullif(xiang,''),nullif(xian,''),nullif(shi,''),sheng) from dm_xtgl_xzdq where dqid=substr((" + a[0] + ")||'000000000000',1,12) and zt=0 limit 1)");
             sql = Top(sql);
             sql = DistinctNames(sql);
             return Dates(sql);

@@ -701,11 +701,6 @@ namespace App.MarriageExam
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
 
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string EscapeNestedSqlLiteral(string value)
         {
             return value == null ? null : value.Replace("'", "''''");
