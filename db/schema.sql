@@ -1155,3 +1155,46 @@ create table sj_his_HjyyGhxx (
     WorkPlaceName varchar(500),
     RegisterTime datetime
 );
+create table sj_fybj_yzjl (
+    dwid varchar(500),
+    dy bit,
+    free bit,
+    jzid varchar(500),
+    last_modified datetime,
+    lrr varchar(500),
+    lrrid varchar(500),
+    lrsj datetime,
+    process varchar(500),
+    sjid varchar(500) not null,
+    sl int,
+    xh tinyint,
+    yhid varchar(500) not null,
+    yzdh varchar(500),
+    yzfl varchar(500),
+    yzid varchar(500),
+    yzmc varchar(500),
+    zt tinyint,
+    primary key (yhid, sjid)
+);
+
+create view vw_fybj_yzjl as select * from sj_fybj_yzjl where zt=0;
+
+create table vw_fybj_yzjl_sqd_hjyy (
+    yhid varchar(500),
+    jzid varchar(500),
+    yzfl varchar(500),
+    xh tinyint,
+    mc varchar(500),
+    jcdd varchar(500),
+    bzsm varchar(500)
+);
+
+create table dm_xtgl_his_link (
+    yhid varchar(500) not null,
+    dwid varchar(500) not null,
+    dyb varchar(500) not null,
+    dybid varchar(500) not null,
+    link_id varchar(500),
+    zt tinyint,
+    primary key (yhid, dwid, dyb, dybid)
+);

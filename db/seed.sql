@@ -16,3 +16,5 @@ insert into dm_xtgl_cd(yhid,cdid,mkid,mc,url,zt) values('yh01','2020101','202','
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202003','婚检基本资料使用诊室版','False');
 insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy01','sj_hjyy_jbzl','browse');
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202001','婚检基本资料列表可开单','False');
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_ycf_jzjl','add'),('yh01','czy01','sj_ycf_jzjl','edit'),('yh01','czy01','sj_ycf_jzjl','delete');

@@ -1,9 +1,7 @@
 using AppInterFace;
 using BusinessLogic;
 using DataModels;
-using eroGeneral;
 using JDBGeneral;
-using JDBGeneral._3DES;
 using JGeneral;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -521,7 +519,7 @@ namespace App.MarriageExam
                                 {
                                     if (ListRz.Count > 0)
                                     {
-                                        foreach (VisitRecord jzsjrz in ListRz)
+                                        foreach (VisitRecord jzsjrz in ListRz.OfType<VisitRecord>().ToList())
                                         {
                                             ListRz.Add(VisitRecordLogWriter.WrieteRzSql(jzsjrz, currentOperator, "add", "就诊记录提交"));
                                         }
@@ -666,7 +664,7 @@ namespace App.MarriageExam
                                 {
                                     if (ListRz.Count > 0)
                                     {
-                                        foreach (VisitRecord jzsjrz in ListRz)
+                                        foreach (VisitRecord jzsjrz in ListRz.OfType<VisitRecord>().ToList())
                                         {
                                             ListRz.Add(VisitRecordLogWriter.WrieteRzSql(jzsjrz, currentOperator, "add", "就诊记录提交"));
                                         }
@@ -696,11 +694,6 @@ namespace App.MarriageExam
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", js.ToString());
-        }
-
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
     }

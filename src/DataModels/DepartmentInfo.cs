@@ -4,5 +4,6 @@ namespace DataModels
 {
     public class DepartmentInfo
     {
+        public string mc { get; set; }
     }
 }

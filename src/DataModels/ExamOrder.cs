@@ -14,7 +14,7 @@ namespace DataModels
         public DateTime lrsj { get; set; }
         public string process { get; set; }
         public string sjid { get; set; }
-        public string sl { get; set; }
+        public int sl { get; set; }
         public byte xh { get; set; }
         public string yhid { get; set; }
         public string yzdh { get; set; }

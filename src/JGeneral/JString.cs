@@ -86,5 +86,21 @@ namespace JGeneral
         {
             return JsonHelper.SerializeObject(dt);
         }
+
+        /// <summary>
+        /// 孕周/年龄/月龄: lx 为 "nl" 时按出生日期算到 rq 的周岁; text 为显示值, zs 为整数值, bz 为单位
+        /// </summary>
+        public static void GetYzNlYl(string lx, DateTime csrq, DateTime rq, out string text, out int zs, out string bz)
+        {
+            text = string.Empty;
+            zs = 0;
+            bz = string.Empty;
+            if (lx == "nl" && csrq != eroStandComm.DefaultValue.DefaultValueForNullDate)
+            {
+                zs = rq.Year - csrq.Year - (rq.Month < csrq.Month || (rq.Month == csrq.Month && rq.Day < csrq.Day) ? 1 : 0);
+                bz = "岁";
+                text = zs.ToString();
+            }
+        }
     }
 }

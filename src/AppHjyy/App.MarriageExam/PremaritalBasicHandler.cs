@@ -249,7 +249,7 @@ namespace App.MarriageExam
                 ArrayList sqlAddList = new ArrayList();
                 ArrayList ListRz = new ArrayList();
                 string CzCode = JString.boolToCzfs(Isadd);
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_jzjl", CzCode, out strCode, out strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_jzjl", CzCode, ref strCode, ref strMsg))
                 {
 
                     DataModels.VisitRecord czHmModel = new DataModels.VisitRecord();
@@ -456,7 +456,7 @@ namespace App.MarriageExam
             DataModels.VisitRecord czHmModel = BusinessLogic.bSjfybjjzjl.GetModel(currentOperator.yhid, requst["jzid"]);
             if (czHmModel != null)
             {
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_jzjl", "delete", out strCode, out strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_jzjl", "delete", ref strCode, ref strMsg))
                 {
 
                     if (czHmModel.dwid != currentOperator.dwid)
@@ -497,6 +497,8 @@ namespace App.MarriageExam
                     if (string.IsNullOrEmpty(strMsg))
                     {
                         JDBGeneral.DbHelper.ExecuteSqlTran(sqlAddList);
+                        strCode = StatusCode._200;
+                        strMsg = "数据删除成功";
                         Task tsk = new Task(() =>
                         {
                             try

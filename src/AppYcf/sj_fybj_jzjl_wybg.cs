@@ -1,0 +1,20 @@
+using System.Web;
+using DataModels;
+
+namespace AppYcf
+{
+    /// <summary>
+    /// 就诊的外院报告
+    /// </summary>
+    public class sj_fybj_jzjl_wybg
+    {
+        private readonly HttpRequest requst;
+        private readonly loginCzy currentOperator;
+
+        public sj_fybj_jzjl_wybg(HttpRequest res, loginCzy czy)
+        {
+            requst = res;
+            currentOperator = czy;
+        }
+    }
+}

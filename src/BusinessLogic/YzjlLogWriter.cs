@@ -1,0 +1,7 @@
+namespace BusinessLogic
+{
+    [LogTable("sj_fybj_yzjl", "sjid")]
+    public class YzjlLogWriter : LogWriter<YzjlLogWriter>
+    {
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Linq;
+using StandIns;
+using Xunit;
+
+namespace App.MarriageExam.Tests
+{
+    public class VisitOrderTests : TestBase
+    {
+        /// <summary>Saves a couple and the woman's (bsxwv) or man's (bsxwn) examination; returns daid and the person's grid.</summary>
+        private static (string daid, string grid) CoupleWithExam(string table = "sj_hjyy_bsxwv", string jclx = "婚检", string sjid = "ex01")
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            string grid = (string)Scalar("select " + (table == "sj_hjyy_bsxwn" ? "n_grid" : "grid") + " from sj_hjyy_jbzl where daid='" + daid + "'");
+            Sql("insert into " + table + "(sjid,yhid,daid," + (table == "sj_hjyy_bsxwn" ? "n_grid" : "grid") + ",dwid,jclx,jcrq,cjrq,zt) values('" + sjid + "','yh01','" + daid + "','" + grid + "','dw01','" + jclx + "','2024-05-01','2024-05-01',0)");
+            return (daid, grid);
+        }
+
+        private static (string, string)[] Visit(string daid, string grid, params (string, string)[] more)
+        {
+            return new[]
+            {
+                ("daid", daid), ("grid", grid), ("dyb", "sj_hjyy_bsxwv"), ("dybid", "ex01"), ("xm", "李芳"), ("jzkh", "K001"), ("jzlb", "初诊"),
+                ("zssm", "婚前检查"), ("jzrq", DateTime.Now.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss")),
+                ("list", "[{\"yzid\":\"x1\",\"yzmc\":\"血常规\",\"yzfl\":\"化验\"},{\"yzid\":\"x2\",\"yzmc\":\"妇科彩超\",\"yzfl\":\"影像\"}]"),
+            }.Where(a => !more.Any(m => m.Item1 == a.Item1)).Concat(more).ToArray();
+        }
+
+        [Fact]
+        public void WomansHistoryDetailsAndDefaults()
+        {
+            var (daid, grid) = CoupleWithExam();
+            var r = Call("bsxwvHistory", ("grid", grid), ("daid", daid));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal("ex01", (string)r["data"][0]["sjid"]);
+            Assert.Equal("婚检", (string)r["data"][0]["jclx"]);
+
+            r = Call("bsxwvDasy", ("type", "bsxwv_dasy"), ("daid", daid), ("sjid", "ex01"));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal("李芳", (string)r["data"]["dasy"]["xm"]);
+            Assert.Equal(grid, (string)r["data"]["dasy"]["grid"]);
+
+            r = Call("bsxwnMrzRead");
+            Assert.Equal("无", (string)r["data"]["nkjb"]);
+            Assert.Equal("dw01", (string)r["data"]["jcjgid"]);
+            r = Call("bsxwvMrzRead");
+            Assert.Equal("无", (string)r["data"]["fkjb"]);
+            Assert.Equal("czy01", (string)r["data"]["jcysid"]);
+        }
+
+        [Fact]
+        public void VisitSaveOpensItWithItsNumberAndOrdersThenUpdatesIt()
+        {
+            var (daid, grid) = CoupleWithExam();
+            var r = Call("jzjlSaveCallBack", Visit(daid, grid));
+            Assert.Equal("200", (string)r["code"]);
+            string jzid = (string)r["data"]["jzid"];
+            Assert.Equal("202" + DateTime.Now.ToString("yyMMdd") + "0001", (string)r["data"]["jzdh"]);
+            Assert.Equal("荔湾区妇幼保健院", Scalar("select jzyy from sj_fybj_jzjl where jzid='" + jzid + "'"));
+            Assert.Equal("婚检科", Scalar("select jzksmc from sj_fybj_jzjl where jzid='" + jzid + "'"));
+            Assert.Equal(2, Number("select count(*) from sj_fybj_yzjl where jzid='" + jzid + "' and process='待检查'"));
+
+            r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzid", jzid), ("zssm", "复查")).Where(a => a.Item1 != "list").ToArray());
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal(1, Number("select count(*) from sj_fybj_jzjl"));
+            Assert.Equal("复查", Scalar("select zssm from sj_fybj_jzjl where jzid='" + jzid + "'"));
+
+            r = Call("jzjlSaveCallBack", Visit(daid, grid));
+            Assert.Equal("202" + DateTime.Now.ToString("yyMMdd") + "0002", (string)r["data"]["jzdh"]);
+        }
+
+        [Fact]
+        public void VisitSaveChecksRightsAndFields()
+        {
+            var (daid, grid) = CoupleWithExam();
+            var r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzkh", "")));
+            Assert.Equal("就诊卡号不能为空", (string)r["msg"]);
+            r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzrq", DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"))));
+            Assert.Equal("就诊日期不能大于当前日期", (string)r["msg"]);
+            r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzysid", "ry02")));
+            Assert.Equal("非本人就诊数据不能修改", (string)r["msg"]);
+            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李护士','3','区县级','dw01',0)");
+            r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid));
+            Assert.Contains("权限", (string)r["msg"]);
+            Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
+        }
+
+        [Fact]
+        public void DeleteMarksTheVisitAndItsOrdersUnlessAnOrderIsPaid()
+        {
+            var (daid, grid) = CoupleWithExam();
+            string jzid = (string)Call("jzjlSaveCallBack", Visit(daid, grid))["data"]["jzid"];
+            Sql("update sj_fybj_yzjl set process='已缴费' where yzmc='血常规'");
+            var r = Call("jzjlDelete", ("jzid", jzid));
+            Assert.Equal("本次就诊已有医嘱是已缴费,不能删除", (string)r["msg"]);
+            Assert.Equal(0, Number("select zt from sj_fybj_jzjl"));
+
+            Sql("update sj_fybj_yzjl set process='待检查'");
+            r = Call("jzjlDelete", ("jzid", jzid));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal(1, Number("select zt from sj_fybj_jzjl"));
+            Assert.Equal(2, Number("select count(*) from sj_fybj_yzjl where zt=1"));
+
+            Assert.Equal("没有找到对应的就诊记录", (string)Call("jzjlDelete", ("jzid", "none"))["msg"]);
+        }
+
+        [Fact]
+        public void OrderSheetListsLabAndImagingOrdersOfTheVisit()
+        {
+            var (daid, grid) = CoupleWithExam();
+            string jzid = (string)Call("jzjlSaveCallBack", Visit(daid, grid))["data"]["jzid"];
+            Sql("insert into vw_fybj_yzjl_sqd_hjyy(yhid,jzid,yzfl,xh,mc,jcdd,bzsm) values('yh01','" + jzid + "','化验',1,'血常规','',''),('yh01','" + jzid + "','化验',2,'尿常规','',''),"
+                + "('yh01','" + jzid + "','影像',1,'妇科彩超','B超室','憋尿')");
+            var r = Call("yzPrintView", ("type", "bsxwv"), ("daid", daid));
+            Assert.Equal("200", (string)r["code"]);
+            var lab = r["data"].First(x => (string)x["type"] == "化验");
+            Assert.Equal("血常规，尿常规", (string)lab["sqxm"]);
+            Assert.Equal("李芳", (string)lab["xm"]);
+            Assert.Equal("女", (string)lab["xb"]);
+            var img = r["data"].First(x => (string)x["type"] == "影像");
+            Assert.Equal("妇科彩超申请单", (string)img["title"]);
+            Assert.Equal("检查地点：B超室|憋尿", (string)img["wxts"]);
+
+            Assert.Equal("没有找到对应的就诊信息", (string)Call("yzPrintView", ("type", "bsxwn"), ("daid", daid))["msg"]);
+        }
+
+        [Fact]
+        public void OrdersSentToTheHisOpenAVisitWithItsIds()
+        {
+            var (daid, grid) = CoupleWithExam();
+            var r = Call("SubmitExamOrders", ("lb", "hjv"), ("daid", daid), ("grid", grid));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal("开单成功", (string)r["msg"]);
+            string patientId = (string)Scalar("select patientid from sj_fybj_jzjl where dybid='ex01' and dyb='sj_hjyy_bsxwv' and grid='" + grid + "'");
+            string ghid = (string)Scalar("select ghid from sj_fybj_jzjl");
+            lock (HisStandIn.Orders)
+            {
+                var sent = HisStandIn.Orders.Single(o => (string)o["ghid"] == ghid);
+                Assert.Equal("440103199001011234", (string)sent["idCardNo"]);
+                Assert.Equal(patientId, (string)sent["patientId"]);
+            }
+            Assert.Equal(7, Number("select count(*) from sj_fybj_yzjl where yzid='" + grid + "' and yzfl='化验'"));
+        }
+
+        [Fact]
+        public void OrdersOfTheHospitalWithItsOwnHisKeepTheOrdersItAnswers()
+        {
+            var (daid, grid) = CoupleWithExam("sj_hjyy_bsxwn", "孕优");
+            Sql("insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,sjdwid,zt) values('522228','dw01','县妇幼保健院','522228000000','',0)");
+            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy09','522228','ry01','张医生','3','区县级','dw01',0)");
+            Sql("update sj_hjyy_jbzl set yhid='522228'");
+            var r = CallAs("czy09", "SubmitExamOrders", ("lb", "yyn"), ("daid", daid), ("n_grid", grid));
+            Assert.Equal("200", (string)r["code"]);
+            string jzid = (string)r["data"]["jzid"];
+            Assert.Equal(jzid, Scalar("select jzid from sj_fybj_jzjl where dyb='sj_hjyy_bsxwn' and dybid='ex01' and yhid='522228'"));
+            Assert.Equal((string)r["data"]["ghid"], Scalar("select ghid from sj_fybj_jzjl"));
+            Assert.Equal(3, Number("select count(*) from sj_fybj_yzjl where jzid='" + jzid + "'"));
+        }
+
+        [Fact]
+        public void AnErrorFromTheHisOrAMissingRecordLeavesNoVisit()
+        {
+            var (daid, grid) = CoupleWithExam();
+            Sql("update sj_hjyy_jbzl set sfz_hm=''");
+            var r = Call("SubmitExamOrders", ("lb", "hjv"), ("daid", daid), ("grid", grid));
+            Assert.Equal("400", (string)r["code"]);
+            Assert.Equal("病人姓名或身份证号为空", (string)r["msg"]);
+
+            r = Call("SubmitExamOrders", ("lb", "hjn"), ("daid", daid), ("n_grid", "none"));
+            Assert.Equal("病人姓名或身份证号为空", (string)r["msg"]);
+            Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
+        }
+    }
+}
