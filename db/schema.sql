@@ -1198,3 +1198,52 @@ create table dm_xtgl_his_link (
     zt tinyint,
     primary key (yhid, dwid, dyb, dybid)
 );
+
+create table dm_xtgl_fybj_sqd (
+    bz varchar(500),
+    dwid varchar(500),
+    mc varchar(500),
+    mkid varchar(500),
+    sqdid varchar(500) not null,
+    xmmc varchar(500),
+    yhid varchar(500) not null,
+    zt tinyint,
+    primary key (yhid, sqdid)
+);
+
+create table sj_fybj_sqd (
+    yhid varchar(500) not null,
+    sqdid varchar(500) not null,
+    sqdh varchar(500),
+    dwid varchar(500),
+    mkid varchar(500),
+    mbid varchar(500),
+    mc varchar(500),
+    sqlx varchar(500),
+    grid varchar(500),
+    daid varchar(500),
+    dyb varchar(500),
+    dybid varchar(500),
+    jdrq datetime,
+    sqys varchar(500),
+    sqysid varchar(500),
+    sqrq datetime,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, sqdid)
+);
+
+create table sj_fybj_sqd_mx (
+    yhid varchar(500) not null,
+    mxid varchar(500) not null,
+    sqdid varchar(500),
+    sqdh varchar(500),
+    dwid varchar(500),
+    xh int,
+    xmmc varchar(500),
+    zh int,
+    xz bit,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, mxid)
+);

@@ -18,3 +18,8 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy01','sj_hjyy_jbz
 insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202001','婚检基本资料列表可开单','False');
 insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_ycf_jzjl','add'),('yh01','czy01','sj_ycf_jzjl','edit'),('yh01','czy01','sj_ycf_jzjl','delete');
+insert into dm_xtgl_fybj_sqd(yhid,sqdid,dwid,mkid,bz,mc,xmmc,zt) values
+ ('yh01','sqd01','dw01','202','婚检申请单-男','婚前医学检查申请单(男)','血常规,尿常规,肝功能,梅毒筛查,HIV筛查,胸部透视',0),
+ ('yh01','sqd02','dw01','202','婚检申请单-女','婚前医学检查申请单(女)','血常规,尿常规,肝功能,梅毒筛查,HIV筛查,白带常规,妇科彩超',0),
+ ('yh01','sqd03','dw01','202','孕前优生-男','孕前优生健康检查申请单(男)','血型,血常规,尿常规,肝功能,肾功能,乙肝五项,梅毒筛查',0),
+ ('yh01','sqd04','dw01','202','孕前优生-女','孕前优生健康检查申请单(女)','血型,血常规,尿常规,阴道分泌物,肝功能,肾功能,甲状腺功能,TORCH筛查,妇科B超',0);
