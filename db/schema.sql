@@ -295,6 +295,10 @@ create table dm_xtgl_fxyszd_lb (
     zdlbid varchar(500) not null,
     yhid varchar(50) not null,
     zt tinyint,
+    mkid varchar(50),
+    mc varchar(500),
+    yz bit,
+    zdlbid_f varchar(500),
     primary key (yhid, zdlbid)
 );
 
@@ -423,7 +427,7 @@ create table sj_gtb_hqbj (
     scrq datetime,
     sd bit,
     sjid varchar(500) not null,
-    sjjb varchar(500),
+    sjjb int,
     sjjbmc varchar(500),
     tb_ysc bit,
     tbdw varchar(500),
@@ -431,6 +435,31 @@ create table sj_gtb_hqbj (
     xzdqid varchar(500),
     yhid varchar(500) not null,
     zt tinyint,
+    e1 int,
+    e2 int,
+    e3 int,
+    e4 int,
+    e5 int,
+    e6 int,
+    e7 int,
+    e8 int,
+    e9 int,
+    e10 int,
+    e11 int,
+    e12 int,
+    e13 int,
+    e14 int,
+    e15 int,
+    e16 int,
+    e17 int,
+    e18 int,
+    e19 int,
+    e20 int,
+    e21 int,
+    e22 int,
+    e23 int,
+    e24 int,
+    lx varchar(500),
     primary key (yhid, sjid)
 );
 
@@ -465,6 +494,8 @@ create table sj_gtb_yqys (
     yf int,
     yhid varchar(500) not null,
     zt tinyint,
+    fwjg_xiang_dqid varchar(500),
+    hjlx varchar(500),
     primary key (yhid, sjid)
 );
 
@@ -987,9 +1018,9 @@ create table sj_hjyy_tjfxyw (
     lx varchar(500),
     sjid varchar(500) not null,
     xb varchar(500),
-    yc varchar(500),
+    yc bit,
     yhid varchar(500) not null,
-    zc varchar(500),
+    zc bit,
     zt tinyint,
     primary key (yhid, sjid)
 );
@@ -1122,7 +1153,7 @@ create table sj_ycf_ck_qxedj_mx (
 create table sj_ycf_ck_xsedj (
     ckid varchar(500),
     csjj varchar(500),
-    csqx varchar(500),
+    csqx bit,
     cssj varchar(500),
     csyz varchar(500),
     etid varchar(500) not null,
@@ -1134,9 +1165,30 @@ create table sj_ycf_ck_xsedj (
     xm varchar(500),
     yhid varchar(50) not null,
     zt tinyint,
+    jkzk varchar(500),
+    sc varchar(500),
     primary key (yhid, etid)
 );
 
+create table sj_ycf_ck_qxedj (
+    ckid varchar(500),
+    dwid varchar(500),
+    etid varchar(500) not null,
+    jxqzsj datetime,
+    last_modified datetime,
+    tbjgid varchar(500),
+    tbjgmc varchar(500),
+    tbrq datetime,
+    tbys varchar(500),
+    tbysid varchar(500),
+    xb varchar(500),
+    xm varchar(500),
+    yhid varchar(500) not null,
+    zdyj varchar(500),
+    zdyj_qt varchar(500),
+    zt tinyint,
+    primary key (yhid, etid)
+);
 
 -- HIS registrations of the day, copied in as the HIS lists them (no key: each listing is appended)
 create table sj_his_HjyyGhxx (
@@ -1155,6 +1207,7 @@ create table sj_his_HjyyGhxx (
     WorkPlaceName varchar(500),
     RegisterTime datetime
 );
+
 create table sj_fybj_yzjl (
     dwid varchar(500),
     dy bit,
@@ -1246,4 +1299,138 @@ create table sj_fybj_sqd_mx (
     zt tinyint,
     last_modified datetime,
     primary key (yhid, mxid)
+);
+
+create table sj_fybj_yzjl_yxjc (
+    dwid varchar(500),
+    img bit,
+    jglx varchar(500),
+    jzid varchar(500) not null,
+    last_modified datetime,
+    shsj datetime,
+    shys varchar(500),
+    shysid varchar(500),
+    xh tinyint,
+    yhid varchar(500) not null,
+    yxid varchar(500),
+    yxjg varchar(500),
+    yxlr varchar(500),
+    yzid varchar(500) not null,
+    zt tinyint,
+    zxsj datetime,
+    zxys varchar(500),
+    zxysid varchar(500),
+    yxjl varchar(500),
+    primary key (yhid, jzid, yzid)
+);
+
+create table sj_ycf_ck_fmdj (
+    fmfs varchar(500),
+    fmyz varchar(500),
+    ckid varchar(500) not null,
+    yhid varchar(500) not null,
+    zt tinyint,
+    fmid varchar(500),
+    primary key (yhid, ckid)
+);
+
+create table sj_fybj_yzjl_hyjc (
+    jzid varchar(500) not null,
+    hyjg varchar(500),
+    zt tinyint,
+    primary key (jzid)
+);
+
+-- the lab results of a visit's orders (filled by the lab interface)
+create table vw_fybj_jzjl_hyjg (
+    yhid varchar(500) not null,
+    daid varchar(500),
+    jzid varchar(500) not null,
+    ywsx varchar(500) not null,
+    jzrq datetime,
+    jg varchar(500),
+    primary key (yhid, jzid, ywsx)
+);
+
+-- the hospital LIS's results view (in the HIS database)
+create table vw_hjyy_LisData_jg (
+    sqdh varchar(500) not null,
+    ywsx varchar(500) not null,
+    sqrq datetime not null,
+    result varchar(500),
+    primary key (sqdh, ywsx, sqrq)
+);
+
+create view vw_fybj_yzjl_bgd as select yhid,jzid,yzid,yzfl,yzmc,process from sj_fybj_yzjl where zt=0;
+
+create table vw_fybj_yzjl_hyjg (
+    yzid varchar(500) not null,
+    xmmc varchar(500) not null,
+    jg varchar(500),
+    dw varchar(500),
+    ckz varchar(500),
+    yhid varchar(500) not null,
+    primary key (yhid, yzid, xmmc)
+);
+
+create table dm_xtgl_yzdm_mx (
+    yzid varchar(500) not null,
+    xh tinyint not null,
+    xmmc varchar(500),
+    dw varchar(500),
+    ckz varchar(500),
+    yhid varchar(500) not null,
+    primary key (yhid, yzid, xh)
+);
+
+create table sj_fybj_yzjl_yxjc_yx (
+    img text,
+    yhid varchar(500) not null,
+    yxid varchar(500) not null,
+    xh tinyint not null,
+    primary key (yhid, yxid, xh)
+);
+
+create table sj_ycf_jbzl (
+    ar_csrq datetime,
+    ar_lxdh varchar(500),
+    ar_sfzhm varchar(500),
+    ar_xm varchar(500),
+    chxydz_arrdqid varchar(500),
+    dyb varchar(500),
+    dybid varchar(500),
+    fmrq datetime,
+    grid varchar(500),
+    hyzk varchar(500),
+    jdrq datetime,
+    lxdh varchar(500),
+    mcyj datetime,
+    ycfid varchar(500) not null,
+    yhid varchar(500) not null,
+    sfz_hm varchar(500),
+    dwid varchar(500),
+    cjczyid varchar(500),
+    cjczyxm varchar(500),
+    cjrq datetime,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, ycfid)
+);
+
+create table dm_xtgl_sjzd_lb (
+    yhid varchar(500) not null,
+    zdlbid varchar(500) not null,
+    zdlbid_f varchar(500),
+    mc varchar(500),
+    zt tinyint,
+    primary key (yhid, zdlbid)
+);
+
+create table dm_xtgl_sjzd_xm (
+    yhid varchar(500) not null,
+    zdxmid varchar(500) not null,
+    zdlbid varchar(500),
+    mc varchar(500),
+    zt tinyint,
+    primary key (yhid, zdxmid)
 );

@@ -23,3 +23,35 @@ insert into dm_xtgl_fybj_sqd(yhid,sqdid,dwid,mkid,bz,mc,xmmc,zt) values
  ('yh01','sqd02','dw01','202','婚检申请单-女','婚前医学检查申请单(女)','血常规,尿常规,肝功能,梅毒筛查,HIV筛查,白带常规,妇科彩超',0),
  ('yh01','sqd03','dw01','202','孕前优生-男','孕前优生健康检查申请单(男)','血型,血常规,尿常规,肝功能,肾功能,乙肝五项,梅毒筛查',0),
  ('yh01','sqd04','dw01','202','孕前优生-女','孕前优生健康检查申请单(女)','血型,血常规,尿常规,阴道分泌物,肝功能,肾功能,甲状腺功能,TORCH筛查,妇科B超',0);
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_hjyy_bsxwv','add'),('yh01','czy01','sj_hjyy_bsxwv','edit'),('yh01','czy01','sj_hjyy_bsxwv','delete'),('yh01','czy01','sj_hjyy_jbzl','print');
+insert into dm_xtgl_xtsz(yhid,xtszid,mc,dqz) values('yh01','202004','是否使用HIS系统','False');
+-- Risk-factor dictionary categories (婚检孕优 -> 男/女 -> the items' categories), and the rights on the
+-- defect registration and the dictionaries.
+insert into dm_xtgl_fxyszd_lb(yhid,zdlbid,zdlbid_f,mkid,mc,lb,fzlb,bzjb,yz,sd,zt) values
+ ('yh01','01','-1','202','婚检孕优','婚检孕优','hjyy','1',0,1,0),
+ ('yh01','011','01','202','男性','男性','hjyy','1',0,1,0),
+ ('yh01','012','01','202','女性','女性','hjyy','1',0,1,0),
+ ('yh01','01101','011','202','男性病史询问','病史询问','hjyy','1',1,0,0),
+ ('yh01','01102','011','202','男性体格检查','体格检查','hjyy','1',1,0,0),
+ ('yh01','01201','012','202','女性病史询问','病史询问','hjyy','1',1,0,0),
+ ('yh01','01202','012','202','女性体格检查','体格检查','hjyy','1',1,0,0);
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01',t.bm,t.czfs from (
+ select 'sj_hjyy_jbzl' as bm,'browse' as czfs union all select 'sj_ycf_ck_qxedj','add' union all select 'sj_ycf_ck_qxedj','edit' union all select 'sj_ycf_ck_qxedj','delete'
+ union all select 'dm_xtgl_fxyszd','add' union all select 'dm_xtgl_fxyszd','edit' union all select 'dm_xtgl_fxyszd','delete'
+ union all select 'dm_xtgl_fxyszd_xm','add' union all select 'dm_xtgl_fxyszd_xm','edit' union all select 'dm_xtgl_fxyszd_xm','delete'
+ union all select 'dm_xtgl_fxyszd_xm_mx','add' union all select 'dm_xtgl_fxyszd_xm_mx','edit' union all select 'dm_xtgl_fxyszd_xm_mx','delete'
+ union all select 'dm_xtgl_jkzd','add' union all select 'dm_xtgl_jkzd','edit' union all select 'dm_xtgl_jkzd','delete') t
+ where not exists (select 1 from dm_xtgl_czyqx q where q.yhid='yh01' and q.czyid='czy01' and q.bm=t.bm and q.czfs=t.czfs);
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_hjyy_bsxwn','add'),('yh01','czy01','sj_hjyy_bsxwn','edit'),('yh01','czy01','sj_hjyy_bsxwn','delete');
+
+-- assessment report, early-pregnancy follow-up and pregnancy outcome
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_hjyy_pgbg','browse'),('yh01','czy01','sj_hjyy_pgbg','delete'),
+ ('yh01','czy01','sj_hjyy_zysfdj','browse'),('yh01','czy01','sj_hjyy_zysfdj','add'),('yh01','czy01','sj_hjyy_zysfdj','edit'),('yh01','czy01','sj_hjyy_zysfdj','delete'),
+ ('yh01','czy01','sj_hjyy_rsjjdj','browse');
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsxwv','add' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_bsxwv' and czfs='add');
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsxwv','edit' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_bsxwv' and czfs='edit');
+insert into dm_xtgl_sjzd_lb(yhid,zdlbid,zdlbid_f,mc,zt) values('yh01','010601','0106','神经管缺陷',0),('yh01','010602','0106','先天性心脏病',0);
+insert into dm_xtgl_sjzd_xm(yhid,zdxmid,zdlbid,mc,zt) values('yh01','01060101','010601','无脑畸形',0),('yh01','01060102','010601','脊柱裂',0),('yh01','01060201','010602','室间隔缺损',0);

@@ -281,11 +281,6 @@ namespace App.MarriageExam
 
         }
 
-        private static string EscapeSqlLiteral(string value)
-        {
-            return (value ?? string.Empty).Replace("'", "''");
-        }
-
         private static bool IsSafeSortName(string value)
         {
             return !string.IsNullOrEmpty(value) && Regex.IsMatch(value, @"^[A-Za-z_][A-Za-z0-9_\.]*$");
