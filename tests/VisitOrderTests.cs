@@ -11,9 +11,19 @@ namespace App.MarriageExam.Tests
         private static (string daid, string grid) CoupleWithExam(string table = "sj_hjyy_bsxwv", string jclx = "婚检", string sjid = "ex01")
         {
             string daid = BasicRecordTests.SaveCouple();
-            string grid = (string)Scalar("select " + (table == "sj_hjyy_bsxwn" ? "n_grid" : "grid") + " from sj_hjyy_jbzl where daid='" + daid + "'");
-            Sql("insert into " + table + "(sjid,yhid,daid," + (table == "sj_hjyy_bsxwn" ? "n_grid" : "grid") + ",dwid,jclx,jcrq,cjrq,zt) values('" + sjid + "','yh01','" + daid + "','" + grid + "','dw01','" + jclx + "','2024-05-01','2024-05-01',0)");
-            return (daid, grid);
+            Exam(table, daid, jclx, sjid);
+            return (daid, Grid(daid, table == "sj_hjyy_bsxwn" ? "n_grid" : "grid"));
+        }
+
+        private static string Grid(string daid, string col)
+        {
+            return (string)Scalar("select " + col + " from sj_hjyy_jbzl where daid='" + daid + "'");
+        }
+
+        private static void Exam(string table, string daid, string jclx, string sjid)
+        {
+            string col = table == "sj_hjyy_bsxwn" ? "n_grid" : "grid";
+            Sql("insert into " + table + "(sjid,yhid,daid," + col + ",dwid,jclx,jcrq,cjrq,zt) values('" + sjid + "','yh01','" + daid + "','" + Grid(daid, col) + "','dw01','" + jclx + "','2024-05-01','2024-05-01',0)");
         }
 
         private static (string, string)[] Visit(string daid, string grid, params (string, string)[] more)
@@ -169,6 +179,62 @@ namespace App.MarriageExam.Tests
             r = Call("SubmitExamOrders", ("lb", "hjn"), ("daid", daid), ("n_grid", "none"));
             Assert.Equal("病人姓名或身份证号为空", (string)r["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
+        }
+
+        [Fact]
+        public void ApplicationFormsAreOpenedSavedAndPrinted()
+        {
+            var (daid, grid) = CoupleWithExam();
+            Exam("sj_hjyy_bsxwn", daid, "婚检", "exn1");
+            string ngrid = Grid(daid, "n_grid");
+            var r = Call("InitApplication", ("sqlx", "hjSqd"), ("daid", daid), ("grid", grid), ("n_grid", ngrid));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal("女方婚检申请单数据提交成功", (string)r["msg"]);
+            Assert.Equal("202" + DateTime.Now.ToString("yyMMdd") + "0001", (string)r["data"][0]["sqdh"]);
+            Assert.Equal(new[] { "exn1", "ex01" }, r["data"].Select(f => (string)f["dybid"]));
+            Assert.Equal(6, r["data"][0]["mxList"].Count());
+            Call("InitApplication", ("sqlx", "hjSqd"), ("daid", daid), ("grid", grid), ("n_grid", ngrid));
+            Assert.Equal(2, Number("select count(*) from sj_fybj_sqd"));
+
+            string sqdData = "[{\"grid\":\"" + ngrid + "\",\"mxList\":[{\"xmmc\":\"胸部透视\",\"xz\":0},{\"xmmc\":\"精液常规\",\"zh\":9}]}]";
+            r = Call("SaveApplication", ("sqlx", "hjSqd"), ("daid", daid), ("grid", grid), ("n_grid", ngrid), ("sqdData", sqdData));
+            Assert.Equal("男方婚检申请单数据提交成功", (string)r["msg"]);
+            Assert.Equal(7, Number("select count(*) from sj_fybj_sqd_mx where sqdh='" + (string)r["data"][0]["sqdh"] + "'"));
+
+            Sql("insert into dm_xtgl_xtsz_local(yhid,dwid,xtszid,dqz) values('yh01','dw01','202002','True')");
+            r = Call("PrintApplication", ("dylx", "hjSqdPrint"), ("daid", daid), ("grid", grid), ("n_grid", ngrid));
+            Assert.Equal("200", (string)r["code"]);
+            var man = r["data"][0];
+            Assert.Equal(Scalar("select n_dabh from sj_hjyy_jbzl"), (string)man["dabh"]);
+            Assert.DoesNotContain("胸部透视", man["mxList"].Select(m => (string)m["xmmc"]));
+            Assert.Contains("精液常规", man["mxList"].Select(m => (string)m["xmmc"]));
+            Assert.Equal(6, (int)man["groupNumber"]);
+        }
+
+        [Fact]
+        public void ApplicationFormsNeedTheExaminations()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            var args = new[] { ("daid", daid), ("grid", Grid(daid, "grid")), ("n_grid", Grid(daid, "n_grid")) };
+            var r = Call("InitApplication", args.Append(("sqlx", "hjSqd")).ToArray());
+            Assert.Equal("400", (string)r["code"]);
+            Assert.Equal("女方还未录入婚检病史基础信息，不能开单!", (string)r["msg"]);
+            Assert.Equal("女方没有对应的体检信息不能打印！", (string)Call("PrintApplication", args.Append(("dylx", "yySqdPrint")).ToArray())["msg"]);
+            Assert.Equal(0, Number("select count(*) from sj_fybj_sqd"));
+            Assert.Equal("未找到对应的数据", (string)Call("SaveApplication", ("sqlx", "hjSqd"), ("daid", "none"))["msg"]);
+        }
+
+        [Fact]
+        public void ReportSheetOfAVisitHoldsItsLabAndImagingOrders()
+        {
+            var (daid, grid) = CoupleWithExam();
+            string jzid = (string)Call("jzjlSaveCallBack", Visit(daid, grid))["data"]["jzid"];
+            var r = Call("yzBgdPrintView", ("daid", daid), ("jzid", jzid), ("jzkh", "K001"), ("type", "bsxwv"));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal("血常规", (string)r["data"]["hyjc"][0]["title"]);
+            Assert.Equal("李芳", (string)r["data"]["hyjc"][0]["xm"]);
+            Assert.Equal("妇科彩超", (string)r["data"]["yxjc"][0]["title"]);
+            Assert.Equal("婚检科", (string)r["data"]["yxjc"][0]["jzksmc"]);
         }
     }
 }

@@ -6,11 +6,6 @@ namespace App.MarriageExam
 {
   public partial class PremaritalBasicHandler : AppInterFace.BzInterFace
   {
-    private static string EscapeSqlLiteral(string value)
-    {
-      return value == null ? null : value.Replace("'", "''");
-    }
-
     // 孕检保孕通-申请单
     public string InitApplication()
     {
