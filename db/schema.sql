@@ -1230,6 +1230,77 @@ create table sj_fybj_yzjl (
     primary key (yhid, sjid)
 );
 
+create view vw_fybj_yzjl as select * from sj_fybj_yzjl where zt=0;
+
+create table vw_fybj_yzjl_sqd_hjyy (
+    yhid varchar(500),
+    jzid varchar(500),
+    yzfl varchar(500),
+    xh tinyint,
+    mc varchar(500),
+    jcdd varchar(500),
+    bzsm varchar(500)
+);
+
+create table dm_xtgl_his_link (
+    yhid varchar(500) not null,
+    dwid varchar(500) not null,
+    dyb varchar(500) not null,
+    dybid varchar(500) not null,
+    link_id varchar(500),
+    zt tinyint,
+    primary key (yhid, dwid, dyb, dybid)
+);
+
+create table dm_xtgl_fybj_sqd (
+    bz varchar(500),
+    dwid varchar(500),
+    mc varchar(500),
+    mkid varchar(500),
+    sqdid varchar(500) not null,
+    xmmc varchar(500),
+    yhid varchar(500) not null,
+    zt tinyint,
+    primary key (yhid, sqdid)
+);
+
+create table sj_fybj_sqd (
+    yhid varchar(500) not null,
+    sqdid varchar(500) not null,
+    sqdh varchar(500),
+    dwid varchar(500),
+    mkid varchar(500),
+    mbid varchar(500),
+    mc varchar(500),
+    sqlx varchar(500),
+    grid varchar(500),
+    daid varchar(500),
+    dyb varchar(500),
+    dybid varchar(500),
+    jdrq datetime,
+    sqys varchar(500),
+    sqysid varchar(500),
+    sqrq datetime,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, sqdid)
+);
+
+create table sj_fybj_sqd_mx (
+    yhid varchar(500) not null,
+    mxid varchar(500) not null,
+    sqdid varchar(500),
+    sqdh varchar(500),
+    dwid varchar(500),
+    xh int,
+    xmmc varchar(500),
+    zh int,
+    xz bit,
+    zt tinyint,
+    last_modified datetime,
+    primary key (yhid, mxid)
+);
+
 create table sj_fybj_yzjl_yxjc (
     dwid varchar(500),
     img bit,
