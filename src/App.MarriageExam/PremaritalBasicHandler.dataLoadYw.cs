@@ -35,9 +35,9 @@ namespace App.MarriageExam
                     msg = "上传失败:" + e.Message;
                 }
                 sqlList.Add("insert into " + DbHelper._FN + ".dbo.rz_yqys_unload(rzid,yhid,daid,lx,dxlb,fsnr,fhnr,msg,czyid,czsj,zt) values("
-                    + SqlValue.Literal(JImportData.GetTableid(currentOperator.dwid)) + "," + SqlValue.Literal(currentOperator.yhid) + "," + SqlValue.Literal(daid) + ","
-                    + SqlValue.Literal(type) + "," + SqlValue.Literal(Convert.ToString(dr["dxlb"])) + "," + SqlValue.Literal(data.ToString()) + ","
-                    + SqlValue.Literal(answer) + "," + SqlValue.Literal(msg) + "," + SqlValue.Literal(currentOperator.czyid) + "," + SqlValue.Literal(DateTime.Now) + ",0)");
+                    + JDBGeneral.SqlValue.Literal(JImportData.GetTableid(currentOperator.dwid)) + "," + JDBGeneral.SqlValue.Literal(currentOperator.yhid) + "," + JDBGeneral.SqlValue.Literal(daid) + ","
+                    + JDBGeneral.SqlValue.Literal(type) + "," + JDBGeneral.SqlValue.Literal(Convert.ToString(dr["dxlb"])) + "," + JDBGeneral.SqlValue.Literal(data.ToString()) + ","
+                    + JDBGeneral.SqlValue.Literal(answer) + "," + JDBGeneral.SqlValue.Literal(msg) + "," + JDBGeneral.SqlValue.Literal(currentOperator.czyid) + "," + JDBGeneral.SqlValue.Literal(DateTime.Now) + ",0)");
             }
             if (sqlList.Count > 0)
             {
