@@ -26,7 +26,7 @@ namespace AppInterFace
         {
             string method = request["method"];
             MethodInfo m = string.IsNullOrEmpty(method) ? null : typeof(PremaritalBasicHandler).GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
-            if (m == null || (m.ReturnType != typeof(string) && !m.IsStatic))
+            if (m == null || (m.IsStatic ? m.GetParameters().Length != 1 || m.GetParameters()[0].ParameterType != typeof(HttpRequest) : m.ReturnType != typeof(string) || m.GetParameters().Length > 0))
             {
                 return JString.CallBackCode(StatusCode._400, "没有方法" + method, "data", "");
             }
