@@ -227,6 +227,7 @@ create table dm_xtgl_xzdq (
     cun varchar(500),
     dqfhmc varchar(500),
     dqid varchar(500) not null,
+    dqmc varchar(500),
     sheng varchar(500),
     shi varchar(500),
     xian varchar(500),

@@ -56,3 +56,5 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsx
 insert into dm_xtgl_sjzd_lb(yhid,zdlbid,zdlbid_f,mc,zt) values('yh01','010601','0106','神经管缺陷',0),('yh01','010602','0106','先天性心脏病',0);
 insert into dm_xtgl_sjzd_xm(yhid,zdxmid,zdlbid,mc,zt) values('yh01','01060101','010601','无脑畸形',0),('yh01','01060102','010601','脊柱裂',0),('yh01','01060201','010602','室间隔缺损',0);
 insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_jbzl','browse' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_jbzl' and czfs='browse');
+-- the regions' own names (the print's yearly count per region reads them)
+update dm_xtgl_xzdq set dqmc=case dqid when '440000000000' then '广东省' when '440100000000' then '广州市' when '440103000000' then '荔湾区' when '440103001000' then '沙面街道' end where yhid='yh01' and dqmc is null;

@@ -1,0 +1,9 @@
+using DataModels;
+
+namespace BusinessLogic
+{
+    [DbTable("_FN", "sj_ycf_ck_fmdj", "yhid", "ckid")]
+    public class bSjycfckfmdj : DbTable<ScreeningFamilyRecord, bSjycfckfmdj>
+    {
+    }
+}
