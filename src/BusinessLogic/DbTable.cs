@@ -69,6 +69,14 @@ namespace BusinessLogic
             return "update " + Info.FullName + " set " + string.Join(",", Fields.Where(p => !Info.Keys.Contains(p.Name)).Select(p => p.Name + "=" + SqlValue.Literal(p.GetValue(model)))) + " where " + KeyWhere(model);
         }
 
+        /// <summary>
+        /// 已存在则修改, 否则新增
+        /// </summary>
+        public static string InsertUpdateSqlForValue(T model)
+        {
+            return GetModel(Info.Keys.Select(k => Convert.ToString(typeof(T).GetProperty(k).GetValue(model))).ToArray()) == null ? AddSql(model) : UpdateSql(model);
+        }
+
         public static bool Add(T model)
         {
             return DbHelper.ExecuteSql(AddSql(model)) > 0;
