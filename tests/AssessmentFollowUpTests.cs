@@ -193,7 +193,7 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
-        public void ExamReportObjectHoldsTheLabAndImagingOrdersOfAVisit()
+        public void ReportSheetShowsLabResultsPendingItemsAndImages()
         {
             string daid = BasicRecordTests.SaveCouple();
             Sql("insert into sj_fybj_yzjl(yhid,sjid,yzid,jzid,yzfl,yzmc,process,xh,zt) values('yh01','s1','yz1','jz1','化验','血常规','已完成',1,0),('yh01','s2','yz2','jz1','化验','尿常规','未完成',2,0),('yh01','s3','yz3','jz1','影像','B超','已完成',3,0);" +
@@ -201,9 +201,7 @@ namespace App.MarriageExam.Tests
                 "insert into dm_xtgl_yzdm_mx(yhid,yzid,xh,xmmc) values('yh01','yz2',1,'尿蛋白');" +
                 "insert into sj_fybj_yzjl_yxjc(yhid,yxid,yzid,jzid,yxlr,yxjg,img,zt) values('yh01','yx1','yz3','jz1','子宫附件未见异常','正常',1,0);" +
                 "insert into sj_fybj_yzjl_yxjc_yx(yhid,yxid,xh,img) values('yh01','yx1',1,'http://img/1.jpg')");
-            var request = new System.Web.HttpRequest("", "http://localhost/PremaritalBasicHandler.ashx", "czyid=czy01&czyksid=ks01");
-            var handler = new PremaritalBasicHandler(request, null);
-            JObject r = handler.BuildExamReportObject(BusinessLogic.bSjhjyyjbzl.GetModel("yh01", daid), null, "jz1", "K001", "bsxwv");
+            JObject r = (JObject)Call("yzBgdPrintView", ("daid", daid), ("jzid", "jz1"), ("jzkh", "K001"), ("type", "bsxwv"))["data"];
             Assert.Equal(new[] { "血红蛋白", "尿蛋白" }, r["hyjc"].Select(x => (string)x["dataSource"][0]["xmmc"]).ToArray());
             Assert.Equal("李芳", (string)r["hyjc"][0]["xm"]);
             Assert.Equal("婚检科", (string)r["hyjc"][0]["jzksmc"]);

@@ -65,7 +65,7 @@ namespace App.MarriageExam.Tests
             Sql("insert into sj_fybj_yzjl(yhid,sjid,yzid,jzid,yzmc,zt) values('yh01','sj1','yz1','jz1','血常规',0)");
             Sql("insert into sj_fybj_yzjl_hyjc(jzid,hyjg,zt) values('jz1','异常',0)");
 
-            string body = Raw(("method", "yzjlWriteBack"), ("yhid", "yh01"), ("dwid", "dw01"), ("dwmc", "荔湾区妇幼保健院"), ("jzjlList", "[{\"jzid\":\"jz1\",\"dybid\":\"" + daid + "\"}]"));
+            string body = Send("czy01", "yzjlWriteBack", ("yhid", "yh01"), ("dwid", "dw01"), ("dwmc", "荔湾区妇幼保健院"), ("jzjlList", "[{\"jzid\":\"jz1\",\"dybid\":\"" + daid + "\"}]"));
             Assert.Equal("", body);
             Assert.Equal("阳性", Scalar("select hivscjg from sj_hjyy_bsxwv"));
             Assert.Equal("阴性", Scalar("select gxtigm from sj_hjyy_bsxwv"));
@@ -111,14 +111,6 @@ namespace App.MarriageExam.Tests
             Sql("delete from dm_xtgl_xtsz_local; delete from dm_xtgl_xtsz where xtszid='202004'");
             r = Call("getXtsz");
             Assert.Equal("400", (string)r["code"]);
-        }
-
-        private static string Raw(params (string, string)[] args)
-        {
-            string query = string.Join("&", args.Select(a => a.Item1 + "=" + HttpUtility.UrlEncode(a.Item2)));
-            StringWriter writer = new StringWriter();
-            new BzHandler().ProcessRequest(new HttpContext(new HttpRequest("", "http://localhost/PremaritalBasicHandler.ashx", query), new HttpResponse(writer)));
-            return writer.ToString();
         }
     }
 }

@@ -89,11 +89,17 @@ namespace App.MarriageExam.Tests
 
         protected static JObject CallAs(string czyid, string method, params (string, string)[] args)
         {
+            return JObject.Parse(Send(czyid, method, args));
+        }
+
+        /// <summary>What the start class writes for the request.</summary>
+        protected static string Send(string czyid, string method, params (string, string)[] args)
+        {
             string query = "method=" + method + "&czyid=" + czyid + "&czyksid=ks01" + string.Concat(args.Select(a => "&" + a.Item1 + "=" + HttpUtility.UrlEncode(a.Item2)));
             StringWriter writer = new StringWriter();
             HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/PremaritalBasicHandler.ashx", query), new HttpResponse(writer));
             new BzHandler().ProcessRequest(context);
-            return JObject.Parse(writer.ToString());
+            return writer.ToString();
         }
     }
 }
