@@ -8,13 +8,8 @@ namespace AppYcf
     /// </summary>
     public class sj_fybj_jzjl_wybg
     {
-        private readonly HttpRequest requst;
-        private readonly loginCzy currentOperator;
-
         public sj_fybj_jzjl_wybg(HttpRequest res, loginCzy czy)
         {
-            requst = res;
-            currentOperator = czy;
         }
     }
 }

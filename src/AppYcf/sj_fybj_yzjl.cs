@@ -13,12 +13,10 @@ namespace AppYcf
     /// </summary>
     public class sj_fybj_yzjl
     {
-        private readonly HttpRequest requst;
         private readonly loginCzy currentOperator;
 
         public sj_fybj_yzjl(HttpRequest res, loginCzy czy)
         {
-            requst = res;
             currentOperator = czy;
         }
 
