@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds the program, creates the database from db/ when it is missing, starts the stand-ins,
-# fastcgi-mono-server4 and nginx on 127.0.0.1, and prints the address.
+# fastcgi-mono-server4 and nginx on 127.0.0.1 in the hospital's time zone (China Standard Time), and prints the address.
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$(pwd)
@@ -9,6 +9,7 @@ FCGI=${FCGI_PORT:-9000}
 dotnet build App.MarriageExam.csproj -v q -nologo
 dotnet build stubs/SqlServer/SqlServer.StandIn.csproj -v q -nologo
 dotnet build stubs/Servers/StandIns.csproj -v q -nologo -o run/standins
+export TZ=Asia/Shanghai
 mkdir -p web/App_Data run/tmp
 if [ ! -f web/App_Data/hjyy.db ]; then
     cat db/schema.sql db/seed.sql | sqlite3 web/App_Data/hjyy.db

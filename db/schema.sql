@@ -1191,9 +1191,9 @@ create table sj_ycf_ck_qxedj (
     primary key (yhid, etid)
 );
 
--- HIS registrations of the day, copied in as the HIS lists them (no key: each listing is appended)
+-- HIS registrations of the day, copied in as the HIS lists them (a patient listed again is refused)
 create table sj_his_HjyyGhxx (
-    PatientID varchar(500),
+    PatientID varchar(500) primary key,
     Name varchar(500),
     Gender varchar(500),
     ContactID varchar(500),
@@ -1233,15 +1233,7 @@ create table sj_fybj_yzjl (
 
 create view vw_fybj_yzjl as select * from sj_fybj_yzjl where zt=0;
 
-create table vw_fybj_yzjl_sqd_hjyy (
-    yhid varchar(500),
-    jzid varchar(500),
-    yzfl varchar(500),
-    xh tinyint,
-    mc varchar(500),
-    jcdd varchar(500),
-    bzsm varchar(500)
-);
+create view vw_fybj_yzjl_sqd_hjyy as select yhid,jzid,yzfl,xh,yzmc as mc,'' as jcdd,'' as bzsm from sj_fybj_yzjl where zt=0;
 
 create table dm_xtgl_his_link (
     yhid varchar(500) not null,

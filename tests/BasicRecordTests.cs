@@ -44,6 +44,10 @@ namespace App.MarriageExam.Tests
             Assert.Equal("200", (string)r["code"]);
             Assert.Equal(1, Number("select count(*) from sj_hjyy_jbzl"));
             Assert.Equal("李芳芳", Scalar("select xm from sj_hjyy_jbzl where daid='" + daid + "'"));
+
+            r = Call("jbzlSaveCallBack", args);
+            Assert.Equal("李芳芳当日已有档案存在!", (string)r["msg"]);
+            Assert.Equal(1, Number("select count(*) from sj_hjyy_jbzl"));
         }
 
         [Fact]

@@ -26,9 +26,11 @@ namespace App.MarriageExam.Tests
         public void DefectListsAndInitShowTheNewbornsWithDefects()
         {
             Newborns();
+            Sql("insert into sj_ycf_ck_xsedj(yhid,etid,ckid,xm,xb,cssj,csyz,tz,qxys,zt) values('yh01','et03','ck01','李芳之次子','男','2024-05-01','39','3000','多指',0)");
             var r = Call("wdjqxeSearch");
             Assert.Equal("200", (string)r["code"]);
-            Assert.Equal(1, (int)r["data"]["total"]);
+            Assert.Equal(2, (int)r["data"]["total"]);
+            Assert.Equal(2, ((JArray)r["data"]["rows"]).Count);
             Assert.Equal("et01", (string)r["data"]["rows"][0]["etid"]);
             Assert.Equal("李芳", (string)r["data"]["rows"][0]["mq_xm"]);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Text;
 using AppInterFace;
@@ -112,6 +113,12 @@ namespace App.MarriageExam.Tests
             Assert.Equal("4401" + tag, (string)row["sfz_hm"]);
             Assert.Equal(28, (int)row["nl"]);
             Assert.Equal(2, Number("select count(*) from sj_his_HjyyGhxx where Name like '" + tag + "%'"));
+
+            Register("孕产保健科", tag + "戊", today + " 12:00:00", 30);
+            r = Call("SearchResidentRecords", ("type", "zkb_jz"), ("value", tag));
+            Assert.Equal(2, (int)r["data"]["total"]);
+            Assert.Equal(new[] { tag + "戊", tag + "甲" }, r["data"]["rows"].Select(x => (string)x["xm"]));
+            Assert.Equal(3, Number("select count(*) from sj_his_HjyyGhxx where Name like '" + tag + "%'"));
         }
 
         private static string SaveOther(string xm, string sfz, string n_sfz)

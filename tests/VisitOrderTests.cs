@@ -118,9 +118,8 @@ namespace App.MarriageExam.Tests
         public void OrderSheetListsLabAndImagingOrdersOfTheVisit()
         {
             var (daid, grid) = CoupleWithExam();
-            string jzid = (string)Call("jzjlSaveCallBack", Visit(daid, grid))["data"]["jzid"];
-            Sql("insert into vw_fybj_yzjl_sqd_hjyy(yhid,jzid,yzfl,xh,mc,jcdd,bzsm) values('yh01','" + jzid + "','化验',1,'血常规','',''),('yh01','" + jzid + "','化验',2,'尿常规','',''),"
-                + "('yh01','" + jzid + "','影像',1,'妇科彩超','B超室','憋尿')");
+            Call("jzjlSaveCallBack", Visit(daid, grid, ("list", "[{\"yzid\":\"x1\",\"yzmc\":\"血常规\",\"yzfl\":\"化验\"},{\"yzid\":\"x3\",\"yzmc\":\"尿常规\",\"yzfl\":\"化验\"},"
+                + "{\"yzid\":\"x2\",\"yzmc\":\"妇科彩超\",\"yzfl\":\"影像\"}]")));
             var r = Call("yzPrintView", ("type", "bsxwv"), ("daid", daid));
             Assert.Equal("200", (string)r["code"]);
             var lab = r["data"].First(x => (string)x["type"] == "化验");
@@ -129,7 +128,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("女", (string)lab["xb"]);
             var img = r["data"].First(x => (string)x["type"] == "影像");
             Assert.Equal("妇科彩超申请单", (string)img["title"]);
-            Assert.Equal("检查地点：B超室|憋尿", (string)img["wxts"]);
+            Assert.Equal("妇科彩超", (string)img["sqxm"]);
 
             Assert.Equal("没有找到对应的就诊信息", (string)Call("yzPrintView", ("type", "bsxwn"), ("daid", daid))["msg"]);
         }

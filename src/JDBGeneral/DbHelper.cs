@@ -124,11 +124,11 @@ namespace JDBGeneral
         }
 
         /// <summary>
-        /// 批量写入: 按列名插入 DataTable 的每一行
+        /// 批量写入: 按列名插入 DataTable 的每一行; 主键重复的行被拒绝(其余照常写入), 并报出第一个错误
         /// </summary>
         public static void SqlBulkCopyInsert(string dbName, string tableName, DataTable dt)
         {
-            ArrayList list = new ArrayList();
+            Exception refused = null;
             foreach (DataRow row in dt.Rows)
             {
                 string cols = "", vals = "";
@@ -137,9 +137,19 @@ namespace JDBGeneral
                     cols += (cols.Length > 0 ? "," : "") + c.ColumnName;
                     vals += (vals.Length > 0 ? "," : "") + SqlValue.Literal(row[c]);
                 }
-                list.Add("insert into " + dbName + ".dbo." + tableName + "(" + cols + ") values(" + vals + ")");
+                try
+                {
+                    ExecuteSql("insert into " + dbName + ".dbo." + tableName + "(" + cols + ") values(" + vals + ")");
+                }
+                catch (DbException e)
+                {
+                    refused = refused ?? e;
+                }
             }
-            ExecuteSqlTran(list);
+            if (refused != null)
+            {
+                throw refused;
+            }
         }
     }
 }

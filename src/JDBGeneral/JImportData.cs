@@ -25,7 +25,7 @@ namespace JDBGeneral
             string w = (where ?? "").Replace("''", "'");
             string orderBy = string.IsNullOrEmpty(sort) ? key : sort + " " + order;
             DataSet ds = DbHelper.Query("select * from (select row_number() over(order by " + orderBy + ") as rownum_, " + f + " from " + tables + " where 1=1 " + w + ") t where rownum_ between " + rowStart + " and " + rowEnd + " order by rownum_");
-            DataTable total = DbHelper.Query("select count(distinct " + key + ") from " + tables + " where 1=1 " + w).Tables[0].Copy();
+            DataTable total = DbHelper.Query("select count(*) from " + tables + " where 1=1 " + w).Tables[0].Copy();
             total.TableName = "Table1";
             ds.Tables.Add(total);
             return ds;

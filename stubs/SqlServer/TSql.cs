@@ -111,10 +111,18 @@ namespace SqlServer.StandIn
             throw new FileNotFoundException("no procedure " + name);
         }
 
-        /// <summary>SQL Server ignores trailing spaces when comparing strings: x != 'a ' becomes x != 'a'.</summary>
+        /// <summary>
+        /// SQL Server ignores trailing spaces when comparing strings: x = 'a ' becomes x = 'a' (not the values of an update's set).
+        /// </summary>
         private static string Unpadded(string sql)
         {
-            return Regex.Replace(sql, @"(!=|<>)(\s*)'([^']*?) +'", m => InLiteral(sql, m.Index) ? m.Value : m.Groups[1].Value + m.Groups[2].Value + "'" + m.Groups[3].Value + "'");
+            return Regex.Replace(sql, @"(!=|<>|=)(\s*)'([^']*?) +'", m => InLiteral(sql, m.Index) || InSet(sql, m.Index) ? m.Value : m.Groups[1].Value + m.Groups[2].Value + "'" + m.Groups[3].Value + "'");
+        }
+
+        private static bool InSet(string sql, int pos)
+        {
+            MatchCollection words = Regex.Matches(Regex.Replace(sql.Substring(0, pos), "'(?:[^']|'')*'", "''"), @"\b(set|where|on|when|and|or|having)\b", RegexOptions.IgnoreCase);
+            return words.Count > 0 && words[words.Count - 1].Value.ToLowerInvariant() == "set";
         }
 
         /// <summary>Applies f to the parts of sql outside string literals.</summary>
