@@ -24,21 +24,26 @@ jl as (
   where jbzl.zt = 0
 ),
 jc as (
-  select daid, 'n' as xb, jcrq, jcjg from sj_hjyy_bsxwn where zt = 0 and jclx = '孕优'
+  select daid, 'n' as xb, '男' as xbmc, bsxw_jcrq as r1, tgjc_jcrq as r2, nkjc_jcrq as r3, sys_jcrq as r4, null as r5
+  from sj_hjyy_bsxwn where zt = 0 and jclx = '孕优'
   union all
-  select daid, 'v' as xb, jcrq, jcjg from sj_hjyy_bsxwv where zt = 0 and jclx = '孕优'
+  select daid, 'v', '女', bsxw_jcrq, tgjc_jcrq, fkjc_jcrq, hyjc_jcrq, bc_jcrq from sj_hjyy_bsxwv where zt = 0 and jclx = '孕优'
 ),
+-- 孕优检查按各部分的检查日期计入; 异常为检查各部分记入 sj_hjyy_tjfxyw 的异常项(评估报告的风险人群 fxys 除外)
 sj as (
-  select jl.dz, jc.daid, jc.xb, jc.jcjg from jl inner join jc on jc.daid = jl.daid
-  where jc.jcrq >= (select d from rq where n = 1) and jc.jcrq < date((select d from rq where n = 2), '+1 day')
+  select jl.dz, jc.daid, jc.xb,
+    exists (select 1 from sj_hjyy_tjfxyw t where t.daid = jc.daid and t.xb = jc.xbmc and t.lb = 'yqys' and t.lx <> 'fxys' and t.yc = 1 and t.zt = 0) as yc
+  from jl inner join jc on jc.daid = jl.daid
+  where exists (select 1 from (select jc.r1 as r union all select jc.r2 union all select jc.r3 union all select jc.r4 union all select jc.r5)
+      where r >= (select d from rq where n = 1) and r < date((select d from rq where n = 2), '+1 day'))
     and (@hkxz not in ('0', '1') or (@hkxz = '1' and jl.hkxz like '农村%') or (@hkxz = '0' and jl.hkxz like '城市%'))
 )
-select dq.dqid, dq.dqfhmc as dqmc, @nf as nf,
+select dq.dqid, dq.dqfhmc as dqmc, @nf as nf, case @hkxz when '1' then '农村' when '0' then '城镇' else '' end as hjlx,
   count(distinct sj.daid) as jcfqs,
-  count(case when sj.xb = 'n' then 1 end) as n_jcrs,
-  count(case when sj.xb = 'v' then 1 end) as v_jcrs,
-  count(case when sj.xb = 'n' and sj.jcjg is not null and sj.jcjg <> '未见异常' then 1 end) as n_ycrs,
-  count(case when sj.xb = 'v' and sj.jcjg is not null and sj.jcjg <> '未见异常' then 1 end) as v_ycrs
+  count(distinct case when sj.xb = 'n' then sj.daid end) as n_jcrs,
+  count(distinct case when sj.xb = 'v' then sj.daid end) as v_jcrs,
+  count(distinct case when sj.xb = 'n' and sj.yc then sj.daid end) as n_ycrs,
+  count(distinct case when sj.xb = 'v' and sj.yc then sj.daid end) as v_ycrs
 from dq left join sj on substr(sj.dz, 1, length(dq.qz)) = dq.qz
 group by dq.dqid, dq.dqfhmc
 order by dq.dqid

@@ -3,10 +3,10 @@
 select j.daid as archiveId, 'yy_gjxt_jbxxb' as dxlb, json_object('wifeName', j.xm, 'wifeIdCard', j.sfz_hm, 'wifeBirthday', j.csrq, 'wifePhone', j.lxdh, 'wifeAddress', j.xzdz_dqfhmc, 'husbandName', j.n_xm, 'husbandIdCard', j.n_sfz_hm, 'husbandBirthday', j.n_csrq, 'husbandPhone', j.n_lxdh, 'orgName', j.fwjgmc, 'doctorName', j.fwys, 'inputDate', j.fwrq) as data
   from sj_hjyy_jbzl j where @type = 'busiAchive' and j.daid = @daid and j.yhid = @yhid and j.zt = 0
 union all
-select v.daid, 'yy_gjxt_nfybqk', json_object('yj', v.yj, 'yjl', v.yjl, 'zq', v.zq, 'hycs', v.hycs, 'jws', v.jws, 'xbs', v.xbs, 'doctorName', v.jcys, 'inputDate', v.jcrq)
+select v.daid, 'yy_gjxt_nfybqk', json_object('yj', v.yj, 'yjl', v.yjl, 'zq', v.zq, 'hycs', v.hycs, 'jws', v.jws, 'xbs', v.xbs, 'doctorName', v.bsxw_jcys, 'inputDate', v.bsxw_jcrq)
   from sj_hjyy_bsxwv v where @type = 'busiGeneralWife' and v.daid = @daid and v.yhid = @yhid and v.jclx = '孕优' and v.zt = 0
 union all
-select n.daid, 'yy_gjxt_zfybqk', json_object('jws', n.n_jws, 'xbs', n.n_xbs, 'doctorName', n.jcys, 'inputDate', n.jcrq)
+select n.daid, 'yy_gjxt_zfybqk', json_object('jws', n.n_jws, 'xbs', n.n_xbs, 'doctorName', n.bsxw_jcys, 'inputDate', n.bsxw_jcrq)
   from sj_hjyy_bsxwn n where @type = 'BusiGeneralHusband' and n.daid = @daid and n.yhid = @yhid and n.jclx = '孕优' and n.zt = 0
 union all
 select v.daid, 'yy_gjxt_nftjjc', json_object('sg', v.sg, 'tz', v.tz, 'xy1', v.xy1, 'xy2', v.xy2, 'xl', v.xl, 'doctorName', v.tgjc_jcys, 'inputDate', v.tgjc_jcrq)
@@ -18,7 +18,7 @@ union all
 select v.daid, 'yy_gjxt_nfszjc', json_object('wy', v.ydjc_wy, 'yd', v.ydjc_yd, 'gj', v.ydjc_gj, 'fj', v.ydjc_fj, 'doctorName', v.fkjc_jcys, 'inputDate', v.fkjc_jcrq)
   from sj_hjyy_bsxwv v where @type = 'BusiReproductionWife' and v.daid = @daid and v.yhid = @yhid and v.jclx = '孕优' and v.zt = 0
 union all
-select n.daid, 'yy_gjxt_zfszjc', json_object('fg_y', n.fg_y, 'fg_z', n.fg_z, 'bp', n.bp, 'yinj', n.yinj, 'jsjmqz', n.jsjmqz, 'doctorName', n.nkjc_jcys, 'inputDate', n.jcrq)
+select n.daid, 'yy_gjxt_zfszjc', json_object('fg_y', n.fg_y, 'fg_z', n.fg_z, 'bp', n.bp, 'yinj', n.yinj, 'jsjmqz', n.jsjmqz, 'doctorName', n.nkjc_jcys, 'inputDate', n.nkjc_jcrq)
   from sj_hjyy_bsxwn n where @type = 'BusiReproductionHusband' and n.daid = @daid and n.yhid = @yhid and n.jclx = '孕优' and n.zt = 0
 union all
 select v.daid, 'yy_gjxt_nflcjc', json_object('xcg', v.xcg, 'ncg', v.ncg, 'abo', v.abo, 'rh', v.rh, 'hbsag', v.hbsag, 'mdscjg', v.mdscjg, 'hivscjg', v.hivscjg, 'doctorName', v.hyjc_jcys, 'inputDate', v.hyjc_jcrq)

@@ -497,6 +497,11 @@ create table sj_gtb_yqys (
     zt tinyint,
     fwjg_xiang_dqid varchar(500),
     hjlx varchar(500),
+    jcfqs int,
+    n_jcrs int,
+    v_jcrs int,
+    n_ycrs int,
+    v_ycrs int,
     primary key (yhid, sjid)
 );
 

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace App.MarriageExam.Tests
 {
-    /// <summary>National tables (婚检/孕优国统表) and the statistics reports, on records inserted here.</summary>
+    /// <summary>National tables (婚检/孕优国统表) and the statistics reports, on 婚检 records inserted here and 孕优 ones saved through the forms.</summary>
     public class StatisticsReportTests : TestBase
     {
         private static readonly (string, string)[] March = { ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "3"), ("tjfs", "xian"), ("dqid", "440100000000"), ("tjhj", "all"), ("hkxz", "all") };
@@ -27,8 +27,30 @@ namespace App.MarriageExam.Tests
                 Sql("insert into sj_hjyy_bsxwv(sjid,yhid,daid,dwid,zt,jclx,jcrq,jcjg,hivsc,hivscjg) values('v" + daid + "','yh01','" + daid + "','" + dwid + "',0,'" + jclx + "','" + rq + " 10:00:00','" + vjcjg + "','已检','阴性')");
         }
 
+        /// <summary>
+        /// A 孕优 couple whose husband is registered in dqid, saved through the forms: his and her lab sections dated rq
+        /// (rh 阴性 is recorded as abnormal); a null rh = no exam.
+        /// </summary>
+        private static void PregnancyCouple(string sfz, string dqid, string rq, string nrh, string vrh)
+        {
+            var more = new[] { ("n_sfz_hm", "9" + sfz.Substring(1)), ("n_hkdz_arrdqid", "440000000000,440100000000," + dqid), ("fwrq", rq), ("txrq", rq), ("hkxz", "农村"), ("n_hkxz", "农村") };
+            var r = Call("jbzlSaveCallBack", BasicRecordTests.Couple("李芳", sfz).Where(a => !more.Any(m => m.Item1 == a.Item1)).Concat(more).ToArray());
+            string daid = (string)r["data"]["daid"];
+            if (nrh != null)
+                Assert.Equal("200", (string)Call("bsxwnSaveCallBack", ("daid", daid), ("jclx", "孕优"), ("syyw", "sysjc"), ("dqyw", "sysjc"), ("sys_jcrq", rq), ("sys_jcysid", "ry01"), ("rh", nrh))["code"]);
+            if (vrh != null)
+                Assert.Equal("200", (string)Call("bsxwvSaveCallBack", ("daid", daid), ("jclx", "孕优"), ("syyw", "sysjc"), ("dqyw", "sysjc"), ("hyjc_jcrq", rq), ("hyjc_ysid", "ry01"), ("rh", vrh))["code"]);
+        }
+
         private static void TwoRegionsTwoMonths(string jclx)
         {
+            if (jclx == "孕优")
+            {
+                PregnancyCouple("440103199001010001", "440103000000", "2026-03-10", "阳性", "阴性");
+                PregnancyCouple("440103199001010002", "440104000000", "2026-03-15", "阴性", null);
+                PregnancyCouple("440103199001010003", "440103000000", "2026-04-02", "阳性", "阳性");
+                return;
+            }
             Couple("da1", "dw01", "440103000000", "2026-03-10", jclx, "未见异常", "指定传染病");
             Couple("da2", "dw02", "440104000000", "2026-03-15", jclx, "严重遗传性疾病", null);
             Couple("da3", "dw01", "440103000000", "2026-04-02", jclx, "未见异常", "未见异常");
@@ -116,15 +138,18 @@ namespace App.MarriageExam.Tests
             Assert.Equal(new[] { 1, 1, 1, 0, 1 }, new[] { "jcfqs", "n_jcrs", "v_jcrs", "n_ycrs", "v_ycrs" }.Select(e => (int)lw[e]));
             var yx = Row(r, "440104");
             Assert.Equal(new[] { 1, 1, 0, 1 }, new[] { "jcfqs", "n_jcrs", "v_jcrs", "n_ycrs" }.Select(e => (int)yx[e]));
+            var built = r["data"]["rows"];
             r = Call("YqysTjfxDtb", ("tjlb", "build"), ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "4"), ("tjfs", "xian"), ("dqlx", "n_hkdz_dqid"), ("dqid", "440103000000"), ("hkxz", "cs"));
             Assert.Equal(0, (int)Row(r, "440103")["jcfqs"]);
 
-            r = Call("YqysTjfxDtb", BasicRecordTests.Append(args, ("tjlb", "save"), ("data", "[{\"dqid\":\"440103000000\"},{\"dqid\":\"440104000000\"}]")));
+            r = Call("YqysTjfxDtb", BasicRecordTests.Append(args, ("tjlb", "save"), ("data", built.ToString())));
             Assert.Equal("数据提交成功！", (string)r["msg"]);
             Assert.Equal(1, Number("select count(*) from sj_gtb_yqys where dqid='440104000000' and bblx='ybb' and nf=2026 and yf=3 and bbrq2='2026-03-31 00:00:00' and jb='xian' and dzlx='n_hkdz_dqid'"));
-            var rows = (JArray)Call("YqysTjfxDtb", ("tjlb", "search"), ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "3"), ("tjfs", "xian"), ("dqlx", "n_hkdz_dqid"), ("dqid", "440104000000"))["data"]["rows"];
+            var rows = (JArray)Call("YqysTjfxDtb", ("tjlb", "search"), ("bblx", "ybb"), ("tjnf", "2026"), ("tjyf", "3"), ("tjfs", "xian"), ("dqlx", "n_hkdz_dqid"), ("dqid", "440104000000"), ("hkxz", "nc"))["data"]["rows"];
             Assert.Single(rows);
             Assert.Equal("越秀区", (string)rows[0]["dqmc"]);
+            var read = Call("YqysTjfxDtb", ("tjlb", "read"), ("sjid", (string)rows[0]["sjid"]))["data"]["rows"][0];
+            Assert.Equal(new[] { 1, 1, 0, 1, 0 }, new[] { "jcfqs", "n_jcrs", "v_jcrs", "n_ycrs", "v_ycrs" }.Select(e => (int)read[e]));
 
             string sjid = (string)rows[0]["sjid"], one = "[{\"sjid\":\"" + sjid + "\"}]";
             Assert.Equal("数据锁定成功", (string)Call("YqysTjfxDtb", ("tjlb", "lock"), ("data", one))["msg"]);

@@ -82,8 +82,8 @@ namespace App.MarriageExam.Tests
         public void UploadSendsTheArchiveFirstThenTheOtherKinds()
         {
             string daid = BasicRecordTests.SaveCouple();
-            Exam("sj_hjyy_bsxwv", "v1", daid, "孕优", "sg,tz,tgjc_jcys", "'160','50','张医生'");
-            Exam("sj_hjyy_bsxwn", "n1", daid, "孕优", "sg", "'175'");
+            Exam("sj_hjyy_bsxwv", "v1", daid, "孕优", "sg,tz,tgjc_jcys,bsxw_jcys,bsxw_jcrq", "'160','50','张医生','张医生','" + Yesterday + "'");
+            Exam("sj_hjyy_bsxwn", "n1", daid, "孕优", "sg,nkjc_jcrq", "'175','" + Yesterday + "'");
             var r = Call("dataUpload", ("data", "\"" + daid + "\""), ("author", Login()));
             Assert.Equal("上传完成", (string)r["msg"]);
 
@@ -92,7 +92,13 @@ namespace App.MarriageExam.Tests
             Assert.Equal(10, sent.Length);
             Assert.Equal("李芳", (string)sent[0]["data"]["wifeName"]);
             Assert.Equal("160", (string)sent[3]["data"]["sg"]);
+            Assert.Equal(new[] { "张医生", Yesterday }, new[] { (string)sent[1]["data"]["doctorName"], (string)sent[1]["data"]["inputDate"] });
+            Assert.Equal(Yesterday, (string)sent.Single(u => (string)u["type"] == "BusiReproductionHusband")["data"]["inputDate"]);
             Assert.Equal(10, Number("select count(*) from rz_yqys_unload where msg='上传成功' and daid='" + daid + "'"));
+
+            Call("dataUpload", ("data", "\"" + daid + "\""), ("author", Login()));
+            Assert.Equal(20, Uploaded(daid).Length);
+            Assert.Equal(10, Number("select count(*) from rz_yqys_unload where zt=0 and daid='" + daid + "'"));
         }
 
         [Fact]

@@ -13,11 +13,13 @@ namespace App.MarriageExam
         public static string yqysPtUrl = ConfigurationManager.AppSettings["yqys_pt_url"] ?? "https://sc.egene.org.cn/api/";
 
         /// <summary>
-        /// 一人一类孕优数据(proc_yqys_upload)上传到国家平台, 平台的回复记入 rz_yqys_unload
+        /// 一人一类孕优数据(proc_yqys_upload)上传到国家平台, 平台的回复记入 rz_yqys_unload(每人每类只留本次一条 zt=0)
         /// </summary>
         private void dataLoadYw(string type, string daid, string author)
         {
             ArrayList sqlList = new ArrayList();
+            sqlList.Add("update " + DbHelper._FN + ".dbo.rz_yqys_unload set zt=1 where yhid=" + JDBGeneral.SqlValue.Literal(currentOperator.yhid) + " and daid="
+                + JDBGeneral.SqlValue.Literal(daid) + " and lx=" + JDBGeneral.SqlValue.Literal(type) + " and zt=0");
             foreach (DataRow dr in dataList(type, daid, currentOperator.yhid).Rows)
             {
                 JObject data = JObject.Parse(Convert.ToString(dr["data"]));
@@ -39,7 +41,7 @@ namespace App.MarriageExam
                     + JDBGeneral.SqlValue.Literal(type) + "," + JDBGeneral.SqlValue.Literal(Convert.ToString(dr["dxlb"])) + "," + JDBGeneral.SqlValue.Literal(data.ToString()) + ","
                     + JDBGeneral.SqlValue.Literal(answer) + "," + JDBGeneral.SqlValue.Literal(msg) + "," + JDBGeneral.SqlValue.Literal(currentOperator.czyid) + "," + JDBGeneral.SqlValue.Literal(DateTime.Now) + ",0)");
             }
-            if (sqlList.Count > 0)
+            if (sqlList.Count > 1)
             {
                 DbHelper.ExecuteSqlTran(sqlList);
             }

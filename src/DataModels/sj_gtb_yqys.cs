@@ -21,9 +21,13 @@ namespace DataModels
         public string gxczyid { get; set; }
         public string gxczyxm { get; set; }
         public DateTime? gxrq { get; set; }
+        public string hjlx { get; set; }
         public string jb { get; set; }
+        public int jcfqs { get; set; }
         public int jd { get; set; }
         public DateTime last_modified { get; set; }
+        public int n_jcrs { get; set; }
+        public int n_ycrs { get; set; }
         public int nf { get; set; }
         public string scczyid { get; set; }
         public string scczyxm { get; set; }
@@ -31,6 +35,8 @@ namespace DataModels
         public bool sd { get; set; }
         public string sjid { get; set; }
         public string xzdqid { get; set; }
+        public int v_jcrs { get; set; }
+        public int v_ycrs { get; set; }
         public int yf { get; set; }
         public string yhid { get; set; }
         public byte zt { get; set; }
