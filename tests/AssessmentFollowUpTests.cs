@@ -127,6 +127,7 @@ namespace App.MarriageExam.Tests
             var r = Call("ReadFollowUpDefaults");
             Assert.Equal("dw01", (string)r["data"]["sfjgid"]);
             Assert.Equal("未服用", (string)r["data"]["fyys"]);
+            Assert.Equal("ry01", (string)r["data"]["sfysid"]);
 
             r = Ok(Call("zysfSaveCallBack", Zysf(daid)));
             string sjid = (string)r["data"]["sjid"];

@@ -40,7 +40,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal(1, Number("select count(*) from rz_sj_czrz where jlid='" + daid + "' and czfs='add'"));
 
             args[0] = ("xm", "李芳芳");
-            r = Call("jbzlSaveCallBack", Append(args, ("daid", daid)));
+            r = Call("jbzlSaveCallBack", Append(args, ("daid", daid), ("dabh", (string)r["data"]["dabh"]), ("n_dabh", (string)r["data"]["n_dabh"])));
             Assert.Equal("200", (string)r["code"]);
             Assert.Equal(1, Number("select count(*) from sj_hjyy_jbzl"));
             Assert.Equal("李芳芳", Scalar("select xm from sj_hjyy_jbzl where daid='" + daid + "'"));
@@ -48,6 +48,11 @@ namespace App.MarriageExam.Tests
             r = Call("jbzlSaveCallBack", args);
             Assert.Equal("李芳芳当日已有档案存在!", (string)r["msg"]);
             Assert.Equal(1, Number("select count(*) from sj_hjyy_jbzl"));
+
+            var other = Couple("陈静", "440103199202021111");
+            other[Array.FindIndex(other, a => a.Item1 == "n_sfz_hm")] = ("n_sfz_hm", "440103198902022222");
+            Assert.Equal("200", (string)Call("jbzlSaveCallBack", other)["code"]);
+            Assert.Equal(4, Number("select count(*) from (select dabh from sj_hjyy_jbzl union select n_dabh from sj_hjyy_jbzl)"));
         }
 
         [Fact]

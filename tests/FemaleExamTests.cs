@@ -9,7 +9,7 @@ namespace App.MarriageExam.Tests
     {
         private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
 
-        private static (string, string)[] Jcxx(string daid, string yxyj = "可以结婚")
+        internal static (string, string)[] Jcxx(string daid, string yxyj = "可以结婚")
         {
             return new[]
             {

@@ -55,7 +55,9 @@ namespace App.MarriageExam.Tests
             Assert.Equal("dw01", (string)r["data"]["jcjgid"]);
             r = Call("bsxwvMrzRead");
             Assert.Equal("无", (string)r["data"]["fkjb"]);
-            Assert.Equal("czy01", (string)r["data"]["jcysid"]);
+            Assert.Equal("ry01", (string)r["data"]["jcysid"]);
+            r = Call("bsxwvSaveCallBack", FemaleExamTests.Jcxx(daid).Append(("jcysid", (string)r["data"]["jcysid"])).ToArray());
+            Assert.Equal("张医生", (string)r["data"]["jcys"]);
         }
 
         [Fact]

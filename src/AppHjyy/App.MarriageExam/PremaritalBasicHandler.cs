@@ -145,7 +145,7 @@ namespace App.MarriageExam
 
                 jsonRow.Add("jcrq", DateTime.Now);
                 jsonRow.Add("jcjgid", currentOperator.dwid);
-                jsonRow.Add("jcysid", currentOperator.czyid);
+                jsonRow.Add("jcysid", currentOperator.ryid);
                 jsonRow.Add("zz", "否");
                 strCode = StatusCode._200;
                 strMsg = "数据读取成功";
@@ -218,7 +218,7 @@ namespace App.MarriageExam
                 jsonRow.Add("rfqk", "正常");
                 jsonRow.Add("jcrq", DateTime.Now);
                 jsonRow.Add("jcjgid", currentOperator.dwid);
-                jsonRow.Add("jcysid", currentOperator.czyid);
+                jsonRow.Add("jcysid", currentOperator.ryid);
                 jsonRow.Add("zz", "否");
                 strCode = StatusCode._200;
                 strMsg = "数据读取成功";

@@ -419,7 +419,7 @@ namespace App.MarriageExam
                 if (Convert.ToInt64(obj) > 0)
                 {
                     long dabh_int = Convert.ToInt64(obj);
-                    dabh_int = dabh_int + 1;
+                    dabh_int = dabh_int + 2;
                     dabh = dabh_int.ToString();
                     model.dabh = dabh;
                     model.n_dabh = (dabh_int + 1).ToString(); ;

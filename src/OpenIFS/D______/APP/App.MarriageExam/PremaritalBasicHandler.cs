@@ -450,7 +450,7 @@ namespace App.MarriageExam
                 json.Add("tjhzz", ("无"));
                 json.Add("sfrq", (DateTime.Now));
                 json.Add("sfjgid", (currentOperator.dwid));
-                json.Add("sfysid", (currentOperator.czyid));
+                json.Add("sfysid", (currentOperator.ryid));
                 strCode = StatusCode._200;
                 strMsg = "数据读取成功";
                 _json.Append(JsonHelper.SerializeObject(json));
