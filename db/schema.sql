@@ -1328,7 +1328,6 @@ create table sj_ycf_ck_fmdj (
     ckid varchar(500) not null,
     yhid varchar(500) not null,
     zt tinyint,
-    fmid varchar(500),
     primary key (yhid, ckid)
 );
 
@@ -1366,7 +1365,6 @@ create table vw_fybj_yzjl_hyjg (
     xmmc varchar(500) not null,
     jg varchar(500),
     dw varchar(500),
-    ckz varchar(500),
     yhid varchar(500) not null,
     primary key (yhid, yzid, xmmc)
 );
@@ -1376,7 +1374,6 @@ create table dm_xtgl_yzdm_mx (
     xh tinyint not null,
     xmmc varchar(500),
     dw varchar(500),
-    ckz varchar(500),
     yhid varchar(500) not null,
     primary key (yhid, yzid, xh)
 );
@@ -1440,8 +1437,6 @@ create table rz_yqys_unload (
     daid varchar(500),
     lx varchar(100),
     dxlb varchar(100),
-    fsnr text,
-    fhnr text,
     msg text,
     czyid varchar(50),
     czsj datetime,

@@ -1,11 +1,11 @@
 -- The least data a start needs: one user (yhid), one unit with its region chain and department,
 -- one operator with rights on the record tables, and the system settings the code reads.
 insert into dm_xtgl_yhxlh(yhid,yhlx) values('yh01',4);
-insert into dm_xtgl_xzdq(yhid,dqid,arrdqid,dqfhmc,sheng,shi,xian,xiang,cun,xzdqid,zt) values
- ('yh01','440000000000','440000000000','广东省','广东省','','','','','440000000000',0),
- ('yh01','440100000000','440000000000,440100000000','广东省广州市','广东省','广州市','','','','440100000000',0),
- ('yh01','440103000000','440000000000,440100000000,440103000000','广东省广州市荔湾区','广东省','广州市','荔湾区','','','440103000000',0),
- ('yh01','440103001000','440000000000,440100000000,440103000000,440103001000','广东省广州市荔湾区沙面街道','广东省','广州市','荔湾区','沙面街道','','440103001000',0);
+insert into dm_xtgl_xzdq(yhid,dqid,arrdqid,dqmc,dqfhmc,sheng,shi,xian,xiang,cun,xzdqid,zt) values
+ ('yh01','440000000000','440000000000','广东省','广东省','广东省','','','','','440000000000',0),
+ ('yh01','440100000000','440000000000,440100000000','广州市','广东省广州市','广东省','广州市','','','','440100000000',0),
+ ('yh01','440103000000','440000000000,440100000000,440103000000','荔湾区','广东省广州市荔湾区','广东省','广州市','荔湾区','','','440103000000',0),
+ ('yh01','440103001000','440000000000,440100000000,440103000000,440103001000','沙面街道','广东省广州市荔湾区沙面街道','广东省','广州市','荔湾区','沙面街道','','440103001000',0);
 insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,sjdwid,zt) values('yh01','dw01','荔湾区妇幼保健院','440103000000','',0);
 insert into dm_xtgl_dwdm_bmks(yhid,dwid,ksid,mc,zt) values('yh01','dw01','ks01','婚检科',0);
 insert into dm_xtgl_dwrydm(yhid,ryid,dwid,xm,zt) values('yh01','ry01','dw01','张医生',0);
@@ -36,13 +36,12 @@ insert into dm_xtgl_fxyszd_lb(yhid,zdlbid,zdlbid_f,mkid,mc,lb,fzlb,bzjb,yz,sd,zt
  ('yh01','01102','011','202','男性体格检查','体格检查','hjyy','1',1,0,0),
  ('yh01','01201','012','202','女性病史询问','病史询问','hjyy','1',1,0,0),
  ('yh01','01202','012','202','女性体格检查','体格检查','hjyy','1',1,0,0);
-insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01',t.bm,t.czfs from (
- select 'sj_hjyy_jbzl' as bm,'browse' as czfs union all select 'sj_ycf_ck_qxedj','add' union all select 'sj_ycf_ck_qxedj','edit' union all select 'sj_ycf_ck_qxedj','delete'
- union all select 'dm_xtgl_fxyszd','add' union all select 'dm_xtgl_fxyszd','edit' union all select 'dm_xtgl_fxyszd','delete'
- union all select 'dm_xtgl_fxyszd_xm','add' union all select 'dm_xtgl_fxyszd_xm','edit' union all select 'dm_xtgl_fxyszd_xm','delete'
- union all select 'dm_xtgl_fxyszd_xm_mx','add' union all select 'dm_xtgl_fxyszd_xm_mx','edit' union all select 'dm_xtgl_fxyszd_xm_mx','delete'
- union all select 'dm_xtgl_jkzd','add' union all select 'dm_xtgl_jkzd','edit' union all select 'dm_xtgl_jkzd','delete') t
- where not exists (select 1 from dm_xtgl_czyqx q where q.yhid='yh01' and q.czyid='czy01' and q.bm=t.bm and q.czfs=t.czfs);
+insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
+ ('yh01','czy01','sj_ycf_ck_qxedj','add'),('yh01','czy01','sj_ycf_ck_qxedj','edit'),('yh01','czy01','sj_ycf_ck_qxedj','delete'),
+ ('yh01','czy01','dm_xtgl_fxyszd','add'),('yh01','czy01','dm_xtgl_fxyszd','edit'),('yh01','czy01','dm_xtgl_fxyszd','delete'),
+ ('yh01','czy01','dm_xtgl_fxyszd_xm','add'),('yh01','czy01','dm_xtgl_fxyszd_xm','edit'),('yh01','czy01','dm_xtgl_fxyszd_xm','delete'),
+ ('yh01','czy01','dm_xtgl_fxyszd_xm_mx','add'),('yh01','czy01','dm_xtgl_fxyszd_xm_mx','edit'),('yh01','czy01','dm_xtgl_fxyszd_xm_mx','delete'),
+ ('yh01','czy01','dm_xtgl_jkzd','add'),('yh01','czy01','dm_xtgl_jkzd','edit'),('yh01','czy01','dm_xtgl_jkzd','delete');
 insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_hjyy_bsxwn','add'),('yh01','czy01','sj_hjyy_bsxwn','edit'),('yh01','czy01','sj_hjyy_bsxwn','delete');
 
@@ -51,10 +50,5 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
  ('yh01','czy01','sj_hjyy_pgbg','browse'),('yh01','czy01','sj_hjyy_pgbg','delete'),
  ('yh01','czy01','sj_hjyy_zysfdj','browse'),('yh01','czy01','sj_hjyy_zysfdj','add'),('yh01','czy01','sj_hjyy_zysfdj','edit'),('yh01','czy01','sj_hjyy_zysfdj','delete'),
  ('yh01','czy01','sj_hjyy_rsjjdj','browse');
-insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsxwv','add' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_bsxwv' and czfs='add');
-insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_bsxwv','edit' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_bsxwv' and czfs='edit');
 insert into dm_xtgl_sjzd_lb(yhid,zdlbid,zdlbid_f,mc,zt) values('yh01','010601','0106','神经管缺陷',0),('yh01','010602','0106','先天性心脏病',0);
 insert into dm_xtgl_sjzd_xm(yhid,zdxmid,zdlbid,mc,zt) values('yh01','01060101','010601','无脑畸形',0),('yh01','01060102','010601','脊柱裂',0),('yh01','01060201','010602','室间隔缺损',0);
-insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select 'yh01','czy01','sj_hjyy_jbzl','browse' where not exists(select 1 from dm_xtgl_czyqx where yhid='yh01' and czyid='czy01' and bm='sj_hjyy_jbzl' and czfs='browse');
--- the regions' own names (the print's yearly count per region reads them)
-update dm_xtgl_xzdq set dqmc=case dqid when '440000000000' then '广东省' when '440100000000' then '广州市' when '440103000000' then '荔湾区' when '440103001000' then '沙面街道' end where yhid='yh01' and dqmc is null;

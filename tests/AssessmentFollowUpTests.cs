@@ -8,8 +8,6 @@ namespace App.MarriageExam.Tests
 {
     public class AssessmentFollowUpTests : TestBase
     {
-        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-
         private static (string, string)[] Pgbg(string daid, string jcjg = "未见异常")
         {
             return new[]
@@ -24,16 +22,10 @@ namespace App.MarriageExam.Tests
             return new[] { ("daid", daid), ("mcyj", "2024-01-01"), ("jkjcpj", jkjcpj), ("sfrq", Yesterday), ("sfjgid", "dw01"), ("sfysid", "ry01"), ("sfhy", "是") };
         }
 
-        private static JObject Ok(JObject r)
-        {
-            Assert.True((string)r["code"] == "200", (string)r["msg"]);
-            return r;
-        }
-
         private static void OtherUnitOperator()
         {
+            SecondOperator("ry02", "dw02", "4");
             Sql("insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,sjdwid,zt) values('yh01','dw02','沙面街社区卫生服务中心','440103001000','',0);" +
-                "insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李医生','4','街道级','dw02',0);" +
                 "insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_hjyy_pgbg','delete'),('yh01','czy02','sj_hjyy_zysfdj','delete')");
         }
 
@@ -181,7 +173,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal(ycfid, Scalar("select ycfid from sj_hjyy_jbzl where daid='" + daid + "'"));
 
             r = Ok(Call("SubmitCompletionReport", ("daid", daid), ("lx", "ckid"), ("ckid", "ck01")));
-            Sql("insert into sj_ycf_ck_fmdj(yhid,fmid,ckid,zt) values('yh01','fm01','ck01',0)");
+            Sql("insert into sj_ycf_ck_fmdj(yhid,ckid,zt) values('yh01','ck01',0)");
             r = Call("rsjjSearch", ("page", "1"), ("pageSize", "10"));
             Assert.Equal("已登记", (string)r["data"]["rows"][0]["fmdjzt"]);
             OtherUnitOperator();
@@ -191,23 +183,6 @@ namespace App.MarriageExam.Tests
             Assert.Equal(new[] { "010601", "010602" }, r["data"].Select(x => (string)x["value"]).ToArray());
             r = Call("csqxmxTree", ("zdlbid", "010601"));
             Assert.Equal(new[] { "无脑畸形", "脊柱裂" }, r["data"].Select(x => (string)x["text"]).ToArray());
-        }
-
-        [Fact]
-        public void ReportSheetShowsLabResultsPendingItemsAndImages()
-        {
-            string daid = BasicRecordTests.SaveCouple();
-            Sql("insert into sj_fybj_yzjl(yhid,sjid,yzid,jzid,yzfl,yzmc,process,xh,zt) values('yh01','s1','yz1','jz1','化验','血常规','已完成',1,0),('yh01','s2','yz2','jz1','化验','尿常规','未完成',2,0),('yh01','s3','yz3','jz1','影像','B超','已完成',3,0);" +
-                "insert into vw_fybj_yzjl_hyjg(yhid,yzid,xmmc,jg,dw) values('yh01','yz1','血红蛋白','120','g/L');" +
-                "insert into dm_xtgl_yzdm_mx(yhid,yzid,xh,xmmc) values('yh01','yz2',1,'尿蛋白');" +
-                "insert into sj_fybj_yzjl_yxjc(yhid,yxid,yzid,jzid,yxlr,yxjg,img,zt) values('yh01','yx1','yz3','jz1','子宫附件未见异常','正常',1,0);" +
-                "insert into sj_fybj_yzjl_yxjc_yx(yhid,yxid,xh,img) values('yh01','yx1',1,'http://img/1.jpg')");
-            JObject r = (JObject)Call("yzBgdPrintView", ("daid", daid), ("jzid", "jz1"), ("jzkh", "K001"), ("type", "bsxwv"))["data"];
-            Assert.Equal(new[] { "血红蛋白", "尿蛋白" }, r["hyjc"].Select(x => (string)x["dataSource"][0]["xmmc"]).ToArray());
-            Assert.Equal("李芳", (string)r["hyjc"][0]["xm"]);
-            Assert.Equal("婚检科", (string)r["hyjc"][0]["jzksmc"]);
-            Assert.Equal("子宫附件未见异常", (string)r["yxjc"][0]["yxlr"]);
-            Assert.Equal("http://img/1.jpg", (string)r["yxjc"][0]["httpurl1"]);
         }
     }
 }

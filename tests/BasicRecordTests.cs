@@ -14,7 +14,7 @@ namespace App.MarriageExam.Tests
                 ("n_xm", "王强"), ("n_sfz_hm", "440103198801015678"), ("n_csrq", "1988-01-01"),
                 ("n_hkdz_arrdqid", "440000000000,440100000000,440103000000"), ("n_xzdz_arrdqid", "440000000000,440100000000,440103000000"),
                 ("qsqk", "已签署"), ("ldrkqk", "否"), ("fwjg", "dw01"), ("fwysid", "ry01"),
-                ("fwrq", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd")), ("txys", "张医生"), ("txrq", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd")),
+                ("fwrq", Yesterday), ("txys", "张医生"), ("txrq", Yesterday),
             };
         }
 
@@ -69,7 +69,7 @@ namespace App.MarriageExam.Tests
         [Fact]
         public void AnOperatorWithoutTheRightIsRefused()
         {
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李护士','3','区县级','dw01',0)");
+            SecondOperator();
             var r = CallAs("czy02", "jbzlSaveCallBack", Couple());
             Assert.Equal("400", (string)r["code"]);
             Assert.Contains("权限", (string)r["msg"]);

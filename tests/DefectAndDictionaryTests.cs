@@ -6,8 +6,6 @@ namespace App.MarriageExam.Tests
 {
     public class DefectAndDictionaryTests : TestBase
     {
-        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-
         /// <summary>A couple whose child et01 was born with a defect (and et02 without).</summary>
         private static void Newborns()
         {
@@ -87,9 +85,9 @@ namespace App.MarriageExam.Tests
             Newborns();
             SaveDefect(("etid", "et01"), ("zdyj", "临床"), ("jxqzsj", Yesterday), ("tbrq", Yesterday), ("list", "[{\"zdxm\":\"唇裂\",\"zdxm_mx\":\"左侧\"},{\"zdxm\":\"多指\",\"zdxm_mx\":\"右手\"}]"));
             Sql("insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,sjdwid,zt) values('yh01','dw02','沙面街社区卫生服务中心','440103001000','',0)");
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy03','yh01','ry03','王医生','4','乡镇级','dw02',0)");
-            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy03','sj_ycf_ck_qxedj','delete')");
-            Assert.Equal("非本单位数据不能删除", (string)CallAs("czy03", "qxeDelete", ("etid", "et01"), ("lx", "xm"))["msg"]);
+            SecondOperator("ry03", "dw02", "4");
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_ycf_ck_qxedj','delete')");
+            Assert.Equal("非本单位数据不能删除", (string)CallAs("czy02", "qxeDelete", ("etid", "et01"), ("lx", "xm"))["msg"]);
             Assert.Equal("没有对应的缺陷儿登记数据不能删除", (string)Call("qxeDelete", ("etid", "none"), ("lx", "xm"))["msg"]);
 
             string sjid = (string)Scalar("select sjid from sj_ycf_ck_qxedj_mx where zdxm='多指'");
@@ -219,7 +217,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("平台项目只能由平台管理员维护", (string)CallAs("czy05", "fxysMxStatus", ("lx", "delete"), ("czfs", "delete"), ("mxid", mxid))["msg"]);
             Assert.Equal(1, Number("select count(*) from dm_xtgl_fxyszd_xm_mx"));
 
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry01','张医生','3','区县级','dw01',0)");
+            SecondOperator("ry01");
             Assert.Contains("权限", (string)CallAs("czy02", "jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid))["msg"]);
             Assert.Contains("权限", (string)CallAs("czy02", "qxeallSearch")["msg"]);
         }

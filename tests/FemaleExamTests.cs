@@ -7,8 +7,6 @@ namespace App.MarriageExam.Tests
 {
     public class FemaleExamTests : TestBase
     {
-        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-
         internal static (string, string)[] Jcxx(string daid, string yxyj = "可以结婚")
         {
             return new[]
@@ -71,7 +69,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("400", (string)r["code"]);
             Assert.Contains("医学意见不能为空!", (string)r["msg"]);
 
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李护士','3','区县级','dw01',0)");
+            SecondOperator();
             r = CallAs("czy02", "bsxwvSaveCallBack", Jcxx(daid));
             Assert.Equal("400", (string)r["code"]);
             Assert.Contains("权限", (string)r["msg"]);

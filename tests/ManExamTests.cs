@@ -6,8 +6,6 @@ namespace App.MarriageExam.Tests
 {
     public class ManExamTests : TestBase
     {
-        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-
         private static (string, string)[] Bsxw(string daid, string jclx, string dqyw, params (string, string)[] more)
         {
             var args = new[]
@@ -67,7 +65,7 @@ namespace App.MarriageExam.Tests
             r = Call("bsxwnSaveCallBack", args);
             Assert.Contains("询问日期不能大于当前日期!", (string)r["msg"]);
 
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry01','张医生','3','区县级','dw01',0)");
+            SecondOperator("ry01");
             r = CallAs("czy02", "bsxwnSaveCallBack", Bsxw(daid, "婚检", "bsxw"));
             Assert.Contains("权限", (string)r["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_hjyy_bsxwn"));
@@ -120,7 +118,7 @@ namespace App.MarriageExam.Tests
             string sjid = Save(daid);
             Sql("insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,sjdwid,zt) values('yh01','dw02','沙面街社区卫生服务中心','440103001000','',0)");
             Sql("insert into dm_xtgl_dwrydm(yhid,ryid,dwid,xm,zt) values('yh01','ry02','dw02','李医生',0)");
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李医生','4','乡镇级','dw02',0)");
+            SecondOperator("ry02", "dw02", "4");
             Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_hjyy_bsxwn','delete')");
 
             var r = CallAs("czy02", "bsxwnDelete", ("sjid", sjid), ("lx", "all"));

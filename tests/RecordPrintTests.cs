@@ -6,13 +6,6 @@ namespace App.MarriageExam.Tests
 {
     public class RecordPrintTests : TestBase
     {
-        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-
-        private static void Ok(JObject r)
-        {
-            Assert.True((string)r["code"] == "200", (string)r["msg"]);
-        }
-
         [Fact]
         public void ThePrintHoldsTheExamsAssessmentFollowUpBirthAndSignatures()
         {

@@ -73,7 +73,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("否", (string)r["data"]["rows"][0]["kd"]);
             Assert.Equal(0, (int)Call("SearchResidentRecords", ("xm", "张三"))["data"]["total"]);
 
-            string day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            string day = Yesterday;
             r = Call("SearchResidentRecords", ("page", "2"), ("pageSize", "1"), ("sortName", "xm"), ("sortOrder", "asc"),
                 ("fwrq", day + "," + day), ("dqlx", "hkdz"), ("dqid", "440103000000"));
             Assert.Equal(2, (int)r["data"]["total"]);
@@ -89,7 +89,7 @@ namespace App.MarriageExam.Tests
         public void AnOperatorWithoutTheBrowseRightGetsNoList()
         {
             SaveCouple();
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李护士','3','区县级','dw01',0)");
+            SecondOperator();
             var r = CallAs("czy02", "SearchResidentRecords");
             Assert.Equal("400", (string)r["code"]);
             Assert.Contains("权限", (string)r["msg"]);

@@ -33,6 +33,7 @@ namespace App.MarriageExam.Tests
             StandInServer.Start(port);
             return "http://127.0.0.1:" + port + "/";
         });
+        protected static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
         private readonly string _file = Path.Combine(Path.GetTempPath(), "hjyy-test-" + Guid.NewGuid().ToString("N") + ".db");
 
         protected TestBase()
@@ -79,6 +80,18 @@ namespace App.MarriageExam.Tests
         protected static long Number(string sql)
         {
             return Convert.ToInt64(DbHelper.GetSingle(sql));
+        }
+
+        /// <summary>Adds operator czy02, doctor ryid of unit dwid at level czyjb, with no rights.</summary>
+        protected static void SecondOperator(string ryid = "ry02", string dwid = "dw01", string czyjb = "3")
+        {
+            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','" + ryid + "','李医生','" + czyjb + "','" + (czyjb == "3" ? "区县级" : "乡镇级") + "','" + dwid + "',0)");
+        }
+
+        protected static JObject Ok(JObject r)
+        {
+            Assert.True((string)r["code"] == "200", (string)r["msg"]);
+            return r;
         }
 
         /// <summary>Calls an action through the start class as operator czyid (the seeded one by default).</summary>

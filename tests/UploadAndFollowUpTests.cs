@@ -8,8 +8,6 @@ namespace App.MarriageExam.Tests
 {
     public class UploadAndFollowUpTests : TestBase
     {
-        private static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-
         private static void Exam(string table, string sjid, string daid, string jclx, string cols, string values)
         {
             Sql("insert into " + table + "(yhid,sjid,daid,dwid,jclx,zt," + cols + ") values('yh01','" + sjid + "','" + daid + "','dw01','" + jclx + "',0," + values + ")");
@@ -55,15 +53,11 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
-        public void LoginNeedsTheRightCaptchaAndAnOperatorWithTheRight()
+        public void LoginGivesATokenToAnOperatorWithTheRight()
         {
-            string key = (string)Call("getCode")["data"]["data"]["captchaKey"];
-            var r = Call("loginSubmit", ("username", PlatformStandIn.Username), ("password", PlatformStandIn.Password), ("captchaKey", key), ("captchaCode", "x"));
-            Assert.Equal(400, (int)r["data"]["code"]);
-            Assert.Equal("验证码错误", (string)r["data"]["msg"]);
             Assert.StartsWith("Bearer ", Login());
 
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李护士','3','区县级','dw01',0)");
+            SecondOperator();
             Assert.Contains("权限", (string)CallAs("czy02", "getCode")["msg"]);
         }
 

@@ -26,6 +26,9 @@ namespace App.MarriageExam.Tests
             Sql("insert into " + table + "(sjid,yhid,daid," + col + ",dwid,jclx,jcrq,cjrq,zt) values('" + sjid + "','yh01','" + daid + "','" + Grid(daid, col) + "','dw01','" + jclx + "','2024-05-01','2024-05-01',0)");
         }
 
+        private const string ThreeOrders = "[{\"yzid\":\"x1\",\"yzmc\":\"血常规\",\"yzfl\":\"化验\"},{\"yzid\":\"x3\",\"yzmc\":\"尿常规\",\"yzfl\":\"化验\"},"
+            + "{\"yzid\":\"x2\",\"yzmc\":\"妇科彩超\",\"yzfl\":\"影像\"}]";
+
         private static (string, string)[] Visit(string daid, string grid, params (string, string)[] more)
         {
             return new[]
@@ -91,7 +94,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("就诊日期不能大于当前日期", (string)r["msg"]);
             r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzysid", "ry02")));
             Assert.Equal("非本人就诊数据不能修改", (string)r["msg"]);
-            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy02','yh01','ry02','李护士','3','区县级','dw01',0)");
+            SecondOperator();
             r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid));
             Assert.Contains("权限", (string)r["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
@@ -120,8 +123,7 @@ namespace App.MarriageExam.Tests
         public void OrderSheetListsLabAndImagingOrdersOfTheVisit()
         {
             var (daid, grid) = CoupleWithExam();
-            Call("jzjlSaveCallBack", Visit(daid, grid, ("list", "[{\"yzid\":\"x1\",\"yzmc\":\"血常规\",\"yzfl\":\"化验\"},{\"yzid\":\"x3\",\"yzmc\":\"尿常规\",\"yzfl\":\"化验\"},"
-                + "{\"yzid\":\"x2\",\"yzmc\":\"妇科彩超\",\"yzfl\":\"影像\"}]")));
+            Call("jzjlSaveCallBack", Visit(daid, grid, ("list", ThreeOrders)));
             var r = Call("yzPrintView", ("type", "bsxwv"), ("daid", daid));
             Assert.Equal("200", (string)r["code"]);
             var lab = r["data"].First(x => (string)x["type"] == "化验");
@@ -226,16 +228,23 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
-        public void ReportSheetOfAVisitHoldsItsLabAndImagingOrders()
+        public void ReportSheetOfAVisitShowsLabResultsPendingItemsAndImages()
         {
             var (daid, grid) = CoupleWithExam();
-            string jzid = (string)Call("jzjlSaveCallBack", Visit(daid, grid))["data"]["jzid"];
+            string jzid = (string)Call("jzjlSaveCallBack", Visit(daid, grid, ("list", ThreeOrders)))["data"]["jzid"];
+            Sql("update sj_fybj_yzjl set process='已完成' where yzmc<>'尿常规';" +
+                "insert into vw_fybj_yzjl_hyjg(yhid,yzid,xmmc,jg,dw) values('yh01','x1','血红蛋白','120','g/L');" +
+                "insert into dm_xtgl_yzdm_mx(yhid,yzid,xh,xmmc) values('yh01','x3',1,'尿蛋白');" +
+                "insert into sj_fybj_yzjl_yxjc(yhid,yxid,yzid,jzid,yxlr,yxjg,img,zt) values('yh01','yx1','x2','" + jzid + "','子宫附件未见异常','正常',1,0);" +
+                "insert into sj_fybj_yzjl_yxjc_yx(yhid,yxid,xh,img) values('yh01','yx1',1,'http://img/1.jpg')");
             var r = Call("yzBgdPrintView", ("daid", daid), ("jzid", jzid), ("jzkh", "K001"), ("type", "bsxwv"));
             Assert.Equal("200", (string)r["code"]);
-            Assert.Equal("血常规", (string)r["data"]["hyjc"][0]["title"]);
+            Assert.Equal(new[] { "血红蛋白", "尿蛋白" }, r["data"]["hyjc"].Select(x => (string)x["dataSource"][0]["xmmc"]).ToArray());
             Assert.Equal("李芳", (string)r["data"]["hyjc"][0]["xm"]);
+            Assert.Equal("婚检科", (string)r["data"]["hyjc"][0]["jzksmc"]);
             Assert.Equal("妇科彩超", (string)r["data"]["yxjc"][0]["title"]);
-            Assert.Equal("婚检科", (string)r["data"]["yxjc"][0]["jzksmc"]);
+            Assert.Equal("子宫附件未见异常", (string)r["data"]["yxjc"][0]["yxlr"]);
+            Assert.Equal("http://img/1.jpg", (string)r["data"]["yxjc"][0]["httpurl1"]);
         }
     }
 }

@@ -18,28 +18,24 @@ namespace App.MarriageExam
         private void dataLoadYw(string type, string daid, string author)
         {
             ArrayList sqlList = new ArrayList();
-            sqlList.Add("update " + DbHelper._FN + ".dbo.rz_yqys_unload set zt=1 where yhid=" + JDBGeneral.SqlValue.Literal(currentOperator.yhid) + " and daid="
-                + JDBGeneral.SqlValue.Literal(daid) + " and lx=" + JDBGeneral.SqlValue.Literal(type) + " and zt=0");
+            sqlList.Add("update " + DbHelper._FN + ".dbo.rz_yqys_unload set zt=1 where yhid='" + SqlValue(currentOperator.yhid) + "' and daid='" + SqlValue(daid) + "' and lx='" + SqlValue(type) + "' and zt=0");
             foreach (DataRow dr in dataList(type, daid, currentOperator.yhid).Rows)
             {
                 JObject data = JObject.Parse(Convert.ToString(dr["data"]));
                 data["archiveId"] = Convert.ToString(dr["archiveId"]);
-                string answer, msg;
+                string msg;
                 try
                 {
-                    answer = PostHttps(yqysPtUrl + "busi/upload?type=" + type, data.ToString(), author ?? "", "");
-                    JObject jo = JObject.Parse(answer);
+                    JObject jo = JObject.Parse(PostHttps(yqysPtUrl + "busi/upload?type=" + type, data.ToString(), author ?? "", ""));
                     msg = Convert.ToString(jo["code"]) == "200" ? "上传成功" : Convert.ToString(jo["msg"]);
                 }
                 catch (Exception e)
                 {
-                    answer = e.Message;
                     msg = "上传失败:" + e.Message;
                 }
-                sqlList.Add("insert into " + DbHelper._FN + ".dbo.rz_yqys_unload(rzid,yhid,daid,lx,dxlb,fsnr,fhnr,msg,czyid,czsj,zt) values("
-                    + JDBGeneral.SqlValue.Literal(JImportData.GetTableid(currentOperator.dwid)) + "," + JDBGeneral.SqlValue.Literal(currentOperator.yhid) + "," + JDBGeneral.SqlValue.Literal(daid) + ","
-                    + JDBGeneral.SqlValue.Literal(type) + "," + JDBGeneral.SqlValue.Literal(Convert.ToString(dr["dxlb"])) + "," + JDBGeneral.SqlValue.Literal(data.ToString()) + ","
-                    + JDBGeneral.SqlValue.Literal(answer) + "," + JDBGeneral.SqlValue.Literal(msg) + "," + JDBGeneral.SqlValue.Literal(currentOperator.czyid) + "," + JDBGeneral.SqlValue.Literal(DateTime.Now) + ",0)");
+                sqlList.Add("insert into " + DbHelper._FN + ".dbo.rz_yqys_unload(rzid,yhid,daid,lx,dxlb,msg,czyid,czsj,zt) values('" + JImportData.GetTableid(currentOperator.dwid) + "','"
+                    + SqlValue(currentOperator.yhid) + "','" + SqlValue(daid) + "','" + SqlValue(type) + "','" + SqlValue(Convert.ToString(dr["dxlb"])) + "','" + SqlValue(msg) + "','"
+                    + SqlValue(currentOperator.czyid) + "',getdate(),0)");
             }
             if (sqlList.Count > 1)
             {

@@ -8,6 +8,5 @@ namespace DataModels
         public byte xh { get; set; }
         public string xmmc { get; set; }
         public string dw { get; set; }
-        public string ckz { get; set; }
     }
 }

@@ -8,6 +8,5 @@ namespace DataModels
         public string xmmc { get; set; }
         public string jg { get; set; }
         public string dw { get; set; }
-        public string ckz { get; set; }
     }
 }

@@ -35,12 +35,11 @@ namespace JGeneral
         /// </summary>
         public static string ShorDqid(string dqid)
         {
+            dqid = BusinessLogic.bDmxtglxzdq.GetDqid(dqid);
             if (string.IsNullOrEmpty(dqid))
             {
                 return dqid;
             }
-            string[] ids = dqid.Trim(',').Split(',');
-            dqid = ids[ids.Length - 1];
             foreach (int len in new[] { 2, 4, 6, 9 })
             {
                 if (dqid.Length > len && dqid.Substring(len).Trim('0').Length == 0)
@@ -102,7 +101,6 @@ namespace JGeneral
             {
                 return "";
             }
-            folderName = Path.GetFileName(folderName);
             string dir = Path.Combine(HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory, "upload", folderName);
             Directory.CreateDirectory(dir);
             File.WriteAllBytes(Path.Combine(dir, id + ".png"), Convert.FromBase64String(base64.Substring(base64.IndexOf(',') + 1)));

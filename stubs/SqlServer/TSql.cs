@@ -11,7 +11,7 @@ namespace SqlServer.StandIn
 {
     public static class TSql
     {
-        private static readonly string[] StringFunctions = { "left", "right", "substring", "ltrim", "rtrim", "replace", "upper", "lower" };
+        private static readonly string[] StringFunctions = { "left", "right" };
 
         public static string Rewrite(string sql)
         {
@@ -49,10 +49,6 @@ namespace SqlServer.StandIn
                 if (type.Contains("int"))
                 {
                     return "cast(" + a[1] + " as integer)";
-                }
-                if (type.StartsWith("decimal") || type.StartsWith("numeric") || type == "float")
-                {
-                    return "cast(" + a[1] + " as real)";
                 }
                 return a[1];
             });
