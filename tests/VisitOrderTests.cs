@@ -133,6 +133,7 @@ namespace App.MarriageExam.Tests
             var img = r["data"].First(x => (string)x["type"] == "影像");
             Assert.Equal("妇科彩超申请单", (string)img["title"]);
             Assert.Equal("妇科彩超", (string)img["sqxm"]);
+            Assert.Equal("检查地点：", (string)img["wxts"]);
 
             Assert.Equal("没有找到对应的就诊信息", (string)Call("yzPrintView", ("type", "bsxwn"), ("daid", daid))["msg"]);
         }

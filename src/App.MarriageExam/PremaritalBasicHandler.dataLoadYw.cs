@@ -18,7 +18,6 @@ namespace App.MarriageExam
         private void dataLoadYw(string type, string daid, string author)
         {
             ArrayList sqlList = new ArrayList();
-            sqlList.Add("update " + DbHelper._FN + ".dbo.rz_yqys_unload set zt=1 where yhid='" + SqlValue(currentOperator.yhid) + "' and daid='" + SqlValue(daid) + "' and lx='" + SqlValue(type) + "' and zt=0");
             foreach (DataRow dr in dataList(type, daid, currentOperator.yhid).Rows)
             {
                 JObject data = JObject.Parse(Convert.ToString(dr["data"]));
@@ -37,8 +36,9 @@ namespace App.MarriageExam
                     + SqlValue(currentOperator.yhid) + "','" + SqlValue(daid) + "','" + SqlValue(type) + "','" + SqlValue(Convert.ToString(dr["dxlb"])) + "','" + SqlValue(msg) + "','"
                     + SqlValue(currentOperator.czyid) + "',getdate(),0)");
             }
-            if (sqlList.Count > 1)
+            if (sqlList.Count > 0)
             {
+                sqlList.Insert(0, "update " + DbHelper._FN + ".dbo.rz_yqys_unload set zt=1 where yhid='" + SqlValue(currentOperator.yhid) + "' and daid='" + SqlValue(daid) + "' and lx='" + SqlValue(type) + "' and zt=0");
                 DbHelper.ExecuteSqlTran(sqlList);
             }
         }
