@@ -62,6 +62,22 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void PregnancyStatisticsJudgeTheBreastTheGlucoseAndAPartialBloodCount()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            Save(("daid", daid), ("jclx", "孕优"), ("syyw", "fkjc"), ("dqyw", "fkjc"), ("rfqk", "异常"), ("ydjc_fj", "未见异常"), ("fkjc_jcrq", Yesterday), ("fkjc_jcysid", "ry01"));
+            Assert.Equal(1, Number("select yc from sj_hjyy_tjfxyw where lx='szxt'"));
+
+            var lab = new[] { ("daid", daid), ("jclx", "孕优"), ("syyw", "sysjc"), ("dqyw", "sysjc"), ("hyjc_jcrq", Yesterday), ("hyjc_jcjgid", "dw01"), ("hyjc_ysid", "ry01"), ("xhdb", "130"), ("xt", "7.3") };
+            string sjid = Save(lab);
+            Assert.Equal(0, Number("select yc from sj_hjyy_tjfxyw where lx='xycg'"));
+            Assert.Equal(1, Number("select yc from sj_hjyy_tjfxyw where lx='xt'"));
+
+            Save(BasicRecordTests.Append(lab, ("sjid", sjid), ("xxb", "200"), ("bxb", "6"), ("zxxlxbbl", "55.5"), ("lbxbbl", "")));
+            Assert.Equal(0, Number("select yc from sj_hjyy_tjfxyw where lx='xycg'"));
+        }
+
+        [Fact]
         public void SaveChecksFieldsAndRights()
         {
             string daid = BasicRecordTests.SaveCouple();

@@ -77,6 +77,18 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void WriteBackReadsTheNumberOfAMarkedResult()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            Exams(daid);
+            Sql("insert into vw_fybj_jzjl_hyjg(yhid,daid,jzid,ywsx,jzrq,jg) values('yh01','" + daid + "','jz1','KSXTSY','2026-01-01','6.1↑'),('yh01','" + daid + "','jz1','HIV','2026-01-01','+')");
+
+            Send("czy01", "yzjlWriteBack", ("yhid", "yh01"), ("dwid", "dw01"), ("dwmc", "荔湾区妇幼保健院"), ("jzjlList", "[{\"jzid\":\"jz1\",\"dybid\":\"" + daid + "\"}]"));
+            Assert.Equal(6.1, Convert.ToDouble(Scalar("select xt from sj_hjyy_bsxwv")));
+            Assert.Equal("阳性", Scalar("select hivscjg from sj_hjyy_bsxwv"));
+        }
+
+        [Fact]
         public void SignaturesAreSavedForBothPersons()
         {
             string daid = BasicRecordTests.SaveCouple();

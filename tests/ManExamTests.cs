@@ -52,6 +52,15 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void PregnancyLabStatisticsTakeANormalUrineAndSkipAnEmptyCreatinine()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            Save(daid, "孕优", "sysjc", ("sys_jcrq", Yesterday), ("sys_jcysid", "ry01"), ("ncg", "未见异常"), ("jg", ""));
+            Assert.Equal(0, Number("select yc from sj_hjyy_tjfxyw where lx='ncg'"));
+            Assert.Equal(0, Number("select count(*) from sj_hjyy_tjfxyw where lx='sgn'"));
+        }
+
+        [Fact]
         public void SaveWithAFailingCheckOrWithoutTheRightWritesNothing()
         {
             string daid = BasicRecordTests.SaveCouple();

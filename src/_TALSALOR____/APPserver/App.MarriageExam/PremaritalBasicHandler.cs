@@ -17,6 +17,11 @@ namespace App.MarriageExam
             return Convert.ToString(value).Replace("'", "''");
         }
 
+        private static string LabNumber(object value)
+        {
+            return System.Text.RegularExpressions.Regex.Match(Convert.ToString(value), @"\d+(\.\d+)?").Value;
+        }
+
         private static void LoadLabResults(FemaleHistoryRecord jbzl, DataModels.loginCzy Czy, HttpRequest res, string jzid)
         {
             ArrayList sqlarr = new ArrayList();
@@ -158,9 +163,9 @@ namespace App.MarriageExam
                     dataupdrow = dt.Select("ywsx='KSXTSY'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
                         {
-                            jbzl.xt = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                            jbzl.xt = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
 
                         }
 
@@ -229,26 +234,26 @@ namespace App.MarriageExam
                     dataupdrow = dt.Select("ywsx='HGB'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
-                            jbzl.xhdb = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
+                            jbzl.xhdb = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                     }
                     dataupdrow = dt.Select("ywsx='RBC'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
-                            jbzl.hxb = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
+                            jbzl.hxb = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                     }
                     dataupdrow = dt.Select("ywsx='PLT'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
-                            jbzl.xxb = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
+                            jbzl.xxb = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                     }
                     dataupdrow = dt.Select("ywsx='WBC'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
-                            jbzl.bxb = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
+                            jbzl.bxb = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                     }
                     dataupdrow = dt.Select("ywsx='MON%'", "jzrq desc");
                     if (dataupdrow.Length > 0)
@@ -283,24 +288,24 @@ namespace App.MarriageExam
                     dataupdrow = dt.Select("ywsx='Cr'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
-                            jbzl.jg = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
+                            jbzl.jg = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                     }
                     dataupdrow = dt.Select("ywsx='TSH'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
-                            jbzl.cjzxjs = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
+                            jbzl.cjzxjs = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                     }
 
                     dataupdrow = dt.Select("ywsx='ALT'", "jzrq desc");
                     if (dataupdrow.Length > 0)
                     {
-                        if (dataupdrow[0]["jg"].ToString() != "")
+                        if (LabNumber(dataupdrow[0]["jg"]) != "")
                         {
-                            jbzl.gbzam = Convert.ToDecimal(dataupdrow[0]["jg"].ToString());
+                            jbzl.gbzam = Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"]));
                             jbzl.zam_yc = dataupdrow[0]["jg"].ToString();
-                            if (Convert.ToDecimal(dataupdrow[0]["jg"].ToString()) > Convert.ToDecimal("40"))
+                            if (Convert.ToDecimal(LabNumber(dataupdrow[0]["jg"])) > Convert.ToDecimal("40"))
                             {
                                 jbzl.zam = "异常";
                             }

@@ -1195,6 +1195,7 @@ namespace App.MarriageExam
                         }
                         model.fkbcjc_yqys = true;
                     }
+                }
                     if (!string.IsNullOrEmpty(requst["tgjc_jcysid"]))                   
                     {
                         #region 推送数据集
@@ -1218,7 +1219,7 @@ namespace App.MarriageExam
                         #region 推送数据集
                         bool ycbj = true;
                         bool jybj = false;
-                        if (!string.IsNullOrEmpty(model.gc_wy) && model.gc_wy != "未见异常" || (!string.IsNullOrEmpty(model.gc_fmw) && model.gc_fmw.IndexOf("正常")==-1)  || !string.IsNullOrEmpty(model.gc_fj) && model.gc_fj != "未见异常" ||!string.IsNullOrEmpty(model.ydjc_wy) &&model.ydjc_wy != "未见异常" || !string.IsNullOrEmpty(model.ydjc_yd) && model.ydjc_yd != "未见异常" || !string.IsNullOrEmpty(model.ydjc_gj) && model.ydjc_gj != "未见异常" || !string.IsNullOrEmpty(model.ydjc_szdjx) && model.ydjc_szdjx != "未见异常" || !string.IsNullOrEmpty(model.ydjc_fj) && model.ydjc_fj != "未见异常" || !string.IsNullOrEmpty(model.rfqk) && model.ydjc_fj == "异常")
+                        if (!string.IsNullOrEmpty(model.gc_wy) && model.gc_wy != "未见异常" || (!string.IsNullOrEmpty(model.gc_fmw) && model.gc_fmw.IndexOf("正常")==-1)  || !string.IsNullOrEmpty(model.gc_fj) && model.gc_fj != "未见异常" ||!string.IsNullOrEmpty(model.ydjc_wy) &&model.ydjc_wy != "未见异常" || !string.IsNullOrEmpty(model.ydjc_yd) && model.ydjc_yd != "未见异常" || !string.IsNullOrEmpty(model.ydjc_gj) && model.ydjc_gj != "未见异常" || !string.IsNullOrEmpty(model.ydjc_szdjx) && model.ydjc_szdjx != "未见异常" || !string.IsNullOrEmpty(model.ydjc_fj) && model.ydjc_fj != "未见异常" || !string.IsNullOrEmpty(model.rfqk) && model.rfqk == "异常")
                         {
                             ycbj = false;
                             jybj = true;
@@ -1291,18 +1292,18 @@ namespace App.MarriageExam
                         jybj = false;
                         if (!(string.IsNullOrEmpty(requst[ "hxb"]) && string.IsNullOrEmpty(requst["bxb"]) && string.IsNullOrEmpty(requst["xxb"]) && string.IsNullOrEmpty(requst["xhdb"]) && string.IsNullOrEmpty(requst["dhxbbl"]) && string.IsNullOrEmpty(requst["lbxbbl"]) && string.IsNullOrEmpty(requst["sjxlxbbl"]) && string.IsNullOrEmpty(requst["ssxlxbbl"]) && string.IsNullOrEmpty(requst["zxxlxbbl"])))
                         {
-                            if (model.xhdb < 110 ||
-                                   model.xhdb> 150 ||
-                                   model.xxb<100||
-                                   model.xxb>300||
-                                   model.bxb> 10||
-                                   model.bxb<4||
-                                   (Convert.ToInt32(model.zxxlxbbl) < 50 || Convert.ToInt32(model.zxxlxbbl)> 70)||
-                                   (Convert.ToInt32(model.ssxlxbbl) < 0 || Convert.ToInt32(model.ssxlxbbl) > 1)||
-                                   (Convert.ToInt32(model.sjxlxbbl) < 0 || Convert.ToInt32(model.sjxlxbbl) > 1)||
-                                       (Convert.ToInt32(model.lbxbbl) < 20 || Convert.ToInt32(model.lbxbbl) > 40) ||
-                                        Convert.ToInt32(model.dhxbbl) < 3||
-                                        Convert.ToInt32(model.dhxbbl) > 8  )
+                            if (!string.IsNullOrEmpty(requst["xhdb"]) && (model.xhdb < 110 ||
+                                   model.xhdb> 150) ||
+                                   !string.IsNullOrEmpty(requst["xxb"]) && (model.xxb<100||
+                                   model.xxb>300) ||
+                                   !string.IsNullOrEmpty(requst["bxb"]) && (model.bxb> 10||
+                                   model.bxb<4) ||
+                                   !string.IsNullOrEmpty(model.zxxlxbbl) && (Convert.ToDecimal(model.zxxlxbbl) < 50 || Convert.ToDecimal(model.zxxlxbbl)> 70)||
+                                   !string.IsNullOrEmpty(model.ssxlxbbl) && (Convert.ToDecimal(model.ssxlxbbl) < 0 || Convert.ToDecimal(model.ssxlxbbl) > 1)||
+                                   !string.IsNullOrEmpty(model.sjxlxbbl) && (Convert.ToDecimal(model.sjxlxbbl) < 0 || Convert.ToDecimal(model.sjxlxbbl) > 1)||
+                                       !string.IsNullOrEmpty(model.lbxbbl) && (Convert.ToDecimal(model.lbxbbl) < 20 || Convert.ToDecimal(model.lbxbbl) > 40) ||
+                                        !string.IsNullOrEmpty(model.dhxbbl) && (Convert.ToDecimal(model.dhxbbl) < 3||
+                                        Convert.ToDecimal(model.dhxbbl) > 8)  )
                             {
                                 ycbj = false;
                                 jybj = true;
@@ -1335,7 +1336,7 @@ namespace App.MarriageExam
                         jybj = false;
                         if (!string.IsNullOrEmpty(requst["xt"]))
                         {
-                            if(Convert.ToInt32( model.xt)>7)
+                            if(model.xt>7)
                             {
                                 ycbj = false;
                                 jybj = true;
@@ -1541,7 +1542,6 @@ namespace App.MarriageExam
                     }
 
                    
-                }
             }
             model.zt = 0;
             model.dwid = currentOperator.dwid;

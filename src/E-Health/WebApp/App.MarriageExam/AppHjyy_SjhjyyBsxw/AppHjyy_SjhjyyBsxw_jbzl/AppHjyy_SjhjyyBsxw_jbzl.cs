@@ -941,7 +941,7 @@ namespace App.MarriageExam
                             {
                                 //尿常规
                                 bool bt = true, yc = false;
-                                if (model.ncg != null)
+                                if (!string.IsNullOrEmpty(model.ncg) && model.ncg != "未见异常" && model.ncg != "正常")
                                 {
                                     bt = false;
                                     yc = true;
@@ -994,7 +994,7 @@ namespace App.MarriageExam
                             }
                             //丙谷氨
                             bool tp = true, tpyc = false;
-                            if (requst["gbzam"] != null)
+                            if (!string.IsNullOrEmpty(requst["gbzam"]))
                             {
                                 if (model.gbzam < 0 || model.gbzam > 40)
                                 {
@@ -1007,7 +1007,7 @@ namespace App.MarriageExam
                                 insetTjfxywData(model.daid, "男", "yqys", "ggn", tp, tpyc);
                             }
                             tp = true; tpyc = false;
-                            if (requst["jg"] != null)
+                            if (!string.IsNullOrEmpty(requst["jg"]))
                             {
                                 if (model.jg < 44 || model.jg > 133)
                                 {
