@@ -64,6 +64,12 @@ namespace App.MarriageExam.Tests
             Assert.Equal("病理", Scalar("select zdyj from sj_ycf_ck_qxedj where etid='et01'"));
             Assert.Equal("双侧", Scalar("select zdxm_mx from sj_ycf_ck_qxedj_mx where sjid='" + sjid + "'"));
             Assert.Equal(1, Number("select count(*) from sj_ycf_ck_qxedj_mx"));
+
+            SecondOperator();
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_ycf_ck_qxedj','edit')");
+            r = CallAs("czy02", "qxedjSave", ("etid", "et01"), ("zdyj", "影像"), ("jxqzsj", Yesterday), ("tbrq", Yesterday));
+            Assert.Equal("非当前操作员录入数据不能修改", (string)r["msg"]);
+            Assert.Equal("病理|ry01", Scalar("select zdyj||'|'||tbysid from sj_ycf_ck_qxedj where etid='et01'"));
         }
 
         [Fact]
@@ -165,6 +171,9 @@ namespace App.MarriageExam.Tests
             r = Call("fxzdGrid", ("zdlbid", "01101"));
             Assert.Equal(1, (int)r["data"]["total"]);
             Assert.Equal("父母高血压", (string)r["data"]["rows"][0]["fxys"]);
+            Assert.Equal("200", (string)Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "糖尿病家族史"))["code"]);
+            Assert.Equal("02", Scalar("select dm from dm_xtgl_fxyszd where fxys='糖尿病家族史'"));
+            Assert.Equal("已有相同名称的字典值存在", (string)Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "父母高血压"))["msg"]);
 
             Assert.Equal("风险因素不能为空", (string)Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid))["msg"]);
             Assert.Equal("所属项目不能为空", (string)Call("fxysSave", ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "x"))["msg"]);
@@ -196,6 +205,22 @@ namespace App.MarriageExam.Tests
             Assert.Equal("数据删除成功", (string)Call("fxysWhStatus", ("lx", "delete"), ("czfs", "delete"), ("zdxmid", zdxmid))["msg"]);
             Assert.Equal(0, Number("select (select count(*) from dm_xtgl_fxyszd)+(select count(*) from dm_xtgl_fxyszd_xm)+(select count(*) from dm_xtgl_fxyszd_xm_mx)+(select count(*) from dm_xtgl_jkzd)"));
             Assert.Equal("没有找到对应的字典", (string)Call("jkzdStatus", ("lx", "ty"), ("czfs", "edit"), ("zdid", zdid))["msg"]);
+        }
+
+        [Fact]
+        public void StatusActionsNeedTheRightOfTheOperationDone()
+        {
+            var (zdxmid, mxid) = ItemAndDetail();
+            Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "高血压家族史"));
+            string fxid = (string)Scalar("select fxid from dm_xtgl_fxyszd");
+            Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid), ("zdlr", "定期测血压"));
+            SecondOperator();
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select yhid,'czy02',bm,'browse' from dm_xtgl_czyqx where czyid='czy01' and czfs='edit'");
+            Assert.Equal("400", (string)CallAs("czy02", "fxysStatus", ("lx", "delete"), ("czfs", "browse"), ("fxid", fxid))["code"]);
+            Assert.Contains("delete权限", (string)CallAs("czy02", "fxysMxStatus", ("lx", "delete"), ("czfs", "browse"), ("mxid", mxid))["msg"]);
+            Assert.Contains("edit权限", (string)CallAs("czy02", "fxysWhStatus", ("lx", "sd"), ("czfs", "browse"), ("zdxmid", zdxmid))["msg"]);
+            Assert.Contains("edit权限", (string)CallAs("czy02", "jkzdStatus", ("lx", "ty"), ("czfs", "browse"), ("zdid", (string)Scalar("select zdid from dm_xtgl_jkzd")))["msg"]);
+            Assert.Equal("1|0|1|0", Scalar("select (select count(*) from dm_xtgl_fxyszd)||'|'||(select sd from dm_xtgl_fxyszd_xm)||'|'||(select count(*) from dm_xtgl_fxyszd_xm_mx)||'|'||(select ty from dm_xtgl_jkzd)"));
         }
 
         [Fact]
@@ -234,6 +259,11 @@ namespace App.MarriageExam.Tests
             Assert.Equal("病史询问|家族史|高血压家族史", string.Join("|", Scalar("select ssxm from dm_xtgl_jkzd"), Scalar("select xmmc from dm_xtgl_jkzd"), Scalar("select fxys from dm_xtgl_jkzd")));
             Assert.Equal("已有相同名称的风险因素存在", (string)Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid), ("zdlr", "再写一次"))["msg"]);
             Assert.Equal("风险因素不能为空", (string)Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("zdlr", "x"))["msg"]);
+            Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "糖尿病家族史"));
+            string fxid2 = (string)Scalar("select fxid from dm_xtgl_fxyszd where fxys='糖尿病家族史'");
+            Assert.Equal("200", (string)Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid2), ("zdlr", "定期测血糖"))["code"]);
+            Assert.Equal("02", Scalar("select dm from dm_xtgl_jkzd where fxid='" + fxid2 + "'"));
+            Assert.Equal("已有相同名称的风险因素存在", (string)Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid2), ("zdlr", "再写一次"))["msg"]);
             Assert.Equal("200", (string)Call("jkzdSave", ("zdid", zdid), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid), ("zdlr", "每月测血压"))["code"]);
 
             r = Call("HealthGuidanceTree");

@@ -368,7 +368,7 @@ namespace App.MarriageExam
                         }
 
                         //执行值校验
-                        strMsg = qxedjSaveVal(isAdd, val);
+                        strMsg = qxedjSaveVal(isAdd, val, model);
 
 
                     }
@@ -397,7 +397,7 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
-        private string qxedjSaveVal(bool b, DefectRecord model)
+        private string qxedjSaveVal(bool b, DefectRecord model, DefectRecord old)
         {
             StringBuilder valmsg = new StringBuilder();
 
@@ -445,11 +445,11 @@ namespace App.MarriageExam
             }
             if (!b)
             {
-                if (!bLoginCzy.checkGxdw(currentOperator, model.dwid))
+                if (!bLoginCzy.checkGxdw(currentOperator, old.dwid))
                 {
                     valmsg.Append("非本单位(辖区单位)数据不能修改");
                 }
-                if (model.tbysid != currentOperator.ryid)
+                if (old.tbysid != currentOperator.ryid)
                 {
                     valmsg.Append("非当前操作员录入数据不能修改");
                 }
@@ -636,7 +636,7 @@ namespace App.MarriageExam
                     if (isAdd)
                     {
                         object maxdm = DbHelper.GetSingle("select top 1 dm from " + DbHelper._DM + ".dbo.dm_xtgl_fxyszd" +
-                            " where fxid='" + model.fxid + "' and yhid='" + currentOperator.yhid + "' and zt=0 order by convert(int,dm) desc");
+                            " where zdlbid='" + EscapeSqlText(model.zdlbid) + "' and yhid='" + currentOperator.yhid + "' and zt=0 order by convert(int,dm) desc");
                         if (maxdm != null)
                         {
                             int maxint = Convert.ToInt32(maxdm);
@@ -678,7 +678,7 @@ namespace App.MarriageExam
                     if (isAdd)
                     {
                         object maxfxid = DbHelper.GetSingle("select fxid from " + DbHelper._DM + ".dbo.dm_xtgl_fxyszd" +
-                    " where fxid='" + model.fxid + "' and xmmc='" + EscapeSqlText(model.xmmc) + "' and xb='" + EscapeSqlText(model.xb) + "' and zt=0 and yhid='" + currentOperator.yhid + "'");
+                    " where fxys='" + EscapeSqlText(model.fxys) + "' and xmmc='" + EscapeSqlText(model.xmmc) + "' and xb='" + EscapeSqlText(model.xb) + "' and zt=0 and yhid='" + currentOperator.yhid + "'");
                         if (maxfxid != null)
                         {
                             strMsg = "已有相同名称的字典值存在";
@@ -740,7 +740,7 @@ namespace App.MarriageExam
             try
             {
                 string lx = requst["lx"];
-                string recode = requst["czfs"];
+                string recode = lx == "delete" ? "delete" : "edit";
                 if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd", recode, ref strCode, ref strMsg))
                 {
                     string fxid = requst["fxid"];

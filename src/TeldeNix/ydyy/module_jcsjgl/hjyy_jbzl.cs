@@ -110,7 +110,7 @@ namespace App.MarriageExam
             try
             {
                 string lx = requst["lx"];
-                string czfs = requst["czfs"];
+                string czfs = lx == "delete" ? "delete" : "edit";
                 if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd_xm", czfs, ref strCode, ref strMsg))
                 {
                     string id = requst["zdxmid"];
@@ -432,7 +432,7 @@ namespace App.MarriageExam
             try
             {
                 string lx = requst["lx"];
-                string czfs = requst["czfs"];
+                string czfs = lx == "delete" ? "delete" : "edit";
                 if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd_xm_mx", czfs, ref strCode, ref strMsg))
                 {
                     string id = requst["mxid"];
@@ -567,7 +567,7 @@ namespace App.MarriageExam
             try
             {
                 string lx = requst["lx"];
-                string czfs = requst["czfs"];
+                string czfs = lx == "delete" ? "delete" : "edit";
                 if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_jkzd", czfs, ref strCode, ref strMsg))
                 {
                     string id = requst["zdid"];
@@ -735,7 +735,7 @@ namespace App.MarriageExam
                    
                     if (xz)
                     {
-                        object rs = DbHelper.GetSingle(@"select top 1 dm from " + DbHelper._DM + @".dbo.dm_xtgl_jkzd where zdid='" + SqlText(mMx.zdid) + @"' and yhid='" + currentOperator.yhid + @"' and zt=0 order by convert(int,dm) desc");
+                        object rs = DbHelper.GetSingle(@"select top 1 dm from " + DbHelper._DM + @".dbo.dm_xtgl_jkzd where zdlbid='" + SqlText(mMx.zdlbid) + @"' and yhid='" + currentOperator.yhid + @"' and zt=0 order by convert(int,dm) desc");
                         if (rs != null)
                         {
                             int dm = Convert.ToInt32(rs);
@@ -780,7 +780,7 @@ namespace App.MarriageExam
                     if (xz)
                     {
                         object fxys_ys = DbHelper.GetSingle(@"select fxys  from " + DbHelper._DM +
-                           @".dbo.dm_xtgl_jkzd where xmmc='" + SqlText(mMx.xmmc) + @"' and xb='"+SqlText(mMx.xb)+ @"'  and zt=0 and yhid='" + currentOperator.yhid + @"'");
+                           @".dbo.dm_xtgl_jkzd where xmmc='" + SqlText(mMx.xmmc) + @"' and xb='"+SqlText(mMx.xb)+ @"' and fxys='" + SqlText(mMx.fxys) + @"'  and zt=0 and yhid='" + currentOperator.yhid + @"'");
                         if (fxys_ys != null)
                         {
                             if (fxys_ys.ToString() == mMx.fxys) strMsg = "已有相同名称的风险因素存在";
