@@ -102,6 +102,10 @@ namespace App.MarriageExam.Tests
 
             string one = "[{\"sjid\":\"" + sjid + "\"}]";
             Assert.Equal("数据锁定成功", (string)Call("BuildMarriageReport", ("tjlb", "lock"), ("data", one))["msg"]);
+            rows[0]["e1"] = 5;
+            rows[0]["sd"] = true;
+            Call("BuildMarriageReport", With(("tjlb", "save"), ("data", new JArray(rows[0]).ToString())));
+            Assert.Equal(9, Number("select e1 from sj_gtb_hqbj where sjid='" + sjid + "'"));
             r = Call("BuildMarriageReport", ("tjlb", "delete"), ("data", one));
             Assert.Equal("400", (string)r["code"]);
             Assert.Equal("已锁定数据不能删除！", (string)r["msg"]);
@@ -109,7 +113,8 @@ namespace App.MarriageExam.Tests
             Assert.Equal("数据解锁成功", (string)Call("BuildMarriageReport", ("tjlb", "lock"), ("data", one))["msg"]);
             Assert.Equal("数据删除成功", (string)Call("BuildMarriageReport", ("tjlb", "delete"), ("data", one))["msg"]);
             Assert.Equal(1, Number("select zt from sj_gtb_hqbj where sjid='" + sjid + "'"));
-            WaitFor("select count(*) from rz_sj_czrz where bm='sj_gtb_hqbj' and jlid='" + sjid + "'", 6);
+            WaitFor("select count(*) from rz_sj_czrz where bm='sj_gtb_hqbj' and jlid='" + sjid + "'", 5);
+            Assert.Equal("add,delete,edit,lock,lock", Scalar("select group_concat(czfs) from (select czfs from rz_sj_czrz where jlid='" + sjid + "' order by czfs)"));
             Assert.Equal("未找到对应的数据", (string)Call("BuildMarriageReport", ("tjlb", "delete"), ("data", "[{\"sjid\":\"none\"}]"))["msg"]);
         }
 
@@ -158,7 +163,25 @@ namespace App.MarriageExam.Tests
             Assert.Equal("数据解锁成功", (string)Call("YqysTjfxDtb", ("tjlb", "lock"), ("data", one))["msg"]);
             Assert.Equal("数据删除成功", (string)Call("YqysTjfxDtb", ("tjlb", "delete"), ("data", one))["msg"]);
             Assert.Equal(1, Number("select zt from sj_gtb_yqys where sjid='" + sjid + "'"));
-            WaitFor("select count(*) from rz_sj_czrz where bm='sj_gtb_yqys' and jlid='" + sjid + "'", 6);
+            WaitFor("select count(*) from rz_sj_czrz where bm='sj_gtb_yqys' and jlid='" + sjid + "'", 4);
+        }
+
+        [Fact]
+        public void QuarterTablesAreFoundAndEachChangeOfSeveralRowsIsLoggedOnce()
+        {
+            var q2 = new[] { ("bblx", "jbb"), ("tjnf", "2026"), ("tjjd", "2"), ("tjfs", "xian"), ("dqlx", "hkdz_dqid") };
+            Call("YqysTjfxDtb", BasicRecordTests.Append(q2, ("tjlb", "save"), ("data", "[{\"dqid\":\"440103000000\"},{\"dqid\":\"440104000000\"}]")));
+            var rows = (JArray)Call("YqysTjfxDtb", BasicRecordTests.Append(q2, ("tjlb", "search")))["data"]["rows"];
+            Assert.Equal(2, rows.Count);
+            rows[0]["jcfqs"] = 3;
+            Call("YqysTjfxDtb", BasicRecordTests.Append(q2, ("tjlb", "save"), ("data", new JArray(rows[0]).ToString())));
+            string both = new JArray(rows.Select(x => new JObject { ["sjid"] = x["sjid"] })).ToString();
+            foreach (string tjlb in new[] { "lock", "lock", "delete" })
+                Assert.Equal("200", (string)Call("YqysTjfxDtb", ("tjlb", tjlb), ("data", both))["code"]);
+            WaitFor("select count(*) from rz_sj_czrz where bm='sj_gtb_yqys'", 9);
+            Assert.Equal("add,delete,edit,lock,lock", Scalar("select group_concat(czfs) from (select czfs from rz_sj_czrz where jlid='" + rows[0]["sjid"] + "' order by czfs)"));
+            Assert.Equal("孕优国统表解锁", Scalar("select czsm from rz_sj_czrz where czfs='lock' and nr like '%\"sd\":false%' limit 1"));
+            Assert.Equal(0, Number("select count(*) from rz_xtgl_excption"));
         }
 
         [Fact]
@@ -191,6 +214,14 @@ namespace App.MarriageExam.Tests
             r = Call("GetMarriageCheckReport", ("tjbb", "hjybb"), ("tjnf", "2026"), ("dqid", "440103000000"));
             Assert.Equal(new[] { "2026-03-10", "2026-04-02" }, r["data"]["rows"].Select(x => (string)x["rq"]));
             Assert.Equal(new[] { 2, 2 }, r["data"]["rows"].Select(x => (int)x["hqbj_rc"]));
+            r = Call("GetMarriageCheckReport", ("tjbb", "mybb1"), ("tjnf", "2026"), ("tjjd", "2"), ("dqid", "440103000000"));
+            Assert.Equal(new[] { 1, 1 }, new[] { "nhqbjrs", "vhqbjrs" }.Select(e => (int)r["data"]["rows"][0][e]));
+            Couple("da4", "dw02", "440104000000", "2025-05-01", "婚检", "生殖系统疾病", "有关精神病");
+            r = Call("GetMarriageCheckReport", ("tjbb", "hjnbb"), ("tjnf", "2025"), ("dqid", "440104000000"));
+            Assert.Equal(new[] { 1, 0, 0, 1 }, new[] { "nszxtjbrs", "vszxtjbrs", "nygjsbrs", "vygjsbrs" }.Select(e => (int)r["data"]["rows"][0][e]));
+            Sql("insert into dm_xtgl_xzdq(yhid,dqid,arrdqid,dqfhmc,shi,xzdqid,zt) values('yh01','440100','440100','广州市','广州市','440100',0); update sj_hjyy_bsxwv set hivscjg='阳性'");
+            r = Call("GetMarriageCheckReport", ("tjbb", "mybb2"), ("tjnf", "2026"), ("dqid", "440100"));
+            Assert.Equal(new[] { 2, 2 }, new[] { "hivyx", "hjs" }.Select(e => (int)r["data"]["rows"][0][e]));
         }
     }
 }

@@ -39,6 +39,9 @@ namespace App.MarriageExam.Tests
             Assert.Equal(new[] { 1, 1, 0 }, new[] { (int)row["hzb_6"], (int)row["hzb_24"], (int)row["hzb_23"] });
             Assert.Equal("荔湾区妇幼保健院", (string)row["tbdw"]);
             Assert.Empty(Call("BuildMarriageSummary", ("tjfs", "xian"), ("tjnf", "2001"))["data"]["rows"]);
+            Sql("insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,zt) values('yh01','dw02','越秀区妇幼保健院','440104000000',0)");
+            Sql("update sj_hjyy_jbzl set dwid='dw02'");
+            Assert.Empty(Call("BuildMarriageSummary", ("tjfs", "xian"), ("tjnf", DateTime.Now.Year.ToString()), ("dqid", "440000000000,440100000000,440103000000"))["data"]["rows"]);
         }
 
         [Fact]
@@ -50,6 +53,16 @@ namespace App.MarriageExam.Tests
             Assert.Equal(daid, (string)r["data"]["rows"].Single()["daid"]);
             Assert.Equal("广东省广州市荔湾区沙面街道", (string)r["data"]["rows"][0]["v_xzdz_dqfhmc"]);
             Assert.Empty(Call("dataUploadSearch", ("n_xm", "赵"))["data"]["rows"]);
+        }
+
+        [Fact]
+        public void UploadSearchByIdOrNameFindsOnlyTheUnitsLiveRecords()
+        {
+            string daid = (string)Ok(Call("jbzlSaveCallBack", BasicRecordTests.Couple().Select(a => a.Item1 == "n_xm" ? ("n_xm", "D'Arcy") : a).ToArray()))["data"]["daid"];
+            var other = Ok(Call("jbzlSaveCallBack", BasicRecordTests.Couple("陈静", "440103199202021111").Select(a => a.Item1 == "n_sfz_hm" ? ("n_sfz_hm", "440103198801019999") : a).ToArray()));
+            Ok(Call("JbzlDelete", ("daid", (string)other["data"]["daid"])));
+            Assert.Equal(daid, (string)Ok(Call("dataUploadSearch", ("n_sfz_hm", "4401031988010")))["data"]["rows"].Single()["daid"]);
+            Assert.Equal(daid, (string)Ok(Call("dataUploadSearch", ("n_xm", "D'Arcy")))["data"]["rows"].Single()["daid"]);
         }
 
         [Fact]

@@ -222,13 +222,10 @@ namespace App.MarriageExam
                                     try
                                     {
                                         //日志记录
-                                        if (ListRz.Count > 0)
+                                        ArrayList _rz = new ArrayList { BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "add", "孕优国统表新增") };
+                                        if (_rz.Count > 0)
                                         {
-                                            ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "add", "孕优国统表新增"));
-                                        }
-                                        if (ListRz.Count > 0)
-                                        {
-                                            JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
+                                            JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
                                         }
                                     }
                                     catch (Exception e)
@@ -266,13 +263,10 @@ namespace App.MarriageExam
                                         try
                                         {
                                             //日志记录
-                                            if (ListRz.Count > 0)
+                                            ArrayList _rz = new ArrayList { BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") };
+                                            if (_rz.Count > 0)
                                             {
-                                                ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改"));
-                                            }
-                                            if (ListRz.Count > 0)
-                                            {
-                                                JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
+                                                JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
                                             }
                                         }
                                         catch (Exception e)
@@ -317,6 +311,7 @@ namespace App.MarriageExam
                                         _gtb.scczyid = currentOperator.ryid;
                                         _gtb.scrq = DateTime.Now;
 
+                                        ListRz.Clear(); listSql.Clear();
                                         ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "delete", "孕优国统表删除"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(_gtb));
                                         if (JDBGeneral.DbHelper.ExecuteSqlTranVal(listSql, ref strMsg))
@@ -324,18 +319,15 @@ namespace App.MarriageExam
                                             JDBGeneral.DbHelper.ExecuteSqlTran(listSql);
                                             strMsg = "数据删除成功";
                                             strCode = StatusCode._200;
+                                            ArrayList _rz = new ArrayList(ListRz);
                                             Task TaskJbqkDelete = new Task(() =>
                                             {
                                                 try
                                                 {
                                                     //日志记录
-                                                    if (ListRz.Count > 0)
+                                                    if (_rz.Count > 0)
                                                     {
-                                                        ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "delete", "孕优国统表删除"));
-                                                    }
-                                                    if (ListRz.Count > 0)
-                                                    {
-                                                        JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
+                                                        JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
                                                     }
                                                 }
                                                 catch (Exception e)
@@ -384,25 +376,23 @@ namespace App.MarriageExam
                                         old.yhid = currentOperator.yhid;
                                         old.sd = false;            //解锁
                                         bjd = true;
-                                        ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表锁定"));
+                                        ListRz.Clear(); listSql.Clear();
+                                        ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表解锁"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(old));
                                         if (JDBGeneral.DbHelper.ExecuteSqlTranVal(listSql, ref strMsg))
                                         {
                                             JDBGeneral.DbHelper.ExecuteSqlTran(listSql);
                                             strMsg = "数据解锁成功";
                                             strCode = StatusCode._200;
+                                            ArrayList _rz = new ArrayList(ListRz);
                                             Task TaskGtbyqysUnLock = new Task(() =>
                                             {
                                                 try
                                                 {
                                                     //日志记录
-                                                    if (ListRz.Count > 0)
+                                                    if (_rz.Count > 0)
                                                     {
-                                                        ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表解锁"));
-                                                    }
-                                                    if (ListRz.Count > 0)
-                                                    {
-                                                        JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
+                                                        JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
                                                     }
                                                 }
                                                 catch (Exception e)
@@ -418,6 +408,7 @@ namespace App.MarriageExam
                                         old.yhid = currentOperator.yhid;
                                         old.sd = true;            //锁定
                                         bjd = true;
+                                        ListRz.Clear(); listSql.Clear();
                                         ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表锁定"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(old));
                                         if (JDBGeneral.DbHelper.ExecuteSqlTranVal(listSql, ref strMsg))
@@ -425,18 +416,15 @@ namespace App.MarriageExam
                                             JDBGeneral.DbHelper.ExecuteSqlTran(listSql);
                                             strMsg = "数据锁定成功";
                                             strCode = StatusCode._200;
+                                            ArrayList _rz = new ArrayList(ListRz);
                                             Task TaskGtbyqysLock = new Task(() =>
                                             {
                                                 try
                                                 {
                                                     //日志记录
-                                                    if (ListRz.Count > 0)
+                                                    if (_rz.Count > 0)
                                                     {
-                                                        ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表解锁"));
-                                                    }
-                                                    if (ListRz.Count > 0)
-                                                    {
-                                                        JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
+                                                        JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
                                                     }
                                                 }
                                                 catch (Exception e)
@@ -534,7 +522,7 @@ namespace App.MarriageExam
                 else if (requst["bblx"] == "jbb")
                 {
                     //季报类型
-                    _ss.Append(" and gtb.bblx='jbb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.yf>=" + ((Convert.ToInt16(requst["tjjd"]) - 1) * 3).ToString() + " and gtb.yf<=" + (Convert.ToInt32(requst["tjjd"]) * 3).ToString());
+                    _ss.Append(" and gtb.bblx='jbb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.jd=" + SqlNumberText(requst["tjjd"]));
                 }
             }
 

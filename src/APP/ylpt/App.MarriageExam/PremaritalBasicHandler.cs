@@ -277,13 +277,10 @@ namespace App.MarriageExam
                                 {
                                     try
                                     {
-                                        if (ListRz.Count > 0)
+                                        ArrayList _rz = new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "add", "婚检国统表新增") };
+                                        if (_rz.Count > 0)
                                         {
-                                            ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "add", "婚检国统表新增"));
-                                        }
-                                        if (ListRz.Count > 0)
-                                        {
-                                            DbHelper.ExecuteSqlTran(ListRz);
+                                            DbHelper.ExecuteSqlTran(_rz);
                                         }
                                     }
                                     catch (Exception ex)
@@ -309,13 +306,10 @@ namespace App.MarriageExam
                                     {
                                         try
                                         {
-                                            if (ListRz.Count > 0)
+                                            ArrayList _rz = new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") };
+                                            if (_rz.Count > 0)
                                             {
-                                                ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改"));
-                                            }
-                                            if (ListRz.Count > 0)
-                                            {
-                                                DbHelper.ExecuteSqlTran(ListRz);
+                                                DbHelper.ExecuteSqlTran(_rz);
                                             }
                                         }
                                         catch (Exception ex)
@@ -325,7 +319,7 @@ namespace App.MarriageExam
                                     });
                                     _rt.Start();
                                 }
-                                else
+                                else if (BusinessLogic.bSjgtbhqbj.GetModel(currentOperator.yhid, _gtb.sjid)?.sd != true)
                                 {
                                     _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
@@ -338,13 +332,10 @@ namespace App.MarriageExam
                                     {
                                         try
                                         {
-                                            if (ListRz.Count > 0)
+                                            ArrayList _rz = new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") };
+                                            if (_rz.Count > 0)
                                             {
-                                                ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改"));
-                                            }
-                                            if (ListRz.Count > 0)
-                                            {
-                                                DbHelper.ExecuteSqlTran(ListRz);
+                                                DbHelper.ExecuteSqlTran(_rz);
                                             }
                                         }
                                         catch (Exception ex)
@@ -390,6 +381,7 @@ namespace App.MarriageExam
                                         gtb.scczyxm = currentOperator.xm;
                                         gtb.scczyid = currentOperator.ryid;
                                         gtb.scrq = DateTime.Now;
+                                        ListRz.Clear(); arrList.Clear();
                                         ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(gtb, currentOperator, "delete", "婚检国统表删除"));
 
                                         arrList.Add(BusinessLogic.bSjgtbhqbj.UpdateSql(gtb));
@@ -398,17 +390,14 @@ namespace App.MarriageExam
                                             DbHelper.ExecuteSqlTran(arrList);
                                             strMsg = "数据删除成功";
                                             strCode = StatusCode._200;
+                                            ArrayList _rz = new ArrayList(ListRz);
                                             var _rt = new Task(() =>
                                             {
                                                 try
                                                 {
-                                                    if (ListRz.Count > 0)
+                                                    if (_rz.Count > 0)
                                                     {
-                                                        ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(gtb, currentOperator, "delete", "婚检国统表删除"));
-                                                    }
-                                                    if (ListRz.Count > 0)
-                                                    {
-                                                        DbHelper.ExecuteSqlTran(ListRz);
+                                                        DbHelper.ExecuteSqlTran(_rz);
                                                     }
                                                 }
                                                 catch (Exception ex)
@@ -457,24 +446,22 @@ namespace App.MarriageExam
                                     {
                                         old.yhid = currentOperator.yhid;
                                         old.sd = false;
-                                        ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(old, currentOperator, "lock", "婚检国统表锁定"));
+                                        ListRz.Clear(); arrList.Clear();
+                                        ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(old, currentOperator, "lock", "婚检国统表解锁"));
                                         arrList.Add(BusinessLogic.bSjgtbhqbj.UpdateSql(old));
                                         if (DbHelper.ExecuteSqlTranVal(arrList, ref strMsg))
                                         {
                                             DbHelper.ExecuteSqlTran(arrList);
                                             strMsg = "数据解锁成功";
                                             strCode = StatusCode._200;
+                                            ArrayList _rz = new ArrayList(ListRz);
                                             var _rt = new Task(() =>
                                             {
                                                 try
                                                 {
-                                                    if (ListRz.Count > 0)
+                                                    if (_rz.Count > 0)
                                                     {
-                                                        ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(old, currentOperator, "lock", "婚检国统表解锁"));
-                                                    }
-                                                    if (ListRz.Count > 0)
-                                                    {
-                                                        DbHelper.ExecuteSqlTran(ListRz);
+                                                        DbHelper.ExecuteSqlTran(_rz);
                                                     }
                                                 }
                                                 catch (Exception ex)
@@ -489,6 +476,7 @@ namespace App.MarriageExam
                                     {
                                         old.yhid = currentOperator.yhid;
                                         old.sd = true;
+                                        ListRz.Clear(); arrList.Clear();
                                         ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(old, currentOperator, "lock", "婚检国统表锁定"));
                                         arrList.Add(BusinessLogic.bSjgtbhqbj.UpdateSql(old));
                                         if (DbHelper.ExecuteSqlTranVal(arrList, ref strMsg))
@@ -496,17 +484,14 @@ namespace App.MarriageExam
                                             DbHelper.ExecuteSqlTran(arrList);
                                             strMsg = "数据锁定成功";
                                             strCode = StatusCode._200;
+                                            ArrayList _rz = new ArrayList(ListRz);
                                             var _rt = new Task(() =>
                                             {
                                                 try
                                                 {
-                                                    if (ListRz.Count > 0)
+                                                    if (_rz.Count > 0)
                                                     {
-                                                        ListRz.Add(BusinessLogic.NationalTableLogWriter.WrieteRzSql(old, currentOperator, "lock", "婚检国统表解锁"));
-                                                    }
-                                                    if (ListRz.Count > 0)
-                                                    {
-                                                        DbHelper.ExecuteSqlTran(ListRz);
+                                                        DbHelper.ExecuteSqlTran(_rz);
                                                     }
                                                 }
                                                 catch (Exception ex)

@@ -47,6 +47,7 @@ namespace App.MarriageExam
                     dqid11 = dqGloupFH.dqid;
                     title = dqGloupFH.shi;
                 }
+                strWhere.Append(" and dwdm.dqid like '" + (JString.ShorDqid(dqid11) ?? "").Replace("'", "''") + "%'");
 
                 //机构条件
                 if (!string.IsNullOrEmpty(requst["tjdw"]))
@@ -271,19 +272,19 @@ namespace App.MarriageExam
                     //身份证号、姓名查询
                     if (!string.IsNullOrEmpty(requst["n_sfz_hm"]))
                     {
-                        strWhere.Append(" and n_sfz_hm like ''%" + requst["n_sfz_hm"] + "%'' or n_sfz_hm like ''%" + requst["n_sfz_hm"] + "%'' ");
+                        strWhere.Append(" and (n_sfz_hm like ''%" + EscapeNestedSqlText(requst["n_sfz_hm"]) + "%'' or n_sfz_hm like ''%" + EscapeNestedSqlText(requst["n_sfz_hm"]) + "%'') ");
                     }
                     if (!string.IsNullOrEmpty(requst["v_sfz_hm"]))
                     {
-                        strWhere.Append(" and sfz_hm like ''%" + requst["v_sfz_hm"] + "%'' or sfz_hm like ''%" + requst["v_sfz_hm"] + "%'' ");
+                        strWhere.Append(" and (sfz_hm like ''%" + EscapeNestedSqlText(requst["v_sfz_hm"]) + "%'' or sfz_hm like ''%" + EscapeNestedSqlText(requst["v_sfz_hm"]) + "%'') ");
                     }
                     if (!string.IsNullOrEmpty(requst["n_xm"]))
                     {
-                        strWhere.Append(" and n_xm like ''%" + requst["n_xm"] + "%''");
+                        strWhere.Append(" and n_xm like ''%" + EscapeNestedSqlText(requst["n_xm"]) + "%''");
                     }
                     if (!string.IsNullOrEmpty(requst["v_xm"]))
                     {
-                        strWhere.Append(" and xm like ''%" + requst["v_xm"] + "%''");
+                        strWhere.Append(" and xm like ''%" + EscapeNestedSqlText(requst["v_xm"]) + "%''");
                     }
 
                     //日期
@@ -321,7 +322,7 @@ namespace App.MarriageExam
 
                     //地区检索
                     string dqlx = requst["dqlx"];
-                    string dqid = JString.ShorDqid(requst["dqid"]);
+                    string dqid = EscapeNestedSqlText(JString.ShorDqid(requst["dqid"]));
                     if (!string.IsNullOrEmpty(dqid))
                     {
                         switch (dqlx)
@@ -345,7 +346,7 @@ namespace App.MarriageExam
                     //服务机构
                     if (!string.IsNullOrEmpty(dqlx))
                     {
-                        if (!string.IsNullOrEmpty(requst["fwjg"])) strWhere.Append("  and fwjg = ''" + requst["fwjg"] + "''  ");
+                        if (!string.IsNullOrEmpty(requst["fwjg"])) strWhere.Append("  and fwjg = ''" + EscapeNestedSqlText(requst["fwjg"]) + "''  ");
                     }
 
                     string field = "   jbzl.daid, jbzl.grid as v_grid,jbzl.n_grid, jbzl.dabh as v_dabh,jbzl.n_dabh,jbzl.n_xm,jbzl.xm as v_xm,jbzl.cjrq,jbzl.sfz_hm as v_sfz_hm,jbzl.n_sfz_hm as n_sfz_hm,jbzl.lxdh as v_lxdh,jbzl.n_lxdh as n_lxdh,jbzl.csrq as v_csrq,jbzl.n_csrq as n_csrq,isnull(xzdz_dqfhmc,'''')+ISNULL(xzdz_mx,'''') as v_xzdz_dqfhmc,isnull(n_xzdz_dqfhmc,'''')+ISNULL(n_xzdz_mx,'''') as n_xzdz_dqfhmc, ISNULL(hkdz_dqfhmc,'''')+ISNULL(hkdz_mx,'''') as v_hkdz_dqfhmc,ISNULL(n_hkdz_dqfhmc,'''')+ISNULL(n_hkdz_mx,'''') as n_hkdz_dqfhmc,fwjg,fwjgmc,fwrq,fwys ";

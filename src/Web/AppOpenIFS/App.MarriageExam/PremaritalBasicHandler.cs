@@ -75,6 +75,10 @@ namespace App.MarriageExam
                 {
                     dmStr.Append(" and month(jbzl.cjrq) = '" + EscapeSqlLiteral(yf) + "'");
                 }
+                if (!string.IsNullOrEmpty(jd))
+                {
+                    dmStr.Append(" and month(jbzl.cjrq) between " + ((Convert.ToInt32(jd) - 1) * 3 + 1) + " and " + (Convert.ToInt32(jd) * 3));
+                }
                 if (!string.IsNullOrEmpty(requst["rq"]))
                 {
                     string kssj = requst["rq"].Split(',').Length > 0 ? requst["rq"].Split(',')[0] : "";
@@ -162,7 +166,7 @@ namespace App.MarriageExam
                         objStr.Append("   sum(case when bsxwv.hivzx ='有'   then 1 else 0 end ) as hivzxs,");
                         objStr.Append("   sum(case when bsxwv.hivsc is not null  then 1 else 0 end ) as hivktjcs,");
                         objStr.Append("   sum(case when bsxwv.hivscjg='阳性'   then 1 else 0 end ) as hivyx,");
-                        objStr.Append("   sum(case when bsxwv.hivscjg='阳性' and jbzl.hkdz_dqid like '" + sDqid + "'   then 1 else 0 end ) as hjs");
+                        objStr.Append("   sum(case when bsxwv.hivscjg='阳性' and jbzl.hkdz_dqid like '" + sDqid + "%'   then 1 else 0 end ) as hjs");
                         objStr.Append(" from " + DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl   ");
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv bsxwv on bsxwv.daid=jbzl.daid and bsxwv.jclx='婚检'   and bsxwv.zt=0  ");
                         objStr.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
@@ -202,8 +206,8 @@ namespace App.MarriageExam
                         objStr.Append(" sum( case when bsxwv.jcjg is not null and bsxwv.jcjg  like '%严重遗传性疾病%' then 1 else 0 end) as  vycxjbrs, ");
                         objStr.Append(" sum( case when bsxwn.jcjg is not null and bsxwn.jcjg  like '%有关精神病%' then 1 else 0 end) as  nygjsbrs, ");
                         objStr.Append(" sum( case when bsxwv.jcjg is not null and bsxwv.jcjg  like '%有关精神病%' then 1 else 0 end) as  vygjsbrs, ");
-                        objStr.Append(" sum( case when bsxwn.jcjg is not null and bsxwn.jcjg  like '%生殖系统疾病%' then 1 else 0 end) as  nygjsbrs, ");
-                        objStr.Append(" sum( case when bsxwv.jcjg is not null and bsxwv.jcjg  like '%生殖系统疾病%' then 1 else 0 end) as  vygjsbrs, ");
+                        objStr.Append(" sum( case when bsxwn.jcjg is not null and bsxwn.jcjg  like '%生殖系统疾病%' then 1 else 0 end) as  nszxtjbrs, ");
+                        objStr.Append(" sum( case when bsxwv.jcjg is not null and bsxwv.jcjg  like '%生殖系统疾病%' then 1 else 0 end) as  vszxtjbrs, ");
                         objStr.Append(" sum( case when bsxwn.jcjg is not null and bsxwn.jcjg  like '%内科系统疾病%' then 1 else 0 end) as  nnkxtjbrs, ");
                         objStr.Append(" sum( case when bsxwv.jcjg is not null and bsxwv.jcjg  like '%内科系统疾病%' then 1 else 0 end) as  vnkxtjbrs, ");
                         objStr.Append(" sum( case when bsxwn.yxyj is not null and bsxwn.jcjg is not null  then 1 else 0 end) as  nyxyjrs, ");
