@@ -319,7 +319,7 @@ namespace App.MarriageExam
                                     });
                                     _rt.Start();
                                 }
-                                else if (BusinessLogic.bSjgtbhqbj.GetModel(currentOperator.yhid, _gtb.sjid)?.sd != true)
+                                else if (requst["fgsj"] == "1" || BusinessLogic.bSjgtbhqbj.GetModel(currentOperator.yhid, _gtb.sjid)?.sd != true)
                                 {
                                     _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
