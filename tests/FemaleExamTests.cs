@@ -50,6 +50,17 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void UltrasoundOrdersOfTheDayGetNumbersOfTheirOwn()
+        {
+            for (int i = 1; i <= 3; i++)
+            {
+                var couple = BasicRecordTests.Couple("李" + i, "44010319900101123" + i).Select(a => a.Item1 == "n_sfz_hm" ? (a.Item1, "44010319880101567" + i) : a).ToArray();
+                Save(Jcxx((string)Ok(Call("jbzlSaveCallBack", couple))["data"]["daid"]));
+            }
+            Assert.Equal(3, Number("select count(distinct yzdh) from sj_fybj_yzjl where yzmc='妇科B超检查'"));
+        }
+
+        [Fact]
         public void APregnancyCheckSavesItsUltrasoundAndSendsNoMessage()
         {
             lock (AppStandIn.Messages) AppStandIn.Messages.Clear();
@@ -184,6 +195,10 @@ namespace App.MarriageExam.Tests
             r = Call("photoLoad", ("tbname", "sj_hjyy_bsxwv"), ("dyb", "sj_hjyy_bsxwv"), ("dybid", daid));
             Assert.Equal(url, (string)r["data"]["httpurl"]);
             Assert.Equal(1, Number("select count(*) from rz_sj_czrz where bm='sj_photo_yzjl' and czfs='add'"));
+
+            Ok(Call("photoSave", ("dyb", "sj_hjyy_bsxwn"), ("dybid", daid), ("img", "data:image/png;base64,AAAA")));
+            r = Call("photoLoad", ("tbname", "sj_hjyy_bsxwn"), ("dyb", "sj_hjyy_bsxwn"), ("dybid", daid));
+            Assert.Equal("sj_hjyy_bsxwn", (string)r["data"]["dyb"]);
         }
     }
 }

@@ -41,6 +41,15 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void AnUpdateFromAPageNamingTheUserAddsTheConsultationUnderIt()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            string sjid = Save(daid);
+            Save(daid, "婚检", "bsxw", ("sjid", sjid), ("hqwszx", "已咨询"), ("yhid", "yh01"));
+            Assert.Equal("yh01", Scalar("select yhid from sj_hjyy_tjfxyw where daid='" + daid + "' and lx='hqwszx'"));
+        }
+
+        [Fact]
         public void PregnancySaveWritesTheLabStatistics()
         {
             string daid = BasicRecordTests.SaveCouple();

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using StandIns;
 using Xunit;
 
@@ -80,8 +81,9 @@ namespace App.MarriageExam.Tests
             Assert.Equal(1, Number("select count(*) from sj_fybj_jzjl"));
             Assert.Equal("复查", Scalar("select zssm from sj_fybj_jzjl where jzid='" + jzid + "'"));
 
-            r = Call("jzjlSaveCallBack", Visit(daid, grid));
+            r = Call("jzjlSaveCallBack", Visit(daid, grid, ("list", "[{\"yzid\":\"x1\",\"yzmc\":\"血常规\",\"sl\":null,\"xh\":null,\"free\":null}]")));
             Assert.Equal("202" + DateTime.Now.ToString("yyMMdd") + "0002", (string)r["data"]["jzdh"]);
+            Assert.Equal(1, Number("select count(*) from sj_fybj_yzjl where jzid='" + (string)r["data"]["jzid"] + "' and sl=1 and xh=1 and free=0"));
         }
 
         [Fact]
@@ -154,6 +156,10 @@ namespace App.MarriageExam.Tests
                 Assert.Equal(patientId, (string)sent["patientId"]);
             }
             Assert.Equal(7, Number("select count(*) from sj_fybj_yzjl where yzid='" + grid + "' and yzfl='化验'"));
+
+            Ok(Call("SubmitExamOrders", ("lb", "hjv"), ("daid", daid), ("grid", grid)));
+            Assert.Equal(7, Number("select count(distinct yzdh) from sj_fybj_yzjl where yzid='" + grid + "' and yzfl='化验'"));
+            Assert.Equal(7, Number("select count(*) from sj_fybj_yzjl"));
         }
 
         [Fact]
@@ -172,6 +178,23 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void AMansMarriageExamAtTheHospitalWithItsOwnHisSendsHisImagingApart()
+        {
+            var (daid, grid) = CoupleWithExam("sj_hjyy_bsxwn");
+            Sql("insert into dm_xtgl_dwdm(yhid,dwid,mc,dqid,sjdwid,zt) values('5222281','dw01','县妇幼保健院','522228000000','',0)");
+            Sql("insert into dm_xtgl_czy(czyid,yhid,ryid,xm,czyjb,czyjbmc,dwid,zt) values('czy09','5222281','ry01','张医生','3','区县级','dw01',0)");
+            Sql("update sj_hjyy_jbzl set yhid='5222281'");
+            Ok(CallAs("czy09", "SubmitExamOrders", ("lb", "hjn"), ("daid", daid), ("n_grid", grid)));
+            lock (HisStandIn.Orders)
+            {
+                var sent = HisStandIn.Orders.Last();
+                Assert.Equal("440103198801015678", (string)sent["idCard"]);
+                Assert.Equal(new[] { "4816", "5613" }, sent["pacsList"].Select(o => (string)o["orderCatalogNumber"]));
+                Assert.DoesNotContain("4816", sent["lisList"].Select(o => (string)o["orderCatalogNumber"]));
+            }
+        }
+
+        [Fact]
         public void AnErrorFromTheHisOrAMissingRecordLeavesNoVisit()
         {
             var (daid, grid) = CoupleWithExam();
@@ -182,6 +205,10 @@ namespace App.MarriageExam.Tests
 
             r = Call("SubmitExamOrders", ("lb", "hjn"), ("daid", daid), ("n_grid", "none"));
             Assert.Equal("病人姓名或身份证号为空", (string)r["msg"]);
+
+            Sql("update sj_hjyy_jbzl set sfz_hm='440103199001011234'; create trigger full before insert on sj_fybj_jzjl begin select raise(abort, '磁盘已满'); end");
+            r = Call("SubmitExamOrders", ("lb", "hjv"), ("daid", daid), ("grid", grid));
+            Assert.Equal("400", (string)r["code"]);
             Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
         }
 
@@ -226,6 +253,29 @@ namespace App.MarriageExam.Tests
             Assert.Equal("女方没有对应的体检信息不能打印！", (string)Call("PrintApplication", args.Append(("dylx", "yySqdPrint")).ToArray())["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_fybj_sqd"));
             Assert.Equal("未找到对应的数据", (string)Call("SaveApplication", ("sqlx", "hjSqd"), ("daid", "none"))["msg"]);
+        }
+
+        [Fact]
+        public void SavingTheFormsOfACoupleWherePartnerHasNoExaminationSavesTheOther()
+        {
+            var (daid, grid) = CoupleWithExam();
+            Exam("sj_hjyy_bsxwn", daid, "孕优", "exn1");
+            string ngrid = Grid(daid, "n_grid");
+            string woman = "{\"grid\":\"" + grid + "\",\"mxList\":[]}", man = "{\"grid\":\"" + ngrid + "\",\"mxList\":[]}";
+            Func<string, string, JObject> save = (sqlx, forms) => Call("SaveApplication", ("sqlx", sqlx), ("daid", daid), ("grid", grid), ("n_grid", ngrid), ("sqdData", "[" + forms + "]"));
+            var r = save("hjSqd", woman + "," + man);
+            Assert.Equal("男方还未录入婚检病史基础信息，不能开单!", (string)r["msg"]);
+            Assert.Equal("ex01", (string)r["data"].Single()["dybid"]);
+            r = save("yySqd", man + "," + woman);
+            Assert.Equal("女方还未录入孕优病史基础信息，不能开单!", (string)r["msg"]);
+            Assert.Equal("exn1", (string)r["data"].Single()["dybid"]);
+
+            Sql("update sj_hjyy_bsxwv set jclx='孕优'; update sj_hjyy_bsxwn set jclx='婚检'");
+            Assert.Equal("女方还未录入婚检病史基础信息，不能开单!", (string)save("hjSqd", man + "," + woman)["msg"]);
+            Assert.Equal("男方还未录入孕优病史基础信息，不能开单!", (string)save("yySqd", woman + "," + man)["msg"]);
+
+            r = save("hjSqd", man + ",{\"grid\":\"" + grid + "\"}");
+            Assert.Equal("400", (string)r["code"]);
         }
 
         [Fact]

@@ -372,7 +372,7 @@ namespace App.MarriageExam
 
             Int64 yzdh = Convert.ToInt64("202" + DateTime.Now.ToString("yyMMdd") + "00");
 
-            var yzdhs = DbHelper.GetSingle("select MAX(CONVERT(bigint,yzdh)) as num from " + DbHelper._FN + ".dbo.sj_fybj_yzjl where yzdh='" + yzdh.ToString() + "' ");
+            var yzdhs = DbHelper.GetSingle("select MAX(CONVERT(bigint,yzdh)) as num from " + DbHelper._FN + ".dbo.sj_fybj_yzjl where yzdh like '" + yzdh.ToString().Substring(0, 9) + "__' ");
             if (yzdhs != null)
             {
                 Int64 s = Convert.ToInt64(yzdhs);
@@ -512,7 +512,7 @@ namespace App.MarriageExam
                         {var model =  bSjfybjyzjlyxjc.GetModel(currentOperator.yhid, jzid.ToString(), dybid);
                 if (model != null)
                 {
-                    sj_photo_yzjl _model =  bSjphotoyzjl.GetModel(currentOperator.yhid, "sj_hjyy_bsxwv",jzid.ToString());
+                    sj_photo_yzjl _model =  bSjphotoyzjl.GetModel(currentOperator.yhid, tbname,jzid.ToString());
                         if (_model != null)
                         {
                             _json.Append(JsonHelper.SerializeObject(_model));

@@ -208,7 +208,7 @@ namespace App.MarriageExam
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
                         wts_zzList.Add(wtJbj);
-                        wts_lisList1.Add(wtJbj);
+                        wts_lisList4.Add(wtJbj);
                     }
                     else if (wusThumkb[j].ToString() == "数字化摄影(DR)胸部正位")
                     {
@@ -217,7 +217,7 @@ namespace App.MarriageExam
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "18");
                         wts_zzList.Add(wtJbj);
-                        wts_lisList1.Add(wtJbj);
+                        wts_lisList4.Add(wtJbj);
                     }
                     else if (wusThumkb[j].ToString() == "腹部彩超")
                     {
@@ -345,7 +345,7 @@ namespace App.MarriageExam
                     {
                         if (currentOperator.yhid.Contains("522228"))
                         {
-                            jy.Add("idCard", qs2.Tables[0].Rows[0]["sfz_hm"].ToString());
+                            jy.Add("idCard", qs2.Tables[0].Rows[0]["n_sfz_hm"].ToString());
                             jy.Add("symptom", "正常");
                             jy.Add("purpose", "婚检");
                             jy.Add("mainSuit", "");
@@ -387,7 +387,7 @@ namespace App.MarriageExam
                     {
                         if (currentOperator.yhid.Contains("522228"))
                         {
-                            jy.Add("idCard", qs3.Tables[0].Rows[0]["sfz_hm"].ToString());
+                            jy.Add("idCard", qs3.Tables[0].Rows[0]["n_sfz_hm"].ToString());
                             jy.Add("symptom", "正常");
                             jy.Add("purpose", "孕优");
                             jy.Add("mainSuit", "");
@@ -424,7 +424,7 @@ namespace App.MarriageExam
 
                 if (string.IsNullOrEmpty(strMsg))
                 {
-                    if (currentOperator.yhid != "522228")
+                    if (!currentOperator.yhid.Contains("522228"))
                     {
                         JObject jobj = JObject.Parse(BZ_IO_hydkd(currentOperator, dic, ref strMsg));
                         strCode = jobj["statusCode"].ToString();
@@ -474,17 +474,19 @@ namespace App.MarriageExam
                             {
                                 //医嘱去重
                                 long yzdh_a = Convert.ToInt64("202" + DateTime.Now.ToString("yyMMdd") + "00");
-                                object yzdh_aSaveAdd = JDBGeneral.DbHelper.GetSingle($"select MAX(CONVERT(bigint,yzdh)) as num from {DbHelper._FN}.dbo.sj_fybj_yzjl where yzdh='{yzdh_a.ToString()}' ");
+                                object yzdh_aSaveAdd = JDBGeneral.DbHelper.GetSingle($"select MAX(CONVERT(bigint,yzdh)) as num from {DbHelper._FN}.dbo.sj_fybj_yzjl where yzdh like '{yzdh_a.ToString().Substring(0, 9)}__' ");
                                 if (yzdh_aSaveAdd != null)
                                 {
                                     long sum1 = Convert.ToInt64(yzdh_aSaveAdd);
                                     sum1++;
                                     yzdh_a = sum1;
                                 }
+                                yzdh_a += i;
                                 //查询医嘱是否存在
                                 List<ExamOrder> list = BusinessLogic.bSjfybjyzjl.GetModelFilter(currentOperator.yhid, $" and yzid='{EscapeSqlText(_grid)}' and yzmc='{yzmcArray[i]}' and zt=0 ");
-                                if (list.Count <= 0)
-                                    modelYz = new ExamOrder();
+                                if (list.Count > 0)
+                                    continue;
+                                modelYz = new ExamOrder();
                                 modelYz.yhid = currentOperator.yhid;
                                 modelYz.yzid = _grid;
                                 modelYz.yzmc = yzmcArray[i];
@@ -619,17 +621,19 @@ namespace App.MarriageExam
                             {
                                 //医嘱去重
                                 long yzdh_a = Convert.ToInt64("202" + DateTime.Now.ToString("yyMMdd") + "00");
-                                object yzdh_aSaveAdd = JDBGeneral.DbHelper.GetSingle($"select MAX(CONVERT(bigint,yzdh)) as num from {DbHelper._FN}.dbo.sj_fybj_yzjl where yzdh='{yzdh_a.ToString()}' ");
+                                object yzdh_aSaveAdd = JDBGeneral.DbHelper.GetSingle($"select MAX(CONVERT(bigint,yzdh)) as num from {DbHelper._FN}.dbo.sj_fybj_yzjl where yzdh like '{yzdh_a.ToString().Substring(0, 9)}__' ");
                                 if (yzdh_aSaveAdd != null)
                                 {
                                     long sum1 = Convert.ToInt64(yzdh_aSaveAdd);
                                     sum1++;
                                     yzdh_a = sum1;
                                 }
+                                yzdh_a += i;
                                 //查询医嘱是否存在
                                 List<ExamOrder> list = BusinessLogic.bSjfybjyzjl.GetModelFilter(currentOperator.yhid, $" and yzid='{EscapeSqlText(_grid)}' and yzmc='{EscapeSqlText(orderList[i]["orderName"].ToString())}' and zt=0 ");
-                                if (list.Count <= 0)
-                                    modelYz = new ExamOrder();
+                                if (list.Count > 0)
+                                    continue;
+                                modelYz = new ExamOrder();
                                 modelYz.yhid = currentOperator.yhid;
                                 modelYz.yzid = _grid;
                                 modelYz.yzmc = orderList[i]["orderName"].ToString();
@@ -690,6 +694,7 @@ namespace App.MarriageExam
             }
             catch (Exception exc)
             {
+                strCode = StatusCode._400;
                 strMsg = JString.ReplaceAll(exc.Message.ToString());
             }
 

@@ -173,6 +173,7 @@ namespace App.MarriageExam
       }
       catch (Exception err)
       {
+        strCode = JGeneral.StatusCode._400;
         strMsg = err.Message.ToString();
       }
 
@@ -223,7 +224,11 @@ namespace App.MarriageExam
             {
               // 申请单模板
               System.Collections.Generic.List<DataModels.dm_xtgl_fybj_sqd> sqdMo = BusinessLogic.bDmxtglfybjsqd.GetModelFilter(currentOperator.yhid, " and dwid='" + currentOperator.dwid + "' and zt=0 and mkid='202' and bz='" + djlxz + "'");
-              if (sqdMo.Count > 0)
+              if (fysjidm == null)
+              {
+                strMsg = "男方还未录入婚检病史基础信息，不能开单!";
+              }
+              else if (sqdMo.Count > 0)
               {
                 string dylx = string.IsNullOrEmpty(requst["sqdlx"]) ? djlxz : requst["sqdlx"];
                 // 需提交主项ID
@@ -246,7 +251,11 @@ namespace App.MarriageExam
             {
               // 申请单模板
               System.Collections.Generic.List<DataModels.dm_xtgl_fybj_sqd> sqdMo = BusinessLogic.bDmxtglfybjsqd.GetModelFilter(currentOperator.yhid, " and dwid='" + currentOperator.dwid + "' and zt=0 and mkid='202' and bz='" + djlxn + "'");
-              if (sqdMo.Count > 0)
+              if (fysjidf == null)
+              {
+                strMsg = "女方还未录入婚检病史基础信息，不能开单!";
+              }
+              else if (sqdMo.Count > 0)
               {
                 string dylx = string.IsNullOrEmpty(requst["sqdlx"]) ? djlxn : requst["sqdlx"];
                 // 需提交主项ID
@@ -276,7 +285,11 @@ namespace App.MarriageExam
             {
               // 申请单模板
               System.Collections.Generic.List<DataModels.dm_xtgl_fybj_sqd> sqdMo = BusinessLogic.bDmxtglfybjsqd.GetModelFilter(currentOperator.yhid, " and dwid='" + currentOperator.dwid + "' and zt=0 and mkid='202' and bz='" + djlxz + "'");
-              if (sqdMo.Count > 0)
+              if (fysjidmy == null)
+              {
+                strMsg = "男方还未录入孕优病史基础信息，不能开单!";
+              }
+              else if (sqdMo.Count > 0)
               {
                 string dylx = string.IsNullOrEmpty(requst["sqdlx"]) ? djlxz : requst["sqdlx"];
                 // 需提交主项ID
@@ -299,7 +312,11 @@ namespace App.MarriageExam
             {
               // 申请单模板
               System.Collections.Generic.List<DataModels.dm_xtgl_fybj_sqd> sqdMo = BusinessLogic.bDmxtglfybjsqd.GetModelFilter(currentOperator.yhid, " and dwid='" + currentOperator.dwid + "' and zt=0 and mkid='202' and bz='" + djlxn + "'");
-              if (sqdMo.Count > 0)
+              if (fysjidfy == null)
+              {
+                strMsg = "女方还未录入孕优病史基础信息，不能开单!";
+              }
+              else if (sqdMo.Count > 0)
               {
                 string dylx = string.IsNullOrEmpty(requst["sqdlx"]) ? djlxn : requst["sqdlx"];
                 // 需提交主项ID
@@ -327,6 +344,7 @@ namespace App.MarriageExam
       }
       catch (Exception err)
       {
+        strCode = JGeneral.StatusCode._400;
         strMsg = err.Message.ToString();
       }
 
@@ -501,6 +519,7 @@ namespace App.MarriageExam
       }
       catch (Exception err)
       {
+        strCode = JGeneral.StatusCode._400;
         strMsg = err.Message.ToString();
       }
 

@@ -50,9 +50,9 @@ namespace AppYcf
                 model.yzid = (string)row["yzid"];
                 model.yzmc = (string)row["yzmc"];
                 model.yzfl = (string)row["yzfl"];
-                model.sl = row["sl"] == null ? 1 : (int)row["sl"];
-                model.xh = row["xh"] == null ? (byte)(listYzjl.Count + 1) : (byte)row["xh"];
-                model.free = row["free"] != null && (bool)row["free"];
+                model.sl = (int?)row["sl"] ?? 1;
+                model.xh = (byte?)row["xh"] ?? (byte)(listYzjl.Count + 1);
+                model.free = (bool?)row["free"] ?? false;
                 model.zt = 0;
                 model.last_modified = DateTime.Now;
                 listYzjl.Add(model);

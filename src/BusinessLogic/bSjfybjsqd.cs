@@ -25,7 +25,7 @@ namespace BusinessLogic
             }
             string sqdid = JImportData.GetTableid(czy.dwid);
             string djlsh = mkid + DateTime.Now.ToString("yyMMdd");
-            object max = DbHelper.GetSingle("select MAX(CONVERT(bigint,sqdh)) from " + DbHelper._FN + ".dbo.sj_fybj_sqd where sqdh like '" + djlsh + "%'");
+            object max = DbHelper.GetSingle("select MAX(CONVERT(bigint,sqdh)) from " + DbHelper._FN + ".dbo.sj_fybj_sqd where sqdh like " + SqlValue.Literal(djlsh + "%"));
             string sqdh = max == null ? djlsh + "0001" : (Convert.ToInt64(max) + 1).ToString();
             ArrayList sqlList = new ArrayList();
             sqlList.Add("insert into " + DbHelper._FN + ".dbo.sj_fybj_sqd(yhid,sqdid,sqdh,dwid,mkid,mbid,mc,sqlx,grid,daid,dyb,dybid,jdrq,sqys,sqysid,sqrq,zt,last_modified) values("

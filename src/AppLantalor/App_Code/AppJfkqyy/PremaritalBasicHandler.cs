@@ -37,7 +37,7 @@ namespace App.MarriageExam
             }
             else
             {
-                tjfx.yhid = requst["yhid"] == null ? currentOperator.yhid : tjfx.yhid;
+                tjfx.yhid = currentOperator.yhid;
                 tjfx.sjid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
                 tjfx.daid = daid;
                 tjfx.xb = xb;
@@ -435,8 +435,8 @@ namespace App.MarriageExam
                     DataRow[] row_Cr = dt.Select("ywsx='Cr'", "jzrq desc");
                     if (row_Cr.Length > 0)
                     {
-                        if (!string.IsNullOrEmpty(row_Cr[0]["jg"].ToString()))
-                            jbzl.jg = Convert.ToDecimal(row_Cr[0]["jg"].ToString());
+                        if (decimal.TryParse(row_Cr[0]["jg"].ToString(), out decimal cr))
+                            jbzl.jg = cr;
                     }
                     DataRow[] row_LQJSC = dt.Select("ywsx='LQJSC'", "jzrq desc");
                     if (row_LQJSC.Length > 0)
@@ -453,7 +453,7 @@ namespace App.MarriageExam
                     DataRow[] row_GB = dt.Select("ywsx='ALT'", "jzrq desc");
                     if (row_GB.Length > 0)
                     {
-                        if (!string.IsNullOrEmpty(row_GB[0]["jg"].ToString()))
+                        if (decimal.TryParse(row_GB[0]["jg"].ToString(), out decimal alt))
                         {
                             jbzl.gbzam = Convert.ToDecimal(row_GB[0]["jg"].ToString());
                             jbzl.zam_yc = row_GB[0]["jg"].ToString();
