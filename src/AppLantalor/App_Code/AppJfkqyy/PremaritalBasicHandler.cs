@@ -453,7 +453,7 @@ namespace App.MarriageExam
                     DataRow[] row_GB = dt.Select("ywsx='ALT'", "jzrq desc");
                     if (row_GB.Length > 0)
                     {
-                        if (decimal.TryParse(row_GB[0]["jg"].ToString(), out decimal alt))
+                        if (decimal.TryParse(row_GB[0]["jg"].ToString(), out _))
                         {
                             jbzl.gbzam = Convert.ToDecimal(row_GB[0]["jg"].ToString());
                             jbzl.zam_yc = row_GB[0]["jg"].ToString();
