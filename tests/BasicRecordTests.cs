@@ -67,6 +67,36 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void ABirthDateIsNeededAndEmptyCardNumbersAreNoDuplicates()
+        {
+            Assert.Contains("出生日期不能为空!", (string)Call("jbzlSaveCallBack", Array.FindAll(Couple(), a => a.Item1 != "csrq"))["msg"]);
+            Assert.Equal(0, Number("select count(*) from sj_hjyy_jbzl"));
+
+            Ok(Call("jbzlSaveCallBack", Append(Couple(), ("lxkkh", ""))));
+            var other = Couple("陈静", "440103199202021111");
+            other[Array.FindIndex(other, a => a.Item1 == "n_sfz_hm")] = ("n_sfz_hm", "440103198902022222");
+            Ok(Call("jbzlSaveCallBack", Append(other, ("lxkkh", ""))));
+        }
+
+        [Fact]
+        public void AnEditKeepsTheFileNumbersAndIsCheckedAgainstTheStoredRecord()
+        {
+            string daid = SaveCouple();
+            string numbers = "select dabh||','||n_dabh from sj_hjyy_jbzl", before = (string)Scalar(numbers);
+            Ok(Call("jbzlSaveCallBack", Append(Couple("李芳芳"), ("daid", daid))));
+            Assert.Equal(before, Scalar(numbers));
+
+            SecondOperator();
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_hjyy_jbzl','edit')");
+            var r = CallAs("czy02", "jbzlSaveCallBack", Array.FindAll(Append(Couple("王芳"), ("daid", daid)), a => a.Item1 != "fwysid"));
+            Assert.Equal("非当前操作员录入数据不能修改", (string)r["msg"]);
+            Assert.Equal("李芳芳", Scalar("select xm from sj_hjyy_jbzl"));
+
+            r = Call("jbzlSaveCallBack", Append(Couple("李芳", "440103199505057777"), ("daid", daid)));
+            Assert.Equal("没有找到对应的基本资料", (string)r["msg"]);
+        }
+
+        [Fact]
         public void AnOperatorWithoutTheRightIsRefused()
         {
             SecondOperator();

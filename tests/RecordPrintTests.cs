@@ -23,8 +23,8 @@ namespace App.MarriageExam.Tests
                 ("vUrl", "data:image/png;base64,AAAB"), ("checkedValues", "知情同意书")));
             Sql("update sj_hjyy_jbzl set ckid='ck1'");
             Sql("insert into sj_ycf_ck_fmdj(yhid,ckid,fmfs,zt) values('yh01','ck1','顺产',0)");
-            Sql("insert into sj_ycf_ck_xsedj(yhid,etid,ckid,tc,xm,csqx,zt) values('yh01','e1','ck1','1','宝宝',1,0)");
-            Sql("insert into sj_ycf_ck_qxedj(yhid,etid,ckid,zdyj,tbys,zt) values('yh01','e1','ck1','产前诊断','张医生',0)");
+            Sql("insert into sj_ycf_ck_xsedj(yhid,etid,ckid,tc,xm,csqx,zt) values('yh01','e1','ck1','1','宝宝',1,0),('yh01','e2','ck1','2','二宝',1,0)");
+            Sql("insert into sj_ycf_ck_qxedj(yhid,etid,ckid,zdyj,tbys,zt) values('yh01','e1','ck1','产前诊断','张医生',0),('yh01','e2','ck1','临床','张医生',0)");
             Sql("insert into sj_ycf_ck_qxedj_mx(yhid,sjid,etid,zdxm,zdxm_mx,zt) values('yh01','m1','e1','唇裂','单侧',0)");
 
             var r = Call("jbxxPrint", ("daid", daid), ("grid", grid), ("n_grid", ngrid));
@@ -42,8 +42,22 @@ namespace App.MarriageExam.Tests
             Assert.Equal(Scalar("select url from sj_sign_img where grid='" + grid + "'"), (string)d["dpscData"]["vsignUrl"]);
             Assert.Equal("顺产", (string)JArray.Parse((string)d["rsjjData"]["fmxx"])[0]["fmfs"]);
             Assert.Contains("唇裂", (string)JArray.Parse((string)d["rsjjData"]["xse"])[0]["qxqk"]);
+            Assert.Equal("", (string)JArray.Parse((string)d["rsjjData"]["xse"])[1]["qxqk"]);
             Assert.Equal("产前诊断", (string)JArray.Parse((string)d["xse"])[0]["zdyj"]);
+            Assert.Equal("", (string)JArray.Parse((string)d["xse"])[1]["qxqk"]);
             Assert.Equal("荔湾区", (string)JArray.Parse((string)d["yywcsData"])[0]["dqmc"]);
+        }
+
+        [Fact]
+        public void AnExamRecordOfAnotherUserIdDoesNotStopThePrint()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            Ok(Call("bsxwvSaveCallBack", FemaleExamTests.Jcxx(daid)));
+            Ok(Call("photoSave", ("dyb", "sj_hjyy_bsxwv"), ("dybid", daid), ("img", "data:image/png;base64,AAAA")));
+            Sql("insert into sj_hjyy_bsxwv(sjid,yhid,daid,jclx,cjrq,zt) values('s9','yh02','" + daid + "','孕优','2024-05-01',0)");
+            var r = Call("jbxxPrint", ("daid", daid));
+            Assert.Equal("200", (string)r["code"]);
+            Assert.Equal(JTokenType.Null, r["data"]["bsxwvData"].Type);
         }
 
         [Fact]

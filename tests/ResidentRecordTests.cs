@@ -38,9 +38,12 @@ namespace App.MarriageExam.Tests
             Assert.Equal("李芳", (string)r["data"]["xm"]);
             Assert.Equal("王强", (string)r["data"]["n_xm"]);
             Assert.Null(r["data"]["daid"]);
+            Assert.Equal("广东省广州市荔湾区", (string)r["data"]["hkdz_dqfhmc"]);
+            Assert.Equal("广东省广州市荔湾区", (string)r["data"]["n_hkdz_dqfhmc"]);
 
             r = Call("jbzlRead", ("lb", "n_grxx"), ("n_sfz_hm", "440103198801015678"));
             Assert.Equal("440103198801015678", (string)r["data"]["n_sfz_hm"]);
+            Assert.Equal("广东省广州市荔湾区", (string)r["data"]["n_hkdz_dqfhmc"]);
 
             r = Call("jbzlRead", ("lb", "v_grxx"), ("sfz_hm", "000"));
             Assert.Equal(JTokenType.Null, r["data"].Type);

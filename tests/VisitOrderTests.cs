@@ -94,6 +94,8 @@ namespace App.MarriageExam.Tests
             Assert.Equal("就诊日期不能大于当前日期", (string)r["msg"]);
             r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzysid", "ry02")));
             Assert.Equal("非本人就诊数据不能修改", (string)r["msg"]);
+            r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzid", "none")));
+            Assert.Equal("没有找到对应的就诊记录", (string)r["msg"]);
             SecondOperator();
             r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid));
             Assert.Contains("权限", (string)r["msg"]);

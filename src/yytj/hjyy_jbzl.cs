@@ -150,15 +150,16 @@ namespace App.MarriageExam
         private sealed class VisitRecordSubmitTask
         {
             public ArrayList ListRz;
+            public List<VisitRecord> ListJzjl;
             public PremaritalBasicHandler Owner;
 
             internal void SaveVisitRecords()
             {
                 try
                 {
-                    if (ListRz.Count > 0)
+                    if (ListJzjl.Count > 0)
                     {
-                        foreach (VisitRecord record in ListRz)
+                        foreach (VisitRecord record in ListJzjl)
                         {
                             ListRz.Add(VisitRecordLogWriter.WrieteRzSql(record, Owner.currentOperator, "add", "就诊记录提交"));
                         }
@@ -178,9 +179,9 @@ namespace App.MarriageExam
             {
                 try
                 {
-                    if (ListRz.Count > 0)
+                    if (ListJzjl.Count > 0)
                     {
-                        foreach (VisitRecord record in ListRz)
+                        foreach (VisitRecord record in ListJzjl)
                         {
                             ListRz.Add(VisitRecordLogWriter.WrieteRzSql(record, Owner.currentOperator, "add", "就诊记录提交"));
                         }

@@ -101,7 +101,7 @@ namespace App.MarriageExam
                                     jb.Add("whcd", model.whcd);
                                     jb.Add("hkdz_arrdqid", model.hkdz_arrdqid);
                                     jb.Add("hkdz_dqid", model.hkdz_dqid);
-                                    jb.Add("hkdz_dqfhmc", model.hkdz_dqid);
+                                    jb.Add("hkdz_dqfhmc", model.hkdz_dqfhmc);
                                     jb.Add("hkdz_mx", model.hkdz_mx);
                                     jb.Add("xzdz_arrdqid", model.jtzz_arrdqid);
                                     jb.Add("xzdz_dqid", model.jtzz_dqid);
@@ -125,7 +125,7 @@ namespace App.MarriageExam
                                         jb.Add("n_whcd", models.whcd);
                                         jb.Add("n_hkdz_arrdqid", models.hkdz_arrdqid);
                                         jb.Add("n_hkdz_dqid", models.hkdz_dqid);
-                                        jb.Add("n_hkdz_dqfhmc", models.hkdz_dqid);
+                                        jb.Add("n_hkdz_dqfhmc", models.hkdz_dqfhmc);
                                         jb.Add("n_hkdz_mx", models.hkdz_mx);
                                         jb.Add("n_xzdz_arrdqid", models.jtzz_arrdqid);
                                         jb.Add("n_xzdz_dqid", models.jtzz_dqid);
@@ -157,7 +157,7 @@ namespace App.MarriageExam
                                     jb.Add("n_whcd", models.whcd);
                                     jb.Add("n_hkdz_arrdqid", models.hkdz_arrdqid);
                                     jb.Add("n_hkdz_dqid", models.hkdz_dqid);
-                                    jb.Add("n_hkdz_dqfhmc", models.hkdz_dqid);
+                                    jb.Add("n_hkdz_dqfhmc", models.hkdz_dqfhmc);
                                     jb.Add("n_hkdz_mx", models.hkdz_mx);
                                     jb.Add("n_xzdz_arrdqid", models.jtzz_arrdqid);
                                     jb.Add("n_xzdz_dqid", models.jtzz_dqid);

@@ -320,7 +320,11 @@ namespace App.MarriageExam
                     }
                     if (Isadd == false)
                     {
-                        if (czHmModel.process == "已完成" && listYzjl.Count < 1)
+                        if (czHmModelOl == null)
+                        {
+                            strMsg = "没有找到对应的就诊记录";
+                        }
+                        else if (czHmModel.process == "已完成" && listYzjl.Count < 1)
                         {
                             strMsg = "当前就诊进度已完成,不能修改";
                         }

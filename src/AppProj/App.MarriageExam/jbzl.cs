@@ -537,7 +537,7 @@ namespace App.MarriageExam
                         {
                             sj_photo_yzjl pzModel = bSjphotoyzjl.GetModel(currentOperator.yhid,
                                 bccrlx, sjid.ToString());
-                            if (pzModel != null)
+                            if (pzModel != null && jo_bsxwv != null)
                             {
                                 jo_bsxwv.Add("imgUrlBc", pzModel.httpurl);
                             }
@@ -630,6 +630,7 @@ namespace App.MarriageExam
                                 for (int h = 0; h < hjyynycfckxsedj_list.Count; h++)
                                 {
                                     DataRow row = dt.NewRow();
+                                    ck_fmxx = string.Empty;
                                     row["tc"] = hjyynycfckxsedj_list[h].tc;
                                     row["xm"] = hjyynycfckxsedj_list[h].xm;
                                     row["xb"] = hjyynycfckxsedj_list[h].xb;
@@ -720,6 +721,7 @@ namespace App.MarriageExam
                                 for (int h = 0; h < hjyynycfckqxedj_list.Count; h++)
                                 {
                                     DataRow row = hjyynzysqdj_xse.NewRow();
+                                    hjyynzysqdj_qxqk = string.Empty;
                                     List<NewbornRecord> hjyynycfckxsedj_list = bSjycfckxsedj.GetModelFilter(currentOperator.yhid, " and ckid='"
                                         + EscapeSql(Convert.ToString(hjyynycfckqxedj_list[h].ckid)) + "' and etid='"
                              + EscapeSql(Convert.ToString(hjyynycfckqxedj_list[h].etid)) + "' and zt=0 ");

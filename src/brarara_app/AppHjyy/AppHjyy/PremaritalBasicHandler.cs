@@ -218,7 +218,7 @@ namespace App.MarriageExam
                         }
                     }
 
-                    strMsg = this.jbzlSaveVal(intype, model_new);
+                    strMsg = this.jbzlSaveVal(intype, model_new, _SjHjyyJbzl);
                     if (string.IsNullOrEmpty(strMsg))
                     {
                         DbHelper.ExecuteSqlTran(save_list);
@@ -238,14 +238,14 @@ namespace App.MarriageExam
         /// <summary>
         /// 基本资料检验
         /// </summary> 
-        private string jbzlSaveVal(bool b, PremaritalBasicRecord model)
+        private string jbzlSaveVal(bool b, PremaritalBasicRecord model, PremaritalBasicRecord old)
         {
             StringBuilder sbError = new StringBuilder();
             if (string.IsNullOrEmpty(model.xm))
             {
                 sbError.Append("姓名不能为空!");
             }
-            if (string.IsNullOrEmpty(model.csrq.ToString()))
+            if (model.csrq == eroStandComm.DefaultValue.DefaultValueForNullDate)
             {
                 sbError.Append("出生日期不能为空!");
             }
@@ -314,18 +314,22 @@ namespace App.MarriageExam
                     sbError.Append(model.xm + "当日已有档案存在!");
                 }
                 List<PremaritalBasicRecord> listModelxid = bSjhjyyjbzl.GetModelFilter(currentOperator.yhid, "and  lxkkh='" + SqlText(model.lxkkh) + "' ");
-                if (listModelxid.Count > 0)
+                if (!string.IsNullOrEmpty(model.lxkkh) && listModelxid.Count > 0)
                 {
                     sbError.Append("已有相同卡号存在!");
                 }
             }
             if (!b)
             {
-                if (!bLoginCzy.checkGxdw(currentOperator, model.dwid))
+                if (old == null)
+                {
+                    sbError.Append("没有找到对应的基本资料");
+                }
+                else if (!bLoginCzy.checkGxdw(currentOperator, old.dwid))
                 {
                     sbError.Append("非本单位(辖区单位)数据不能修改");
                 }
-                if (model.fwysid != currentOperator.ryid)
+                else if (old.fwysid != currentOperator.ryid)
                 {
                     sbError.Append("非当前操作员录入数据不能修改");
                 }
@@ -432,8 +436,8 @@ namespace App.MarriageExam
             }
             else
             {
-                model.dabh = requst["dabh"];
-                model.n_dabh = requst["n_dabh"];
+                model.dabh = requst["dabh"] == null ? model.dabh : requst["dabh"];
+                model.n_dabh = requst["n_dabh"] == null ? model.n_dabh : requst["n_dabh"];
             }
             if (string.IsNullOrEmpty(model.n_dabh))
             {
