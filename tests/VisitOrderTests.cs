@@ -100,6 +100,11 @@ namespace App.MarriageExam.Tests
             r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid));
             Assert.Contains("权限", (string)r["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
+
+            string jzid = (string)Ok(Call("jzjlSaveCallBack", Visit(daid, grid)))["data"]["jzid"];
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_ycf_jzjl','edit')");
+            r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid, ("jzid", jzid), ("zssm", "复查")).Where(a => a.Item1 != "list").ToArray());
+            Assert.Equal("非本人就诊数据不能修改", (string)r["msg"]);
         }
 
         [Fact]

@@ -314,7 +314,7 @@ namespace App.MarriageExam
                     {
                         strMsg = "就诊日期不能大于当前日期";
                     }
-                    else if (czHmModel.jzysid != currentOperator.ryid)
+                    else if ((czHmModelOl ?? czHmModel).jzysid != currentOperator.ryid)
                     {
                         strMsg = "非本人就诊数据不能修改";
                     }
