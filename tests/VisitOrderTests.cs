@@ -96,10 +96,17 @@ namespace App.MarriageExam.Tests
             Assert.Equal("就诊日期不能大于当前日期", (string)r["msg"]);
             r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzysid", "ry02")));
             Assert.Equal("非本人就诊数据不能修改", (string)r["msg"]);
+            r = Call("jzjlSaveCallBack", Visit(daid, grid, ("jzid", "none")));
+            Assert.Equal("没有找到对应的就诊记录", (string)r["msg"]);
             SecondOperator();
             r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid));
             Assert.Contains("权限", (string)r["msg"]);
             Assert.Equal(0, Number("select count(*) from sj_fybj_jzjl") + Number("select count(*) from sj_fybj_yzjl"));
+
+            string jzid = (string)Ok(Call("jzjlSaveCallBack", Visit(daid, grid)))["data"]["jzid"];
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_ycf_jzjl','edit')");
+            r = CallAs("czy02", "jzjlSaveCallBack", Visit(daid, grid, ("jzid", jzid), ("zssm", "复查")).Where(a => a.Item1 != "list").ToArray());
+            Assert.Equal("非本人就诊数据不能修改", (string)r["msg"]);
         }
 
         [Fact]

@@ -314,13 +314,17 @@ namespace App.MarriageExam
                     {
                         strMsg = "就诊日期不能大于当前日期";
                     }
-                    else if (czHmModel.jzysid != currentOperator.ryid)
+                    else if ((czHmModelOl ?? czHmModel).jzysid != currentOperator.ryid)
                     {
                         strMsg = "非本人就诊数据不能修改";
                     }
                     if (Isadd == false)
                     {
-                        if (czHmModel.process == "已完成" && listYzjl.Count < 1)
+                        if (czHmModelOl == null)
+                        {
+                            strMsg = "没有找到对应的就诊记录";
+                        }
+                        else if (czHmModel.process == "已完成" && listYzjl.Count < 1)
                         {
                             strMsg = "当前就诊进度已完成,不能修改";
                         }
