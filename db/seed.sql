@@ -47,7 +47,7 @@ insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
 
 -- assessment report, early-pregnancy follow-up and pregnancy outcome
 insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values
- ('yh01','czy01','sj_hjyy_pgbg','browse'),('yh01','czy01','sj_hjyy_pgbg','delete'),
+ ('yh01','czy01','sj_hjyy_pgbg','browse'),('yh01','czy01','sj_hjyy_pgbg','add'),('yh01','czy01','sj_hjyy_pgbg','edit'),('yh01','czy01','sj_hjyy_pgbg','delete'),
  ('yh01','czy01','sj_hjyy_zysfdj','browse'),('yh01','czy01','sj_hjyy_zysfdj','add'),('yh01','czy01','sj_hjyy_zysfdj','edit'),('yh01','czy01','sj_hjyy_zysfdj','delete'),
  ('yh01','czy01','sj_hjyy_rsjjdj','browse');
 insert into dm_xtgl_sjzd_lb(yhid,zdlbid,zdlbid_f,mc,zt) values('yh01','010601','0106','神经管缺陷',0),('yh01','010602','0106','先天性心脏病',0);

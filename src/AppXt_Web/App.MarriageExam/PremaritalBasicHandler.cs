@@ -214,27 +214,30 @@ namespace App.MarriageExam
         {
             try
             {
-                JObject pgbgRecord = new JObject();
-                DataModels.PremaritalBasicRecord model = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, this.requst["daid"]);//档案基本信息
-                DataModels.AssessmentRecord model1 = BusinessLogic.bSjhjyypgbg.GetModel(currentOperator.yhid, this.requst["sjid"]);//评估报告
-                if (model1 != null)
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_pgbg", "browse", ref this.strCode, ref this.strMsg))
                 {
-                    pgbgRecord = JObject.Parse(JGeneral.JsonHelper.SerializeObject(model1));
+                    JObject pgbgRecord = new JObject();
+                    DataModels.PremaritalBasicRecord model = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, this.requst["daid"]);//档案基本信息
+                    DataModels.AssessmentRecord model1 = BusinessLogic.bSjhjyypgbg.GetModel(currentOperator.yhid, this.requst["sjid"]);//评估报告
+                    if (model1 != null)
+                    {
+                        pgbgRecord = JObject.Parse(JGeneral.JsonHelper.SerializeObject(model1));
+                    }
+                    if (model != null)
+                    {
+                        pgbgRecord.Add("xm", model.xm);
+                        pgbgRecord.Add("n_xm", model.n_xm);
+                        pgbgRecord.Add("sfz_hm", model.sfz_hm);
+                        pgbgRecord.Add("n_sfz_hm", model.n_sfz_hm);
+                        pgbgRecord.Add("nl", model.nl);
+                        pgbgRecord.Add("n_nl", model.n_nl);
+                        pgbgRecord.Add("lxdh", model.lxdh);
+                        pgbgRecord.Add("n_lxdh", model.n_lxdh);
+                    }
+                    strCode = JGeneral.StatusCode._200;
+                    strMsg = "数据读取成功";
+                    _json.Append(JGeneral.JsonHelper.SerializeObject(pgbgRecord));
                 }
-                if (model != null)
-                {
-                    pgbgRecord.Add("xm", model.xm);
-                    pgbgRecord.Add("n_xm", model.n_xm);
-                    pgbgRecord.Add("sfz_hm", model.sfz_hm);
-                    pgbgRecord.Add("n_sfz_hm", model.n_sfz_hm);
-                    pgbgRecord.Add("nl", model.nl);
-                    pgbgRecord.Add("n_nl", model.n_nl);
-                    pgbgRecord.Add("lxdh", model.lxdh);
-                    pgbgRecord.Add("n_lxdh", model.n_lxdh);
-                }
-                strCode = JGeneral.StatusCode._200;
-                strMsg = "数据读取成功";
-                _json.Append(JGeneral.JsonHelper.SerializeObject(pgbgRecord));
             }
             catch (Exception ex)
             {
@@ -261,7 +264,7 @@ namespace App.MarriageExam
                 }
                 ArrayList arrList = new ArrayList();
                 string CzType = JGeneral.JString.boolToCzfs(flag);
-                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_bsxwv", CzType, ref this.strCode, ref this.strMsg))
+                if (BusinessLogic.bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_pgbg", CzType, ref this.strCode, ref this.strMsg))
                 {
                     //评估报告
                     DataModels.AssessmentRecord model = new DataModels.AssessmentRecord();
@@ -273,7 +276,7 @@ namespace App.MarriageExam
                     {
                         model.sjid = sjid;
                         modelOld = BusinessLogic.bSjhjyypgbg.GetModel(currentOperator.yhid, model.sjid);//原值
-                        model.cjczyid = modelOld.cjczyid; model.cjczyxm = modelOld.cjczyxm; model.cjrq = modelOld.cjrq;
+                        model.cjczyid = modelOld.cjczyid; model.cjczyxm = modelOld.cjczyxm; model.cjrq = modelOld.cjrq; model.dwid = modelOld.dwid;
 
                     }
                     if (flag)
@@ -400,7 +403,7 @@ namespace App.MarriageExam
                 }
                 else if (model.cjczyid != currentOperator.ryid)
                 {
-                    this.strMsg = "非当前操作员录入数据不能修改 ";
+                    strMsg.Append("非当前操作员录入数据不能修改 ");
                 }
             }
             return strMsg.ToString();
@@ -411,7 +414,7 @@ namespace App.MarriageExam
         /// </summary>
         public DataModels.AssessmentRecord _pgbgWriteModel(DataModels.AssessmentRecord model, DataModels.PremaritalBasicRecord _jbzl)
         {
-            model.yhid = this.requst["yhid"] == null ? currentOperator.yhid : model.yhid;
+            model.yhid = currentOperator.yhid;
             model.grid = _jbzl.grid;
             model.n_grid = _jbzl.n_grid;
             model.daid = _jbzl.daid;
@@ -560,7 +563,7 @@ namespace App.MarriageExam
                             foreach (DataRow srrow in dt.Rows)
                             {
                                 string ls_title = string.Empty;
-                                if (string.IsNullOrEmpty(srrow[column.ColumnName].ToString()))//为空
+                                if (string.IsNullOrEmpty(dr["zczfw"].ToString()))//无正常值范围
                                 {
                                     if ((srrow[column.ColumnName].ToString() == dr["jtxx"].ToString()) && (string.IsNullOrEmpty(dr["zczfw"].ToString())))//体检记录和结果相同
                                     {
@@ -641,7 +644,7 @@ namespace App.MarriageExam
 
             strCode = JGeneral.StatusCode._200;
             strMsg = "数据读取成功";
-            _json.AppendFormat("{{\"jcjg\":\"{0}\",\"zdlr\":\"{1}\"}}", val, sbzdlr.ToString());
+            _json.AppendFormat("{{\"jcjg\":{0},\"zdlr\":{1}}}", Newtonsoft.Json.JsonConvert.ToString(val), Newtonsoft.Json.JsonConvert.ToString(sbzdlr.ToString()));
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
         /// <summary>

@@ -154,7 +154,7 @@ namespace App.MarriageExam
                                         model.tstt = null;
                                         model.tstt_yc = null;
                                         model.wg = null;
-                                        model.tstt_yc = null;
+                                        model.wg_yc = null;
                                         model.tsmr = null;
                                         model.tsmr_yc = null;
                                         model.pf = null;
@@ -531,7 +531,7 @@ namespace App.MarriageExam
                                         model.tstt = null;
                                         model.tstt_yc = null;
                                         model.wg = null;
-                                        model.tstt_yc = null;
+                                        model.wg_yc = null;
                                         model.tsmr = null;
                                         model.tsmr_yc = null;
                                         model.pf = null;

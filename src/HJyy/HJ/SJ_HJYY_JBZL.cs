@@ -208,7 +208,7 @@ namespace App.MarriageExam
             }
             if (model.yyrq != eroStandComm.DefaultValue.DefaultValueForNullDate)
             {
-                if ((System.DateTime.Compare(System.DateTime.Now, model.yyrq) > 0))
+                if ((System.DateTime.Compare(System.DateTime.Today, model.yyrq) > 0))
                 {
                     stree.Append("预约日期不能小于当前日期!");
                 }

@@ -73,6 +73,7 @@ namespace App.MarriageExam
                 catch (WebException e)
                 {
                     myResponse = (HttpWebResponse)e.Response;
+                    if (myResponse == null) throw;
                 }
 
                 //設定編碼方式
@@ -133,6 +134,7 @@ namespace App.MarriageExam
                 catch (WebException e)
                 {
                     myResponse = (HttpWebResponse)e.Response;
+                    if (myResponse == null) throw;
                 }
 
                 //設定編碼方式
@@ -488,12 +490,13 @@ namespace App.MarriageExam
             }
             if (!b)
             {
+                sj_hjyy_ycsfdj oldModel = bSjhjyyycsfdj.GetModel(currentOperator.yhid, model.daid, model.grid, model.sjid);
                 //非本单位数据不能修改
-                if (!bLoginCzy.checkGxdw(currentOperator, model.dwid))
+                if (!bLoginCzy.checkGxdw(currentOperator, oldModel.dwid))
                 {
                     erro.Append("非本单位(辖区单位)数据不能修改");
                 }
-                if (model.sfysid != currentOperator.ryid)
+                if (oldModel.sfysid != currentOperator.ryid)
                 {
                     erro.Append("非随访医生录入数据不能修改");
                 }
@@ -685,13 +688,13 @@ namespace App.MarriageExam
                     {
                         strMsg = "已锁定数据不能修改!";
                     }
+                }
 
-                    if (string.IsNullOrEmpty(strMsg))
-                    {
-                        DbHelper.ExecuteSqlTran(SQLList);
-                        strMsg = "数据保存成功";
-                        strCode = StatusCode._200;
-                    }
+                if (string.IsNullOrEmpty(strMsg))
+                {
+                    DbHelper.ExecuteSqlTran(SQLList);
+                    strMsg = "数据保存成功";
+                    strCode = StatusCode._200;
                 }
             }
             catch (Exception ex_1)

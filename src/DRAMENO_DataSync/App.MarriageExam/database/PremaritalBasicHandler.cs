@@ -645,7 +645,7 @@ namespace App.MarriageExam
                     }
 
 
-                    if (mBsxwn != null)
+                    if (mBsxwn != null && mJbzl != null)
                     {
                         //基本资料
                         jo.Add("xm", mJbzl.xm);

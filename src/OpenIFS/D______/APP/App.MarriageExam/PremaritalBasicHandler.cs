@@ -76,6 +76,7 @@ namespace App.MarriageExam
                     {
                         model.sjid = sjid;
                         macthModel = bSjhjyyzysfdj.GetModel(currentOperator.yhid, model.sjid);
+                        model.cjczyid = macthModel.cjczyid; model.cjczyxm = macthModel.cjczyxm; model.cjrq = macthModel.cjrq;
                     }
                     if (_isAdd)
                     {
@@ -97,7 +98,7 @@ namespace App.MarriageExam
                         ListSql.Add(bRzsjhjyyzysfdj.WrieteRzSql(model, currentOperator, "edit", "随访登记数据修改"));
                     }
 
-                    strMsg = zysfSaveVal(_isAdd, model);
+                    strMsg = zysfSaveVal(_isAdd, model, macthModel);
 
 
                     if (string.IsNullOrEmpty(strMsg))
@@ -121,7 +122,7 @@ namespace App.MarriageExam
         /// <param name="_isAdd"></param>
         /// <param name="model"></param>
         /// <returns></returns>
-        private string zysfSaveVal(bool _isAdd, ProfessionalDiagnosisRecord model)
+        private string zysfSaveVal(bool _isAdd, ProfessionalDiagnosisRecord model, ProfessionalDiagnosisRecord macthModel)
         {
             StringBuilder strout = new StringBuilder();
 
@@ -159,11 +160,11 @@ namespace App.MarriageExam
             }
             if (!_isAdd)
             {
-                if (!bLoginCzy.checkGxdw(currentOperator, model.dwid))
+                if (!bLoginCzy.checkGxdw(currentOperator, macthModel.dwid))
                 {
                     strout.Append("非本单位(辖区单位)数据不能修改");
                 }
-                if (model.sfysid != currentOperator.ryid)
+                if (macthModel.sfysid != currentOperator.ryid)
                 {
                     strout.Append("非当前操作员录入数据不能修改");
                 }
@@ -178,7 +179,7 @@ namespace App.MarriageExam
         /// <returns></returns>
         public ProfessionalDiagnosisRecord _zysfWriteModel(ProfessionalDiagnosisRecord model, PremaritalBasicRecord _jbzl)
         {
-            model.yhid = requst["yhid"] == null ? currentOperator.yhid : model.yhid;
+            model.yhid = currentOperator.yhid;
             model.grid = _jbzl.grid;
             model.daid = _jbzl.daid;
             model.sfhy = requst["sfhy"] == null ? model.sfhy : Convert.ToString(requst["sfhy"]);
