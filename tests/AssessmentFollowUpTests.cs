@@ -8,11 +8,11 @@ namespace App.MarriageExam.Tests
 {
     public class AssessmentFollowUpTests : TestBase
     {
-        private static (string, string)[] Pgbg(string daid, string jcjg = "未见异常")
+        private static (string, string)[] Pgbg(string daid, string jcjg = "未见异常", string fxrq = "双方")
         {
             return new[]
             {
-                ("daid", daid), ("jcjg", jcjg), ("jgpd", "一般人群"), ("yxyj", "可以怀孕"), ("ysjy", "补充叶酸"), ("fxrq", "双方"), ("zxzdjg", "接受指导"),
+                ("daid", daid), ("jcjg", jcjg), ("jgpd", "一般人群"), ("yxyj", "可以怀孕"), ("ysjy", "补充叶酸"), ("fxrq", fxrq), ("zxzdjg", "接受指导"),
                 ("qz_qm", "李芳"), ("qz_txrq", Yesterday), ("zf_qm", "王强"), ("zf_txrq", Yesterday), ("pgqk", "已评估"), ("ysqm", "张医生"), ("ys_txrq", Yesterday),
             };
         }
@@ -71,10 +71,20 @@ namespace App.MarriageExam.Tests
             r = CallAs("czy02", "pgbgGrxxSearch", ("page", "1"), ("pageSize", "10"));
             Assert.Contains("权限", (string)r["msg"]);
 
-            string sjid = (string)Call("pgbgSaveCallBack", Pgbg(daid))["data"]["sjid"];
+            string sjid = (string)Ok(Call("pgbgSaveCallBack", Pgbg(daid, fxrq: "无").Append(("yhid", "yh01")).ToArray()))["data"]["sjid"];
             r = CallAs("czy02", "pgbgDelete", ("sjid", sjid));
             Assert.Equal("非本单位数据不能删除", (string)r["msg"]);
             Assert.Equal(0, Number("select zt from sj_hjyy_pgbg"));
+            Assert.Contains("权限", (string)CallAs("czy02", "pgbgGrxxRead", ("daid", daid), ("sjid", sjid))["msg"]);
+
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_hjyy_bsxwv','add'),('yh01','czy02','sj_hjyy_bsxwv','edit'),('yh01','czy02','sj_hjyy_pgbg','edit')");
+            Assert.Contains("权限", (string)CallAs("czy02", "pgbgSaveCallBack", Pgbg(daid))["msg"]);
+            r = CallAs("czy02", "pgbgSaveCallBack", Pgbg(daid, "轻度贫血").Append(("sjid", sjid)).ToArray());
+            Assert.Equal("非本单位(辖区单位)数据不能修改", (string)r["msg"]);
+            Sql("update sj_hjyy_pgbg set cjczyid='ry09'");
+            r = Call("pgbgSaveCallBack", Pgbg(daid, "轻度贫血").Append(("sjid", sjid)).ToArray());
+            Assert.Equal("非当前操作员录入数据不能修改 ", (string)r["msg"]);
+            Assert.Equal(1, Number("select count(*) from sj_hjyy_pgbg where jcjg='未见异常' and dwid='dw01'"));
             Assert.Equal("400", (string)Call("pgbgDelete", ("sjid", "none"))["code"]);
         }
 
@@ -92,6 +102,13 @@ namespace App.MarriageExam.Tests
             r = Call("GetAssessmentResults", ("daid", daid));
             Assert.Matches("^女方：血红蛋白:检查结果为：95(\\.00)?g/L;贫血风险;;$", (string)r["data"]["jcjg"]);
             Assert.Equal("女方：多吃含铁食物;", (string)r["data"]["zdlr"]);
+
+            Sql("insert into dm_xtgl_fxyszd(yhid,fxid,xmmc,colunm_id,fxys,jtxx,zczfw,ycsm,zt,ty) values('yh01','fx02','吸烟','xy','吸烟','是','','影响\"精子\"质量',0,0);" +
+                "insert into dm_xtgl_jkzd(yhid,zdid,fxid,zdlr,zt,ty) values('yh01','zd02','fx02','戒烟\\三个月\n',0,0);" +
+                "update sj_hjyy_bsxwn set xy='是'");
+            r = Call("GetAssessmentResults", ("daid", daid));
+            Assert.StartsWith("男方：吸烟;影响\"精子\"质量;;女方：血红蛋白", (string)r["data"]["jcjg"]);
+            Assert.Equal("男方：戒烟\\三个月\n;女方：戒烟\\三个月\n;女方：多吃含铁食物;", (string)r["data"]["zdlr"]);
         }
 
         [Fact]
@@ -128,6 +145,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal(1, Number("select count(*) from sj_hjyy_tjfxyw where daid='" + daid + "' and lx='zysf' and zc=1"));
 
             r = Ok(Call("zysfSaveCallBack", Zysf(daid, "异常").Append(("sjid", sjid)).ToArray()));
+            Assert.Equal("ry01", Scalar("select cjczyid from sj_hjyy_zysfdj where sjid='" + sjid + "'"));
             r = Ok(Call("zysfsjRead", ("daid", daid)));
             Assert.Equal("异常", (string)r["data"]["jkjcpj"]);
             Assert.Equal("李芳", (string)r["data"]["xm"]);
@@ -157,6 +175,13 @@ namespace App.MarriageExam.Tests
             string sjid = (string)Call("zysfSaveCallBack", Zysf(daid))["data"]["sjid"];
             Assert.Equal("非本单位数据不能删除", (string)CallAs("czy02", "zysfDelete", ("sjid", sjid))["msg"]);
             Assert.Equal(0, Number("select zt from sj_hjyy_zysfdj"));
+
+            Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) values('yh01','czy02','sj_hjyy_zysfdj','edit')");
+            var noDoctor = Zysf(daid, "异常").Where(a => a.Item1 != "sfysid").Append(("sjid", sjid)).ToArray();
+            Assert.Contains("非本单位(辖区单位)数据不能修改", (string)CallAs("czy02", "zysfSaveCallBack", noDoctor)["msg"]);
+            Sql("update sj_hjyy_zysfdj set sfysid='ry09'");
+            Assert.Equal("非当前操作员录入数据不能修改", (string)Call("zysfSaveCallBack", noDoctor)["msg"]);
+            Assert.Equal("正常", Scalar("select jkjcpj from sj_hjyy_zysfdj"));
         }
 
         [Fact]

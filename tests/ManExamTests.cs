@@ -112,6 +112,19 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void ExamModuleDeleteClearsTheFacialFeaturesNoteOfBothKinds()
+        {
+            string daid = BasicRecordTests.SaveCouple();
+            foreach (string jclx in new[] { "婚检", "孕优" })
+            {
+                string sjid = Save(daid, jclx);
+                Ok(Call("bsxwnSaveCallBack", Bsxw(daid, jclx, "tgjc", ("sjid", sjid), ("wg", "异常"), ("wg_yc", "鼻中隔偏曲"))));
+                Ok(Call("bsxwnDelete", ("sjid", sjid), ("mklx", "tgjc")));
+                Assert.Equal(1, Number("select count(*) from sj_hjyy_bsxwn where sjid='" + sjid + "' and wg is null and wg_yc is null"));
+            }
+        }
+
+        [Fact]
         public void DeleteByAnotherUnitOrAnotherDoctorIsRefused()
         {
             string daid = BasicRecordTests.SaveCouple();

@@ -136,6 +136,9 @@ namespace App.MarriageExam.Tests
             Sql("insert into sj_hjyy_ycsfdj(yhid,daid,grid,sjid,dwid,sfysid,sfjg,sflr,sfrq,sfdwid,zt) values('yh01','d1','g1','s1','dw02','ry02','好','复查','" + Yesterday + "','dw02',0)");
             r = Call("ycsfdjSaveCallBack", ("sjid", "s1"), ("daid", "d1"), ("grid", "g1"), ("sfysid", "ry02"));
             Assert.Contains("非随访医生录入数据不能修改", (string)r["msg"]);
+            r = Call("ycsfdjSaveCallBack", ("sjid", "s1"), ("daid", "d1"), ("grid", "g1"), ("sflr", "已转诊"));
+            Assert.Equal("非本单位(辖区单位)数据不能修改非随访医生录入数据不能修改", (string)r["msg"]);
+            Assert.Equal("复查", Scalar("select sflr from sj_hjyy_ycsfdj where sjid='s1'"));
             Assert.Equal("非本单位数据不能删除", (string)Call("ycsfdjDelete", ("daid", "d1"), ("grid", "g1"), ("sjid", "s1"))["msg"]);
             Assert.Equal(0, Number("select zt from sj_hjyy_ycsfdj where sjid='s1'"));
         }
@@ -148,6 +151,8 @@ namespace App.MarriageExam.Tests
             Assert.Equal("3", Scalar("select e25 from sj_gtb_hqbj where sjid='t1'"));
             Call("updateHqbjGtbSingle", ("data", "[{\"yhid\":\"yh01\",\"sjid\":\"t1\",\"dqid\":\"440103000000\",\"nf\":2026,\"e25\":\"5\"}]"));
             Assert.Equal("5|张医生", Scalar("select e25||'|'||gxczyxm from sj_gtb_hqbj where sjid='t1'"));
+            Ok(Call("updateHqbjGtbSingle", ("data", "[{\"yhid\":\"yh01\",\"sjid\":\"t2\",\"e25\":\"1\"},{\"yhid\":\"yh01\",\"sjid\":\"t3\",\"e25\":\"2\"}]")));
+            Assert.Equal("2", Scalar("select e25 from sj_gtb_hqbj where sjid='t3'"));
 
             r = Call("updateHqbjGtbSingle", ("data", "[{\"yhid\":\"yh01\",\"sjid\":\"t1\",\"sd\":true,\"e25\":\"7\"}]"));
             Assert.Equal("已锁定数据不能修改!", (string)r["msg"]);
