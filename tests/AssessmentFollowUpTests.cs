@@ -144,7 +144,7 @@ namespace App.MarriageExam.Tests
             Assert.Equal("张医生", Scalar("select sfys from sj_hjyy_zysfdj where sjid='" + sjid + "'"));
             Assert.Equal(1, Number("select count(*) from sj_hjyy_tjfxyw where daid='" + daid + "' and lx='zysf' and zc=1"));
 
-            r = Ok(Call("zysfSaveCallBack", Zysf(daid, "异常").Append(("sjid", sjid)).ToArray()));
+            r = Ok(Call("zysfSaveCallBack", Zysf(daid, "异常").Append(("sjid", sjid)).Append(("yhid", "yh01")).ToArray()));
             Assert.Equal("ry01", Scalar("select cjczyid from sj_hjyy_zysfdj where sjid='" + sjid + "'"));
             r = Ok(Call("zysfsjRead", ("daid", daid)));
             Assert.Equal("异常", (string)r["data"]["jkjcpj"]);
