@@ -50,6 +50,13 @@ namespace App.MarriageExam.Tests
         }
 
         [Fact]
+        public void AnExamFromAPageNamingTheUserTakesAnAppointmentForToday()
+        {
+            string sjid = Save(BasicRecordTests.Append(Jcxx(BasicRecordTests.SaveCouple()), ("yhid", "yh01"), ("yyrq", DateTime.Today.ToString("yyyy-MM-dd"))));
+            Assert.Equal("yh01", Scalar("select yhid from sj_hjyy_bsxwv where sjid='" + sjid + "'"));
+        }
+
+        [Fact]
         public void UltrasoundOrdersOfTheDayGetNumbersOfTheirOwn()
         {
             for (int i = 1; i <= 3; i++)

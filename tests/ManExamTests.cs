@@ -44,7 +44,7 @@ namespace App.MarriageExam.Tests
         public void AnUpdateFromAPageNamingTheUserAddsTheConsultationUnderIt()
         {
             string daid = BasicRecordTests.SaveCouple();
-            string sjid = Save(daid);
+            string sjid = Save(daid, more: ("yhid", "yh01"));
             Save(daid, "婚检", "bsxw", ("sjid", sjid), ("hqwszx", "已咨询"), ("yhid", "yh01"));
             Assert.Equal("yh01", Scalar("select yhid from sj_hjyy_tjfxyw where daid='" + daid + "' and lx='hqwszx'"));
         }

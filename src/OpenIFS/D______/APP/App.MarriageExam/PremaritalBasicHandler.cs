@@ -76,7 +76,9 @@ namespace App.MarriageExam
                     {
                         model.sjid = sjid;
                         macthModel = bSjhjyyzysfdj.GetModel(currentOperator.yhid, model.sjid);
-                        model.cjczyid = macthModel.cjczyid; model.cjczyxm = macthModel.cjczyxm; model.cjrq = macthModel.cjrq;
+                        model.cjczyid = macthModel.cjczyid;
+                        model.cjczyxm = macthModel.cjczyxm;
+                        model.cjrq = macthModel.cjrq;
                     }
                     if (_isAdd)
                     {

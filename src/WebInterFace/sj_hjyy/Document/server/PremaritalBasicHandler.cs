@@ -29,7 +29,7 @@ namespace App.MarriageExam
                 model = bSjhjyybsxwv.GetModel(currentOperator.yhid, requst["sjid"]);
                 
             }
-            model.yhid = requst["yhid"] == null ? currentOperator.yhid : model.yhid;
+            model.yhid = currentOperator.yhid;
             model.grid = _jbzl.grid;
             model.daid = _jbzl.daid;
             model.jclx = requst["jclx"];
@@ -575,7 +575,7 @@ namespace App.MarriageExam
                         {
                             strmsg += "转诊日期不能大于当前日期!";
                         }
-                        if (model.yyrq!=DefaultValue.DefaultValueForNullDate&&DateTime.Compare(DateTime.Now, model.yyrq) > 0)
+                        if (model.yyrq!=DefaultValue.DefaultValueForNullDate&&DateTime.Compare(DateTime.Today, model.yyrq) > 0)
                         {
                             strmsg += "预约日期不能小于当前日期!";
                         }

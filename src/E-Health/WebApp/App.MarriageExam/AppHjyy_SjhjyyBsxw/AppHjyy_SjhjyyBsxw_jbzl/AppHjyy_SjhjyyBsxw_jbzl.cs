@@ -25,7 +25,7 @@ namespace App.MarriageExam
             {
                 model = bSjhjyybsxwn.GetModel(currentOperator.yhid, requst["sjid"]);
             }
-            model.yhid = (string)requst["yhid"] == null ? currentOperator.yhid : model.yhid;
+            model.yhid = currentOperator.yhid;
             model.n_grid = _jbzl.n_grid;
             model.daid = _jbzl.daid;
             model.jclx = requst["jclx"];
@@ -514,7 +514,7 @@ namespace App.MarriageExam
                             {
                                 strmsg += "转诊日期不能大于当前日期!";
                             }
-                            if (model.yyrq != DefaultValue.DefaultValueForNullDate && !(DateTime.Compare(DateTime.Now, model.yyrq) < 0))
+                            if (model.yyrq != DefaultValue.DefaultValueForNullDate && DateTime.Compare(DateTime.Today, model.yyrq) > 0)
                             {
                                 strmsg += "预约日期不能小于当前日期!";
                             }
