@@ -222,11 +222,7 @@ namespace App.MarriageExam
                                     try
                                     {
                                         //日志记录
-                                        ArrayList _rz = new ArrayList { BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "add", "孕优国统表新增") };
-                                        if (_rz.Count > 0)
-                                        {
-                                            JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
-                                        }
+                                        JDBGeneral.DbHelper.ExecuteSqlTran(new ArrayList { BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "add", "孕优国统表新增") });
                                     }
                                     catch (Exception e)
                                     {
@@ -263,11 +259,7 @@ namespace App.MarriageExam
                                         try
                                         {
                                             //日志记录
-                                            ArrayList _rz = new ArrayList { BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") };
-                                            if (_rz.Count > 0)
-                                            {
-                                                JDBGeneral.DbHelper.ExecuteSqlTran(_rz);
-                                            }
+                                            JDBGeneral.DbHelper.ExecuteSqlTran(new ArrayList { BusinessLogic.bRzsjgtbyqys.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") });
                                         }
                                         catch (Exception e)
                                         {

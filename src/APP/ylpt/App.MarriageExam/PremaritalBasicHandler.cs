@@ -277,11 +277,7 @@ namespace App.MarriageExam
                                 {
                                     try
                                     {
-                                        ArrayList _rz = new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "add", "婚检国统表新增") };
-                                        if (_rz.Count > 0)
-                                        {
-                                            DbHelper.ExecuteSqlTran(_rz);
-                                        }
+                                        DbHelper.ExecuteSqlTran(new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "add", "婚检国统表新增") });
                                     }
                                     catch (Exception ex)
                                     {
@@ -306,11 +302,7 @@ namespace App.MarriageExam
                                     {
                                         try
                                         {
-                                            ArrayList _rz = new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") };
-                                            if (_rz.Count > 0)
-                                            {
-                                                DbHelper.ExecuteSqlTran(_rz);
-                                            }
+                                            DbHelper.ExecuteSqlTran(new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") });
                                         }
                                         catch (Exception ex)
                                         {
@@ -332,11 +324,7 @@ namespace App.MarriageExam
                                     {
                                         try
                                         {
-                                            ArrayList _rz = new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") };
-                                            if (_rz.Count > 0)
-                                            {
-                                                DbHelper.ExecuteSqlTran(_rz);
-                                            }
+                                            DbHelper.ExecuteSqlTran(new ArrayList { BusinessLogic.NationalTableLogWriter.WrieteRzSql(_gtb, currentOperator, "edit", "孕优国统表修改") });
                                         }
                                         catch (Exception ex)
                                         {

@@ -453,11 +453,11 @@ namespace App.MarriageExam
                     DataRow[] row_GB = dt.Select("ywsx='ALT'", "jzrq desc");
                     if (row_GB.Length > 0)
                     {
-                        if (decimal.TryParse(row_GB[0]["jg"].ToString(), out _))
+                        if (decimal.TryParse(row_GB[0]["jg"].ToString(), out decimal alt))
                         {
-                            jbzl.gbzam = Convert.ToDecimal(row_GB[0]["jg"].ToString());
+                            jbzl.gbzam = alt;
                             jbzl.zam_yc = row_GB[0]["jg"].ToString();
-                            if (Convert.ToDecimal(row_GB[0]["jg"].ToString()) > 40)
+                            if (alt > 40)
                             {
                                 jbzl.zam = "异常";
                             }
