@@ -180,13 +180,20 @@ namespace App.MarriageExam.Tests
             Assert.Equal("性别不能为空", (string)Call("fxysSave", ("zdlbid", "01101"), ("xmmc", zdxmid), ("fxysmc", "x"))["msg"]);
         }
 
-        [Fact]
-        public void StatusActionsToggleAndDeleteDictionaryEntries()
+        /// <summary>An item and its detail, a risk factor of the item and a guidance for the risk factor.</summary>
+        private static (string, string, string) ItemDetailAndGuidance()
         {
             var (zdxmid, mxid) = ItemAndDetail();
             Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "高血压家族史"));
             string fxid = (string)Scalar("select fxid from dm_xtgl_fxyszd");
             Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid), ("zdlr", "定期测血压"));
+            return (zdxmid, mxid, fxid);
+        }
+
+        [Fact]
+        public void StatusActionsToggleAndDeleteDictionaryEntries()
+        {
+            var (zdxmid, mxid, fxid) = ItemDetailAndGuidance();
             string zdid = (string)Scalar("select zdid from dm_xtgl_jkzd");
 
             Assert.Equal("200", (string)Call("fxysStatus", ("lx", "ty"), ("czfs", "edit"), ("fxid", fxid))["code"]);
@@ -210,10 +217,7 @@ namespace App.MarriageExam.Tests
         [Fact]
         public void StatusActionsNeedTheRightOfTheOperationDone()
         {
-            var (zdxmid, mxid) = ItemAndDetail();
-            Call("fxysSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxysmc", "高血压家族史"));
-            string fxid = (string)Scalar("select fxid from dm_xtgl_fxyszd");
-            Call("jkzdSave", ("zdlbid", "01101"), ("xb", "男"), ("xmmc", zdxmid), ("fxys", fxid), ("zdlr", "定期测血压"));
+            var (zdxmid, mxid, fxid) = ItemDetailAndGuidance();
             SecondOperator();
             Sql("insert into dm_xtgl_czyqx(yhid,czyid,bm,czfs) select yhid,'czy02',bm,'browse' from dm_xtgl_czyqx where czyid='czy01' and czfs='edit'");
             Assert.Equal("400", (string)CallAs("czy02", "fxysStatus", ("lx", "delete"), ("czfs", "browse"), ("fxid", fxid))["code"]);
