@@ -418,84 +418,84 @@ namespace App.MarriageExam
                     object o_v_bsxw_hqbj = DbHelper.GetSingle(@"select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + EscapeSql(requst["daid"]) + "' and jclx='婚检'  and zt=0  order by cjrq desc");
                     if (o_v_bsxw_hqbj != null)
                     {
-                        List<FemaleHistoryRecord> _bsxwn_list = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and sjid='" + EscapeSql(o_v_bsxw_hqbj.ToString()) + "'");
-                        if (_bsxwn_list.Count > 0)
+                        List<FemaleHistoryRecord> _bsxwv_list = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and sjid='" + EscapeSql(o_v_bsxw_hqbj.ToString()) + "'");
+                        if (_bsxwv_list.Count > 0)
                         {
-                            jo_bsxwv_hqbj = JObject.Parse(JsonHelper.SerializeObject(_bsxwn_list[0]));
-                            if (_bsxwn_list[0].zzrq == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
+                            jo_bsxwv_hqbj = JObject.Parse(JsonHelper.SerializeObject(_bsxwv_list[0]));
+                            if (_bsxwv_list[0].zzrq == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
                             {
                                 jo_bsxwv_hqbj.Remove("zzrq");
                                 jo_bsxwv_hqbj.Add("zzrq", "");
                             }
-                            if (_bsxwn_list[0].yyrq == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
+                            if (_bsxwv_list[0].yyrq == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
                             {
                                 jo_bsxwv_hqbj.Remove("yyrq");
                                 jo_bsxwv_hqbj.Add("yyrq", "");
                             }
-                            if (_bsxwn_list[0].qfsj == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
+                            if (_bsxwv_list[0].qfsj == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
                             {
                                 jo_bsxwv_hqbj.Remove("qfsj");
                                 jo_bsxwv_hqbj.Add("qfsj", "");
                             }
-                            if (_bsxwn_list[0].jcrq == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
+                            if (_bsxwv_list[0].jcrq == DefaultValue.DefaultValueForNullDate)  // 防止传参错误时，database给出默认值
                             {
                                 jo_bsxwv_hqbj.Remove("jcrq");
                                 jo_bsxwv_hqbj.Add("jcrq", "");
                             }
 
                             jo_bsxwv_hqbj.Remove("xy1");
-                            if (_bsxwn_list[0].xy1 != DefaultValue.DefaultValueForByte)
-                                jo_bsxwv_hqbj.Add("xy1", _bsxwn_list[0].xy1);
+                            if (_bsxwv_list[0].xy1 != DefaultValue.DefaultValueForByte)
+                                jo_bsxwv_hqbj.Add("xy1", _bsxwv_list[0].xy1);
                             else
                                 jo_bsxwv_hqbj.Add("xy1", "");
                             jo_bsxwv_hqbj.Remove("xy2");
-                            if (_bsxwn_list[0].xy2 != DefaultValue.DefaultValueForByte)
-                                jo_bsxwv_hqbj.Add("xy2", _bsxwn_list[0].xy2);
+                            if (_bsxwv_list[0].xy2 != DefaultValue.DefaultValueForByte)
+                                jo_bsxwv_hqbj.Add("xy2", _bsxwv_list[0].xy2);
                             else
                                 jo_bsxwv_hqbj.Add("xy2", "");
                             jo_bsxwv_hqbj.Remove("xl");
-                            if (_bsxwn_list[0].xl != DefaultValue.DefaultValueForByte)
-                                jo_bsxwv_hqbj.Add("xl", _bsxwn_list[0].xl);
+                            if (_bsxwv_list[0].xl != DefaultValue.DefaultValueForByte)
+                                jo_bsxwv_hqbj.Add("xl", _bsxwv_list[0].xl);
                             else
                                 jo_bsxwv_hqbj.Add("xl", "");
                             jo_bsxwv_hqbj.Remove("xhdb");
-                            if (_bsxwn_list[0].xhdb != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("xhdb", _bsxwn_list[0].xhdb);
+                            if (_bsxwv_list[0].xhdb != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("xhdb", _bsxwv_list[0].xhdb);
                             else
                                 jo_bsxwv_hqbj.Add("xhdb", "");
                             jo_bsxwv_hqbj.Remove("hxb");
-                            if (_bsxwn_list[0].hxb != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("hxb", _bsxwn_list[0].hxb);
+                            if (_bsxwv_list[0].hxb != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("hxb", _bsxwv_list[0].hxb);
                             else
                                 jo_bsxwv_hqbj.Add("hxb", "");
                             jo_bsxwv_hqbj.Remove("xxb");
-                            if (_bsxwn_list[0].xxb != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("xxb", _bsxwn_list[0].xxb);
+                            if (_bsxwv_list[0].xxb != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("xxb", _bsxwv_list[0].xxb);
                             else
                                 jo_bsxwv_hqbj.Add("xxb", "");
                             jo_bsxwv_hqbj.Remove("bxb");
-                            if (_bsxwn_list[0].bxb != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("bxb", _bsxwn_list[0].bxb);
+                            if (_bsxwv_list[0].bxb != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("bxb", _bsxwv_list[0].bxb);
                             else
                                 jo_bsxwv_hqbj.Add("bxb", "");
                             jo_bsxwv_hqbj.Remove("xt");
-                            if (_bsxwn_list[0].xt != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("xt", _bsxwn_list[0].xt);
+                            if (_bsxwv_list[0].xt != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("xt", _bsxwv_list[0].xt);
                             else
                                 jo_bsxwv_hqbj.Add("xt", "");
                             jo_bsxwv_hqbj.Remove("gbzam");
-                            if (_bsxwn_list[0].gbzam != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("gbzam", _bsxwn_list[0].gbzam);
+                            if (_bsxwv_list[0].gbzam != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("gbzam", _bsxwv_list[0].gbzam);
                             else
                                 jo_bsxwv_hqbj.Add("gbzam", "");
                             jo_bsxwv_hqbj.Remove("jg");
-                            if (_bsxwn_list[0].jg != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("jg", _bsxwn_list[0].jg);
+                            if (_bsxwv_list[0].jg != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("jg", _bsxwv_list[0].jg);
                             else
                                 jo_bsxwv_hqbj.Add("jg", "");
                             jo_bsxwv_hqbj.Remove("cjzxjs");
-                            if (_bsxwn_list[0].cjzxjs != DefaultValue.DefaultValueForDecimal)
-                                jo_bsxwv_hqbj.Add("cjzxjs", _bsxwn_list[0].cjzxjs);
+                            if (_bsxwv_list[0].cjzxjs != DefaultValue.DefaultValueForDecimal)
+                                jo_bsxwv_hqbj.Add("cjzxjs", _bsxwv_list[0].cjzxjs);
                             else
                                 jo_bsxwv_hqbj.Add("cjzxjs", "");
 
