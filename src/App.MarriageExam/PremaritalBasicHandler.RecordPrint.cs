@@ -40,7 +40,7 @@ namespace App.MarriageExam
                     PremaritalBasicRecord hjyy_jbzl = bSjhjyyjbzl.GetModel(currentOperator.yhid, requst["daid"]);
                     if (hjyy_jbzl != null)
                     {
-                        List<PremaritalBasicRecord> wdjd_jbzl_list = bSjhjyyjbzl.GetModelFilter(currentOperator.yhid, " and daid='" + EscapeSql(Convert.ToString(hjyy_jbzl.daid)) + "'");
+                        List<PremaritalBasicRecord> wdjd_jbzl_list = bSjhjyyjbzl.GetModelFilter(currentOperator.yhid, " and daid='" + EscapeSql(hjyy_jbzl.daid) + "'");
                         if (wdjd_jbzl_list.Count > 0)
                         {
                             jsondata = JObject.Parse(JsonHelper.SerializeObject(wdjd_jbzl_list[0]));
@@ -644,11 +644,11 @@ namespace App.MarriageExam
                                     row["qxys"] = hjyynycfckxsedj_list[h].qxys;
                                     row["csqx"] = hjyynycfckxsedj_list[h].csqx == true ? "是" : "否";
                                     List<DefectRecord> hjyynycfckqxedj_list = bSjycfckqxedj.GetModelFilter(currentOperator.yhid, " and etid='"
-                                        + EscapeSql(Convert.ToString(hjyynycfckxsedj_list[h].etid)) + "' and ckid='" + EscapeSql(ckid.ToString()) + "' and zt=0");
+                                        + EscapeSql(hjyynycfckxsedj_list[h].etid) + "' and ckid='" + EscapeSql(ckid.ToString()) + "' and zt=0");
                                     if (hjyynycfckqxedj_list.Count > 0)
                                     {
                                         List<DefectDetail> hjyynycfckqxedj_mx_list = bSjycfckqxedjmx.GetModelFilter(currentOperator.yhid, " and etid='"
-                                          + EscapeSql(Convert.ToString(hjyynycfckxsedj_list[h].etid)) + "' and zt=0");
+                                          + EscapeSql(hjyynycfckxsedj_list[h].etid) + "' and zt=0");
                                         if (hjyynycfckqxedj_mx_list.Count > 0)
                                         {
                                             //公共方法获得传入listname和listname_mx数组集的相关属性  
@@ -723,8 +723,8 @@ namespace App.MarriageExam
                                     DataRow row = hjyynzysqdj_xse.NewRow();
                                     hjyynzysqdj_qxqk = string.Empty;
                                     List<NewbornRecord> hjyynycfckxsedj_list = bSjycfckxsedj.GetModelFilter(currentOperator.yhid, " and ckid='"
-                                        + EscapeSql(Convert.ToString(hjyynycfckqxedj_list[h].ckid)) + "' and etid='"
-                             + EscapeSql(Convert.ToString(hjyynycfckqxedj_list[h].etid)) + "' and zt=0 ");
+                                        + EscapeSql(hjyynycfckqxedj_list[h].ckid) + "' and etid='"
+                             + EscapeSql(hjyynycfckqxedj_list[h].etid) + "' and zt=0 ");
                                     if (hjyynycfckxsedj_list.Count > 0)
                                     {
                                         row["tc"] = hjyynycfckxsedj_list[0].tc;
@@ -744,7 +744,7 @@ namespace App.MarriageExam
                                     row["tbys"] = hjyynycfckqxedj_list[h].tbys;
                                     row["tbjgmc"] = hjyynycfckqxedj_list[h].tbjgmc;
                                     List<DefectDetail> hjyynycfckqxedj_mx_list = bSjycfckqxedjmx.GetModelFilter(currentOperator.yhid, " and etid='"
-                                          + EscapeSql(Convert.ToString(hjyynycfckqxedj_list[h].etid)) + "'  and zt=0");
+                                          + EscapeSql(hjyynycfckqxedj_list[h].etid) + "'  and zt=0");
                                     if (hjyynycfckqxedj_mx_list.Count > 0)
                                     {
                                         //公共方法获得传入listname和listname_mx数组集的相关属性 
@@ -824,7 +824,7 @@ namespace App.MarriageExam
             }
             catch (Exception exc)
             {
-                strMsg = JString.ReplaceAll(exc.Message.ToString());
+                strMsg = JString.ReplaceAll(exc.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
