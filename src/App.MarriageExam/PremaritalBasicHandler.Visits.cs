@@ -43,10 +43,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -89,10 +88,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -153,10 +151,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -226,10 +223,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -388,10 +384,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -525,8 +520,7 @@ namespace App.MarriageExam
             {
                 strMsg = "没有找到对应的就诊记录";
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         /// <summary>
         /// 医嘱单打印
@@ -650,10 +644,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
     }
