@@ -72,10 +72,10 @@ namespace App.MarriageExam
                         {
                             jsonRow = JObject.Parse(JsonHelper.SerializeObject(ja[0]));
                         }
-                        DataModels.PremaritalBasicRecord czHmModel = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
-                        if (czHmModel != null)
+                        DataModels.PremaritalBasicRecord jbzlModel = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
+                        if (jbzlModel != null)
                         {
-                            jsonRow.Add("xm", czHmModel.xm);
+                            jsonRow.Add("xm", jbzlModel.xm);
                         }
                         _json.AppendFormat("{{\"dasy\":{0}}},", JsonHelper.SerializeObject(jsonRow));
                         break;
@@ -267,9 +267,9 @@ namespace App.MarriageExam
                         object obj = JDBGeneral.DbHelper.GetSingle("select MAX(CONVERT(bigint,jzdh)) as num from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_jzjl where zt=0 and jzdh like '" + djlsh + "%'");
                         if (obj != null)
                         {
-                            long a = Convert.ToInt64(obj);
-                            a = a + 1;
-                            czHmModel.jzdh = a.ToString();
+                            long jzdhNo = Convert.ToInt64(obj);
+                            jzdhNo = jzdhNo + 1;
+                            czHmModel.jzdh = jzdhNo.ToString();
                         }
                         else
                         {
@@ -548,7 +548,7 @@ namespace App.MarriageExam
                 {
                     jzid = row1["jzid"].ToString();
                 }
-                DataTable dali = JDBGeneral.DbHelper.Query("select distinct yzfl from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_yzjl where jzid='" + SqlValue(jzid) + "'").Tables[0];
+                DataTable yzflTable = JDBGeneral.DbHelper.Query("select distinct yzfl from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_yzjl where jzid='" + SqlValue(jzid) + "'").Tables[0];
                 JObject jsonRow = new JObject();
                 JObject JsonRow2 = new JObject();
                 JArray ja = new JArray();
@@ -564,20 +564,20 @@ namespace App.MarriageExam
                     string getBz = string.Empty;
                     if (!string.IsNullOrEmpty(czHmModel.grid))
                     {
-                        DataModels.PremaritalBasicRecord czHmModel2 = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, czHmModel.daid);
-                        if (czHmModel2 != null)
+                        DataModels.PremaritalBasicRecord jbzlModel = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, czHmModel.daid);
+                        if (jbzlModel != null)
                         {
                             if (type == "bsxwn")
                             {
                                 xb = "男";
-                                JString.GetYzNlYl("nl", czHmModel2.n_csrq, DateTime.Now, out sNlText, out iTag, out getBz);
-                                xm = czHmModel2.n_xm;
+                                JString.GetYzNlYl("nl", jbzlModel.n_csrq, DateTime.Now, out sNlText, out iTag, out getBz);
+                                xm = jbzlModel.n_xm;
                             }
                             else if (type == "bsxwv")
                             {
                                 xb = "女";
-                                JString.GetYzNlYl("nl", czHmModel2.csrq, DateTime.Now, out sNlText, out iTag, out getBz);
-                                xm = czHmModel2.xm;
+                                JString.GetYzNlYl("nl", jbzlModel.csrq, DateTime.Now, out sNlText, out iTag, out getBz);
+                                xm = jbzlModel.xm;
                             }
                         }
                     }
@@ -587,7 +587,7 @@ namespace App.MarriageExam
 
 
 
-                    foreach (DataRow row in dali.Rows)
+                    foreach (DataRow row in yzflTable.Rows)
                     {
                         string yzfl = row["yzfl"].ToString();
                         StringBuilder sb = new StringBuilder();
@@ -631,7 +631,7 @@ namespace App.MarriageExam
 
                     }
 
-                    dali.Dispose();
+                    yzflTable.Dispose();
                     table.Dispose();
                     strCode = StatusCode._200;
                     strMsg = "数据读取成功";
