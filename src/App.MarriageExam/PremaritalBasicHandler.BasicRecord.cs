@@ -30,9 +30,9 @@ namespace App.MarriageExam
         private int rowEnd = 20;
         private int userLevel = 4;
 
-        public PremaritalBasicHandler(HttpRequest res, object _Czy)
+        public PremaritalBasicHandler(HttpRequest request, object _Czy)
         {
-            requst = res;
+            requst = request;
             strCode = StatusCode._400;
             strMsg = string.Empty;
 
@@ -238,7 +238,7 @@ namespace App.MarriageExam
         /// <summary>
         /// 基本资料检验
         /// </summary> 
-        private string jbzlSaveVal(bool b, PremaritalBasicRecord model, PremaritalBasicRecord old)
+        private string jbzlSaveVal(bool isAdd, PremaritalBasicRecord model, PremaritalBasicRecord old)
         {
             StringBuilder sbError = new StringBuilder();
             if (string.IsNullOrEmpty(model.xm))
@@ -305,7 +305,7 @@ namespace App.MarriageExam
                 sbError.Append("填写日期不能大于当前日期!");
             }
 
-            if (b && string.IsNullOrEmpty(sbError.ToString()))
+            if (isAdd && string.IsNullOrEmpty(sbError.ToString()))
             {
                 //身份证号只有一份基本资料
                 List<PremaritalBasicRecord> listModel = bSjhjyyjbzl.GetModelFilter(currentOperator.yhid, " and xm='" + SqlText(model.xm) + "' and sfz_hm='" + SqlText(model.sfz_hm) + " '  and  convert(varchar(10),fwrq,120)=convert(varchar(10),'" + model.fwrq.ToString() + "',120)");
@@ -319,7 +319,7 @@ namespace App.MarriageExam
                     sbError.Append("已有相同卡号存在!");
                 }
             }
-            if (!b)
+            if (!isAdd)
             {
                 if (old == null)
                 {
@@ -586,9 +586,9 @@ namespace App.MarriageExam
                     try
                     {
                         string year = model1.sfz_hm.Substring(6, 4);
-                        string mouth = model1.sfz_hm.Substring(10, 2);
+                        string month = model1.sfz_hm.Substring(10, 2);
                         string day = model1.sfz_hm.Substring(12, 2);
-                        model.csrq = Convert.ToDateTime(year + "-" + mouth + "-" + day);
+                        model.csrq = Convert.ToDateTime(year + "-" + month + "-" + day);
                     }
                     catch (Exception)
                     {
