@@ -231,7 +231,7 @@ namespace App.MarriageExam
             }
             catch (Exception err)
             {
-                strMsg = JString.ReplaceAll(err.Message.ToString());
+                strMsg = JString.ReplaceAll(err.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -426,7 +426,7 @@ namespace App.MarriageExam
                     dabh_int = dabh_int + 2;
                     dabh = dabh_int.ToString();
                     model.dabh = dabh;
-                    model.n_dabh = (dabh_int + 1).ToString(); ;
+                    model.n_dabh = (dabh_int + 1).ToString();
                 }
                 else
                 {
@@ -502,11 +502,11 @@ namespace App.MarriageExam
 
             if (requst["vsf"] != null)
             {
-                model.vsf = requst["vsf"].ToString() == "是" ? true : false;
+                model.vsf = requst["vsf"] == "是" ? true : false;
             }
             if (requst["nsf"] != null)
             {
-                model.nsf = requst["nsf"].ToString() == "是" ? true : false;
+                model.nsf = requst["nsf"] == "是" ? true : false;
             }
             model.last_modified = DateTime.Now;
         }
