@@ -183,7 +183,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -216,7 +216,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -414,7 +414,7 @@ namespace App.MarriageExam
                             }
                             catch (Exception ex)
                             {
-                                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                                strMsg = JString.ReplaceAll(ex.Message);
                             }
 
                             pageSql = "  row_number() over(order by RegisterTime asc) as xh,''" + kd + "''as kd,PatientID,PatientID as daid,PhoneNumber as lxdh, ''身份证''  as sfz_lx,RegisterTime as ghrq,Name as xm,Gender as xb,ContactID as sfz_hm,BirtDay as csrq,Age as nl,Nationality as gj,EthnicGroup as mz,Maritalstatus as hyzk,Occupation as zy,DegreeCode as whcd,WorkPlaceName as gzdd  ";
@@ -484,7 +484,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
