@@ -550,13 +550,13 @@ namespace App.MarriageExam
                 }
                 DataTable yzflTable = JDBGeneral.DbHelper.Query("select distinct yzfl from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_yzjl where jzid='" + SqlValue(jzid) + "'").Tables[0];
                 JObject jsonRow = new JObject();
-                JObject JsonRow2 = new JObject();
+                JObject jzjlRow = new JObject();
                 JArray ja = new JArray();
                 DataTable table = new DataTable();
                 DataModels.VisitRecord czHmModel = BusinessLogic.bSjfybjjzjl.GetModel(currentOperator.yhid, jzid);
                 if (czHmModel != null)
                 {
-                    JsonRow2 = JObject.Parse(JsonHelper.SerializeObject(czHmModel));
+                    jzjlRow = JObject.Parse(JsonHelper.SerializeObject(czHmModel));
                     string xm = string.Empty;
                     string sNlText = string.Empty;
                     string xb = string.Empty;
@@ -581,9 +581,9 @@ namespace App.MarriageExam
                             }
                         }
                     }
-                    JsonRow2.Add("xm", xm);
-                    JsonRow2.Add("xb", xb);
-                    JsonRow2.Add("nl", sNlText);
+                    jzjlRow.Add("xm", xm);
+                    jzjlRow.Add("xb", xb);
+                    jzjlRow.Add("nl", sNlText);
 
 
 
@@ -604,7 +604,7 @@ namespace App.MarriageExam
                                 jsonRow.Add("sqxm", sb.ToString().TrimEnd('，'));
                                 jsonRow.Add("title", "化验检查申请单");
                                 jsonRow.Add("wxts", "");
-                                jsonRow.Merge(JsonRow2);
+                                jsonRow.Merge(jzjlRow);
 
                                 ja.Add(jsonRow);
 
@@ -621,7 +621,7 @@ namespace App.MarriageExam
                                     sb.Append("检查地点：" + row1["jcdd"] + "|");
                                     sb.Append(JString.ReplaceAll(row1["bzsm"].ToString()));
                                     jsonRow.Add("wxts", sb.ToString().TrimEnd('|').TrimStart('|'));
-                                    jsonRow.Merge(JsonRow2);
+                                    jsonRow.Merge(jzjlRow);
                                     ja.Add(jsonRow);
                                 }
                                 break;
