@@ -43,10 +43,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -73,10 +72,10 @@ namespace App.MarriageExam
                         {
                             jsonRow = JObject.Parse(JsonHelper.SerializeObject(ja[0]));
                         }
-                        DataModels.PremaritalBasicRecord czHmModel = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
-                        if (czHmModel != null)
+                        DataModels.PremaritalBasicRecord jbzlModel = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
+                        if (jbzlModel != null)
                         {
-                            jsonRow.Add("xm", czHmModel.xm);
+                            jsonRow.Add("xm", jbzlModel.xm);
                         }
                         _json.AppendFormat("{{\"dasy\":{0}}},", JsonHelper.SerializeObject(jsonRow));
                         break;
@@ -89,10 +88,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -153,10 +151,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -226,10 +223,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -271,9 +267,9 @@ namespace App.MarriageExam
                         object obj = JDBGeneral.DbHelper.GetSingle("select MAX(CONVERT(bigint,jzdh)) as num from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_jzjl where zt=0 and jzdh like '" + djlsh + "%'");
                         if (obj != null)
                         {
-                            long a = Convert.ToInt64(obj);
-                            a = a + 1;
-                            czHmModel.jzdh = a.ToString();
+                            long jzdhNo = Convert.ToInt64(obj);
+                            jzdhNo = jzdhNo + 1;
+                            czHmModel.jzdh = jzdhNo.ToString();
                         }
                         else
                         {
@@ -388,10 +384,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
         /// <summary>
@@ -525,8 +520,7 @@ namespace App.MarriageExam
             {
                 strMsg = "没有找到对应的就诊记录";
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         /// <summary>
         /// 医嘱单打印
@@ -554,15 +548,15 @@ namespace App.MarriageExam
                 {
                     jzid = row1["jzid"].ToString();
                 }
-                DataTable dali = JDBGeneral.DbHelper.Query("select distinct yzfl from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_yzjl where jzid='" + SqlValue(jzid) + "'").Tables[0];
+                DataTable yzflTable = JDBGeneral.DbHelper.Query("select distinct yzfl from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_yzjl where jzid='" + SqlValue(jzid) + "'").Tables[0];
                 JObject jsonRow = new JObject();
-                JObject JsonRow2 = new JObject();
+                JObject jzjlRow = new JObject();
                 JArray ja = new JArray();
                 DataTable table = new DataTable();
                 DataModels.VisitRecord czHmModel = BusinessLogic.bSjfybjjzjl.GetModel(currentOperator.yhid, jzid);
                 if (czHmModel != null)
                 {
-                    JsonRow2 = JObject.Parse(JsonHelper.SerializeObject(czHmModel));
+                    jzjlRow = JObject.Parse(JsonHelper.SerializeObject(czHmModel));
                     string xm = string.Empty;
                     string sNlText = string.Empty;
                     string xb = string.Empty;
@@ -570,30 +564,30 @@ namespace App.MarriageExam
                     string getBz = string.Empty;
                     if (!string.IsNullOrEmpty(czHmModel.grid))
                     {
-                        DataModels.PremaritalBasicRecord czHmModel2 = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, czHmModel.daid);
-                        if (czHmModel2 != null)
+                        DataModels.PremaritalBasicRecord jbzlModel = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, czHmModel.daid);
+                        if (jbzlModel != null)
                         {
                             if (type == "bsxwn")
                             {
                                 xb = "男";
-                                JString.GetYzNlYl("nl", czHmModel2.n_csrq, DateTime.Now, out sNlText, out iTag, out getBz);
-                                xm = czHmModel2.n_xm;
+                                JString.GetYzNlYl("nl", jbzlModel.n_csrq, DateTime.Now, out sNlText, out iTag, out getBz);
+                                xm = jbzlModel.n_xm;
                             }
                             else if (type == "bsxwv")
                             {
                                 xb = "女";
-                                JString.GetYzNlYl("nl", czHmModel2.csrq, DateTime.Now, out sNlText, out iTag, out getBz);
-                                xm = czHmModel2.xm;
+                                JString.GetYzNlYl("nl", jbzlModel.csrq, DateTime.Now, out sNlText, out iTag, out getBz);
+                                xm = jbzlModel.xm;
                             }
                         }
                     }
-                    JsonRow2.Add("xm", xm);
-                    JsonRow2.Add("xb", xb);
-                    JsonRow2.Add("nl", sNlText);
+                    jzjlRow.Add("xm", xm);
+                    jzjlRow.Add("xb", xb);
+                    jzjlRow.Add("nl", sNlText);
 
 
 
-                    foreach (DataRow row in dali.Rows)
+                    foreach (DataRow row in yzflTable.Rows)
                     {
                         string yzfl = row["yzfl"].ToString();
                         StringBuilder sb = new StringBuilder();
@@ -610,7 +604,7 @@ namespace App.MarriageExam
                                 jsonRow.Add("sqxm", sb.ToString().TrimEnd('，'));
                                 jsonRow.Add("title", "化验检查申请单");
                                 jsonRow.Add("wxts", "");
-                                jsonRow.Merge(JsonRow2);
+                                jsonRow.Merge(jzjlRow);
 
                                 ja.Add(jsonRow);
 
@@ -627,7 +621,7 @@ namespace App.MarriageExam
                                     sb.Append("检查地点：" + row1["jcdd"] + "|");
                                     sb.Append(JString.ReplaceAll(row1["bzsm"].ToString()));
                                     jsonRow.Add("wxts", sb.ToString().TrimEnd('|').TrimStart('|'));
-                                    jsonRow.Merge(JsonRow2);
+                                    jsonRow.Merge(jzjlRow);
                                     ja.Add(jsonRow);
                                 }
                                 break;
@@ -637,7 +631,7 @@ namespace App.MarriageExam
 
                     }
 
-                    dali.Dispose();
+                    yzflTable.Dispose();
                     table.Dispose();
                     strCode = StatusCode._200;
                     strMsg = "数据读取成功";
@@ -650,10 +644,9 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
-            string result = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return result;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
     }
