@@ -72,24 +72,11 @@ namespace App.MarriageExam
                         string str6 = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
                         if (!string.IsNullOrEmpty(str5))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq>=''";
-                            DateTime dateTime = JString.GMTToLocal(str5);
-                            string str8 = dateTime.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            stringBuilder1.Append(" and fwrq>=''" + JString.GMTToLocal(str5).ToString("yyyy-MM-dd") + "''");
                         }
                         if (!string.IsNullOrEmpty(str6))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq<''";
-                            DateTime dateTime = JString.GMTToLocal(str6);
-                            DateTime dateTime1 = dateTime.AddDays(1);
-                            string str8 = dateTime1.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            stringBuilder1.Append(" and fwrq<''" + JString.GMTToLocal(str6).AddDays(1).ToString("yyyy-MM-dd") + "''");
                         }
                     }
                     stringBuilder1.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
@@ -164,24 +151,11 @@ namespace App.MarriageExam
                         string str6 = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
                         if (!string.IsNullOrEmpty(str5))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq>=''";
-                            DateTime dateTime = JString.GMTToLocal(str5);
-                            string str8 = dateTime.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            stringBuilder1.Append(" and fwrq>=''" + JString.GMTToLocal(str5).ToString("yyyy-MM-dd") + "''");
                         }
                         if (!string.IsNullOrEmpty(str6))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq<''";
-                            DateTime dateTime = JString.GMTToLocal(str6);
-                            DateTime dateTime1 = dateTime.AddDays(1);
-                            string str8 = dateTime1.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            stringBuilder1.Append(" and fwrq<''" + JString.GMTToLocal(str6).AddDays(1).ToString("yyyy-MM-dd") + "''");
                         }
                     }
                     stringBuilder1.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
