@@ -29,10 +29,10 @@ namespace App.MarriageExam
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "browse", ref strCode, ref strMsg))
                 {
-                    string str1 = string.Empty;
-                    string str2 = string.Empty;
-                    string str3 = "desc";
-                    string str4 = "jbzl.cjrq";
+                    string fields = string.Empty;
+                    string tables = string.Empty;
+                    string sortOrder = "desc";
+                    string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
                     {
                         _pageCurrent = Convert.ToInt32(requst["page"]);
@@ -46,8 +46,8 @@ namespace App.MarriageExam
                         }
                         if (!string.IsNullOrEmpty(requst["sortOrder"]))
                         {
-                            str3 = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
-                            str4 = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : str4;
+                            sortOrder = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
+                            sortName = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : sortName;
                         }
                     }
                     if (_pageCurrent > 0)
@@ -55,35 +55,35 @@ namespace App.MarriageExam
                         rowStart = (_pageCurrent - 1) * _pageSize + 1;
                         rowEnd = _pageCurrent * _pageSize;
                     }
-                    StringBuilder stringBuilder1 = new StringBuilder();
-                    stringBuilder1.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
+                    StringBuilder sqlWhere = new StringBuilder();
+                    sqlWhere.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
                     if (!string.IsNullOrEmpty(requst["sfz_hm"]))
                     {
-                        stringBuilder1.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
                     }
                     if (!string.IsNullOrEmpty(requst["xm"]))
                     {
-                        stringBuilder1.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
                     }
 
                     if (!string.IsNullOrEmpty(requst["fwrq"]))
                     {
-                        string str5 = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
-                        string str6 = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
-                        if (!string.IsNullOrEmpty(str5))
+                        string startDate = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
+                        string endDate = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
+                        if (!string.IsNullOrEmpty(startDate))
                         {
-                            stringBuilder1.Append(" and fwrq>=''" + JString.GMTToLocal(str5).ToString("yyyy-MM-dd") + "''");
+                            sqlWhere.Append(" and fwrq>=''" + JString.GMTToLocal(startDate).ToString("yyyy-MM-dd") + "''");
                         }
-                        if (!string.IsNullOrEmpty(str6))
+                        if (!string.IsNullOrEmpty(endDate))
                         {
-                            stringBuilder1.Append(" and fwrq<''" + JString.GMTToLocal(str6).AddDays(1).ToString("yyyy-MM-dd") + "''");
+                            sqlWhere.Append(" and fwrq<''" + JString.GMTToLocal(endDate).AddDays(1).ToString("yyyy-MM-dd") + "''");
                         }
                     }
-                    stringBuilder1.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
-                    str1 = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid, case when  (select count (*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj_mx  where  etid=xsedj.etid and zt=0 )>0 then ''已登记'' else ''未登记'' end as djzt ,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
-                    str2 = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
+                    sqlWhere.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
+                    fields = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid, case when  (select count (*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj_mx  where  etid=xsedj.etid and zt=0 )>0 then ''已登记'' else ''未登记'' end as djzt ,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
+                    tables = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
                         "inner  join " + DbHelper._FN + ".dbo.sj_ycf_ck_xsedj xsedj on xsedj.ckid=jbzl.ckid    ";
-                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", str2, str1, rowStart, rowEnd, str4, str3, stringBuilder1.ToString());
+                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", tables, fields, rowStart, rowEnd, sortName, sortOrder, sqlWhere.ToString());
                     dataSet.Dispose();
                     _json.Append(JString.DataSetToDataGrid(dataSet));
                     strCode = StatusCode._200;
@@ -106,10 +106,10 @@ namespace App.MarriageExam
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "browse", ref strCode, ref strMsg))
                 {
-                    string str1 = string.Empty;
-                    string str2 = string.Empty;
-                    string str3 = "desc";
-                    string str4 = "jbzl.cjrq";
+                    string fields = string.Empty;
+                    string tables = string.Empty;
+                    string sortOrder = "desc";
+                    string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
                     {
                         _pageCurrent = Convert.ToInt32(requst["page"]);
@@ -123,8 +123,8 @@ namespace App.MarriageExam
                         }
                         if (!string.IsNullOrEmpty(requst["sortOrder"]))
                         {
-                            str3 = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
-                            str4 = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : str4;
+                            sortOrder = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
+                            sortName = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : sortName;
                         }
                     }
                     if (_pageCurrent > 0)
@@ -132,37 +132,37 @@ namespace App.MarriageExam
                         rowStart = (_pageCurrent - 1) * _pageSize + 1;
                         rowEnd = _pageCurrent * _pageSize;
                     }
-                    StringBuilder stringBuilder1 = new StringBuilder();
-                    stringBuilder1.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
-                    stringBuilder1.Append(" and (select count(*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj qxedj " +
+                    StringBuilder sqlWhere = new StringBuilder();
+                    sqlWhere.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
+                    sqlWhere.Append(" and (select count(*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj qxedj " +
                         " where  qxedj.etid=xsedj.etid  and qxedj.zt=0)=0 ");
                     if (!string.IsNullOrEmpty(requst["sfz_hm"]))
                     {
-                        stringBuilder1.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
                     }
                     if (!string.IsNullOrEmpty(requst["xm"]))
                     {
-                        stringBuilder1.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
                     }
 
                     if (!string.IsNullOrEmpty(requst["fwrq"]))
                     {
-                        string str5 = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
-                        string str6 = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
-                        if (!string.IsNullOrEmpty(str5))
+                        string startDate = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
+                        string endDate = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
+                        if (!string.IsNullOrEmpty(startDate))
                         {
-                            stringBuilder1.Append(" and fwrq>=''" + JString.GMTToLocal(str5).ToString("yyyy-MM-dd") + "''");
+                            sqlWhere.Append(" and fwrq>=''" + JString.GMTToLocal(startDate).ToString("yyyy-MM-dd") + "''");
                         }
-                        if (!string.IsNullOrEmpty(str6))
+                        if (!string.IsNullOrEmpty(endDate))
                         {
-                            stringBuilder1.Append(" and fwrq<''" + JString.GMTToLocal(str6).AddDays(1).ToString("yyyy-MM-dd") + "''");
+                            sqlWhere.Append(" and fwrq<''" + JString.GMTToLocal(endDate).AddDays(1).ToString("yyyy-MM-dd") + "''");
                         }
                     }
-                    stringBuilder1.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
-                    str1 = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
-                    str2 = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
+                    sqlWhere.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
+                    fields = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
+                    tables = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
                         "inner  join "+DbHelper._FN+ ".dbo.sj_ycf_ck_xsedj xsedj on xsedj.ckid=jbzl.ckid   ";
-                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", str2, str1, rowStart, rowEnd, str4, str3, stringBuilder1.ToString());
+                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", tables, fields, rowStart, rowEnd, sortName, sortOrder, sqlWhere.ToString());
                     dataSet.Dispose();
                     _json.Append(JString.DataSetToDataGrid(dataSet));
                     strCode = StatusCode._200;
