@@ -92,7 +92,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -171,7 +171,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -229,7 +229,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -365,7 +365,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -677,7 +677,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
 
@@ -701,7 +701,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -763,7 +763,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -789,7 +789,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
         }

@@ -32,7 +32,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -57,7 +57,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -99,7 +99,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -168,7 +168,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -289,7 +289,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -403,7 +403,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -421,7 +421,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -491,7 +491,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -539,7 +539,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return sb.ToString();
         }
@@ -556,7 +556,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -614,7 +614,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -638,7 +638,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -669,7 +669,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -807,7 +807,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
