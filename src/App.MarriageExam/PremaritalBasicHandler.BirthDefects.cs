@@ -266,10 +266,10 @@ namespace App.MarriageExam
                         val.xm = xsedj.xm;
                         val.xb = xsedj.xb;
 
-                        val.zdyj = requst["zdyj"] == null ? val.zdyj : Convert.ToString(requst["zdyj"]);
-                        val.zdyj_qt = requst["zdyj_qt"] == null ? val.zdyj_qt : Convert.ToString(requst["zdyj_qt"]);
+                        val.zdyj = requst["zdyj"] == null ? val.zdyj : requst["zdyj"];
+                        val.zdyj_qt = requst["zdyj_qt"] == null ? val.zdyj_qt : requst["zdyj_qt"];
                         val.jxqzsj = requst["jxqzsj"] == null ? val.jxqzsj : JString.GMTToLocal(requst["jxqzsj"]);
-                        val.tbjgid = requst["tbjgid"] == null ? val.tbjgid : Convert.ToString(requst["tbjgid"]);
+                        val.tbjgid = requst["tbjgid"] == null ? val.tbjgid : requst["tbjgid"];
                         val.tbjgmc = string.IsNullOrEmpty(val.tbjgid) ? val.tbjgmc : bDmxtgldwdm.GetModel(currentOperator.yhid, val.tbjgid).mc;
                         if (string.IsNullOrEmpty(val.tbjgid))
                         {
