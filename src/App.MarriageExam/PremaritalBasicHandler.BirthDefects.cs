@@ -250,46 +250,46 @@ namespace App.MarriageExam
 
 
                 ArrayList list = new ArrayList();
-                string recode = JString.boolToCzfs(isAdd);
-                DefectRecord val = new DefectRecord();
-                DefectDetail yymxmodle = new DefectDetail();
+                string czfs = JString.boolToCzfs(isAdd);
+                DefectRecord qxedj = new DefectRecord();
+                DefectDetail qxedjmx = new DefectDetail();
 
 
-                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_ck_qxedj", recode, ref strCode, ref strMsg))
+                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_ck_qxedj", czfs, ref strCode, ref strMsg))
                 {
                     if (xsedj != null)
                     {
 
-                        val.yhid = currentOperator.yhid;
-                        val.etid = xsedj.etid;
-                        val.ckid = xsedj.ckid;
-                        val.xm = xsedj.xm;
-                        val.xb = xsedj.xb;
+                        qxedj.yhid = currentOperator.yhid;
+                        qxedj.etid = xsedj.etid;
+                        qxedj.ckid = xsedj.ckid;
+                        qxedj.xm = xsedj.xm;
+                        qxedj.xb = xsedj.xb;
 
-                        val.zdyj = requst["zdyj"] == null ? val.zdyj : requst["zdyj"];
-                        val.zdyj_qt = requst["zdyj_qt"] == null ? val.zdyj_qt : requst["zdyj_qt"];
-                        val.jxqzsj = requst["jxqzsj"] == null ? val.jxqzsj : JString.GMTToLocal(requst["jxqzsj"]);
-                        val.tbjgid = requst["tbjgid"] == null ? val.tbjgid : requst["tbjgid"];
-                        val.tbjgmc = string.IsNullOrEmpty(val.tbjgid) ? val.tbjgmc : bDmxtgldwdm.GetModel(currentOperator.yhid, val.tbjgid).mc;
-                        if (string.IsNullOrEmpty(val.tbjgid))
+                        qxedj.zdyj = requst["zdyj"] == null ? qxedj.zdyj : requst["zdyj"];
+                        qxedj.zdyj_qt = requst["zdyj_qt"] == null ? qxedj.zdyj_qt : requst["zdyj_qt"];
+                        qxedj.jxqzsj = requst["jxqzsj"] == null ? qxedj.jxqzsj : JString.GMTToLocal(requst["jxqzsj"]);
+                        qxedj.tbjgid = requst["tbjgid"] == null ? qxedj.tbjgid : requst["tbjgid"];
+                        qxedj.tbjgmc = string.IsNullOrEmpty(qxedj.tbjgid) ? qxedj.tbjgmc : bDmxtgldwdm.GetModel(currentOperator.yhid, qxedj.tbjgid).mc;
+                        if (string.IsNullOrEmpty(qxedj.tbjgid))
                         {
-                            val.tbjgid = currentOperator.dwid;
-                            val.tbjgmc = currentOperator.dwmc;
+                            qxedj.tbjgid = currentOperator.dwid;
+                            qxedj.tbjgmc = currentOperator.dwmc;
                         }
                         if (requst["tbysid"] != null)
                         {
-                            val.tbysid = requst["tbysid"];
-                            val.tbys = string.IsNullOrEmpty(requst["tbysid"]) ? val.tbys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["tbysid"]).xm;
+                            qxedj.tbysid = requst["tbysid"];
+                            qxedj.tbys = string.IsNullOrEmpty(requst["tbysid"]) ? qxedj.tbys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["tbysid"]).xm;
                         }
                         else
                         {
-                            val.tbysid = currentOperator.ryid;
-                            val.tbys = currentOperator.xm;
+                            qxedj.tbysid = currentOperator.ryid;
+                            qxedj.tbys = currentOperator.xm;
                         }
-                        val.tbrq = requst["tbrq"] == null ? val.tbrq : JString.GMTToLocal(requst["tbrq"]);
-                        val.dwid = currentOperator.dwid;
-                        val.zt = 0;
-                        val.last_modified = DateTime.Now;
+                        qxedj.tbrq = requst["tbrq"] == null ? qxedj.tbrq : JString.GMTToLocal(requst["tbrq"]);
+                        qxedj.dwid = currentOperator.dwid;
+                        qxedj.zt = 0;
+                        qxedj.last_modified = DateTime.Now;
                         //各个细项
                         if (!string.IsNullOrEmpty(requst["list"]))
                         {
@@ -297,52 +297,52 @@ namespace App.MarriageExam
                             foreach (PermissionDetailJson qx in qxlist)
                             {
                                 bool isAddMx = false;
-                                yymxmodle = bSjycfckqxedjmx.GetModel(currentOperator.yhid, qx.RecordId);
-                                if (yymxmodle == null)
+                                qxedjmx = bSjycfckqxedjmx.GetModel(currentOperator.yhid, qx.RecordId);
+                                if (qxedjmx == null)
                                 {
-                                    yymxmodle = new DefectDetail();
+                                    qxedjmx = new DefectDetail();
                                     isAddMx = true;
-                                    yymxmodle.yhid = currentOperator.yhid;
-                                    yymxmodle.sjid = JImportData.GetTableid(currentOperator.dwid);
-                                    yymxmodle.etid = xsedj.etid;
-                                    yymxmodle.dwid = currentOperator.dwid;
-                                    yymxmodle.zt = 0;
-                                    yymxmodle.last_modified = DateTime.Now;
+                                    qxedjmx.yhid = currentOperator.yhid;
+                                    qxedjmx.sjid = JImportData.GetTableid(currentOperator.dwid);
+                                    qxedjmx.etid = xsedj.etid;
+                                    qxedjmx.dwid = currentOperator.dwid;
+                                    qxedjmx.zt = 0;
+                                    qxedjmx.last_modified = DateTime.Now;
                                 }
                                 else
                                 {
 
-                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(yymxmodle, currentOperator, "update", qx.FieldItem+"数据更新"));
+                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(qxedjmx, currentOperator, "update", qx.FieldItem+"数据更新"));
                                 }
 
-                                yymxmodle.zdxm = qx.FieldItem;
-                                yymxmodle.zdxm_mx = qx.FieldItemDetail;
+                                qxedjmx.zdxm = qx.FieldItem;
+                                qxedjmx.zdxm_mx = qx.FieldItemDetail;
 
                                 if (isAddMx)
                                 {
-                                    list.Add(bSjycfckqxedjmx.AddSql(yymxmodle));
-                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(yymxmodle, currentOperator, "add", "缺陷登记明细保存"));
+                                    list.Add(bSjycfckqxedjmx.AddSql(qxedjmx));
+                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(qxedjmx, currentOperator, "add", "缺陷登记明细保存"));
                                 }
                                 else
                                 {
-                                    list.Add(bSjycfckqxedjmx.UpdateSql(yymxmodle));
-                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(yymxmodle, currentOperator, "edit", "缺陷登记明细修改"));
+                                    list.Add(bSjycfckqxedjmx.UpdateSql(qxedjmx));
+                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(qxedjmx, currentOperator, "edit", "缺陷登记明细修改"));
                                 }
                             }
                         }
                         if (isAdd)// 执行添加
                         {
-                            list.Add(bSjycfckqxedj.AddSql(val));
-                            list.Add(bRzsjycfckqxedj.WrieteRzSql(val, currentOperator, "add", "缺陷儿登记保存"));
+                            list.Add(bSjycfckqxedj.AddSql(qxedj));
+                            list.Add(bRzsjycfckqxedj.WrieteRzSql(qxedj, currentOperator, "add", "缺陷儿登记保存"));
                         }
                         else     // 已存在执行修改
                         {
-                            list.Add(bSjycfckqxedj.UpdateSql(val));
-                            list.Add(bRzsjycfckqxedj.WrieteRzSql(val, currentOperator, "edit", "缺陷儿登记修改"));
+                            list.Add(bSjycfckqxedj.UpdateSql(qxedj));
+                            list.Add(bRzsjycfckqxedj.WrieteRzSql(qxedj, currentOperator, "edit", "缺陷儿登记修改"));
                         }
 
                         //执行值校验
-                        strMsg = qxedjSaveVal(isAdd, val, model);
+                        strMsg = qxedjSaveVal(isAdd, qxedj, model);
 
 
                     }
@@ -357,7 +357,7 @@ namespace App.MarriageExam
                         DbHelper.ExecuteSqlTran(list);
                         strCode = StatusCode._200;
                         strMsg = "数据提交成功";
-                        _json.Append(JsonHelper.SerializeObject(val));
+                        _json.Append(JsonHelper.SerializeObject(qxedj));
                     }
 
                 }
