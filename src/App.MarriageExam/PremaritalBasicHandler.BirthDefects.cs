@@ -371,7 +371,7 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
-        private string qxedjSaveVal(bool b, DefectRecord model, DefectRecord old)
+        private string qxedjSaveVal(bool isAdd, DefectRecord model, DefectRecord old)
         {
             StringBuilder valmsg = new StringBuilder();
 
@@ -409,15 +409,15 @@ namespace App.MarriageExam
             {
                 valmsg.Append("畸形确诊时间不能大于当前日期!");
             }
-            if (b && string.IsNullOrEmpty(valmsg.ToString()))
+            if (isAdd && string.IsNullOrEmpty(valmsg.ToString()))
             {
-                List<DefectRecord> hzMen = bSjycfckqxedj.GetModelFilter(currentOperator.yhid, " and xm='" + EscapeSqlText(model.xm) + "' and etid='"+EscapeSqlText(model.etid)+" '");
-                if (hzMen.Count > 0)
+                List<DefectRecord> registered = bSjycfckqxedj.GetModelFilter(currentOperator.yhid, " and xm='" + EscapeSqlText(model.xm) + "' and etid='"+EscapeSqlText(model.etid)+" '");
+                if (registered.Count > 0)
                 {
                     valmsg.Append("当前儿童已有登记记录!");
                 }
             }
-            if (!b)
+            if (!isAdd)
             {
                 if (!bLoginCzy.checkGxdw(currentOperator, old.dwid))
                 {
