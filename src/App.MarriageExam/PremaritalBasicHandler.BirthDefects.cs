@@ -714,8 +714,8 @@ namespace App.MarriageExam
             try
             {
                 string lx = requst["lx"];
-                string recode = lx == "delete" ? "delete" : "edit";
-                if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd", recode, ref strCode, ref strMsg))
+                string czfs = lx == "delete" ? "delete" : "edit";
+                if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd", czfs, ref strCode, ref strMsg))
                 {
                     string fxid = requst["fxid"];
 
@@ -748,7 +748,7 @@ namespace App.MarriageExam
                             strCode = StatusCode._200;
                             strMsg = "状态更新成功";
                         }
-                        bRzdmxtglfxyszd.WrieteRz(rzmodel, currentOperator, recode, "[" + strCode + "]");
+                        bRzdmxtglfxyszd.WrieteRz(rzmodel, currentOperator, czfs, "[" + strCode + "]");
 
                     }
                     else
