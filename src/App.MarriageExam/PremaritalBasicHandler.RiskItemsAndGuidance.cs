@@ -121,10 +121,10 @@ namespace App.MarriageExam
                     {
 
                         bool sd = false;
-                        DataModels.dm_xtgl_fxyszd_lb bx = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, mMx.zdlbid);
-                        if (bx != null)
+                        DataModels.dm_xtgl_fxyszd_lb lb = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, mMx.zdlbid);
+                        if (lb != null)
                         {
-                            sd = bx.sd;
+                            sd = lb.sd;
                         }
                         if (currentOperator.czyjb > userLevel)
                         {
@@ -212,13 +212,13 @@ namespace App.MarriageExam
                     mMx.mc = requst["mc"];
                     mMx.fzdm = requst["mc"].GetChineseSpell();
 
-                    DataModels.dm_xtgl_fxyszd_lb bMx = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, requst["zdlbid"]);
-                    if (bMx != null)
+                    DataModels.dm_xtgl_fxyszd_lb lb = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, requst["zdlbid"]);
+                    if (lb != null)
                     {
-                        mMx.zdlbid = bMx.zdlbid;
-                        mMx.zdlb = bMx.lb;
-                        mMx.fzlb = bMx.fzlb;
-                        mMx.bzjb = bMx.bzjb;
+                        mMx.zdlbid = lb.zdlbid;
+                        mMx.zdlb = lb.lb;
+                        mMx.fzlb = lb.fzlb;
+                        mMx.bzjb = lb.bzjb;
                     }
                     mMx.xh = string.IsNullOrEmpty(requst["xh"]) ? Convert.ToByte(1) : Convert.ToByte(requst["xh"]);
                    
@@ -251,7 +251,7 @@ namespace App.MarriageExam
                     {
                         strMsg = "项目类别不明确";
                     }
-                    else if (bMx.sd == true && xz == false)
+                    else if (lb.sd == true && xz == false)
                     {
                         strMsg = "固定只能有开发人员进行维护";
                     }
