@@ -63,11 +63,11 @@ namespace App.MarriageExam
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
         }
 
-        private string sjzdTreeLeaf(string dm, string mkid)
+        private string sjzdTreeLeaf(string zdlbid_f, string mkid)
         {
             StringBuilder sb = new StringBuilder();
             DataTable dt = DbHelper.Query(@"select zdlbid,mc,yz,zdlbid_f from " + DbHelper._DM +
-                @".dbo.dm_xtgl_fxyszd_lb where zt=0 and zdlbid_f='" + SqlText(dm) + @"' and mkid='" + SqlText(mkid) + @"' and yhid='" + currentOperator.yhid + @"'  ").Tables[0];
+                @".dbo.dm_xtgl_fxyszd_lb where zt=0 and zdlbid_f='" + SqlText(zdlbid_f) + @"' and mkid='" + SqlText(mkid) + @"' and yhid='" + currentOperator.yhid + @"'  ").Tables[0];
             dt.Dispose();
             foreach (DataRow row in dt.Rows)
             {
