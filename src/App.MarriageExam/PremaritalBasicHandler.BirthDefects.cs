@@ -445,8 +445,7 @@ namespace App.MarriageExam
             ArrayList ListSql = new ArrayList();
             ArrayList ListRz = new ArrayList();
             string lx = requst["lx"];
-            DefectRecord qxmodel = new DefectRecord();
-            qxmodel = bSjycfckqxedj.GetModel(currentOperator.yhid, requst["etid"]);
+            DefectRecord qxmodel = bSjycfckqxedj.GetModel(currentOperator.yhid, requst["etid"]);
             if (qxmodel != null)
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_ck_qxedj", "delete", ref strCode, ref strMsg))
