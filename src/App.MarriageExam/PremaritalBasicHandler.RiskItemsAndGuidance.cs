@@ -32,7 +32,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -57,17 +57,17 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
         }
 
-        private string sjzdTreeLeaf(string dm, string mkid)
+        private string sjzdTreeLeaf(string zdlbid_f, string mkid)
         {
             StringBuilder sb = new StringBuilder();
             DataTable dt = DbHelper.Query(@"select zdlbid,mc,yz,zdlbid_f from " + DbHelper._DM +
-                @".dbo.dm_xtgl_fxyszd_lb where zt=0 and zdlbid_f='" + SqlText(dm) + @"' and mkid='" + SqlText(mkid) + @"' and yhid='" + currentOperator.yhid + @"'  ").Tables[0];
+                @".dbo.dm_xtgl_fxyszd_lb where zt=0 and zdlbid_f='" + SqlText(zdlbid_f) + @"' and mkid='" + SqlText(mkid) + @"' and yhid='" + currentOperator.yhid + @"'  ").Tables[0];
             dt.Dispose();
             foreach (DataRow row in dt.Rows)
             {
@@ -99,7 +99,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -121,10 +121,10 @@ namespace App.MarriageExam
                     {
 
                         bool sd = false;
-                        DataModels.dm_xtgl_fxyszd_lb bx = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, mMx.zdlbid);
-                        if (bx != null)
+                        DataModels.dm_xtgl_fxyszd_lb lb = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, mMx.zdlbid);
+                        if (lb != null)
                         {
-                            sd = bx.sd;
+                            sd = lb.sd;
                         }
                         if (currentOperator.czyjb > userLevel)
                         {
@@ -168,7 +168,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -212,13 +212,13 @@ namespace App.MarriageExam
                     mMx.mc = requst["mc"];
                     mMx.fzdm = requst["mc"].GetChineseSpell();
 
-                    DataModels.dm_xtgl_fxyszd_lb bMx = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, requst["zdlbid"]);
-                    if (bMx != null)
+                    DataModels.dm_xtgl_fxyszd_lb lb = bDmxtglfxyszdlb.GetModel(currentOperator.yhid, requst["zdlbid"]);
+                    if (lb != null)
                     {
-                        mMx.zdlbid = bMx.zdlbid;
-                        mMx.zdlb = bMx.lb;
-                        mMx.fzlb = bMx.fzlb;
-                        mMx.bzjb = bMx.bzjb;
+                        mMx.zdlbid = lb.zdlbid;
+                        mMx.zdlb = lb.lb;
+                        mMx.fzlb = lb.fzlb;
+                        mMx.bzjb = lb.bzjb;
                     }
                     mMx.xh = string.IsNullOrEmpty(requst["xh"]) ? Convert.ToByte(1) : Convert.ToByte(requst["xh"]);
                    
@@ -251,7 +251,7 @@ namespace App.MarriageExam
                     {
                         strMsg = "项目类别不明确";
                     }
-                    else if (bMx.sd == true && xz == false)
+                    else if (lb.sd == true && xz == false)
                     {
                         strMsg = "固定只能有开发人员进行维护";
                     }
@@ -289,7 +289,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -403,7 +403,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -421,7 +421,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -491,7 +491,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -539,7 +539,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return sb.ToString();
         }
@@ -556,7 +556,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
@@ -614,7 +614,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -638,7 +638,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -669,7 +669,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
@@ -807,7 +807,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = ex.Message.ToString().ReplaceAll();
+                strMsg = ex.Message.ReplaceAll();
             }
 
             return strCode.CallBackCode(strMsg, "data", _json.ToString().TrimEnd(','));

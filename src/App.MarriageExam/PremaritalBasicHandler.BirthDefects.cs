@@ -29,10 +29,10 @@ namespace App.MarriageExam
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "browse", ref strCode, ref strMsg))
                 {
-                    string str1 = string.Empty;
-                    string str2 = string.Empty;
-                    string str3 = "desc";
-                    string str4 = "jbzl.cjrq";
+                    string fields = string.Empty;
+                    string tables = string.Empty;
+                    string sortOrder = "desc";
+                    string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
                     {
                         _pageCurrent = Convert.ToInt32(requst["page"]);
@@ -46,8 +46,8 @@ namespace App.MarriageExam
                         }
                         if (!string.IsNullOrEmpty(requst["sortOrder"]))
                         {
-                            str3 = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
-                            str4 = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : str4;
+                            sortOrder = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
+                            sortName = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : sortName;
                         }
                     }
                     if (_pageCurrent > 0)
@@ -55,48 +55,35 @@ namespace App.MarriageExam
                         rowStart = (_pageCurrent - 1) * _pageSize + 1;
                         rowEnd = _pageCurrent * _pageSize;
                     }
-                    StringBuilder stringBuilder1 = new StringBuilder();
-                    stringBuilder1.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
+                    StringBuilder sqlWhere = new StringBuilder();
+                    sqlWhere.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
                     if (!string.IsNullOrEmpty(requst["sfz_hm"]))
                     {
-                        stringBuilder1.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
                     }
                     if (!string.IsNullOrEmpty(requst["xm"]))
                     {
-                        stringBuilder1.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
                     }
 
                     if (!string.IsNullOrEmpty(requst["fwrq"]))
                     {
-                        string str5 = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
-                        string str6 = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
-                        if (!string.IsNullOrEmpty(str5))
+                        string startDate = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
+                        string endDate = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
+                        if (!string.IsNullOrEmpty(startDate))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq>=''";
-                            DateTime dateTime = JString.GMTToLocal(str5);
-                            string str8 = dateTime.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            sqlWhere.Append(" and fwrq>=''" + JString.GMTToLocal(startDate).ToString("yyyy-MM-dd") + "''");
                         }
-                        if (!string.IsNullOrEmpty(str6))
+                        if (!string.IsNullOrEmpty(endDate))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq<''";
-                            DateTime dateTime = JString.GMTToLocal(str6);
-                            DateTime dateTime1 = dateTime.AddDays(1);
-                            string str8 = dateTime1.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            sqlWhere.Append(" and fwrq<''" + JString.GMTToLocal(endDate).AddDays(1).ToString("yyyy-MM-dd") + "''");
                         }
                     }
-                    stringBuilder1.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
-                    str1 = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid, case when  (select count (*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj_mx  where  etid=xsedj.etid and zt=0 )>0 then ''已登记'' else ''未登记'' end as djzt ,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
-                    str2 = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
+                    sqlWhere.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
+                    fields = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid, case when  (select count (*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj_mx  where  etid=xsedj.etid and zt=0 )>0 then ''已登记'' else ''未登记'' end as djzt ,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
+                    tables = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
                         "inner  join " + DbHelper._FN + ".dbo.sj_ycf_ck_xsedj xsedj on xsedj.ckid=jbzl.ckid    ";
-                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", str2, str1, rowStart, rowEnd, str4, str3, stringBuilder1.ToString());
+                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", tables, fields, rowStart, rowEnd, sortName, sortOrder, sqlWhere.ToString());
                     dataSet.Dispose();
                     _json.Append(JString.DataSetToDataGrid(dataSet));
                     strCode = StatusCode._200;
@@ -105,7 +92,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -119,10 +106,10 @@ namespace App.MarriageExam
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "browse", ref strCode, ref strMsg))
                 {
-                    string str1 = string.Empty;
-                    string str2 = string.Empty;
-                    string str3 = "desc";
-                    string str4 = "jbzl.cjrq";
+                    string fields = string.Empty;
+                    string tables = string.Empty;
+                    string sortOrder = "desc";
+                    string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
                     {
                         _pageCurrent = Convert.ToInt32(requst["page"]);
@@ -136,8 +123,8 @@ namespace App.MarriageExam
                         }
                         if (!string.IsNullOrEmpty(requst["sortOrder"]))
                         {
-                            str3 = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
-                            str4 = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : str4;
+                            sortOrder = string.Equals(requst["sortOrder"], "asc", StringComparison.OrdinalIgnoreCase) ? "asc" : "desc";
+                            sortName = IsSafeSortField(requst["sortName"]) ? requst["sortName"] : sortName;
                         }
                     }
                     if (_pageCurrent > 0)
@@ -145,50 +132,37 @@ namespace App.MarriageExam
                         rowStart = (_pageCurrent - 1) * _pageSize + 1;
                         rowEnd = _pageCurrent * _pageSize;
                     }
-                    StringBuilder stringBuilder1 = new StringBuilder();
-                    stringBuilder1.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
-                    stringBuilder1.Append(" and (select count(*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj qxedj " +
+                    StringBuilder sqlWhere = new StringBuilder();
+                    sqlWhere.Append(" and jbzl.zt=0 and xsedj.zt=0 and xsedj.qxys is not null and xsedj.qxys!=''无'' ");
+                    sqlWhere.Append(" and (select count(*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_qxedj qxedj " +
                         " where  qxedj.etid=xsedj.etid  and qxedj.zt=0)=0 ");
                     if (!string.IsNullOrEmpty(requst["sfz_hm"]))
                     {
-                        stringBuilder1.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and sfz_hm like ''%" + requst["sfz_hm"].Replace("'", "") + "%''");
                     }
                     if (!string.IsNullOrEmpty(requst["xm"]))
                     {
-                        stringBuilder1.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
+                        sqlWhere.Append(" and jbzl.xm like ''%" + requst["xm"].Replace("'", "") + "%''");
                     }
 
                     if (!string.IsNullOrEmpty(requst["fwrq"]))
                     {
-                        string str5 = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
-                        string str6 = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
-                        if (!string.IsNullOrEmpty(str5))
+                        string startDate = requst["fwrq"].Split(',').Length != 0 ? requst["fwrq"].Split(',')[0] : "";
+                        string endDate = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : "";
+                        if (!string.IsNullOrEmpty(startDate))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq>=''";
-                            DateTime dateTime = JString.GMTToLocal(str5);
-                            string str8 = dateTime.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            sqlWhere.Append(" and fwrq>=''" + JString.GMTToLocal(startDate).ToString("yyyy-MM-dd") + "''");
                         }
-                        if (!string.IsNullOrEmpty(str6))
+                        if (!string.IsNullOrEmpty(endDate))
                         {
-                            StringBuilder stringBuilder2 = stringBuilder1;
-                            string str7 = " and fwrq<''";
-                            DateTime dateTime = JString.GMTToLocal(str6);
-                            DateTime dateTime1 = dateTime.AddDays(1);
-                            string str8 = dateTime1.ToString("yyyy-MM-dd");
-                            string str9 = "''";
-                            string str10 = str7 + str8 + str9;
-                            stringBuilder2.Append(str10);
+                            sqlWhere.Append(" and fwrq<''" + JString.GMTToLocal(endDate).AddDays(1).ToString("yyyy-MM-dd") + "''");
                         }
                     }
-                    stringBuilder1.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
-                    str1 = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
-                    str2 = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
+                    sqlWhere.Append("  and xzdz_dqid like ''" + JString.ShorDqid(JString.GetDqid_xq(currentOperator.czyjb, currentOperator.dqid)) + "%''  ");
+                    fields = " jbzl.grid,jbzl.n_grid,jbzl.cjrq,xsedj.etid,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm as mq_xm,sfz_hm,nl,lxdh,csrq,xsedj.xm ,xsedj.cssj,xsedj.csyz,xsedj.jkzk,xsedj.sc,xsedj.tz,xsedj.tw,xsedj.qxys";
+                    tables = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl " +
                         "inner  join "+DbHelper._FN+ ".dbo.sj_ycf_ck_xsedj xsedj on xsedj.ckid=jbzl.ckid   ";
-                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", str2, str1, rowStart, rowEnd, str4, str3, stringBuilder1.ToString());
+                    DataSet dataSet = JImportData.JGetDataSet("jbzl.daid", tables, fields, rowStart, rowEnd, sortName, sortOrder, sqlWhere.ToString());
                     dataSet.Dispose();
                     _json.Append(JString.DataSetToDataGrid(dataSet));
                     strCode = StatusCode._200;
@@ -197,7 +171,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -255,7 +229,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -276,46 +250,46 @@ namespace App.MarriageExam
 
 
                 ArrayList list = new ArrayList();
-                string recode = JString.boolToCzfs(isAdd);
-                DefectRecord val = new DefectRecord();
-                DefectDetail yymxmodle = new DefectDetail();
+                string czfs = JString.boolToCzfs(isAdd);
+                DefectRecord qxedj = new DefectRecord();
+                DefectDetail qxedjmx = new DefectDetail();
 
 
-                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_ck_qxedj", recode, ref strCode, ref strMsg))
+                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_ck_qxedj", czfs, ref strCode, ref strMsg))
                 {
                     if (xsedj != null)
                     {
 
-                        val.yhid = currentOperator.yhid;
-                        val.etid = xsedj.etid;
-                        val.ckid = xsedj.ckid;
-                        val.xm = xsedj.xm;
-                        val.xb = xsedj.xb;
+                        qxedj.yhid = currentOperator.yhid;
+                        qxedj.etid = xsedj.etid;
+                        qxedj.ckid = xsedj.ckid;
+                        qxedj.xm = xsedj.xm;
+                        qxedj.xb = xsedj.xb;
 
-                        val.zdyj = requst["zdyj"] == null ? val.zdyj : Convert.ToString(requst["zdyj"]);
-                        val.zdyj_qt = requst["zdyj_qt"] == null ? val.zdyj_qt : Convert.ToString(requst["zdyj_qt"]);
-                        val.jxqzsj = requst["jxqzsj"] == null ? val.jxqzsj : JString.GMTToLocal(requst["jxqzsj"]);
-                        val.tbjgid = requst["tbjgid"] == null ? val.tbjgid : Convert.ToString(requst["tbjgid"]);
-                        val.tbjgmc = string.IsNullOrEmpty(val.tbjgid) ? val.tbjgmc : bDmxtgldwdm.GetModel(currentOperator.yhid, val.tbjgid).mc;
-                        if (string.IsNullOrEmpty(val.tbjgid))
+                        qxedj.zdyj = requst["zdyj"] == null ? qxedj.zdyj : requst["zdyj"];
+                        qxedj.zdyj_qt = requst["zdyj_qt"] == null ? qxedj.zdyj_qt : requst["zdyj_qt"];
+                        qxedj.jxqzsj = requst["jxqzsj"] == null ? qxedj.jxqzsj : JString.GMTToLocal(requst["jxqzsj"]);
+                        qxedj.tbjgid = requst["tbjgid"] == null ? qxedj.tbjgid : requst["tbjgid"];
+                        qxedj.tbjgmc = string.IsNullOrEmpty(qxedj.tbjgid) ? qxedj.tbjgmc : bDmxtgldwdm.GetModel(currentOperator.yhid, qxedj.tbjgid).mc;
+                        if (string.IsNullOrEmpty(qxedj.tbjgid))
                         {
-                            val.tbjgid = currentOperator.dwid;
-                            val.tbjgmc = currentOperator.dwmc;
+                            qxedj.tbjgid = currentOperator.dwid;
+                            qxedj.tbjgmc = currentOperator.dwmc;
                         }
                         if (requst["tbysid"] != null)
                         {
-                            val.tbysid = requst["tbysid"];
-                            val.tbys = string.IsNullOrEmpty(requst["tbysid"]) ? val.tbys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["tbysid"]).xm;
+                            qxedj.tbysid = requst["tbysid"];
+                            qxedj.tbys = string.IsNullOrEmpty(requst["tbysid"]) ? qxedj.tbys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["tbysid"]).xm;
                         }
                         else
                         {
-                            val.tbysid = currentOperator.ryid;
-                            val.tbys = currentOperator.xm;
+                            qxedj.tbysid = currentOperator.ryid;
+                            qxedj.tbys = currentOperator.xm;
                         }
-                        val.tbrq = requst["tbrq"] == null ? val.tbrq : JString.GMTToLocal(requst["tbrq"]);
-                        val.dwid = currentOperator.dwid;
-                        val.zt = 0;
-                        val.last_modified = DateTime.Now;
+                        qxedj.tbrq = requst["tbrq"] == null ? qxedj.tbrq : JString.GMTToLocal(requst["tbrq"]);
+                        qxedj.dwid = currentOperator.dwid;
+                        qxedj.zt = 0;
+                        qxedj.last_modified = DateTime.Now;
                         //各个细项
                         if (!string.IsNullOrEmpty(requst["list"]))
                         {
@@ -323,52 +297,52 @@ namespace App.MarriageExam
                             foreach (PermissionDetailJson qx in qxlist)
                             {
                                 bool isAddMx = false;
-                                yymxmodle = bSjycfckqxedjmx.GetModel(currentOperator.yhid, qx.RecordId);
-                                if (yymxmodle == null)
+                                qxedjmx = bSjycfckqxedjmx.GetModel(currentOperator.yhid, qx.RecordId);
+                                if (qxedjmx == null)
                                 {
-                                    yymxmodle = new DefectDetail();
+                                    qxedjmx = new DefectDetail();
                                     isAddMx = true;
-                                    yymxmodle.yhid = currentOperator.yhid;
-                                    yymxmodle.sjid = JImportData.GetTableid(currentOperator.dwid);
-                                    yymxmodle.etid = xsedj.etid;
-                                    yymxmodle.dwid = currentOperator.dwid;
-                                    yymxmodle.zt = 0;
-                                    yymxmodle.last_modified = DateTime.Now;
+                                    qxedjmx.yhid = currentOperator.yhid;
+                                    qxedjmx.sjid = JImportData.GetTableid(currentOperator.dwid);
+                                    qxedjmx.etid = xsedj.etid;
+                                    qxedjmx.dwid = currentOperator.dwid;
+                                    qxedjmx.zt = 0;
+                                    qxedjmx.last_modified = DateTime.Now;
                                 }
                                 else
                                 {
 
-                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(yymxmodle, currentOperator, "update", qx.FieldItem+"数据更新"));
+                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(qxedjmx, currentOperator, "update", qx.FieldItem+"数据更新"));
                                 }
 
-                                yymxmodle.zdxm = qx.FieldItem;
-                                yymxmodle.zdxm_mx = qx.FieldItemDetail;
+                                qxedjmx.zdxm = qx.FieldItem;
+                                qxedjmx.zdxm_mx = qx.FieldItemDetail;
 
                                 if (isAddMx)
                                 {
-                                    list.Add(bSjycfckqxedjmx.AddSql(yymxmodle));
-                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(yymxmodle, currentOperator, "add", "缺陷登记明细保存"));
+                                    list.Add(bSjycfckqxedjmx.AddSql(qxedjmx));
+                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(qxedjmx, currentOperator, "add", "缺陷登记明细保存"));
                                 }
                                 else
                                 {
-                                    list.Add(bSjycfckqxedjmx.UpdateSql(yymxmodle));
-                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(yymxmodle, currentOperator, "edit", "缺陷登记明细修改"));
+                                    list.Add(bSjycfckqxedjmx.UpdateSql(qxedjmx));
+                                    list.Add(bRzsjycfckqxedjmx.WrieteRzSql(qxedjmx, currentOperator, "edit", "缺陷登记明细修改"));
                                 }
                             }
                         }
                         if (isAdd)// 执行添加
                         {
-                            list.Add(bSjycfckqxedj.AddSql(val));
-                            list.Add(bRzsjycfckqxedj.WrieteRzSql(val, currentOperator, "add", "缺陷儿登记保存"));
+                            list.Add(bSjycfckqxedj.AddSql(qxedj));
+                            list.Add(bRzsjycfckqxedj.WrieteRzSql(qxedj, currentOperator, "add", "缺陷儿登记保存"));
                         }
                         else     // 已存在执行修改
                         {
-                            list.Add(bSjycfckqxedj.UpdateSql(val));
-                            list.Add(bRzsjycfckqxedj.WrieteRzSql(val, currentOperator, "edit", "缺陷儿登记修改"));
+                            list.Add(bSjycfckqxedj.UpdateSql(qxedj));
+                            list.Add(bRzsjycfckqxedj.WrieteRzSql(qxedj, currentOperator, "edit", "缺陷儿登记修改"));
                         }
 
                         //执行值校验
-                        strMsg = qxedjSaveVal(isAdd, val, model);
+                        strMsg = qxedjSaveVal(isAdd, qxedj, model);
 
 
                     }
@@ -383,7 +357,7 @@ namespace App.MarriageExam
                         DbHelper.ExecuteSqlTran(list);
                         strCode = StatusCode._200;
                         strMsg = "数据提交成功";
-                        _json.Append(JsonHelper.SerializeObject(val));
+                        _json.Append(JsonHelper.SerializeObject(qxedj));
                     }
 
                 }
@@ -391,13 +365,13 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
-        private string qxedjSaveVal(bool b, DefectRecord model, DefectRecord old)
+        private string qxedjSaveVal(bool isAdd, DefectRecord model, DefectRecord old)
         {
             StringBuilder valmsg = new StringBuilder();
 
@@ -435,15 +409,15 @@ namespace App.MarriageExam
             {
                 valmsg.Append("畸形确诊时间不能大于当前日期!");
             }
-            if (b && string.IsNullOrEmpty(valmsg.ToString()))
+            if (isAdd && string.IsNullOrEmpty(valmsg.ToString()))
             {
-                List<DefectRecord> hzMen = bSjycfckqxedj.GetModelFilter(currentOperator.yhid, " and xm='" + EscapeSqlText(model.xm) + "' and etid='"+EscapeSqlText(model.etid)+" '");
-                if (hzMen.Count > 0)
+                List<DefectRecord> registered = bSjycfckqxedj.GetModelFilter(currentOperator.yhid, " and xm='" + EscapeSqlText(model.xm) + "' and etid='"+EscapeSqlText(model.etid)+" '");
+                if (registered.Count > 0)
                 {
                     valmsg.Append("当前儿童已有登记记录!");
                 }
             }
-            if (!b)
+            if (!isAdd)
             {
                 if (!bLoginCzy.checkGxdw(currentOperator, old.dwid))
                 {
@@ -471,8 +445,7 @@ namespace App.MarriageExam
             ArrayList ListSql = new ArrayList();
             ArrayList ListRz = new ArrayList();
             string lx = requst["lx"];
-            DefectRecord qxmodel = new DefectRecord();
-            qxmodel = bSjycfckqxedj.GetModel(currentOperator.yhid, requst["etid"]);
+            DefectRecord qxmodel = bSjycfckqxedj.GetModel(currentOperator.yhid, requst["etid"]);
             if (qxmodel != null)
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_ck_qxedj", "delete", ref strCode, ref strMsg))
@@ -703,7 +676,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
 
@@ -727,7 +700,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -740,8 +713,8 @@ namespace App.MarriageExam
             try
             {
                 string lx = requst["lx"];
-                string recode = lx == "delete" ? "delete" : "edit";
-                if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd", recode, ref strCode, ref strMsg))
+                string czfs = lx == "delete" ? "delete" : "edit";
+                if (bLoginCzy.AppCheckOperator(currentOperator, "dm_xtgl_fxyszd", czfs, ref strCode, ref strMsg))
                 {
                     string fxid = requst["fxid"];
 
@@ -774,7 +747,7 @@ namespace App.MarriageExam
                             strCode = StatusCode._200;
                             strMsg = "状态更新成功";
                         }
-                        bRzdmxtglfxyszd.WrieteRz(rzmodel, currentOperator, recode, "[" + strCode + "]");
+                        bRzdmxtglfxyszd.WrieteRz(rzmodel, currentOperator, czfs, "[" + strCode + "]");
 
                     }
                     else
@@ -789,7 +762,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -815,7 +788,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", "[" + _json.ToString().TrimEnd(',') + "]");
         }
