@@ -12,7 +12,7 @@ namespace App.MarriageExam
 {
     public partial class PremaritalBasicHandler : BzInterFace
     {
-        # region 【读取基本资料和其他未保存的信息】 <L1>
+        # region 【读取基本资料和其他未保存的信息】
         public string GetCheckupJson()
         {
             try
@@ -63,7 +63,7 @@ namespace App.MarriageExam
                     jo.Remove("zn_n"); if (_bsxwv.zn_n != DefaultValue.DefaultValueForInt) jo.Add("zn_n", _bsxwv.zn_n); else jo.Add("zn_n", "");
                     jo.Remove("zn_v"); if (_bsxwv.zn_v != DefaultValue.DefaultValueForInt) jo.Add("zn_v", _bsxwv.zn_v); else jo.Add("zn_v", "");
                     #endregion
-                    #region 【基本检测项目读取数据处理】<L2>
+                    #region 【基本检测项目读取数据处理】
                     if (_bsxwv.jclx == "婚检")
                     {
                         if (!_bsxwv.bsxw_hqbj)
@@ -320,7 +320,7 @@ namespace App.MarriageExam
 
                     }
                     #endregion
-                    #region 【基本检测项目读取数据处理】<L3>
+                    #region 【基本检测项目读取数据处理】
 
                     else if (_bsxwv.jclx == "孕优")
                     {
@@ -615,11 +615,11 @@ namespace App.MarriageExam
                     }
                     #endregion
 
-                    #region 【基本资料数据带出处理】<L4>
+                    #region 【基本资料数据带出处理】
 
                     PremaritalBasicRecord _sj_hjyy_jbzl_b = bSjhjyyjbzl.GetModel(currentOperator.yhid, requst["daid"]);
 
-                    #region 【评估报告读取数据处理】<L5>
+                    #region 【评估报告读取数据处理】
 
                     object pgbgsjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_pgbg   where  "
 
