@@ -400,9 +400,9 @@ namespace App.MarriageExam
                     strMsg = "数据获取成功";
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -454,9 +454,9 @@ namespace App.MarriageExam
                     }
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -582,9 +582,9 @@ namespace App.MarriageExam
                     _json.Append(JGeneral.JsonHelper.SerializeObject(jo));
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -697,9 +697,9 @@ namespace App.MarriageExam
                     strCode = StatusCode._200;
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }

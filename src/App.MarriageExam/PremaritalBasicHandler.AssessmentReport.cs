@@ -202,7 +202,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -241,7 +241,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -314,7 +314,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }

@@ -857,9 +857,9 @@ namespace App.MarriageExam
 
                 if (string.IsNullOrEmpty(strMsg)) { strCode = StatusCode._200; strMsg = "数据读取成功"; this._json.Append(JsonHelper.SerializeObject(jo)); }
             }
-            catch (Exception Ex)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(Ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString().TrimEnd(','));
         }

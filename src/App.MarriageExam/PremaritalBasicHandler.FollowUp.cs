@@ -114,7 +114,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -337,7 +337,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -424,7 +424,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -460,7 +460,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
 
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -551,7 +551,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -620,7 +620,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -658,7 +658,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
         }
         #endregion
@@ -686,7 +686,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
 
             }
           
@@ -718,7 +718,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
 
             }
 
