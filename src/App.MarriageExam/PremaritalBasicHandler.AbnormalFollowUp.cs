@@ -411,7 +411,7 @@ namespace App.MarriageExam
         {
             try
             {
-                bool __isnew__ = true;
+                bool isNew = true;
 
                 string szSjid = requst["sjid"];
                 string szDaid = requst["daid"];
@@ -420,19 +420,19 @@ namespace App.MarriageExam
                 sj_hjyy_ycsfdj thisModel = new sj_hjyy_ycsfdj();
                 if (!string.IsNullOrEmpty(szSjid))
                 {
-                    __isnew__ = false;
+                    isNew = false;
                 }
 
                 ArrayList updateSql = new ArrayList();
 
-                string strCzfs = JString.boolToCzfs(__isnew__);
+                string strCzfs = JString.boolToCzfs(isNew);
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", strCzfs, ref strCode, ref strMsg))
                 {
                     thisModel.yhid = currentOperator.yhid;
                     thisModel.daid = szDaid;
                     thisModel.grid = szGrid;
 
-                    if (__isnew__)
+                    if (isNew)
                     {
                         thisModel.sjid = JImportData.GetTableid(currentOperator.dwid);
                         ycsfdjWirtieModel(thisModel);
@@ -444,7 +444,7 @@ namespace App.MarriageExam
                         ycsfdjWirtieModel(thisModel);
                         updateSql.Add(bSjhjyyycsfdj.UpdateSql(thisModel));
                     }
-                    strMsg = ycsfdjSaveVal(__isnew__, thisModel);
+                    strMsg = ycsfdjSaveVal(isNew, thisModel);
                     if (string.IsNullOrEmpty(strMsg))
                     {
                         DbHelper.ExecuteSqlTran(updateSql);
@@ -461,7 +461,7 @@ namespace App.MarriageExam
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
-        string ycsfdjSaveVal(bool b, sj_hjyy_ycsfdj model)
+        string ycsfdjSaveVal(bool isNew, sj_hjyy_ycsfdj model)
         {
             StringBuilder erro = new StringBuilder();
             if (string.IsNullOrEmpty(model.sfjg))
@@ -488,7 +488,7 @@ namespace App.MarriageExam
             {
                 erro.Append("随访日期不能大于当前日期!");
             }
-            if (!b)
+            if (!isNew)
             {
                 sj_hjyy_ycsfdj oldModel = bSjhjyyycsfdj.GetModel(currentOperator.yhid, model.daid, model.grid, model.sjid);
                 //非本单位数据不能修改

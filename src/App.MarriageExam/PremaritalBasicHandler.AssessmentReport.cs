@@ -321,7 +321,7 @@ namespace App.MarriageExam
         /// <summary>
         /// 保存检查
         /// </summary>
-        private string pgbgSaveVal(bool b, DataModels.AssessmentRecord model)
+        private string pgbgSaveVal(bool isNew, DataModels.AssessmentRecord model)
         {
             StringBuilder strMsg = new StringBuilder();
             if (string.IsNullOrEmpty(model.jcjg))
@@ -384,7 +384,7 @@ namespace App.MarriageExam
             {
                 strMsg.Append("填写日期不能大于当前日期!");
             }
-            if (b)
+            if (isNew)
             {
                 if (string.IsNullOrEmpty(strMsg.ToString()))
                 {
