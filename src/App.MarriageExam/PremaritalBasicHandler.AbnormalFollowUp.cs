@@ -268,8 +268,8 @@ namespace App.MarriageExam
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "browse", ref strCode, ref strMsg))
                 {
-                    string strWhere = string.Empty;
-                    string Tabldname = string.Empty;
+                    string fields = string.Empty;
+                    string tableName = string.Empty;
                     string strOrder = "desc"; string strZdName = "cjrq";
                     DataSet ds = new DataSet();
                     if (!string.IsNullOrEmpty(requst["page"]))
@@ -382,17 +382,17 @@ namespace App.MarriageExam
                         {
                             strOrder = "desc";
                             strZdName = "sfrq";
-                            strWhere = " row_number() over (PARTITION by sjid order by sfrq desc) as xh,  * ";
-                            Tabldname = DbHelper._FN + ".dbo.sj_hjyy_ycsfdj  ";
-                            ds = JDBGeneral.JImportData.JGetDataSet("sjid", Tabldname, strWhere, rowStart, rowEnd, strZdName, strOrder, " and daid=''" + EscapeNestedSqlLiteral(szDaid) + "''");
+                            fields = " row_number() over (PARTITION by sjid order by sfrq desc) as xh,  * ";
+                            tableName = DbHelper._FN + ".dbo.sj_hjyy_ycsfdj  ";
+                            ds = JDBGeneral.JImportData.JGetDataSet("sjid", tableName, fields, rowStart, rowEnd, strZdName, strOrder, " and daid=''" + EscapeNestedSqlLiteral(szDaid) + "''");
                             ds.Dispose();
                         }
                     }
                     else
                     {
-                        strWhere = "  * ";
-                        Tabldname = DbHelper._FN + ".dbo.vw_hjyy_ycsfdj  ";
-                        ds = JDBGeneral.JImportData.JGetDataSet("daid", Tabldname, strWhere, rowStart, rowEnd, strZdName, strOrder, strBuilder.ToString());
+                        fields = "  * ";
+                        tableName = DbHelper._FN + ".dbo.vw_hjyy_ycsfdj  ";
+                        ds = JDBGeneral.JImportData.JGetDataSet("daid", tableName, fields, rowStart, rowEnd, strZdName, strOrder, strBuilder.ToString());
                         ds.Dispose();
                     }
                     _json.Append(JGeneral.JString.DataSetToDataGrid(ds));
