@@ -307,7 +307,7 @@ namespace App.MarriageExam
 
                     if (!string.IsNullOrEmpty(requst["jcjg"]))
                     {
-                        if (requst["jcjg"].ToString() == "正常")
+                        if (requst["jcjg"] == "正常")
                         {
                             strBuilder.Append(" and isnull(ycqk ,'''')=''''");
                         }
@@ -374,8 +374,8 @@ namespace App.MarriageExam
                         //检索条件
                         if (!string.IsNullOrEmpty(requst["fwjg"])) strBuilder.Append("  and fwjg = ''" + EscapeNestedSqlLiteral(requst["fwjg"]) + "''  ");
                     }
-                    string szMode = requst["type"] == null ? "" : requst["type"].ToString();
-                    string szDaid = requst["daid"] == null ? "" : requst["daid"].ToString();
+                    string szMode = requst["type"] == null ? "" : requst["type"];
+                    string szDaid = requst["daid"] == null ? "" : requst["daid"];
                     if (szMode == "list")
                     {
                         if (!string.IsNullOrEmpty(szDaid))
@@ -661,7 +661,7 @@ namespace App.MarriageExam
             {
                 strWhere += " and dqid like '" + EscapeSqlLiteral(dqid) + "%'";
             }
-            return strWhere.ToString();
+            return strWhere;
         }
 
         public string updateHqbjGtbSingle()

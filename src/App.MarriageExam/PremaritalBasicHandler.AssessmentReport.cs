@@ -633,13 +633,13 @@ namespace App.MarriageExam
                 }
             }
             //结论
-            if (!string.IsNullOrEmpty(valBs.ToString()))
+            if (!string.IsNullOrEmpty(valBs))
             {
-                val = val + "男方：" + valBs.ToString() + ";";
+                val = val + "男方：" + valBs + ";";
             }
-            if (!string.IsNullOrEmpty(valBv.ToString()))
+            if (!string.IsNullOrEmpty(valBv))
             {
-                val = val + "女方：" + valBv.ToString() + ";";
+                val = val + "女方：" + valBv + ";";
             }
 
             strCode = JGeneral.StatusCode._200;
