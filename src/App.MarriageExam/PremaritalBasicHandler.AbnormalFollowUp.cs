@@ -240,17 +240,13 @@ namespace App.MarriageExam
         {
             try
             {
-                MultipartFormDataContent formdata = postContent;
-
                 string boundary = string.Format("--{0}", DateTime.Now.Ticks.ToString("x"));
                 postContent.Headers.Add("ContentType", "multipart/form-data, boundary=" + boundary);
-
-                var httpurl = url;
 
                 System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
                 httpClient.DefaultRequestHeaders.Add("Authorization", author);
 
-                var httpreponse = httpClient.PostAsync(httpurl, formdata).Result;
+                var httpreponse = httpClient.PostAsync(url, postContent).Result;
                 string result = httpreponse.Content.ReadAsStringAsync().Result;
                 return result;
             }
