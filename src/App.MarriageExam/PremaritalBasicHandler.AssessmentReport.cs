@@ -523,24 +523,24 @@ namespace App.MarriageExam
 
             DataTable dt = new DataTable();
             DataTable dt1 = new DataTable();
-            object songject_bsxwZ = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='"
+            object bsxwnSjid = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='"
                                                                        + daid + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优' ");
-            object songject_bs = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='"
+            object bsxwvSjid = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='"
                                                                        + daid + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优'");
-            if (songject_bsxwZ != null)
+            if (bsxwnSjid != null)
             {
                 dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='" + daid + "' and sjid='"
-                                                          + (songject_bsxwZ != null ? songject_bsxwZ.ToString() : null) + "' and yhid='" + currentOperator.yhid + "' and zt=0  ").Tables[0];
+                                                          + bsxwnSjid + "' and yhid='" + currentOperator.yhid + "' and zt=0  ").Tables[0];
                 dt.Dispose();
             }
             else
             {
                 sbstr.Append("男方还没有进行病史询问");
             }
-            if (songject_bs != null)
+            if (bsxwvSjid != null)
             {
                 dt1 = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + daid + "' and sjid='"
-                                                         + (songject_bs != null ? songject_bs.ToString() : null) + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优' ").Tables[0];
+                                                         + bsxwvSjid + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优' ").Tables[0];
                 dt1.Dispose();
             }
             else
