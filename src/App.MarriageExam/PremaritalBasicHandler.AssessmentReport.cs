@@ -306,7 +306,6 @@ namespace App.MarriageExam
                         strCode = JGeneral.StatusCode._200;
                         strMsg = "数据提交成功";
                         _json.Append(JGeneral.JsonHelper.SerializeObject(model));
-                        String val = model2 == null ? "婚检":model2.jclx;
                         //app端信息
                         AppOpenIFS.OpenIFS.yyMessageSend(model1.sfz_hm,model1.fwjgmc, model);
                     }
