@@ -68,17 +68,17 @@ namespace App.MarriageExam
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_zysfdj", czfs, ref strCode, ref strMsg))
                 {
                     ProfessionalDiagnosisRecord model = new ProfessionalDiagnosisRecord();
-                    ProfessionalDiagnosisRecord macthModel = new ProfessionalDiagnosisRecord();
+                    ProfessionalDiagnosisRecord oldModel = new ProfessionalDiagnosisRecord();
                     PremaritalBasicRecord _jbzl = bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
                     model =  _zysfWriteModel(model,_jbzl);
                     //如果sjid不为空  表示修改编辑
                     if (!_isAdd)
                     {
                         model.sjid = sjid;
-                        macthModel = bSjhjyyzysfdj.GetModel(currentOperator.yhid, model.sjid);
-                        model.cjczyid = macthModel.cjczyid;
-                        model.cjczyxm = macthModel.cjczyxm;
-                        model.cjrq = macthModel.cjrq;
+                        oldModel = bSjhjyyzysfdj.GetModel(currentOperator.yhid, model.sjid);
+                        model.cjczyid = oldModel.cjczyid;
+                        model.cjczyxm = oldModel.cjczyxm;
+                        model.cjrq = oldModel.cjrq;
                     }
                     if (_isAdd)
                     {
@@ -100,7 +100,7 @@ namespace App.MarriageExam
                         ListSql.Add(bRzsjhjyyzysfdj.WrieteRzSql(model, currentOperator, "edit", "随访登记数据修改"));
                     }
 
-                    strMsg = zysfSaveVal(_isAdd, model, macthModel);
+                    strMsg = zysfSaveVal(_isAdd, model, oldModel);
 
 
                     if (string.IsNullOrEmpty(strMsg))
@@ -124,7 +124,7 @@ namespace App.MarriageExam
         /// <param name="_isAdd"></param>
         /// <param name="model"></param>
         /// <returns></returns>
-        private string zysfSaveVal(bool _isAdd, ProfessionalDiagnosisRecord model, ProfessionalDiagnosisRecord macthModel)
+        private string zysfSaveVal(bool _isAdd, ProfessionalDiagnosisRecord model, ProfessionalDiagnosisRecord oldModel)
         {
             StringBuilder strout = new StringBuilder();
 
@@ -154,19 +154,19 @@ namespace App.MarriageExam
             }
             if (_isAdd && string.IsNullOrEmpty(strout.ToString()))
             {
-                List<ProfessionalDiagnosisRecord> _l = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and grid='" + model.grid + "' and sfrq='" + model.sfrq.ToString() + "'");
-                if (_l.Count > 0)
+                List<ProfessionalDiagnosisRecord> sameDayList = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and grid='" + model.grid + "' and sfrq='" + model.sfrq.ToString() + "'");
+                if (sameDayList.Count > 0)
                 {
                     strout.Append("该日已有检查记录存在!");
                 }
             }
             if (!_isAdd)
             {
-                if (!bLoginCzy.checkGxdw(currentOperator, macthModel.dwid))
+                if (!bLoginCzy.checkGxdw(currentOperator, oldModel.dwid))
                 {
                     strout.Append("非本单位(辖区单位)数据不能修改");
                 }
-                if (macthModel.sfysid != currentOperator.ryid)
+                if (oldModel.sfysid != currentOperator.ryid)
                 {
                     strout.Append("非当前操作员录入数据不能修改");
                 }
