@@ -354,7 +354,7 @@ namespace App.MarriageExam
                 {
 
                     string sql = string.Empty;
-                    string strWhere = string.Empty;
+                    string tables = string.Empty;
                     string sortOrder = "desc";
                     string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
@@ -411,9 +411,9 @@ namespace App.MarriageExam
                     // 分页获取数据
                     DataSet ds;
                     sql = " jbzl.grid, jbzl.daid,sfdj.sjid,xm,sfz_hm,nl,lxdh,csrq,n_xm,n_sfz_hm,n_nl,n_lxdh,n_csrq,isnull(xzdz_dqfhmc,'''')+ISNULL(xzdz_mx,'''') as xzdz_dqfhmc,ISNULL(hkdz_dqfhmc,'''')+ISNULL(hkdz_mx,'''') as hkdz_dqfhmc,fwjg,fwrq,fwys,"+ DbHelper._PH + ".dbo.fun_pub_loadimg(jbzl.yhid,''sj_fybj_grxx'',jbzl.grid) as img ";                               //查询字段
-                    strWhere = DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl left join "+DbHelper._FN+ ".dbo.sj_hjyy_zysfdj sfdj on sfdj.daid=jbzl.daid and sfdj.zt=0 ";
+                    tables = DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl left join "+DbHelper._FN+ ".dbo.sj_hjyy_zysfdj sfdj on sfdj.daid=jbzl.daid and sfdj.zt=0 ";
              
-                    ds = JImportData.JGetDataSet("jbzl.daid", strWhere, sql, rowStart, rowEnd, sortName, sortOrder,
+                    ds = JImportData.JGetDataSet("jbzl.daid", tables, sql, rowStart, rowEnd, sortName, sortOrder,
                         sbWhere.ToString());
                     ds.Dispose();
                     _json.Append(JString.DataSetToDataGrid(ds));
@@ -478,7 +478,7 @@ namespace App.MarriageExam
                 {
 
                     string sql = string.Empty;
-                    string strWhere = string.Empty;
+                    string tables = string.Empty;
                     string sortOrder = "desc";
                     string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
@@ -538,9 +538,9 @@ namespace App.MarriageExam
                         " jbzl.grid,jbzl.n_grid,jbzl.cjrq," +
                         "case when  (select count (*) from " +DbHelper._FN + ".dbo.sj_ycf_ck_fmdj  where  ckid=jbzl.ckid and jbzl.ckid is not null  and zt=0)>0 then ''已登记'' else ''未登记'' end as fmdjzt,"+
                         "case when  (select count (*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_xsedj  where  ckid=jbzl.ckid and jbzl.ckid is not null and zt=0 )>0 then ''已登记'' else ''未登记'' end as xsedjzt,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm,sfz_hm,nl,lxdh,csrq,isnull(xzdz_dqfhmc,'''')+ISNULL(xzdz_mx,'''') as xzdz_dqfhmc,ISNULL(hkdz_dqfhmc,'''')+ISNULL(hkdz_mx,'''') as hkdz_dqfhmc,fwjg,fwjgmc,fwrq,fwys,"+DbHelper._PH+ ".dbo.fun_pub_loadimg(jbzl.yhid,''sj_fybj_grxx'',jbzl.grid) as img ";                               //查询字段
-                    strWhere = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl  ";
+                    tables = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl  ";
 
-                    ds = JImportData.JGetDataSet("jbzl.daid", strWhere, sql, rowStart, rowEnd, sortName, sortOrder,
+                    ds = JImportData.JGetDataSet("jbzl.daid", tables, sql, rowStart, rowEnd, sortName, sortOrder,
                         sbWhere.ToString());
                     ds.Dispose();
                     _json.Append(JString.DataSetToDataGrid(ds));
