@@ -704,7 +704,7 @@ namespace App.MarriageExam
             {
                 string zdlbid = requst["zdlbid"];
                 string sql = " select zdxmid,mc from " + DbHelper._DM + ".dbo.dm_xtgl_sjzd_xm xm  where xm.zt=0 and xm.yhid='" + currentOperator.yhid + "' and zdlbid='" + EscapeSqlLiteral(zdlbid) + "'";
-                ; ds = DbHelper.Query(sql);
+                ds = DbHelper.Query(sql);
                 DataTable dt = ds.Tables[0];
                 ds.Dispose();
 
