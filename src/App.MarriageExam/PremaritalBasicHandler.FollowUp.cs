@@ -439,21 +439,21 @@ namespace App.MarriageExam
             try
             {
                 JObject json = new JObject();
-                json.Add("mcyjzq",("是"));
-                json.Add("fyys", ("未服用"));
-                json.Add("fyff", ("未服用"));
-                json.Add("jsrl", ("是"));
-                json.Add("yssc", ("否"));
-                json.Add("zfxy", ("否"));
-                json.Add("brxy", ("否"));
-                json.Add("zfyj", ("不饮酒"));
-                json.Add("bryj", ("不饮酒"));
-                json.Add("jcydys", ("无"));
-                json.Add("fyyw", ("否"));
-                json.Add("tjhzz", ("无"));
-                json.Add("sfrq", (DateTime.Now));
-                json.Add("sfjgid", (currentOperator.dwid));
-                json.Add("sfysid", (currentOperator.ryid));
+                json.Add("mcyjzq","是");
+                json.Add("fyys", "未服用");
+                json.Add("fyff", "未服用");
+                json.Add("jsrl", "是");
+                json.Add("yssc", "否");
+                json.Add("zfxy", "否");
+                json.Add("brxy", "否");
+                json.Add("zfyj", "不饮酒");
+                json.Add("bryj", "不饮酒");
+                json.Add("jcydys", "无");
+                json.Add("fyyw", "否");
+                json.Add("tjhzz", "无");
+                json.Add("sfrq", DateTime.Now);
+                json.Add("sfjgid", currentOperator.dwid);
+                json.Add("sfysid", currentOperator.ryid);
                 strCode = StatusCode._200;
                 strMsg = "数据读取成功";
                 _json.Append(JsonHelper.SerializeObject(json));
