@@ -240,17 +240,13 @@ namespace App.MarriageExam
         {
             try
             {
-                MultipartFormDataContent formdata = postContent;
-
                 string boundary = string.Format("--{0}", DateTime.Now.Ticks.ToString("x"));
                 postContent.Headers.Add("ContentType", "multipart/form-data, boundary=" + boundary);
-
-                var httpurl = url;
 
                 System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
                 httpClient.DefaultRequestHeaders.Add("Authorization", author);
 
-                var httpreponse = httpClient.PostAsync(httpurl, formdata).Result;
+                var httpreponse = httpClient.PostAsync(url, postContent).Result;
                 string result = httpreponse.Content.ReadAsStringAsync().Result;
                 return result;
             }
@@ -268,8 +264,8 @@ namespace App.MarriageExam
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "browse", ref strCode, ref strMsg))
                 {
-                    string strWhere = string.Empty;
-                    string Tabldname = string.Empty;
+                    string fields = string.Empty;
+                    string tableName = string.Empty;
                     string strOrder = "desc"; string strZdName = "cjrq";
                     DataSet ds = new DataSet();
                     if (!string.IsNullOrEmpty(requst["page"]))
@@ -307,7 +303,7 @@ namespace App.MarriageExam
 
                     if (!string.IsNullOrEmpty(requst["jcjg"]))
                     {
-                        if (requst["jcjg"].ToString() == "正常")
+                        if (requst["jcjg"] == "正常")
                         {
                             strBuilder.Append(" and isnull(ycqk ,'''')=''''");
                         }
@@ -374,25 +370,25 @@ namespace App.MarriageExam
                         //检索条件
                         if (!string.IsNullOrEmpty(requst["fwjg"])) strBuilder.Append("  and fwjg = ''" + EscapeNestedSqlLiteral(requst["fwjg"]) + "''  ");
                     }
-                    string szMode = requst["type"] == null ? "" : requst["type"].ToString();
-                    string szDaid = requst["daid"] == null ? "" : requst["daid"].ToString();
+                    string szMode = requst["type"] == null ? "" : requst["type"];
+                    string szDaid = requst["daid"] == null ? "" : requst["daid"];
                     if (szMode == "list")
                     {
                         if (!string.IsNullOrEmpty(szDaid))
                         {
                             strOrder = "desc";
                             strZdName = "sfrq";
-                            strWhere = " row_number() over (PARTITION by sjid order by sfrq desc) as xh,  * ";
-                            Tabldname = DbHelper._FN + ".dbo.sj_hjyy_ycsfdj  ";
-                            ds = JDBGeneral.JImportData.JGetDataSet("sjid", Tabldname, strWhere, rowStart, rowEnd, strZdName, strOrder, " and daid=''" + EscapeNestedSqlLiteral(szDaid) + "''");
+                            fields = " row_number() over (PARTITION by sjid order by sfrq desc) as xh,  * ";
+                            tableName = DbHelper._FN + ".dbo.sj_hjyy_ycsfdj  ";
+                            ds = JDBGeneral.JImportData.JGetDataSet("sjid", tableName, fields, rowStart, rowEnd, strZdName, strOrder, " and daid=''" + EscapeNestedSqlLiteral(szDaid) + "''");
                             ds.Dispose();
                         }
                     }
                     else
                     {
-                        strWhere = "  * ";
-                        Tabldname = DbHelper._FN + ".dbo.vw_hjyy_ycsfdj  ";
-                        ds = JDBGeneral.JImportData.JGetDataSet("daid", Tabldname, strWhere, rowStart, rowEnd, strZdName, strOrder, strBuilder.ToString());
+                        fields = "  * ";
+                        tableName = DbHelper._FN + ".dbo.vw_hjyy_ycsfdj  ";
+                        ds = JDBGeneral.JImportData.JGetDataSet("daid", tableName, fields, rowStart, rowEnd, strZdName, strOrder, strBuilder.ToString());
                         ds.Dispose();
                     }
                     _json.Append(JGeneral.JString.DataSetToDataGrid(ds));
@@ -400,9 +396,9 @@ namespace App.MarriageExam
                     strMsg = "数据获取成功";
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -411,7 +407,7 @@ namespace App.MarriageExam
         {
             try
             {
-                bool __isnew__ = true;
+                bool isNew = true;
 
                 string szSjid = requst["sjid"];
                 string szDaid = requst["daid"];
@@ -420,19 +416,19 @@ namespace App.MarriageExam
                 sj_hjyy_ycsfdj thisModel = new sj_hjyy_ycsfdj();
                 if (!string.IsNullOrEmpty(szSjid))
                 {
-                    __isnew__ = false;
+                    isNew = false;
                 }
 
                 ArrayList updateSql = new ArrayList();
 
-                string strCzfs = JString.boolToCzfs(__isnew__);
+                string strCzfs = JString.boolToCzfs(isNew);
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", strCzfs, ref strCode, ref strMsg))
                 {
                     thisModel.yhid = currentOperator.yhid;
                     thisModel.daid = szDaid;
                     thisModel.grid = szGrid;
 
-                    if (__isnew__)
+                    if (isNew)
                     {
                         thisModel.sjid = JImportData.GetTableid(currentOperator.dwid);
                         ycsfdjWirtieModel(thisModel);
@@ -444,7 +440,7 @@ namespace App.MarriageExam
                         ycsfdjWirtieModel(thisModel);
                         updateSql.Add(bSjhjyyycsfdj.UpdateSql(thisModel));
                     }
-                    strMsg = ycsfdjSaveVal(__isnew__, thisModel);
+                    strMsg = ycsfdjSaveVal(isNew, thisModel);
                     if (string.IsNullOrEmpty(strMsg))
                     {
                         DbHelper.ExecuteSqlTran(updateSql);
@@ -454,14 +450,14 @@ namespace App.MarriageExam
                     }
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
 
-        string ycsfdjSaveVal(bool b, sj_hjyy_ycsfdj model)
+        string ycsfdjSaveVal(bool isNew, sj_hjyy_ycsfdj model)
         {
             StringBuilder erro = new StringBuilder();
             if (string.IsNullOrEmpty(model.sfjg))
@@ -488,7 +484,7 @@ namespace App.MarriageExam
             {
                 erro.Append("随访日期不能大于当前日期!");
             }
-            if (!b)
+            if (!isNew)
             {
                 sj_hjyy_ycsfdj oldModel = bSjhjyyycsfdj.GetModel(currentOperator.yhid, model.daid, model.grid, model.sjid);
                 //非本单位数据不能修改
@@ -582,9 +578,9 @@ namespace App.MarriageExam
                     _json.Append(JGeneral.JsonHelper.SerializeObject(jo));
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -661,7 +657,7 @@ namespace App.MarriageExam
             {
                 strWhere += " and dqid like '" + EscapeSqlLiteral(dqid) + "%'";
             }
-            return strWhere.ToString();
+            return strWhere;
         }
 
         public string updateHqbjGtbSingle()
@@ -697,9 +693,9 @@ namespace App.MarriageExam
                     strCode = StatusCode._200;
                 }
             }
-            catch (Exception ex_1)
+            catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex_1.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }

@@ -202,7 +202,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -241,7 +241,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -306,7 +306,6 @@ namespace App.MarriageExam
                         strCode = JGeneral.StatusCode._200;
                         strMsg = "数据提交成功";
                         _json.Append(JGeneral.JsonHelper.SerializeObject(model));
-                        String val = model2 == null ? "婚检":model2.jclx;
                         //app端信息
                         AppOpenIFS.OpenIFS.yyMessageSend(model1.sfz_hm,model1.fwjgmc, model);
                     }
@@ -314,14 +313,14 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         /// <summary>
         /// 保存检查
         /// </summary>
-        private string pgbgSaveVal(bool b, DataModels.AssessmentRecord model)
+        private string pgbgSaveVal(bool isNew, DataModels.AssessmentRecord model)
         {
             StringBuilder strMsg = new StringBuilder();
             if (string.IsNullOrEmpty(model.jcjg))
@@ -384,7 +383,7 @@ namespace App.MarriageExam
             {
                 strMsg.Append("填写日期不能大于当前日期!");
             }
-            if (b)
+            if (isNew)
             {
                 if (string.IsNullOrEmpty(strMsg.ToString()))
                 {
@@ -523,24 +522,24 @@ namespace App.MarriageExam
 
             DataTable dt = new DataTable();
             DataTable dt1 = new DataTable();
-            object songject_bsxwZ = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='"
+            object bsxwnSjid = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='"
                                                                        + daid + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优' ");
-            object songject_bs = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='"
+            object bsxwvSjid = JDBGeneral.DbHelper.GetSingle("select top 1 sjid from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='"
                                                                        + daid + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优'");
-            if (songject_bsxwZ != null)
+            if (bsxwnSjid != null)
             {
                 dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='" + daid + "' and sjid='"
-                                                          + (songject_bsxwZ != null ? songject_bsxwZ.ToString() : null) + "' and yhid='" + currentOperator.yhid + "' and zt=0  ").Tables[0];
+                                                          + bsxwnSjid + "' and yhid='" + currentOperator.yhid + "' and zt=0  ").Tables[0];
                 dt.Dispose();
             }
             else
             {
                 sbstr.Append("男方还没有进行病史询问");
             }
-            if (songject_bs != null)
+            if (bsxwvSjid != null)
             {
                 dt1 = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + daid + "' and sjid='"
-                                                         + (songject_bs != null ? songject_bs.ToString() : null) + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优' ").Tables[0];
+                                                         + bsxwvSjid + "' and yhid='" + currentOperator.yhid + "' and zt=0 and jclx='孕优' ").Tables[0];
                 dt1.Dispose();
             }
             else
@@ -633,13 +632,13 @@ namespace App.MarriageExam
                 }
             }
             //结论
-            if (!string.IsNullOrEmpty(valBs.ToString()))
+            if (!string.IsNullOrEmpty(valBs))
             {
-                val = val + "男方：" + valBs.ToString() + ";";
+                val = val + "男方：" + valBs + ";";
             }
-            if (!string.IsNullOrEmpty(valBv.ToString()))
+            if (!string.IsNullOrEmpty(valBv))
             {
-                val = val + "女方：" + valBv.ToString() + ";";
+                val = val + "女方：" + valBv + ";";
             }
 
             strCode = JGeneral.StatusCode._200;

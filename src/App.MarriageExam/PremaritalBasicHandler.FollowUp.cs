@@ -68,17 +68,17 @@ namespace App.MarriageExam
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_zysfdj", czfs, ref strCode, ref strMsg))
                 {
                     ProfessionalDiagnosisRecord model = new ProfessionalDiagnosisRecord();
-                    ProfessionalDiagnosisRecord macthModel = new ProfessionalDiagnosisRecord();
+                    ProfessionalDiagnosisRecord oldModel = new ProfessionalDiagnosisRecord();
                     PremaritalBasicRecord _jbzl = bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
                     model =  _zysfWriteModel(model,_jbzl);
                     //如果sjid不为空  表示修改编辑
                     if (!_isAdd)
                     {
                         model.sjid = sjid;
-                        macthModel = bSjhjyyzysfdj.GetModel(currentOperator.yhid, model.sjid);
-                        model.cjczyid = macthModel.cjczyid;
-                        model.cjczyxm = macthModel.cjczyxm;
-                        model.cjrq = macthModel.cjrq;
+                        oldModel = bSjhjyyzysfdj.GetModel(currentOperator.yhid, model.sjid);
+                        model.cjczyid = oldModel.cjczyid;
+                        model.cjczyxm = oldModel.cjczyxm;
+                        model.cjrq = oldModel.cjrq;
                     }
                     if (_isAdd)
                     {
@@ -100,7 +100,7 @@ namespace App.MarriageExam
                         ListSql.Add(bRzsjhjyyzysfdj.WrieteRzSql(model, currentOperator, "edit", "随访登记数据修改"));
                     }
 
-                    strMsg = zysfSaveVal(_isAdd, model, macthModel);
+                    strMsg = zysfSaveVal(_isAdd, model, oldModel);
 
 
                     if (string.IsNullOrEmpty(strMsg))
@@ -114,7 +114,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -124,7 +124,7 @@ namespace App.MarriageExam
         /// <param name="_isAdd"></param>
         /// <param name="model"></param>
         /// <returns></returns>
-        private string zysfSaveVal(bool _isAdd, ProfessionalDiagnosisRecord model, ProfessionalDiagnosisRecord macthModel)
+        private string zysfSaveVal(bool _isAdd, ProfessionalDiagnosisRecord model, ProfessionalDiagnosisRecord oldModel)
         {
             StringBuilder strout = new StringBuilder();
 
@@ -154,19 +154,19 @@ namespace App.MarriageExam
             }
             if (_isAdd && string.IsNullOrEmpty(strout.ToString()))
             {
-                List<ProfessionalDiagnosisRecord> _l = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and grid='" + model.grid + "' and sfrq='" + model.sfrq.ToString() + "'");
-                if (_l.Count > 0)
+                List<ProfessionalDiagnosisRecord> sameDayList = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and grid='" + model.grid + "' and sfrq='" + model.sfrq.ToString() + "'");
+                if (sameDayList.Count > 0)
                 {
                     strout.Append("该日已有检查记录存在!");
                 }
             }
             if (!_isAdd)
             {
-                if (!bLoginCzy.checkGxdw(currentOperator, macthModel.dwid))
+                if (!bLoginCzy.checkGxdw(currentOperator, oldModel.dwid))
                 {
                     strout.Append("非本单位(辖区单位)数据不能修改");
                 }
-                if (macthModel.sfysid != currentOperator.ryid)
+                if (oldModel.sfysid != currentOperator.ryid)
                 {
                     strout.Append("非当前操作员录入数据不能修改");
                 }
@@ -337,7 +337,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -354,7 +354,7 @@ namespace App.MarriageExam
                 {
 
                     string sql = string.Empty;
-                    string strWhere = string.Empty;
+                    string tables = string.Empty;
                     string sortOrder = "desc";
                     string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
@@ -411,9 +411,9 @@ namespace App.MarriageExam
                     // 分页获取数据
                     DataSet ds;
                     sql = " jbzl.grid, jbzl.daid,sfdj.sjid,xm,sfz_hm,nl,lxdh,csrq,n_xm,n_sfz_hm,n_nl,n_lxdh,n_csrq,isnull(xzdz_dqfhmc,'''')+ISNULL(xzdz_mx,'''') as xzdz_dqfhmc,ISNULL(hkdz_dqfhmc,'''')+ISNULL(hkdz_mx,'''') as hkdz_dqfhmc,fwjg,fwrq,fwys,"+ DbHelper._PH + ".dbo.fun_pub_loadimg(jbzl.yhid,''sj_fybj_grxx'',jbzl.grid) as img ";                               //查询字段
-                    strWhere = DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl left join "+DbHelper._FN+ ".dbo.sj_hjyy_zysfdj sfdj on sfdj.daid=jbzl.daid and sfdj.zt=0 ";
+                    tables = DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl left join "+DbHelper._FN+ ".dbo.sj_hjyy_zysfdj sfdj on sfdj.daid=jbzl.daid and sfdj.zt=0 ";
              
-                    ds = JImportData.JGetDataSet("jbzl.daid", strWhere, sql, rowStart, rowEnd, sortName, sortOrder,
+                    ds = JImportData.JGetDataSet("jbzl.daid", tables, sql, rowStart, rowEnd, sortName, sortOrder,
                         sbWhere.ToString());
                     ds.Dispose();
                     _json.Append(JString.DataSetToDataGrid(ds));
@@ -424,7 +424,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -439,28 +439,28 @@ namespace App.MarriageExam
             try
             {
                 JObject json = new JObject();
-                json.Add("mcyjzq",("是"));
-                json.Add("fyys", ("未服用"));
-                json.Add("fyff", ("未服用"));
-                json.Add("jsrl", ("是"));
-                json.Add("yssc", ("否"));
-                json.Add("zfxy", ("否"));
-                json.Add("brxy", ("否"));
-                json.Add("zfyj", ("不饮酒"));
-                json.Add("bryj", ("不饮酒"));
-                json.Add("jcydys", ("无"));
-                json.Add("fyyw", ("否"));
-                json.Add("tjhzz", ("无"));
-                json.Add("sfrq", (DateTime.Now));
-                json.Add("sfjgid", (currentOperator.dwid));
-                json.Add("sfysid", (currentOperator.ryid));
+                json.Add("mcyjzq","是");
+                json.Add("fyys", "未服用");
+                json.Add("fyff", "未服用");
+                json.Add("jsrl", "是");
+                json.Add("yssc", "否");
+                json.Add("zfxy", "否");
+                json.Add("brxy", "否");
+                json.Add("zfyj", "不饮酒");
+                json.Add("bryj", "不饮酒");
+                json.Add("jcydys", "无");
+                json.Add("fyyw", "否");
+                json.Add("tjhzz", "无");
+                json.Add("sfrq", DateTime.Now);
+                json.Add("sfjgid", currentOperator.dwid);
+                json.Add("sfysid", currentOperator.ryid);
                 strCode = StatusCode._200;
                 strMsg = "数据读取成功";
                 _json.Append(JsonHelper.SerializeObject(json));
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
 
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -478,7 +478,7 @@ namespace App.MarriageExam
                 {
 
                     string sql = string.Empty;
-                    string strWhere = string.Empty;
+                    string tables = string.Empty;
                     string sortOrder = "desc";
                     string sortName = "jbzl.cjrq";
                     if (!string.IsNullOrEmpty(requst["page"]))
@@ -538,9 +538,9 @@ namespace App.MarriageExam
                         " jbzl.grid,jbzl.n_grid,jbzl.cjrq," +
                         "case when  (select count (*) from " +DbHelper._FN + ".dbo.sj_ycf_ck_fmdj  where  ckid=jbzl.ckid and jbzl.ckid is not null  and zt=0)>0 then ''已登记'' else ''未登记'' end as fmdjzt,"+
                         "case when  (select count (*) from " + DbHelper._FN + ".dbo.sj_ycf_ck_xsedj  where  ckid=jbzl.ckid and jbzl.ckid is not null and zt=0 )>0 then ''已登记'' else ''未登记'' end as xsedjzt,jbzl.ycfid,jbzl.ckid,jbzl.daid,jbzl.xm,sfz_hm,nl,lxdh,csrq,isnull(xzdz_dqfhmc,'''')+ISNULL(xzdz_mx,'''') as xzdz_dqfhmc,ISNULL(hkdz_dqfhmc,'''')+ISNULL(hkdz_mx,'''') as hkdz_dqfhmc,fwjg,fwjgmc,fwrq,fwys,"+DbHelper._PH+ ".dbo.fun_pub_loadimg(jbzl.yhid,''sj_fybj_grxx'',jbzl.grid) as img ";                               //查询字段
-                    strWhere = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl  ";
+                    tables = DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl  ";
 
-                    ds = JImportData.JGetDataSet("jbzl.daid", strWhere, sql, rowStart, rowEnd, sortName, sortOrder,
+                    ds = JImportData.JGetDataSet("jbzl.daid", tables, sql, rowStart, rowEnd, sortName, sortOrder,
                         sbWhere.ToString());
                     ds.Dispose();
                     _json.Append(JString.DataSetToDataGrid(ds));
@@ -551,7 +551,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -620,7 +620,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -658,7 +658,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
         }
         #endregion
@@ -686,7 +686,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
 
             }
           
@@ -704,7 +704,7 @@ namespace App.MarriageExam
             {
                 string zdlbid = requst["zdlbid"];
                 string sql = " select zdxmid,mc from " + DbHelper._DM + ".dbo.dm_xtgl_sjzd_xm xm  where xm.zt=0 and xm.yhid='" + currentOperator.yhid + "' and zdlbid='" + EscapeSqlLiteral(zdlbid) + "'";
-                ; ds = DbHelper.Query(sql);
+                ds = DbHelper.Query(sql);
                 DataTable dt = ds.Tables[0];
                 ds.Dispose();
 
@@ -718,7 +718,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
 
             }
 
