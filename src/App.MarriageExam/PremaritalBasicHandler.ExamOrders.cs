@@ -63,12 +63,12 @@ namespace App.MarriageExam
                 JObject wtJbj = new JObject();
                 JArray zzListJava = new JArray();
                
-                string[] wusThumkb = { "血常规-五分类", "外周血染色体核型分析", "尿常规", "肝功能", "肾功能", "艾乙梅(初筛)", "白带常规", "常规心电图检查", "数字化摄影(DR)胸部正位", "腹部彩超", "妇科彩超", "妇科超声常规检查", "TORCH病毒(孕优)", "阴道分泌物检查","孕优检查女", "甲状腺功能检测", "孕优检查男", };
+                string[] examItemNames = { "血常规-五分类", "外周血染色体核型分析", "尿常规", "肝功能", "肾功能", "艾乙梅(初筛)", "白带常规", "常规心电图检查", "数字化摄影(DR)胸部正位", "腹部彩超", "妇科彩超", "妇科超声常规检查", "TORCH病毒(孕优)", "阴道分泌物检查","孕优检查女", "甲状腺功能检测", "孕优检查男", };
 
-                for (int j = 0; j < wusThumkb.Length; j++)
+                for (int j = 0; j < examItemNames.Length; j++)
                 {
                     wtJbj = new JObject();
-                    if (wusThumkb[j].ToString() == "血常规-五分类")//项目代码写死
+                    if (examItemNames[j] == "血常规-五分类")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "4897");
                         wtJbj.Add("price", "23");
@@ -80,7 +80,7 @@ namespace App.MarriageExam
                         wts_lisList3.Add(wtJbj);
                         wts_lisList2.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "尿常规")//项目代码写死
+                    else if (examItemNames[j] == "尿常规")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "5527");
                         wtJbj.Add("price", "3.80");
@@ -92,7 +92,7 @@ namespace App.MarriageExam
                         wts_lisList3.Add(wtJbj);
                         wts_lisList2.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "TORCH病毒(孕优)")//项目代码写死 
+                    else if (examItemNames[j] == "TORCH病毒(孕优)")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4757");
                         wtJbj.Add("price", "27");
@@ -102,7 +102,7 @@ namespace App.MarriageExam
                         wts_lisList2.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "孕优检查女")//项目代码写死 
+                    else if (examItemNames[j] == "孕优检查女")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4765");
                         wtJbj.Add("price", "");
@@ -112,7 +112,7 @@ namespace App.MarriageExam
                         wts_lisList2.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "孕优检查男")//项目代码写死 
+                    else if (examItemNames[j] == "孕优检查男")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4769");
                         wtJbj.Add("price", "");
@@ -122,7 +122,7 @@ namespace App.MarriageExam
                         wts_lisList3.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "阴道分泌物检查")//项目代码写死 
+                    else if (examItemNames[j] == "阴道分泌物检查")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4766");
                         wtJbj.Add("price", "");
@@ -132,7 +132,7 @@ namespace App.MarriageExam
                         wts_lisList2.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "甲状腺功能检测")//项目代码写死 
+                    else if (examItemNames[j] == "甲状腺功能检测")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4741");
                         wtJbj.Add("price", "");
@@ -142,7 +142,7 @@ namespace App.MarriageExam
                         wts_lisList2.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "妇科超声常规检查")//项目代码写死
+                    else if (examItemNames[j] == "妇科超声常规检查")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "4914");
                         wtJbj.Add("price", "");
@@ -151,7 +151,7 @@ namespace App.MarriageExam
                         wts_testList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "外周血染色体核型分析")//项目代码写死
+                    else if (examItemNames[j] == "外周血染色体核型分析")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "6053");
                         wtJbj.Add("price", "355");
@@ -161,7 +161,7 @@ namespace App.MarriageExam
                         wts_lisList1.Add(wtJbj);
                         wts_lisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "肝功能")
+                    else if (examItemNames[j] == "肝功能")
                     {
                         wtJbj.Add("orderCatalogNumber", "4681");
                         wtJbj.Add("price", "59");
@@ -171,7 +171,7 @@ namespace App.MarriageExam
                         wts_lisList1.Add(wtJbj);
                         wts_lisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "艾乙梅(初筛)")
+                    else if (examItemNames[j] == "艾乙梅(初筛)")
                     {
                         wtJbj.Add("orderCatalogNumber", "4714");
                         wtJbj.Add("price", "43");
@@ -181,7 +181,7 @@ namespace App.MarriageExam
                         wts_lisList1.Add(wtJbj);
                         wts_lisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "肾功能")
+                    else if (examItemNames[j] == "肾功能")
                     {
                         wtJbj.Add("orderCatalogNumber", "4682");
                         wtJbj.Add("price", "21.50");
@@ -192,7 +192,7 @@ namespace App.MarriageExam
                         wts_lisList.Add(wtJbj);
                     }
 
-                    else if (wusThumkb[j].ToString() == "白带常规")//项目代码写死 
+                    else if (examItemNames[j] == "白带常规")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "5232");
                         wtJbj.Add("price", "5");
@@ -201,7 +201,7 @@ namespace App.MarriageExam
                         wtJbj.Add("specimenCode", "110");
                         wts_lisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "常规心电图检查")
+                    else if (examItemNames[j] == "常规心电图检查")
                     {
                         wtJbj.Add("orderCatalogNumber", "4816");
                         wtJbj.Add("price", "25");
@@ -210,7 +210,7 @@ namespace App.MarriageExam
                         wts_zzList.Add(wtJbj);
                         wts_lisList4.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "数字化摄影(DR)胸部正位")
+                    else if (examItemNames[j] == "数字化摄影(DR)胸部正位")
                     {
                         wtJbj.Add("orderCatalogNumber", "5613");
                         wtJbj.Add("price", "62");
@@ -219,7 +219,7 @@ namespace App.MarriageExam
                         wts_zzList.Add(wtJbj);
                         wts_lisList4.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "腹部彩超")
+                    else if (examItemNames[j] == "腹部彩超")
                     {
                         wtJbj.Add("orderCatalogNumber", "4743");
                         wtJbj.Add("price", "90");
@@ -228,7 +228,7 @@ namespace App.MarriageExam
                         wts_zzList.Add(wtJbj);
                     }
 
-                    else if (wusThumkb[j].ToString() == "妇科彩超")
+                    else if (examItemNames[j] == "妇科彩超")
                     {
                         wtJbj.Add("orderCatalogNumber", "5247");
                         wtJbj.Add("price", "75");
