@@ -547,9 +547,9 @@ namespace App.MarriageExam
                     else
                     {
 
-                        string idCards = "";
-                        string registerNumbers = "";
-                        string patientIds = "";
+                        string registerNumber = "";
+                        string visitNumber = "";
+                        string patientId = "";
                         js = JObject.Parse(AppInterFace.BzInterFace.BZ_IO_hydkdYh(currentOperator, jy, ref strMsg));
                         if (js != null)
                         {
@@ -568,15 +568,15 @@ namespace App.MarriageExam
                         if (strCode == "0")
                         {
                             strCode = "200";
-                            idCards = js["data"]["registerNumber"].ToString();
-                            registerNumbers = js["data"]["visitNumber"].ToString();
-                            patientIds = js["data"]["patientId"].ToString();
+                            registerNumber = js["data"]["registerNumber"].ToString();
+                            visitNumber = js["data"]["visitNumber"].ToString();
+                            patientId = js["data"]["patientId"].ToString();
                             js.Add("orderList", js["data"]["orderList"]);
                         }
 
-                        js.Add("ghid", idCards);
-                        js.Add("jzid", registerNumbers);
-                        js.Add("patientid", patientIds);
+                        js.Add("ghid", registerNumber);
+                        js.Add("jzid", visitNumber);
+                        js.Add("patientid", patientId);
                         if (strCode == "200")
                         {
 
@@ -587,15 +587,15 @@ namespace App.MarriageExam
 
                             model = new VisitRecord();
                             model.yhid = currentOperator.yhid;
-                            model.jzid = registerNumbers;
+                            model.jzid = visitNumber;
                             model.dwid = currentOperator.dwid;
                             model.zt = 0;
                             model.dyb = dyb;
                             model.dybid = dybid;
                             model.grid = _grid;
                             model.daid = daid;
-                            model.patientid = patientIds;//病人标识
-                            model.ghid = idCards;//挂号id
+                            model.patientid = patientId;//病人标识
+                            model.ghid = registerNumber;//挂号id
                             model.mkid = "202";//孕产保健
                             model.process = "就诊中";
                             model.jzkh = jzkh;//档案号
