@@ -31,7 +31,6 @@ namespace App.MarriageExam
                 string nid = requst["n_grid"];
                 string _grid = string.Empty;
                 string lb = requst["lb"];
-                string HisId = string.Empty;
 
                 Dictionary<string, string> dic = new Dictionary<string, string>();
 
@@ -46,7 +45,6 @@ namespace App.MarriageExam
                 ArrayList ListRz = new ArrayList();
 
 
-                dm_xtgl_his_link dtt = new dm_xtgl_his_link();
                 var docCode = JDBGeneral.DbHelper.GetSingle($"select top 1 link_id  from {DbHelper._DM}.dbo.dm_xtgl_his_link where dybid='{currentOperator.ryid}' and yhid='{currentOperator.yhid}' and dwid='{currentOperator.dwid}' and zt=0 and dyb='dm_xtgl_dw_rydm'");
                 var depCode = JDBGeneral.DbHelper.GetSingle($"select top 1 link_id  from {DbHelper._DM}.dbo.dm_xtgl_his_link where dybid='{currentOperator.ksid}' and yhid='{currentOperator.yhid}' and dwid='{currentOperator.dwid}' and zt=0 and dyb='dm_xtgl_dwdm_bmks'");
 
@@ -61,7 +59,6 @@ namespace App.MarriageExam
                 JArray wts_lisList3 = new JArray();
                 JArray wts_lisList4 = new JArray();
                 JObject wtJbj = new JObject();
-                JArray zzListJava = new JArray();
                
                 string[] examItemNames = { "血常规-五分类", "外周血染色体核型分析", "尿常规", "肝功能", "肾功能", "艾乙梅(初筛)", "白带常规", "常规心电图检查", "数字化摄影(DR)胸部正位", "腹部彩超", "妇科彩超", "妇科超声常规检查", "TORCH病毒(孕优)", "阴道分泌物检查","孕优检查女", "甲状腺功能检测", "孕优检查男", };
 
@@ -695,7 +692,7 @@ namespace App.MarriageExam
             catch (Exception exc)
             {
                 strCode = StatusCode._400;
-                strMsg = JString.ReplaceAll(exc.Message.ToString());
+                strMsg = JString.ReplaceAll(exc.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", js.ToString());
