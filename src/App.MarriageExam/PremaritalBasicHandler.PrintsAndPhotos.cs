@@ -24,10 +24,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -52,10 +52,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -80,10 +80,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_pgbg where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_pgbg where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyypgbg.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyypgbg.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -108,10 +108,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_zysfdj where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_zysfdj where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
