@@ -137,7 +137,6 @@ namespace App.MarriageExam
         {
             var xse = string.Empty;
 
-            var fmxx = new DataTable();
             var newTable = new DataTable();
             try
             {
@@ -227,7 +226,6 @@ namespace App.MarriageExam
         {
             var xse = string.Empty;
 
-            var fmxx = new DataTable();
             var newTable = new DataTable();
             var bSos = false;
             try
