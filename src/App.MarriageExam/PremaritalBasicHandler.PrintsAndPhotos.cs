@@ -227,7 +227,7 @@ namespace App.MarriageExam
             var xse = string.Empty;
 
             var newTable = new DataTable();
-            var bSos = false;
+            var hasDefectDetails = false;
             try
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
@@ -289,19 +289,19 @@ namespace App.MarriageExam
                                     var lstMx = bSjycfckqxedjmx.GetModelFilter(currentOperator.yhid, " and etid='" + lst[i].etid + "'  and zt=0");
                                     if (lstMx.Count > 0)
                                     {
-                                        bSos = true;
-                                        var tmpvaluei = new List<string>();
-                                        tmpvaluei.Add("zdxm");
-                                        tmpvaluei.Add("zdxm_mx");
+                                        hasDefectDetails = true;
+                                        var tmpcolumn = new List<string>();
+                                        tmpcolumn.Add("zdxm");
+                                        tmpcolumn.Add("zdxm_mx");
                                         List<List<string>> tmpup = new List<List<string>>();
-                                        List<string> tmpcolumn;
+                                        List<string> tmpvaluei;
                                         for (int j = 0; j < lstMx.Count; j++)
                                         {
-                                            tmpcolumn = new List<string>();
-                                            tmpcolumn.Add(lstMx[j].zdxm);
-                                            tmpcolumn.Add(lstMx[j].zdxm_mx);
-                                            tmpup.Add(tmpcolumn);
-                                            xse = rs2Array(tmpvaluei, tmpup);
+                                            tmpvaluei = new List<string>();
+                                            tmpvaluei.Add(lstMx[j].zdxm);
+                                            tmpvaluei.Add(lstMx[j].zdxm_mx);
+                                            tmpup.Add(tmpvaluei);
+                                            xse = rs2Array(tmpcolumn, tmpup);
                                         }
                                     }
                                     dr["qxqk"] = xse;
@@ -311,7 +311,7 @@ namespace App.MarriageExam
                         }
                         strCode = StatusCode._200;
                         strMsg = "数据读取成功";
-                        if (bSos)
+                        if (hasDefectDetails)
                         {
                             this._json.AppendFormat("{{\"xse\":{0}}},", JString.DataTableToJson(newTable));
                         }
