@@ -174,7 +174,7 @@ namespace App.MarriageExam
       catch (Exception err)
       {
         strCode = JGeneral.StatusCode._400;
-        strMsg = err.Message.ToString();
+        strMsg = err.Message;
       }
 
       return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -345,7 +345,7 @@ namespace App.MarriageExam
       catch (Exception err)
       {
         strCode = JGeneral.StatusCode._400;
-        strMsg = err.Message.ToString();
+        strMsg = err.Message;
       }
 
       return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -520,7 +520,7 @@ namespace App.MarriageExam
       catch (Exception err)
       {
         strCode = JGeneral.StatusCode._400;
-        strMsg = err.Message.ToString();
+        strMsg = err.Message;
       }
 
       return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));

@@ -685,7 +685,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JGeneral.JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JGeneral.JString.ReplaceAll(ex.Message);
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
