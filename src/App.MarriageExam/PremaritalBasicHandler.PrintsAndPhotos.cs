@@ -362,11 +362,11 @@ namespace App.MarriageExam
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private void writeModel(FemaleHistoryRecord model, ArrayList List)
+        private void writeModel(FemaleHistoryRecord model, ArrayList sqlList)
         {
 
             ExamOrder _model = new ExamOrder();
-            ExamOrderImagingCheck __model = new ExamOrderImagingCheck();
+            ExamOrderImagingCheck imagingModel = new ExamOrderImagingCheck();
 
             Int64 yzdh = Convert.ToInt64("202" + DateTime.Now.ToString("yyMMdd") + "00");
 
@@ -397,31 +397,31 @@ namespace App.MarriageExam
             _model.dwid = currentOperator.dwid;
             _model.dy = false;
             _model.last_modified = DateTime.Now;
-            List.Add(bSjfybjyzjl.AddSql(_model));
-            List.Add(YzjlLogWriter.WrieteRzSql(_model, currentOperator, "add", "妇科B超检查新增"));
+            sqlList.Add(bSjfybjyzjl.AddSql(_model));
+            sqlList.Add(YzjlLogWriter.WrieteRzSql(_model, currentOperator, "add", "妇科B超检查新增"));
 
 
-            __model = new ExamOrderImagingCheck();
-            __model.yhid = currentOperator.yhid;
-            __model.yxid = JImportData.GetTableid(currentOperator.dwid);
-            __model.yzid = _model.yzid;
-            __model.jzid = _model.jzid;
-            __model.yxlr = model.bcbz;
-            __model.zxysid = currentOperator.ryid;
-            __model.zxys = currentOperator.xm;
-            __model.zxsj = DateTime.Now;
-            __model.shysid = currentOperator.ryid;
-            __model.shys = currentOperator.xm;
-            __model.shsj = DateTime.Now;
-            __model.xh = 0;
-            __model.img = false;
-            __model.jglx = "拍照";
-            __model.yxjg = model.bcjcjg;
-            __model.dwid = currentOperator.dwid;
-            __model.zt = 0;
-            __model.last_modified = DateTime.Now;
-            List.Add(bSjfybjyzjlyxjc.AddSql(__model));
-            List.Add(bRzsjfybjyzjlyxjc.WrieteRzSql(__model, currentOperator, "add", "妇科B超影像检查记录新增"));
+            imagingModel = new ExamOrderImagingCheck();
+            imagingModel.yhid = currentOperator.yhid;
+            imagingModel.yxid = JImportData.GetTableid(currentOperator.dwid);
+            imagingModel.yzid = _model.yzid;
+            imagingModel.jzid = _model.jzid;
+            imagingModel.yxlr = model.bcbz;
+            imagingModel.zxysid = currentOperator.ryid;
+            imagingModel.zxys = currentOperator.xm;
+            imagingModel.zxsj = DateTime.Now;
+            imagingModel.shysid = currentOperator.ryid;
+            imagingModel.shys = currentOperator.xm;
+            imagingModel.shsj = DateTime.Now;
+            imagingModel.xh = 0;
+            imagingModel.img = false;
+            imagingModel.jglx = "拍照";
+            imagingModel.yxjg = model.bcjcjg;
+            imagingModel.dwid = currentOperator.dwid;
+            imagingModel.zt = 0;
+            imagingModel.last_modified = DateTime.Now;
+            sqlList.Add(bSjfybjyzjlyxjc.AddSql(imagingModel));
+            sqlList.Add(bRzsjfybjyzjlyxjc.WrieteRzSql(imagingModel, currentOperator, "add", "妇科B超影像检查记录新增"));
         }
 
 
