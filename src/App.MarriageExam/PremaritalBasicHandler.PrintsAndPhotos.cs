@@ -341,7 +341,7 @@ namespace App.MarriageExam
         private static string rs2Array(List<string> columns, List<List<string>> data)
         {
 
-            return JsonHelper.SerializeObject(data.Select(x => middleConvert(columns, x)));
+            return JsonHelper.SerializeObject(data.Select(x => rowToDictionary(columns, x)));
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace App.MarriageExam
         /// <param name="columns"></param>
         /// <param name="data"></param>
         /// <returns></returns>
-        private static Dictionary<string, string> middleConvert(List<string> columns, List<string> data)
+        private static Dictionary<string, string> rowToDictionary(List<string> columns, List<string> data)
         {
             return columns.ToDictionary(x => x, x => data[columns.IndexOf(x)]);
         }
