@@ -381,11 +381,11 @@ namespace App.MarriageExam
                                 if (!string.IsNullOrEmpty(_Cr[0]["jg"].ToString()))
                                     _ModelV.jg = Convert.ToDecimal(_Cr[0]["jg"].ToString());
                             }
-                            var _abTshZuanFanEr = dtLis.Select("ywsx='TSH'", "jzrq desc");
-                            if (_abTshZuanFanEr.Length > 0)
+                            var _TSH = dtLis.Select("ywsx='TSH'", "jzrq desc");
+                            if (_TSH.Length > 0)
                             {
-                                if (!string.IsNullOrEmpty(_abTshZuanFanEr[0]["jg"].ToString()))
-                                    _ModelV.cjzxjs = Convert.ToDecimal(_abTshZuanFanEr[0]["jg"].ToString());
+                                if (!string.IsNullOrEmpty(_TSH[0]["jg"].ToString()))
+                                    _ModelV.cjzxjs = Convert.ToDecimal(_TSH[0]["jg"].ToString());
                             }
                             var _ALT = dtLis.Select("ywsx='ALT'", "jzrq desc");
                             if (_ALT.Length > 0)
@@ -400,26 +400,26 @@ namespace App.MarriageExam
                                     }
                                 }
                             }
-                            var _HSVIggFangXing = dtLis.Select("ywsx='RV-Igg'", "jzrq desc");
-                            if (_HSVIggFangXing.Length > 0)
+                            var _RV_IgG = dtLis.Select("ywsx='RV-Igg'", "jzrq desc");
+                            if (_RV_IgG.Length > 0)
                             {
-                                if (_HSVIggFangXing[0]["jg"].ToString() == "阳性" || _HSVIggFangXing[0]["jg"].ToString() == "+")
+                                if (_RV_IgG[0]["jg"].ToString() == "阳性" || _RV_IgG[0]["jg"].ToString() == "+")
                                     _ModelV.fzbdigg = "阳性";
                                 else
                                     _ModelV.fzbdigg = "阴性";
                             }
-                            var _preggpmcmvigg = dtLis.Select("ywsx='CMV-IgG'", "jzrq desc");
-                            if (_preggpmcmvigg.Length > 0)
+                            var _CMV_IgG = dtLis.Select("ywsx='CMV-IgG'", "jzrq desc");
+                            if (_CMV_IgG.Length > 0)
                             {
-                                if (_preggpmcmvigg[0]["jg"].ToString() == "阳性" || _preggpmcmvigg[0]["jg"].ToString() == "+")
+                                if (_CMV_IgG[0]["jg"].ToString() == "阳性" || _CMV_IgG[0]["jg"].ToString() == "+")
                                     _ModelV.jxbbdigg = "阳性";
                                 else
                                     _ModelV.jxbbdigg = "阴性";
                             }
-                            var _preggpmcmvigm = dtLis.Select("ywsx='CMV-IgM'", "jzrq desc");
-                            if (_preggpmcmvigm.Length > 0)
+                            var _CMV_IgM = dtLis.Select("ywsx='CMV-IgM'", "jzrq desc");
+                            if (_CMV_IgM.Length > 0)
                             {
-                                if (_preggpmcmvigm[0]["jg"].ToString() == "阳性" || _preggpmcmvigm[0]["jg"].ToString() == "+")
+                                if (_CMV_IgM[0]["jg"].ToString() == "阳性" || _CMV_IgM[0]["jg"].ToString() == "+")
                                     _ModelV.jxbbdigm = "阳性";
                                 else
                                     _ModelV.jxbbdigm = "阴性";
