@@ -91,7 +91,7 @@ namespace App.MarriageExam
             ExamRecord _ModelN = new ExamRecord();
             FemaleHistoryRecord _ModelV = new FemaleHistoryRecord();
             #endregion
-            string firdwid = currentOperator.dwid;
+            string dwid = currentOperator.dwid;
             string user = currentOperator.yhid;
             string fwrqs = requst["fwrq"].Split(',').Length == 0 ? DateTime.Now.ToString() : requst["fwrq"].Split(',')[0];
             string fwrqe = requst["fwrq"].Split(',').Length > 1 ? requst["fwrq"].Split(',')[1] : DateTime.Now.ToString();
@@ -103,9 +103,9 @@ namespace App.MarriageExam
             {
                 whereSqlLis.Append(" and  jbzl.fwrq<'" + JString.GMTToLocal(fwrqe).AddDays(1).ToString("yyyy-MM-dd") + "'");
             }
-            if (!string.IsNullOrEmpty(firdwid))
+            if (!string.IsNullOrEmpty(dwid))
             {
-                whereSqlLis.Append(" and jbzl.dwid='" + firdwid.Replace("'", "''") + "' ");
+                whereSqlLis.Append(" and jbzl.dwid='" + dwid.Replace("'", "''") + "' ");
             }
             if (!string.IsNullOrEmpty(user))
             {
