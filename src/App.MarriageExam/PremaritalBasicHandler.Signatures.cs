@@ -189,21 +189,21 @@ namespace App.MarriageExam
             if (lb == "n")
             {
                 model.url = _nUrl;
-                model.grid = requst["n_grid"] == null ? model.grid : Convert.ToString(requst["n_grid"]);
+                model.grid = requst["n_grid"] == null ? model.grid : requst["n_grid"];
                 model.fwmc = value;
-                model.daid = requst["daid"] == null ? model.daid : Convert.ToString(requst["daid"]);
+                model.daid = requst["daid"] == null ? model.daid : requst["daid"];
                 model.yhid = currentOperator.yhid;
                 model.signid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
                 model.signgroupid = _groupId;
-                model.txlx = requst["txlx"] == null ? model.txlx : Convert.ToString(requst["txlx"]);
+                model.txlx = requst["txlx"] == null ? model.txlx : requst["txlx"];
                 model.fwyyid = currentOperator.dwid;
                 model.fwyymc = currentOperator.dwmc;
                 model.fwrq = DateTime.Now;
                 model.cjr = currentOperator.xm;
                 model.cjrid = currentOperator.ryid;
-                model.dyb = requst["dyb"] == null ? model.dyb : Convert.ToString(requst["dyb"]);
-                model.dybid = requst["dybid"] == null ? model.dybid : Convert.ToString(requst["dybid"]);
-                model.txsm = requst["txsm"] == null ? model.txsm : Convert.ToString(requst["txsm"]);
+                model.dyb = requst["dyb"] == null ? model.dyb : requst["dyb"];
+                model.dybid = requst["dybid"] == null ? model.dybid : requst["dybid"];
+                model.txsm = requst["txsm"] == null ? model.txsm : requst["txsm"];
                 model.dwid = currentOperator.dwid;
                 model.zt = 0;
                 model.last_modified = DateTime.Now;
@@ -211,21 +211,21 @@ namespace App.MarriageExam
             else if (lb == "v")
             {
                 model.url = _vUrl;
-                model.grid = requst["grid"] == null ? model.grid : Convert.ToString(requst["grid"]);
+                model.grid = requst["grid"] == null ? model.grid : requst["grid"];
                 model.fwmc = value;
-                model.daid = requst["daid"] == null ? model.daid : Convert.ToString(requst["daid"]);
+                model.daid = requst["daid"] == null ? model.daid : requst["daid"];
                 model.yhid = currentOperator.yhid;
                 model.signid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
                 model.signgroupid = _groupId;
-                model.txlx = requst["txlx"] == null ? model.txlx : Convert.ToString(requst["txlx"]);
+                model.txlx = requst["txlx"] == null ? model.txlx : requst["txlx"];
                 model.fwyyid = currentOperator.dwid;
                 model.fwyymc = currentOperator.dwmc;
                 model.fwrq = DateTime.Now;
                 model.cjr = currentOperator.xm;
                 model.cjrid = currentOperator.ryid;
-                model.dyb = requst["dyb"] == null ? model.dyb : Convert.ToString(requst["dyb"]);
-                model.dybid = requst["dybid"] == null ? model.dybid : Convert.ToString(requst["dybid"]);
-                model.txsm = requst["txsm"] == null ? model.txsm : Convert.ToString(requst["txsm"]);
+                model.dyb = requst["dyb"] == null ? model.dyb : requst["dyb"];
+                model.dybid = requst["dybid"] == null ? model.dybid : requst["dybid"];
+                model.txsm = requst["txsm"] == null ? model.txsm : requst["txsm"];
                 model.dwid = currentOperator.dwid;
                 model.zt = 0;
                 model.last_modified = DateTime.Now;
