@@ -12,7 +12,6 @@ namespace App.MarriageExam
       Newtonsoft.Json.Linq.JArray data = new Newtonsoft.Json.Linq.JArray();
       try
       {
-        string lsid = string.Empty;
         string sqlx = requst["sqlx"];// 申请单类型
         string daid = requst["daid"];
         string grid = requst["grid"];
@@ -185,7 +184,6 @@ namespace App.MarriageExam
       Newtonsoft.Json.Linq.JArray data = new Newtonsoft.Json.Linq.JArray();
       try
       {
-        string lsid = string.Empty;
         string sqlx = requst["sqlx"];// 申请单类型
         string daid = requst["daid"];
         string grid = requst["grid"];
@@ -356,7 +354,6 @@ namespace App.MarriageExam
       Newtonsoft.Json.Linq.JArray data = new Newtonsoft.Json.Linq.JArray();
       try
       {
-        string lsid = string.Empty;
         string dylx = requst["dylx"];//  打印类型
         string daid = requst["daid"];
         string grid = requst["grid"];
