@@ -50,14 +50,14 @@ namespace App.MarriageExam
 
                 #region 无痛
 
-                JArray wts_lisList = new JArray();
-                JArray wts_pacsList = new JArray();
-                JArray wts_zzList = new JArray();
-                JArray wts_testList = new JArray();
-                JArray wts_lisList1 = new JArray();
-                JArray wts_lisList2 = new JArray();
-                JArray wts_lisList3 = new JArray();
-                JArray wts_lisList4 = new JArray();
+                JArray wts_hjvLisList = new JArray();
+                JArray wts_yynPacsList = new JArray();
+                JArray wts_hjvPacsList = new JArray();
+                JArray wts_yyvPacsList = new JArray();
+                JArray wts_hjnLisList = new JArray();
+                JArray wts_yyvLisList = new JArray();
+                JArray wts_yynLisList = new JArray();
+                JArray wts_hjnPacsList = new JArray();
                 JObject wtJbj = new JObject();
                
                 string[] examItemNames = { "血常规-五分类", "外周血染色体核型分析", "尿常规", "肝功能", "肾功能", "艾乙梅(初筛)", "白带常规", "常规心电图检查", "数字化摄影(DR)胸部正位", "腹部彩超", "妇科彩超", "妇科超声常规检查", "TORCH病毒(孕优)", "阴道分泌物检查","孕优检查女", "甲状腺功能检测", "孕优检查男", };
@@ -72,10 +72,10 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "112");
-                        wts_lisList.Add(wtJbj);
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList3.Add(wtJbj);
-                        wts_lisList2.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_yynLisList.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "尿常规")//项目代码写死
                     {
@@ -84,10 +84,10 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "2");
-                        wts_lisList.Add(wtJbj);
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList3.Add(wtJbj);
-                        wts_lisList2.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_yynLisList.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "TORCH病毒(孕优)")//项目代码写死 
                     {
@@ -96,7 +96,7 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
                     else if (examItemNames[j] == "孕优检查女")//项目代码写死 
@@ -106,7 +106,7 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
                     else if (examItemNames[j] == "孕优检查男")//项目代码写死 
@@ -116,7 +116,7 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList3.Add(wtJbj);
+                        wts_yynLisList.Add(wtJbj);
 
                     }
                     else if (examItemNames[j] == "阴道分泌物检查")//项目代码写死 
@@ -126,7 +126,7 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "110");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
                     else if (examItemNames[j] == "甲状腺功能检测")//项目代码写死 
@@ -136,7 +136,7 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
                     else if (examItemNames[j] == "妇科超声常规检查")//项目代码写死
@@ -145,7 +145,7 @@ namespace App.MarriageExam
                         wtJbj.Add("price", "");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_testList.Add(wtJbj);
+                        wts_yyvPacsList.Add(wtJbj);
 
                     }
                     else if (examItemNames[j] == "外周血染色体核型分析")//项目代码写死
@@ -155,8 +155,8 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "112");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "肝功能")
                     {
@@ -165,8 +165,8 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "艾乙梅(初筛)")
                     {
@@ -175,8 +175,8 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "肾功能")
                     {
@@ -185,8 +185,8 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
 
                     else if (examItemNames[j] == "白带常规")//项目代码写死 
@@ -196,7 +196,7 @@ namespace App.MarriageExam
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "110");
-                        wts_lisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "常规心电图检查")
                     {
@@ -204,8 +204,8 @@ namespace App.MarriageExam
                         wtJbj.Add("price", "25");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_zzList.Add(wtJbj);
-                        wts_lisList4.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
+                        wts_hjnPacsList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "数字化摄影(DR)胸部正位")
                     {
@@ -213,8 +213,8 @@ namespace App.MarriageExam
                         wtJbj.Add("price", "62");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "18");
-                        wts_zzList.Add(wtJbj);
-                        wts_lisList4.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
+                        wts_hjnPacsList.Add(wtJbj);
                     }
                     else if (examItemNames[j] == "腹部彩超")
                     {
@@ -222,7 +222,7 @@ namespace App.MarriageExam
                         wtJbj.Add("price", "90");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_zzList.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
                     }
 
                     else if (examItemNames[j] == "妇科彩超")
@@ -231,7 +231,7 @@ namespace App.MarriageExam
                         wtJbj.Add("price", "75");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_zzList.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
                     }
                 }
 
@@ -265,8 +265,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_zzList);
-                            jy.Add("lisList", wts_lisList);
+                            jy.Add("pacsList", wts_hjvPacsList);
+                            jy.Add("lisList", wts_hjvLisList);
                         }
                         else
                         {
@@ -308,8 +308,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_testList);
-                            jy.Add("lisList", wts_lisList2);
+                            jy.Add("pacsList", wts_yyvPacsList);
+                            jy.Add("lisList", wts_yyvLisList);
                         }
                         else
                         {
@@ -351,8 +351,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_lisList4);
-                            jy.Add("lisList", wts_lisList1);
+                            jy.Add("pacsList", wts_hjnPacsList);
+                            jy.Add("lisList", wts_hjnLisList);
                         }
                         else
                         {
@@ -393,8 +393,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_pacsList);
-                            jy.Add("lisList", wts_lisList3);
+                            jy.Add("pacsList", wts_yynPacsList);
+                            jy.Add("lisList", wts_yynLisList);
                         }
                         else
                         {
