@@ -12,7 +12,6 @@ namespace App.MarriageExam
       Newtonsoft.Json.Linq.JArray data = new Newtonsoft.Json.Linq.JArray();
       try
       {
-        string lsid = string.Empty;
         string sqlx = requst["sqlx"];// 申请单类型
         string daid = requst["daid"];
         string grid = requst["grid"];
@@ -174,7 +173,7 @@ namespace App.MarriageExam
       catch (Exception err)
       {
         strCode = JGeneral.StatusCode._400;
-        strMsg = err.Message.ToString();
+        strMsg = err.Message;
       }
 
       return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -185,7 +184,6 @@ namespace App.MarriageExam
       Newtonsoft.Json.Linq.JArray data = new Newtonsoft.Json.Linq.JArray();
       try
       {
-        string lsid = string.Empty;
         string sqlx = requst["sqlx"];// 申请单类型
         string daid = requst["daid"];
         string grid = requst["grid"];
@@ -345,7 +343,7 @@ namespace App.MarriageExam
       catch (Exception err)
       {
         strCode = JGeneral.StatusCode._400;
-        strMsg = err.Message.ToString();
+        strMsg = err.Message;
       }
 
       return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
@@ -356,7 +354,6 @@ namespace App.MarriageExam
       Newtonsoft.Json.Linq.JArray data = new Newtonsoft.Json.Linq.JArray();
       try
       {
-        string lsid = string.Empty;
         string dylx = requst["dylx"];//  打印类型
         string daid = requst["daid"];
         string grid = requst["grid"];
@@ -520,7 +517,7 @@ namespace App.MarriageExam
       catch (Exception err)
       {
         strCode = JGeneral.StatusCode._400;
-        strMsg = err.Message.ToString();
+        strMsg = err.Message;
       }
 
       return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));

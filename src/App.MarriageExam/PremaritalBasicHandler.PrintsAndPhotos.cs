@@ -24,10 +24,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -40,7 +40,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString());
         }
@@ -52,10 +52,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -68,7 +68,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString());
         }
@@ -80,10 +80,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_pgbg where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_pgbg where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyypgbg.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyypgbg.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -96,7 +96,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString());
         }
@@ -108,10 +108,10 @@ namespace App.MarriageExam
                 var d = new JObject();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
                 {
-                    var jzid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_zysfdj where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
-                    if (jzid != null)
+                    var sjid = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_zysfdj where daid='" + EscapeSqlLiteral(requst["daid"]) + "' and zt=0  order by cjrq desc");
+                    if (sjid != null)
                     {
-                        var lstManager = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and sjid='" + jzid.ToString() + "'");
+                        var lstManager = bSjhjyyzysfdj.GetModelFilter(currentOperator.yhid, " and sjid='" + sjid + "'");
                         if (lstManager.Count > 0)
                         {
                             d = JObject.Parse(JsonHelper.SerializeObject(lstManager[0]));
@@ -124,7 +124,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString());
         }
@@ -137,7 +137,6 @@ namespace App.MarriageExam
         {
             var xse = string.Empty;
 
-            var fmxx = new DataTable();
             var newTable = new DataTable();
             try
             {
@@ -218,7 +217,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString().TrimEnd(','));
         }
@@ -227,9 +226,8 @@ namespace App.MarriageExam
         {
             var xse = string.Empty;
 
-            var fmxx = new DataTable();
             var newTable = new DataTable();
-            var bSos = false;
+            var hasDefectDetails = false;
             try
             {
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_hjyy_jbzl", "print", ref strCode, ref strMsg))
@@ -291,19 +289,19 @@ namespace App.MarriageExam
                                     var lstMx = bSjycfckqxedjmx.GetModelFilter(currentOperator.yhid, " and etid='" + lst[i].etid + "'  and zt=0");
                                     if (lstMx.Count > 0)
                                     {
-                                        bSos = true;
-                                        var tmpvaluei = new List<string>();
-                                        tmpvaluei.Add("zdxm");
-                                        tmpvaluei.Add("zdxm_mx");
+                                        hasDefectDetails = true;
+                                        var tmpcolumn = new List<string>();
+                                        tmpcolumn.Add("zdxm");
+                                        tmpcolumn.Add("zdxm_mx");
                                         List<List<string>> tmpup = new List<List<string>>();
-                                        List<string> tmpcolumn;
+                                        List<string> tmpvaluei;
                                         for (int j = 0; j < lstMx.Count; j++)
                                         {
-                                            tmpcolumn = new List<string>();
-                                            tmpcolumn.Add(lstMx[j].zdxm);
-                                            tmpcolumn.Add(lstMx[j].zdxm_mx);
-                                            tmpup.Add(tmpcolumn);
-                                            xse = rs2Array(tmpvaluei, tmpup);
+                                            tmpvaluei = new List<string>();
+                                            tmpvaluei.Add(lstMx[j].zdxm);
+                                            tmpvaluei.Add(lstMx[j].zdxm_mx);
+                                            tmpup.Add(tmpvaluei);
+                                            xse = rs2Array(tmpcolumn, tmpup);
                                         }
                                     }
                                     dr["qxqk"] = xse;
@@ -313,7 +311,7 @@ namespace App.MarriageExam
                         }
                         strCode = StatusCode._200;
                         strMsg = "数据读取成功";
-                        if (bSos)
+                        if (hasDefectDetails)
                         {
                             this._json.AppendFormat("{{\"xse\":{0}}},", JString.DataTableToJson(newTable));
                         }
@@ -328,7 +326,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", this._json.ToString().TrimEnd(','));
         }
@@ -343,7 +341,7 @@ namespace App.MarriageExam
         private static string rs2Array(List<string> columns, List<List<string>> data)
         {
 
-            return JsonHelper.SerializeObject(data.Select(x => middleConvert(columns, x)));
+            return JsonHelper.SerializeObject(data.Select(x => rowToDictionary(columns, x)));
         }
 
         /// <summary>
@@ -352,7 +350,7 @@ namespace App.MarriageExam
         /// <param name="columns"></param>
         /// <param name="data"></param>
         /// <returns></returns>
-        private static Dictionary<string, string> middleConvert(List<string> columns, List<string> data)
+        private static Dictionary<string, string> rowToDictionary(List<string> columns, List<string> data)
         {
             return columns.ToDictionary(x => x, x => data[columns.IndexOf(x)]);
         }
@@ -364,11 +362,11 @@ namespace App.MarriageExam
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private void writeModel(FemaleHistoryRecord model, ArrayList List)
+        private void writeModel(FemaleHistoryRecord model, ArrayList sqlList)
         {
 
             ExamOrder _model = new ExamOrder();
-            ExamOrderImagingCheck __model = new ExamOrderImagingCheck();
+            ExamOrderImagingCheck imagingModel = new ExamOrderImagingCheck();
 
             Int64 yzdh = Convert.ToInt64("202" + DateTime.Now.ToString("yyMMdd") + "00");
 
@@ -399,31 +397,31 @@ namespace App.MarriageExam
             _model.dwid = currentOperator.dwid;
             _model.dy = false;
             _model.last_modified = DateTime.Now;
-            List.Add(bSjfybjyzjl.AddSql(_model));
-            List.Add(YzjlLogWriter.WrieteRzSql(_model, currentOperator, "add", "妇科B超检查新增"));
+            sqlList.Add(bSjfybjyzjl.AddSql(_model));
+            sqlList.Add(YzjlLogWriter.WrieteRzSql(_model, currentOperator, "add", "妇科B超检查新增"));
 
 
-            __model = new ExamOrderImagingCheck();
-            __model.yhid = currentOperator.yhid;
-            __model.yxid = JImportData.GetTableid(currentOperator.dwid);
-            __model.yzid = _model.yzid;
-            __model.jzid = _model.jzid;
-            __model.yxlr = model.bcbz;
-            __model.zxysid = currentOperator.ryid;
-            __model.zxys = currentOperator.xm;
-            __model.zxsj = DateTime.Now;
-            __model.shysid = currentOperator.ryid;
-            __model.shys = currentOperator.xm;
-            __model.shsj = DateTime.Now;
-            __model.xh = 0;
-            __model.img = false;
-            __model.jglx = "拍照";
-            __model.yxjg = model.bcjcjg;
-            __model.dwid = currentOperator.dwid;
-            __model.zt = 0;
-            __model.last_modified = DateTime.Now;
-            List.Add(bSjfybjyzjlyxjc.AddSql(__model));
-            List.Add(bRzsjfybjyzjlyxjc.WrieteRzSql(__model, currentOperator, "add", "妇科B超影像检查记录新增"));
+            imagingModel = new ExamOrderImagingCheck();
+            imagingModel.yhid = currentOperator.yhid;
+            imagingModel.yxid = JImportData.GetTableid(currentOperator.dwid);
+            imagingModel.yzid = _model.yzid;
+            imagingModel.jzid = _model.jzid;
+            imagingModel.yxlr = model.bcbz;
+            imagingModel.zxysid = currentOperator.ryid;
+            imagingModel.zxys = currentOperator.xm;
+            imagingModel.zxsj = DateTime.Now;
+            imagingModel.shysid = currentOperator.ryid;
+            imagingModel.shys = currentOperator.xm;
+            imagingModel.shsj = DateTime.Now;
+            imagingModel.xh = 0;
+            imagingModel.img = false;
+            imagingModel.jglx = "拍照";
+            imagingModel.yxjg = model.bcjcjg;
+            imagingModel.dwid = currentOperator.dwid;
+            imagingModel.zt = 0;
+            imagingModel.last_modified = DateTime.Now;
+            sqlList.Add(bSjfybjyzjlyxjc.AddSql(imagingModel));
+            sqlList.Add(bRzsjfybjyzjlyxjc.WrieteRzSql(imagingModel, currentOperator, "add", "妇科B超影像检查记录新增"));
         }
 
 
@@ -493,7 +491,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -525,7 +523,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }

@@ -31,7 +31,6 @@ namespace App.MarriageExam
                 string nid = requst["n_grid"];
                 string _grid = string.Empty;
                 string lb = requst["lb"];
-                string HisId = string.Empty;
 
                 Dictionary<string, string> dic = new Dictionary<string, string>();
 
@@ -46,195 +45,193 @@ namespace App.MarriageExam
                 ArrayList ListRz = new ArrayList();
 
 
-                dm_xtgl_his_link dtt = new dm_xtgl_his_link();
                 var docCode = JDBGeneral.DbHelper.GetSingle($"select top 1 link_id  from {DbHelper._DM}.dbo.dm_xtgl_his_link where dybid='{currentOperator.ryid}' and yhid='{currentOperator.yhid}' and dwid='{currentOperator.dwid}' and zt=0 and dyb='dm_xtgl_dw_rydm'");
                 var depCode = JDBGeneral.DbHelper.GetSingle($"select top 1 link_id  from {DbHelper._DM}.dbo.dm_xtgl_his_link where dybid='{currentOperator.ksid}' and yhid='{currentOperator.yhid}' and dwid='{currentOperator.dwid}' and zt=0 and dyb='dm_xtgl_dwdm_bmks'");
 
                 #region 无痛
 
-                JArray wts_lisList = new JArray();
-                JArray wts_pacsList = new JArray();
-                JArray wts_zzList = new JArray();
-                JArray wts_testList = new JArray();
-                JArray wts_lisList1 = new JArray();
-                JArray wts_lisList2 = new JArray();
-                JArray wts_lisList3 = new JArray();
-                JArray wts_lisList4 = new JArray();
+                JArray wts_hjvLisList = new JArray();
+                JArray wts_yynPacsList = new JArray();
+                JArray wts_hjvPacsList = new JArray();
+                JArray wts_yyvPacsList = new JArray();
+                JArray wts_hjnLisList = new JArray();
+                JArray wts_yyvLisList = new JArray();
+                JArray wts_yynLisList = new JArray();
+                JArray wts_hjnPacsList = new JArray();
                 JObject wtJbj = new JObject();
-                JArray zzListJava = new JArray();
                
-                string[] wusThumkb = { "血常规-五分类", "外周血染色体核型分析", "尿常规", "肝功能", "肾功能", "艾乙梅(初筛)", "白带常规", "常规心电图检查", "数字化摄影(DR)胸部正位", "腹部彩超", "妇科彩超", "妇科超声常规检查", "TORCH病毒(孕优)", "阴道分泌物检查","孕优检查女", "甲状腺功能检测", "孕优检查男", };
+                string[] examItemNames = { "血常规-五分类", "外周血染色体核型分析", "尿常规", "肝功能", "肾功能", "艾乙梅(初筛)", "白带常规", "常规心电图检查", "数字化摄影(DR)胸部正位", "腹部彩超", "妇科彩超", "妇科超声常规检查", "TORCH病毒(孕优)", "阴道分泌物检查","孕优检查女", "甲状腺功能检测", "孕优检查男", };
 
-                for (int j = 0; j < wusThumkb.Length; j++)
+                for (int j = 0; j < examItemNames.Length; j++)
                 {
                     wtJbj = new JObject();
-                    if (wusThumkb[j].ToString() == "血常规-五分类")//项目代码写死
+                    if (examItemNames[j] == "血常规-五分类")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "4897");
                         wtJbj.Add("price", "23");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "112");
-                        wts_lisList.Add(wtJbj);
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList3.Add(wtJbj);
-                        wts_lisList2.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_yynLisList.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "尿常规")//项目代码写死
+                    else if (examItemNames[j] == "尿常规")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "5527");
                         wtJbj.Add("price", "3.80");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "2");
-                        wts_lisList.Add(wtJbj);
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList3.Add(wtJbj);
-                        wts_lisList2.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_yynLisList.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "TORCH病毒(孕优)")//项目代码写死 
+                    else if (examItemNames[j] == "TORCH病毒(孕优)")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4757");
                         wtJbj.Add("price", "27");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "孕优检查女")//项目代码写死 
+                    else if (examItemNames[j] == "孕优检查女")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4765");
                         wtJbj.Add("price", "");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "孕优检查男")//项目代码写死 
+                    else if (examItemNames[j] == "孕优检查男")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4769");
                         wtJbj.Add("price", "");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList3.Add(wtJbj);
+                        wts_yynLisList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "阴道分泌物检查")//项目代码写死 
+                    else if (examItemNames[j] == "阴道分泌物检查")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4766");
                         wtJbj.Add("price", "");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "110");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "甲状腺功能检测")//项目代码写死 
+                    else if (examItemNames[j] == "甲状腺功能检测")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "4741");
                         wtJbj.Add("price", "");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList2.Add(wtJbj);
+                        wts_yyvLisList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "妇科超声常规检查")//项目代码写死
+                    else if (examItemNames[j] == "妇科超声常规检查")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "4914");
                         wtJbj.Add("price", "");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_testList.Add(wtJbj);
+                        wts_yyvPacsList.Add(wtJbj);
 
                     }
-                    else if (wusThumkb[j].ToString() == "外周血染色体核型分析")//项目代码写死
+                    else if (examItemNames[j] == "外周血染色体核型分析")//项目代码写死
                     {
                         wtJbj.Add("orderCatalogNumber", "6053");
                         wtJbj.Add("price", "355");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "112");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "肝功能")
+                    else if (examItemNames[j] == "肝功能")
                     {
                         wtJbj.Add("orderCatalogNumber", "4681");
                         wtJbj.Add("price", "59");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "艾乙梅(初筛)")
+                    else if (examItemNames[j] == "艾乙梅(初筛)")
                     {
                         wtJbj.Add("orderCatalogNumber", "4714");
                         wtJbj.Add("price", "43");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "肾功能")
+                    else if (examItemNames[j] == "肾功能")
                     {
                         wtJbj.Add("orderCatalogNumber", "4682");
                         wtJbj.Add("price", "21.50");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "43");
-                        wts_lisList1.Add(wtJbj);
-                        wts_lisList.Add(wtJbj);
+                        wts_hjnLisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
 
-                    else if (wusThumkb[j].ToString() == "白带常规")//项目代码写死 
+                    else if (examItemNames[j] == "白带常规")//项目代码写死 
                     {
                         wtJbj.Add("orderCatalogNumber", "5232");
                         wtJbj.Add("price", "5");
                         wtJbj.Add("lisType", "2");
                         wtJbj.Add("executeDeptCode", "6");
                         wtJbj.Add("specimenCode", "110");
-                        wts_lisList.Add(wtJbj);
+                        wts_hjvLisList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "常规心电图检查")
+                    else if (examItemNames[j] == "常规心电图检查")
                     {
                         wtJbj.Add("orderCatalogNumber", "4816");
                         wtJbj.Add("price", "25");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_zzList.Add(wtJbj);
-                        wts_lisList4.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
+                        wts_hjnPacsList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "数字化摄影(DR)胸部正位")
+                    else if (examItemNames[j] == "数字化摄影(DR)胸部正位")
                     {
                         wtJbj.Add("orderCatalogNumber", "5613");
                         wtJbj.Add("price", "62");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "18");
-                        wts_zzList.Add(wtJbj);
-                        wts_lisList4.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
+                        wts_hjnPacsList.Add(wtJbj);
                     }
-                    else if (wusThumkb[j].ToString() == "腹部彩超")
+                    else if (examItemNames[j] == "腹部彩超")
                     {
                         wtJbj.Add("orderCatalogNumber", "4743");
                         wtJbj.Add("price", "90");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_zzList.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
                     }
 
-                    else if (wusThumkb[j].ToString() == "妇科彩超")
+                    else if (examItemNames[j] == "妇科彩超")
                     {
                         wtJbj.Add("orderCatalogNumber", "5247");
                         wtJbj.Add("price", "75");
                         wtJbj.Add("insType", "3");
                         wtJbj.Add("executeDeptCode", "8");
-                        wts_zzList.Add(wtJbj);
+                        wts_hjvPacsList.Add(wtJbj);
                     }
                 }
 
@@ -268,8 +265,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_zzList);
-                            jy.Add("lisList", wts_lisList);
+                            jy.Add("pacsList", wts_hjvPacsList);
+                            jy.Add("lisList", wts_hjvLisList);
                         }
                         else
                         {
@@ -311,8 +308,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_testList);
-                            jy.Add("lisList", wts_lisList2);
+                            jy.Add("pacsList", wts_yyvPacsList);
+                            jy.Add("lisList", wts_yyvLisList);
                         }
                         else
                         {
@@ -354,8 +351,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_lisList4);
-                            jy.Add("lisList", wts_lisList1);
+                            jy.Add("pacsList", wts_hjnPacsList);
+                            jy.Add("lisList", wts_hjnLisList);
                         }
                         else
                         {
@@ -396,8 +393,8 @@ namespace App.MarriageExam
                             jy.Add("applyDeptCode", depCode == null ? "" : depCode.ToString());
                             jy.Add("applyDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                             jy.Add("diagnosisList", zhenduan1);
-                            jy.Add("pacsList", wts_pacsList);
-                            jy.Add("lisList", wts_lisList3);
+                            jy.Add("pacsList", wts_yynPacsList);
+                            jy.Add("lisList", wts_yynLisList);
                         }
                         else
                         {
@@ -547,9 +544,9 @@ namespace App.MarriageExam
                     else
                     {
 
-                        string idCards = "";
-                        string registerNumbers = "";
-                        string patientIds = "";
+                        string registerNumber = "";
+                        string visitNumber = "";
+                        string patientId = "";
                         js = JObject.Parse(AppInterFace.BzInterFace.BZ_IO_hydkdYh(currentOperator, jy, ref strMsg));
                         if (js != null)
                         {
@@ -568,15 +565,15 @@ namespace App.MarriageExam
                         if (strCode == "0")
                         {
                             strCode = "200";
-                            idCards = js["data"]["registerNumber"].ToString();
-                            registerNumbers = js["data"]["visitNumber"].ToString();
-                            patientIds = js["data"]["patientId"].ToString();
+                            registerNumber = js["data"]["registerNumber"].ToString();
+                            visitNumber = js["data"]["visitNumber"].ToString();
+                            patientId = js["data"]["patientId"].ToString();
                             js.Add("orderList", js["data"]["orderList"]);
                         }
 
-                        js.Add("ghid", idCards);
-                        js.Add("jzid", registerNumbers);
-                        js.Add("patientid", patientIds);
+                        js.Add("ghid", registerNumber);
+                        js.Add("jzid", visitNumber);
+                        js.Add("patientid", patientId);
                         if (strCode == "200")
                         {
 
@@ -587,15 +584,15 @@ namespace App.MarriageExam
 
                             model = new VisitRecord();
                             model.yhid = currentOperator.yhid;
-                            model.jzid = registerNumbers;
+                            model.jzid = visitNumber;
                             model.dwid = currentOperator.dwid;
                             model.zt = 0;
                             model.dyb = dyb;
                             model.dybid = dybid;
                             model.grid = _grid;
                             model.daid = daid;
-                            model.patientid = patientIds;//病人标识
-                            model.ghid = idCards;//挂号id
+                            model.patientid = patientId;//病人标识
+                            model.ghid = registerNumber;//挂号id
                             model.mkid = "202";//孕产保健
                             model.process = "就诊中";
                             model.jzkh = jzkh;//档案号
@@ -695,7 +692,7 @@ namespace App.MarriageExam
             catch (Exception exc)
             {
                 strCode = StatusCode._400;
-                strMsg = JString.ReplaceAll(exc.Message.ToString());
+                strMsg = JString.ReplaceAll(exc.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", js.ToString());
