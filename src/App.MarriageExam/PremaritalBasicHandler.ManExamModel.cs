@@ -76,13 +76,13 @@ namespace App.MarriageExam
                                 }
                             }
                             model.n_jws_jbmc = (string)requst["n_jws_jbmc"] == null ? "" : requst["n_jws_jbmc"].ToString();
-                            model.n_jws_jsjb_fbcs = requst["n_jws_jsjb_fbcs"] != null && requst["n_jws_jsjb_fbcs"] != "" ? Convert.ToInt32(requst["n_jws_jsjb_fbcs"].ToString()) : eroStandComm.DefaultValue.DefaultValueForInt;
+                            model.n_jws_jsjb_fbcs = requst["n_jws_jsjb_fbcs"] != null && requst["n_jws_jsjb_fbcs"] != "" ? Convert.ToInt32(requst["n_jws_jsjb_fbcs"]) : eroStandComm.DefaultValue.DefaultValueForInt;
                             model.n_jws_jsjb_fbrq = requst["n_jws_jsjb_fbrq"] != null && requst["n_jws_jsjb_fbrq"] != "" ? JGeneral.JString.GMTToLocal(requst["n_jws_jsjb_fbrq"]) : model.n_jws_jsjb_fbrq;
                             model.fyyw = (string)requst["fyyw"] == null ? model.fyyw : Convert.ToString(requst["fyyw"]);
                             model.shsynl = (string)requst["shsynl"] == null ? "" : requst["shsynl"].ToString();
                             model.n_sss_ssrq = requst["n_sss_ssrq"] != null && requst["n_sss_ssrq"] != "" ? JGeneral.JString.GMTToLocal(requst["n_sss_ssrq"]) : model.n_sss_ssrq;
-                            model.n_zn_n = requst["n_zn_n"] != null && requst["n_zn_n"] != "" ? Convert.ToInt32(requst["n_zn_n"].ToString()) : eroStandComm.DefaultValue.DefaultValueForInt;
-                            model.n_zn_v = requst["n_zn_v"] != null && requst["n_zn_v"] != "" ? Convert.ToInt32(requst["n_zn_v"].ToString()) : eroStandComm.DefaultValue.DefaultValueForInt;
+                            model.n_zn_n = requst["n_zn_n"] != null && requst["n_zn_n"] != "" ? Convert.ToInt32(requst["n_zn_n"]) : eroStandComm.DefaultValue.DefaultValueForInt;
+                            model.n_zn_v = requst["n_zn_v"] != null && requst["n_zn_v"] != "" ? Convert.ToInt32(requst["n_zn_v"]) : eroStandComm.DefaultValue.DefaultValueForInt;
                             model.ycxjb_zn = (string)requst["ycxjb_zn"] == null ? "" : requst["ycxjb_zn"].ToString();
                             model.n_xygx_qt = (string)requst["n_xygx_qt"] == null ? "" : requst["n_xygx_qt"].ToString();
                             model.ycxjb_zn_mc = (string)requst["ycxjb_zn_mc"] == null ? "" : requst["ycxjb_zn_mc"].ToString();
@@ -104,7 +104,7 @@ namespace App.MarriageExam
                                 strmsg += "询问日期不能大于当前日期!";
                             }
                             //同一天只有一次病史询问数据相关检查
-                            if (!model.bsxw_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.bsxw_hqbj && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> bsxwndata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and bsxw_jcrq='" + model.bsxw_jcrq.ToString() + "' and bsxw_hqbj=1  ");
                                 if (bsxwndata.Count > 0)
@@ -208,7 +208,7 @@ namespace App.MarriageExam
                                 strmsg += "体格检查日期不能大于当前日期!";
                             }
                             //同一天只有一次体格检查数据相关检查
-                            if (!model.tgjc_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.tgjc_hqbj && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> tgjcdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and tgjc_jcrq='" + model.tgjc_jcrq.ToString() + "' and tgjc_hqbj=1");
                                 if (tgjcdata.Count > 0)
@@ -311,7 +311,7 @@ namespace App.MarriageExam
                                 strmsg += "男科检查日期不能大于当前日期!";
                             }
                             //同一天只有一次男科检查数据相关检查
-                            if (!model.nkjc_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.nkjc_hqbj && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> nkjcdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and nkjc_jcrq='" + model.nkjc_jcrq.ToString() + "' and nkjc_hqbj=1");
                                 if (nkjcdata.Count > 0)
@@ -392,7 +392,7 @@ namespace App.MarriageExam
                                 strmsg += "实验室检查日期不能大于当前日期!";
                             }
                             //同一天只有一次实验室检查数据相关检查
-                            if (!model.sysjc_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.sysjc_hqbj && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> symdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and sys_jcrq='" + model.sys_jcrq.ToString() + "' and sysjc_hqbj=1");
                                 if (symdata.Count > 0)
@@ -519,7 +519,7 @@ namespace App.MarriageExam
                                 strmsg += "预约日期不能小于当前日期!";
                             }
                             //同一天只有一次检查信息相关检查
-                            if (!model.jcxx_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.jcxx_hqbj && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> jcxxdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and jcrq='" + model.jcrq.ToString() + "' and jcxx_hqbj=1");
                                 if (jcxxdata.Count > 0)
@@ -548,7 +548,7 @@ namespace App.MarriageExam
                     }
                 }
                 //向他检列表插入数据
-                if ((object)requst["hqwszx"] != null)
+                if (requst["hqwszx"] != null)
                 {
                     insetTjfxywData(model.daid, "男", "hqbj", "hqwszx", true, false);
                 }
@@ -633,7 +633,7 @@ namespace App.MarriageExam
                                 strmsg += "询问日期不能大于当前日期!";
                             }
                             //同一天只有一次病史询问数据相关检查
-                            if (!model.bsxw_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.bsxw_yqys && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> bsxwndata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and bsxw_jcrq='" + model.bsxw_jcrq.ToString() + "' and bsxw_yqys=1  ");
                                 if (bsxwndata.Count > 0)
@@ -740,7 +740,7 @@ namespace App.MarriageExam
                                 strmsg += "体格检查日期不能大于当前日期!";
                             }
                             //同一天只有一次体格检查数据相关检查
-                            if (!model.tgjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.tgjc_yqys && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> tgjcdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and tgjc_jcrq='" + model.tgjc_jcrq.ToString() + "' and tgjc_yqys=1");
                                 if (tgjcdata.Count > 0)
@@ -838,7 +838,7 @@ namespace App.MarriageExam
                                 strmsg += "男科检查日期不能大于当前日期!";
                             }
                             //同一天只有一次男科检查数据相关检查
-                            if (!model.nkjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.nkjc_yqys && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> nkjcdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and nkjc_jcrq='" + model.nkjc_jcrq.ToString() + "' and nkjc_yqys=1");
                                 if (nkjcdata.Count > 0)
@@ -1033,7 +1033,7 @@ namespace App.MarriageExam
                                 strmsg += "实验室检查日期不能大于当前日期!";
                             }
                             //同一天只有一次实验室检查数据相关检查
-                            if (!model.sysjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                            if (!model.sysjc_yqys && string.IsNullOrEmpty(strmsg))
                             {
                                 List<ExamRecord> symdata = BusinessLogic.bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and sys_jcrq='" + model.sys_jcrq.ToString() + "' and sysjc_yqys=1");
                                 if (symdata.Count > 0)
@@ -1062,7 +1062,7 @@ namespace App.MarriageExam
                     }
                 }
             }
-            model.zt = (byte)0;
+            model.zt = 0;
             model.dwid = currentOperator.dwid;
             model.last_modified = DateTime.Now;
             return model;

@@ -849,7 +849,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
 
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));

@@ -106,19 +106,19 @@ namespace App.MarriageExam
                             }
                         }
 
-                        model.jws_jbmc=requst["jws_jbmc"]==null?"": requst["jws_jbmc"].ToString();
-                        model.jws_jsjb_fbcs = requst["jws_jsjb_fbcs"]==null || requst["jws_jsjb_fbcs"]==""?DefaultValue.DefaultValueForInt:Convert.ToInt32(requst["jws_jsjb_fbcs"].ToString());
+                        model.jws_jbmc=requst["jws_jbmc"]==null?"": requst["jws_jbmc"];
+                        model.jws_jsjb_fbcs = requst["jws_jsjb_fbcs"]==null || requst["jws_jsjb_fbcs"]==""?DefaultValue.DefaultValueForInt:Convert.ToInt32(requst["jws_jsjb_fbcs"]);
                         model.jws_jsjb_fbrq =requst["jws_jsjb_fbrq"]==null || requst["jws_jsjb_fbrq"]==""?model.jws_jsjb_fbrq: JString.GMTToLocal(requst["jws_jsjb_fbrq"]);
                         model.fyyw =requst["fyyw"]==null?model.fyyw: Convert.ToString(requst["fyyw"]);
-                        model.shsynl=requst["shsynl"]==null?"":requst["shsynl"].ToString();                   
+                        model.shsynl=requst["shsynl"]==null?"":requst["shsynl"];                   
                         model.sss_ssrq=requst["sss_ssrq"] ==null || requst["sss_ssrq"]==""?model.sss_ssrq:JString.GMTToLocal(requst["sss_ssrq"]);
-                        model.zn_n = requst["zn_n"]==null || requst["zn_n"]==""?DefaultValue.DefaultValueForInt:Convert.ToInt32(requst["zn_n"].ToString());
-                        model.zn_v = requst["zn_v"]==null || requst["zn_v"]==""?DefaultValue.DefaultValueForInt:Convert.ToInt32(requst["zn_v"].ToString());
+                        model.zn_n = requst["zn_n"]==null || requst["zn_n"]==""?DefaultValue.DefaultValueForInt:Convert.ToInt32(requst["zn_n"]);
+                        model.zn_v = requst["zn_v"]==null || requst["zn_v"]==""?DefaultValue.DefaultValueForInt:Convert.ToInt32(requst["zn_v"]);
 
-                        model.ycxjb_zn=requst["ycxjb_zn"]==null?"": requst["ycxjb_zn"].ToString();                        
-                        model.xygx_qt=requst["xygx_qt"]==null?"": requst["xygx_qt"].ToString();                       
-                        model.ycxjb_zn_mc=requst["ycxjb_zn_mc"]==null?"": requst["ycxjb_zn_mc"].ToString();                       
-                        model.sss_sm= requst["sss_sm"]==null?"": requst["sss_sm"].ToString();
+                        model.ycxjb_zn=requst["ycxjb_zn"]==null?"": requst["ycxjb_zn"];                        
+                        model.xygx_qt=requst["xygx_qt"]==null?"": requst["xygx_qt"];                       
+                        model.ycxjb_zn_mc=requst["ycxjb_zn_mc"]==null?"": requst["ycxjb_zn_mc"];                       
+                        model.sss_sm= requst["sss_sm"]==null?"": requst["sss_sm"];
 
                         #endregion
 
@@ -144,7 +144,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.bsxw_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.bsxw_hqbj && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and  grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and bsxw_jcrq='" + model.bsxw_jcrq.ToString() + "' and bsxw_hqbj=1  ");
                             if (sjList.Count > 0)
@@ -257,7 +257,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.tgjc_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.tgjc_hqbj && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and tgjc_jcrq='" + model.tgjc_jcrq.ToString() + "' and tgjc_hqbj=1");
                             if (sjList.Count > 0)
@@ -334,7 +334,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.fkjc_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.fkjc_hqbj && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and fkjc_jcrq='" + model.fkjc_jcrq.ToString() + "' and fkjc_hqbj=1");
                             if (sjList.Count > 0)
@@ -446,7 +446,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.sysjc_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.sysjc_hqbj && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and hyjc_jcrq='" + model.hyjc_jcrq.ToString() + "' and sysjc_hqbj=1");
                             if (sjList.Count > 0)
@@ -582,7 +582,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.jcxx_hqbj && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.jcxx_hqbj && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and jcrq='" + model.jcrq.ToString() + "' and jcxx_hqbj=1");
                             if (sjList.Count > 0)
@@ -740,7 +740,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region 数据检查
-                        if (!model.bsxw_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.bsxw_yqys && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and bsxw_jcrq='" + model.bsxw_jcrq.ToString() + "' and bsxw_yqys=1  ");
                             if (sjList.Count > 0)
@@ -851,7 +851,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.tgjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.tgjc_yqys && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and tgjc_jcrq='" + model.tgjc_jcrq.ToString() + "' and tgjc_yqys=1");
                             if (sjList.Count > 0)
@@ -921,7 +921,7 @@ namespace App.MarriageExam
                         }
                         #endregion
                         #region
-                        if (!model.fkjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.fkjc_yqys && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and fkjc_jcrq='" + model.fkjc_jcrq.ToString() + "' and fkjc_yqys=1");
                             if (sjList.Count > 0)
@@ -978,7 +978,7 @@ namespace App.MarriageExam
                         if (!string.IsNullOrEmpty(requst["xxb"]))
                         {
                             if (Convert.ToDecimal(requst["xxb"]) != DefaultValue.DefaultValueForDecimal)
-                            model.xxb = Convert.ToDecimal(requst["xxb"].ToString());
+                            model.xxb = Convert.ToDecimal(requst["xxb"]);
                         }
                         else
                         {
@@ -1094,7 +1094,7 @@ namespace App.MarriageExam
 
                         #endregion
                         #region
-                        if (!model.sysjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.sysjc_yqys && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and hyjc_jcrq='" + model.hyjc_jcrq.ToString() + "' and sysjc_yqys=1");
                             if (sjList.Count > 0)
@@ -1173,7 +1173,7 @@ namespace App.MarriageExam
                         #endregion
 
                         #region
-                        if (!model.fkbcjc_yqys && string.IsNullOrEmpty(strmsg.ToString()))
+                        if (!model.fkbcjc_yqys && string.IsNullOrEmpty(strmsg))
                         {
                             List<FemaleHistoryRecord> sjList = bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + QuoteFilterValue(model.grid) + "'and daid='" + QuoteFilterValue(model.daid) + "' and bc_jcrq='" + model.bc_jcrq.ToString() + "' and fkbcjc_yqys=1");
                             if (sjList.Count > 0)

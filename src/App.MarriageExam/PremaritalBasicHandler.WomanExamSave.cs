@@ -48,7 +48,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -89,7 +89,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -157,7 +157,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
