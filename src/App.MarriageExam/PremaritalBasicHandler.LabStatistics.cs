@@ -25,13 +25,11 @@ namespace App.MarriageExam
         private static void LoadLabResults(FemaleHistoryRecord jbzl, DataModels.loginCzy Czy, HttpRequest res, string jzid)
         {
             ArrayList sqlarr = new ArrayList();
-            ArrayList ycflist = new ArrayList();
             DataTable dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_jzjl_hyjg where jg is not null and daid='" + SqlLiteral(jbzl.daid) + "'  and jzid='" + SqlLiteral(jzid) + "' and yhid='" + SqlLiteral(jbzl.yhid) + "'").Tables[0];
             dt.Dispose();
 
-            object o = JDBGeneral.DbHelper.GetSingle("select  top 1 hyjc.hyjg from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid   where  yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='血常规'     and yzjl.jzid='" + SqlLiteral(jzid) + "' and yzjl.yhid='" + SqlLiteral(jbzl.yhid) + "'");
-            object nzb = JDBGeneral.DbHelper.GetSingle("select top 1 hyjc.hyjg  from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid  where   yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='尿液分析'     and yzjl.jzid='" + SqlLiteral(jzid) + "' and yzjl.yhid='" + SqlLiteral(jbzl.yhid) + "'");
-            DateTime dftime = eroStandComm.DefaultValue.DefaultValueForNullDate;
+            object xcgResult = JDBGeneral.DbHelper.GetSingle("select  top 1 hyjc.hyjg from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid   where  yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='血常规'     and yzjl.jzid='" + SqlLiteral(jzid) + "' and yzjl.yhid='" + SqlLiteral(jbzl.yhid) + "'");
+            object ncgResult = JDBGeneral.DbHelper.GetSingle("select top 1 hyjc.hyjg  from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid  where   yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='尿液分析'     and yzjl.jzid='" + SqlLiteral(jzid) + "' and yzjl.yhid='" + SqlLiteral(jbzl.yhid) + "'");
 
 
 
@@ -351,26 +349,26 @@ namespace App.MarriageExam
                         else
                             jbzl.gxtigm = "阴性";
                     }
-                    if (nzb != null)
+                    if (ncgResult != null)
                     {
-                        if (nzb.ToString() == "未见异常" || nzb.ToString() == "正常") { jbzl.ncg = "正常"; }
+                        if (ncgResult.ToString() == "未见异常" || ncgResult.ToString() == "正常") { jbzl.ncg = "正常"; }
                         else
-                        { if (nzb.ToString() == "异常") { jbzl.ncg = "异常"; } }
+                        { if (ncgResult.ToString() == "异常") { jbzl.ncg = "异常"; } }
 
                     }
-                    if (o != null)
+                    if (xcgResult != null)
                     {
-                        if (o.ToString() == "未见异常" || o.ToString() == "正常") { jbzl.xcg = "正常"; }
+                        if (xcgResult.ToString() == "未见异常" || xcgResult.ToString() == "正常") { jbzl.xcg = "正常"; }
                         else
-                        { if (o.ToString() == "异常") { jbzl.xcg = "异常"; } }
+                        { if (xcgResult.ToString() == "异常") { jbzl.xcg = "异常"; } }
 
                     }
 
                     try
                     {
                         sqlarr.Add(bSjhjyybsxwv.UpdateSql(jbzl));
-                        FemaleHistoryRecord sdf = bSjhjyybsxwv.GetModel(jbzl.yhid, jbzl.sjid);
-                        sqlarr.Add(bRzsjhjyybsxwv.WrieteRzSql(sdf, Czy, "edit", "化验数据更新"));
+                        FemaleHistoryRecord savedModel = bSjhjyybsxwv.GetModel(jbzl.yhid, jbzl.sjid);
+                        sqlarr.Add(bRzsjhjyybsxwv.WrieteRzSql(savedModel, Czy, "edit", "化验数据更新"));
                         DbHelper.ExecuteSqlTran(sqlarr);
                     }
                     catch (Exception ex)
