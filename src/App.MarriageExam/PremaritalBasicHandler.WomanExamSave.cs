@@ -26,20 +26,20 @@ namespace App.MarriageExam
         }
 
         /// <summary>
-        /// 婚检--女方病史询问查询操作
+        /// 婚检--男方病史询问查询操作
         /// </summary>
         /// <returns></returns>
         public string bsxwnHistory()
         {
             try
             {
-                object s1 = JDBGeneral.DbHelper.GetSingle("select top 1 n_grid from "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_bsxwn where n_grid='" + SqlText(requst["n_grid"]) + "' and daid='" + SqlText(requst["daid"]) + "'  and zt=0  order by cjrq desc");
+                object n_grid = JDBGeneral.DbHelper.GetSingle("select top 1 n_grid from "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_bsxwn where n_grid='" + SqlText(requst["n_grid"]) + "' and daid='" + SqlText(requst["daid"]) + "'  and zt=0  order by cjrq desc");
                 DataTable dt = new DataTable();
-                if (s1!=null)
+                if (n_grid!=null)
                 {
                     dt = JDBGeneral.DbHelper.Query("select bsxw.jclx,row_number() over(order by fwrq asc) as xh,  jbzl.n_xm,jbzl.n_grid,jbzl.daid,jbzl.n_dabh,jzjl.jzid,jzjl.jzkh,bsxw.sjid,zxzdjg,yxyj,bsxw.jcrq,jcjg,jcjgmc,bsxw.jcys,zz  from "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_bsxwn bsxw " +
                     " left join "+JDBGeneral.DbHelper._FN+".dbo.sj_fybj_jzjl jzjl on jzjl.dybid= bsxw.sjid and jzjl.zt=0 "+
-                    " inner join "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl on jbzl.daid= bsxw.daid where jbzl.zt=0 and bsxw.zt=0  and bsxw.n_grid='"+SqlText(s1)+"' and bsxw.yhid='" + SqlText(this.currentOperator.yhid) + "' order by bsxw.cjrq asc ").Tables[0];
+                    " inner join "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl on jbzl.daid= bsxw.daid where jbzl.zt=0 and bsxw.zt=0  and bsxw.n_grid='"+SqlText(n_grid)+"' and bsxw.yhid='" + SqlText(this.currentOperator.yhid) + "' order by bsxw.cjrq asc ").Tables[0];
                     dt.Dispose();
                 }
                 strCode = StatusCode._200;
@@ -53,7 +53,7 @@ namespace App.MarriageExam
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         /// <summary>
-        /// 婚检--女方病史询问查询操作
+        /// 婚检--男方病史询问查询操作
         /// </summary>
         /// <returns></returns>
         public string bsxwnDasy()
@@ -126,7 +126,6 @@ namespace App.MarriageExam
                         model.cjczyid = currentOperator.ryid;
                         model.cjczyxm = currentOperator.xm;
                         model.cjrq = DateTime.Now;
-                        model.sjid = id;
                         model.sjid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
                         cmdList.Add(BusinessLogic.bSjhjyybsxwv.AddSql(model));
                         cmdList.Add(BusinessLogic.bRzsjhjyybsxwv.WrieteRzSql(model, currentOperator, "add", "女方病史询问数据保存"));
@@ -215,8 +214,8 @@ namespace App.MarriageExam
             }
             if (b == true && string.IsNullOrEmpty(stree.ToString()))
             {
-                List<FemaleHistoryRecord> line = BusinessLogic.bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + SqlText(model.grid) + "' and jcrq='" + model.jcrq.ToString() + "'and daid='" + SqlText(model.daid) + "'");
-                if (line.Count > 0)
+                List<FemaleHistoryRecord> sameDayRecords = BusinessLogic.bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + SqlText(model.grid) + "' and jcrq='" + model.jcrq.ToString() + "'and daid='" + SqlText(model.daid) + "'");
+                if (sameDayRecords.Count > 0)
                 {
                     stree.Append("该日已有检查记录窜在!");
                 }
