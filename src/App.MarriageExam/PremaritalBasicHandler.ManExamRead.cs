@@ -686,16 +686,16 @@ namespace App.MarriageExam
                     jo.Add("bsxw_jcrq", DateTime.Now);
                     jo.Add("bsxw_jcjgid", currentOperator.dwid);
 
-                    string jclx = string.Empty;
+                    string otherJclx = string.Empty;
                     if (requst["jclx"] == "婚检")
                     {
-                        jclx = "孕优";
+                        otherJclx = "孕优";
                     }
                     else if (requst["jclx"] == "孕优")
                     {
-                        jclx = "婚检";
+                        otherJclx = "婚检";
                     }
-                    var scalarT = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn where  daid='" + EscapeSqlLiteral(requst["daid"]) + "' and jclx='" + jclx + "'");
+                    var scalarT = DbHelper.GetSingle("select top 1 sjid from " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn where  daid='" + EscapeSqlLiteral(requst["daid"]) + "' and jclx='" + otherJclx + "'");
                     if (scalarT != null)
                     {
                         ExamRecord mBsxwnT = bSjhjyybsxwn.GetModel(currentOperator.yhid, scalarT.ToString());

@@ -101,10 +101,6 @@ namespace App.MarriageExam
                         {
                             jsonscore = JObject.Parse(JsonHelper.SerializeObject(dataA[0]));
                         }
-                        if (dataA.Count > 0)
-                        {
-                            jsonscore = JObject.Parse(JsonHelper.SerializeObject(dataA[0]));
-                        }
                         if (model != null)
                         {
                             jsonscore.Add("xm", model.xm);
