@@ -260,8 +260,8 @@ namespace App.MarriageExam
             StringBuilder errMsg = new StringBuilder();
             if (b && string.IsNullOrEmpty(errMsg.ToString()))
             {
-                var osj = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and jcrq='" + model.jcrq.ToString() + "'");
-                if (osj.Count > 0)
+                var sameDayRecords = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and jcrq='" + model.jcrq.ToString() + "'");
+                if (sameDayRecords.Count > 0)
                 {
                     errMsg.Append("该日已有检查记录存在!");
                 }

@@ -60,7 +60,7 @@ namespace App.MarriageExam
         {
             try
             {
-                JObject dos = new JObject();
+                JObject dasy = new JObject();
                 DataTable dt = new DataTable();
                 JArray json = new JArray();
                 var type = requst["type"];
@@ -73,14 +73,14 @@ namespace App.MarriageExam
                     case "bsxwn_dasy":
                         if (json.Count > 0)
                         {
-                            dos = JObject.Parse(JsonHelper.SerializeObject(json[0]));
+                            dasy = JObject.Parse(JsonHelper.SerializeObject(json[0]));
                         }
-                        var md = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
-                        if (md != null)
+                        var jbzl = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
+                        if (jbzl != null)
                         {
-                            dos.Add("n_xm", md.n_xm);
+                            dasy.Add("n_xm", jbzl.n_xm);
                         }
-                        _json.AppendFormat("{{\"dasy\":{0}}},", JsonHelper.SerializeObject(dos));
+                        _json.AppendFormat("{{\"dasy\":{0}}},", JsonHelper.SerializeObject(dasy));
                         break;
                 }
                 dt.Dispose();
@@ -165,69 +165,69 @@ namespace App.MarriageExam
         /// </summary>
         private string bsxwvSaveVal(Boolean b, DataModels.FemaleHistoryRecord model)
         {
-            StringBuilder stree = new StringBuilder();
+            StringBuilder errMsg = new StringBuilder();
             if (model.jclx == "婚检")
             {
                 if (String.IsNullOrEmpty(model.jcjg))
                 {
-                    stree.Append("检查结果不能为空!");
+                    errMsg.Append("检查结果不能为空!");
                 }
                 if (String.IsNullOrEmpty(model.hqwszx))
                 {
-                    stree.Append("婚前卫生咨询不能为空!");
+                    errMsg.Append("婚前卫生咨询不能为空!");
                 }
                 if (String.IsNullOrEmpty(model.zxzdjg))
                 {
-                    stree.Append("咨询诊断结果不能为空!");
+                    errMsg.Append("咨询诊断结果不能为空!");
                 }
                 if (String.IsNullOrEmpty(model.yxyj))
                 {
-                    stree.Append("医学意见不能为空!");
+                    errMsg.Append("医学意见不能为空!");
                 }
             }
             if (model.jcrq == eroStandComm.DefaultValue.DefaultValueForNullDate)
             {
-                stree.Append("检查日期不能为空!");
+                errMsg.Append("检查日期不能为空!");
             }
             if (String.IsNullOrEmpty(model.jcjgid))
             {
-                stree.Append("检查机构不能为空!");
+                errMsg.Append("检查机构不能为空!");
             }
             if (String.IsNullOrEmpty(model.jcysid))
             {
-                stree.Append("检查医生不能为空!");
+                errMsg.Append("检查医生不能为空!");
             }
             if (!(System.DateTime.Compare(System.DateTime.Now,model.jcrq) > 0))
             {
-                stree.Append("检查日期不能大于当前日期!");
+                errMsg.Append("检查日期不能大于当前日期!");
             }
             if (!(System.DateTime.Compare(System.DateTime.Now,model.zzrq) > 0))
             {
-                stree.Append("转诊日期不能大于当前日期!");
+                errMsg.Append("转诊日期不能大于当前日期!");
             }
             if (model.yyrq != eroStandComm.DefaultValue.DefaultValueForNullDate)
             {
                 if ((System.DateTime.Compare(System.DateTime.Today, model.yyrq) > 0))
                 {
-                    stree.Append("预约日期不能小于当前日期!");
+                    errMsg.Append("预约日期不能小于当前日期!");
                 }
             }
-            if (b == true && string.IsNullOrEmpty(stree.ToString()))
+            if (b == true && string.IsNullOrEmpty(errMsg.ToString()))
             {
                 List<FemaleHistoryRecord> sameDayRecords = BusinessLogic.bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + SqlText(model.grid) + "' and jcrq='" + model.jcrq.ToString() + "'and daid='" + SqlText(model.daid) + "'");
                 if (sameDayRecords.Count > 0)
                 {
-                    stree.Append("该日已有检查记录窜在!");
+                    errMsg.Append("该日已有检查记录窜在!");
                 }
             }
             if (b == false)
             {
                 if (!BusinessLogic.bLoginCzy.checkGxdw(currentOperator, model.dwid))
                 {
-                    stree.Append("非本单位(辖区单位)数据不能修改");
+                    errMsg.Append("非本单位(辖区单位)数据不能修改");
                 }
             }
-            return stree.ToString();
+            return errMsg.ToString();
         }
 
     }
