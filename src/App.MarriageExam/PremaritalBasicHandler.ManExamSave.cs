@@ -101,10 +101,6 @@ namespace App.MarriageExam
                         {
                             jsonscore = JObject.Parse(JsonHelper.SerializeObject(dataA[0]));
                         }
-                        if (dataA.Count > 0)
-                        {
-                            jsonscore = JObject.Parse(JsonHelper.SerializeObject(dataA[0]));
-                        }
                         if (model != null)
                         {
                             jsonscore.Add("xm", model.xm);
@@ -121,7 +117,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -184,7 +180,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -253,7 +249,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                strMsg = JString.ReplaceAll(ex.Message.ToString());
+                strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -264,8 +260,8 @@ namespace App.MarriageExam
             StringBuilder errMsg = new StringBuilder();
             if (b && string.IsNullOrEmpty(errMsg.ToString()))
             {
-                var osj = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and jcrq='" + model.jcrq.ToString() + "'");
-                if (osj.Count > 0)
+                var sameDayRecords = bSjhjyybsxwn.GetModelFilter(currentOperator.yhid, " and n_grid='" + EscapeSqlLiteral(model.n_grid) + "'and daid='" + EscapeSqlLiteral(model.daid) + "' and jcrq='" + model.jcrq.ToString() + "'");
+                if (sameDayRecords.Count > 0)
                 {
                     errMsg.Append("该日已有检查记录存在!");
                 }

@@ -26,20 +26,20 @@ namespace App.MarriageExam
         }
 
         /// <summary>
-        /// 婚检--女方病史询问查询操作
+        /// 婚检--男方病史询问查询操作
         /// </summary>
         /// <returns></returns>
         public string bsxwnHistory()
         {
             try
             {
-                object s1 = JDBGeneral.DbHelper.GetSingle("select top 1 n_grid from "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_bsxwn where n_grid='" + SqlText(requst["n_grid"]) + "' and daid='" + SqlText(requst["daid"]) + "'  and zt=0  order by cjrq desc");
+                object n_grid = JDBGeneral.DbHelper.GetSingle("select top 1 n_grid from "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_bsxwn where n_grid='" + SqlText(requst["n_grid"]) + "' and daid='" + SqlText(requst["daid"]) + "'  and zt=0  order by cjrq desc");
                 DataTable dt = new DataTable();
-                if (s1!=null)
+                if (n_grid!=null)
                 {
                     dt = JDBGeneral.DbHelper.Query("select bsxw.jclx,row_number() over(order by fwrq asc) as xh,  jbzl.n_xm,jbzl.n_grid,jbzl.daid,jbzl.n_dabh,jzjl.jzid,jzjl.jzkh,bsxw.sjid,zxzdjg,yxyj,bsxw.jcrq,jcjg,jcjgmc,bsxw.jcys,zz  from "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_bsxwn bsxw " +
                     " left join "+JDBGeneral.DbHelper._FN+".dbo.sj_fybj_jzjl jzjl on jzjl.dybid= bsxw.sjid and jzjl.zt=0 "+
-                    " inner join "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl on jbzl.daid= bsxw.daid where jbzl.zt=0 and bsxw.zt=0  and bsxw.n_grid='"+SqlText(s1)+"' and bsxw.yhid='" + SqlText(this.currentOperator.yhid) + "' order by bsxw.cjrq asc ").Tables[0];
+                    " inner join "+JDBGeneral.DbHelper._FN+".dbo.sj_hjyy_jbzl jbzl on jbzl.daid= bsxw.daid where jbzl.zt=0 and bsxw.zt=0  and bsxw.n_grid='"+SqlText(n_grid)+"' and bsxw.yhid='" + SqlText(this.currentOperator.yhid) + "' order by bsxw.cjrq asc ").Tables[0];
                     dt.Dispose();
                 }
                 strCode = StatusCode._200;
@@ -48,19 +48,19 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         /// <summary>
-        /// 婚检--女方病史询问查询操作
+        /// 婚检--男方病史询问查询操作
         /// </summary>
         /// <returns></returns>
         public string bsxwnDasy()
         {
             try
             {
-                JObject dos = new JObject();
+                JObject dasy = new JObject();
                 DataTable dt = new DataTable();
                 JArray json = new JArray();
                 var type = requst["type"];
@@ -73,14 +73,14 @@ namespace App.MarriageExam
                     case "bsxwn_dasy":
                         if (json.Count > 0)
                         {
-                            dos = JObject.Parse(JsonHelper.SerializeObject(json[0]));
+                            dasy = JObject.Parse(JsonHelper.SerializeObject(json[0]));
                         }
-                        var md = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
-                        if (md != null)
+                        var jbzl = BusinessLogic.bSjhjyyjbzl.GetModel(currentOperator.yhid, daid);
+                        if (jbzl != null)
                         {
-                            dos.Add("n_xm", md.n_xm);
+                            dasy.Add("n_xm", jbzl.n_xm);
                         }
-                        _json.AppendFormat("{{\"dasy\":{0}}},", JsonHelper.SerializeObject(dos));
+                        _json.AppendFormat("{{\"dasy\":{0}}},", JsonHelper.SerializeObject(dasy));
                         break;
                 }
                 dt.Dispose();
@@ -89,7 +89,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -126,7 +126,6 @@ namespace App.MarriageExam
                         model.cjczyid = currentOperator.ryid;
                         model.cjczyxm = currentOperator.xm;
                         model.cjrq = DateTime.Now;
-                        model.sjid = id;
                         model.sjid = JDBGeneral.JImportData.GetTableid(currentOperator.dwid);
                         cmdList.Add(BusinessLogic.bSjhjyybsxwv.AddSql(model));
                         cmdList.Add(BusinessLogic.bRzsjhjyybsxwv.WrieteRzSql(model, currentOperator, "add", "女方病史询问数据保存"));
@@ -157,7 +156,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -166,69 +165,69 @@ namespace App.MarriageExam
         /// </summary>
         private string bsxwvSaveVal(Boolean b, DataModels.FemaleHistoryRecord model)
         {
-            StringBuilder stree = new StringBuilder();
+            StringBuilder errMsg = new StringBuilder();
             if (model.jclx == "婚检")
             {
                 if (String.IsNullOrEmpty(model.jcjg))
                 {
-                    stree.Append("检查结果不能为空!");
+                    errMsg.Append("检查结果不能为空!");
                 }
                 if (String.IsNullOrEmpty(model.hqwszx))
                 {
-                    stree.Append("婚前卫生咨询不能为空!");
+                    errMsg.Append("婚前卫生咨询不能为空!");
                 }
                 if (String.IsNullOrEmpty(model.zxzdjg))
                 {
-                    stree.Append("咨询诊断结果不能为空!");
+                    errMsg.Append("咨询诊断结果不能为空!");
                 }
                 if (String.IsNullOrEmpty(model.yxyj))
                 {
-                    stree.Append("医学意见不能为空!");
+                    errMsg.Append("医学意见不能为空!");
                 }
             }
             if (model.jcrq == eroStandComm.DefaultValue.DefaultValueForNullDate)
             {
-                stree.Append("检查日期不能为空!");
+                errMsg.Append("检查日期不能为空!");
             }
             if (String.IsNullOrEmpty(model.jcjgid))
             {
-                stree.Append("检查机构不能为空!");
+                errMsg.Append("检查机构不能为空!");
             }
             if (String.IsNullOrEmpty(model.jcysid))
             {
-                stree.Append("检查医生不能为空!");
+                errMsg.Append("检查医生不能为空!");
             }
             if (!(System.DateTime.Compare(System.DateTime.Now,model.jcrq) > 0))
             {
-                stree.Append("检查日期不能大于当前日期!");
+                errMsg.Append("检查日期不能大于当前日期!");
             }
             if (!(System.DateTime.Compare(System.DateTime.Now,model.zzrq) > 0))
             {
-                stree.Append("转诊日期不能大于当前日期!");
+                errMsg.Append("转诊日期不能大于当前日期!");
             }
             if (model.yyrq != eroStandComm.DefaultValue.DefaultValueForNullDate)
             {
                 if ((System.DateTime.Compare(System.DateTime.Today, model.yyrq) > 0))
                 {
-                    stree.Append("预约日期不能小于当前日期!");
+                    errMsg.Append("预约日期不能小于当前日期!");
                 }
             }
-            if (b == true && string.IsNullOrEmpty(stree.ToString()))
+            if (b == true && string.IsNullOrEmpty(errMsg.ToString()))
             {
-                List<FemaleHistoryRecord> line = BusinessLogic.bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + SqlText(model.grid) + "' and jcrq='" + model.jcrq.ToString() + "'and daid='" + SqlText(model.daid) + "'");
-                if (line.Count > 0)
+                List<FemaleHistoryRecord> sameDayRecords = BusinessLogic.bSjhjyybsxwv.GetModelFilter(currentOperator.yhid, " and grid='" + SqlText(model.grid) + "' and jcrq='" + model.jcrq.ToString() + "'and daid='" + SqlText(model.daid) + "'");
+                if (sameDayRecords.Count > 0)
                 {
-                    stree.Append("该日已有检查记录窜在!");
+                    errMsg.Append("该日已有检查记录窜在!");
                 }
             }
             if (b == false)
             {
                 if (!BusinessLogic.bLoginCzy.checkGxdw(currentOperator, model.dwid))
                 {
-                    stree.Append("非本单位(辖区单位)数据不能修改");
+                    errMsg.Append("非本单位(辖区单位)数据不能修改");
                 }
             }
-            return stree.ToString();
+            return errMsg.ToString();
         }
 
     }
