@@ -37,17 +37,17 @@ namespace App.MarriageExam
 
 
                 //获取地区ID
-                string dqid11 = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
+                string strdqid = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
                 string title = string.Empty;
 
                 //获取编码
-                var dqGloupFH = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, dqid11);
-                if (dqGloupFH != null)
+                var mxzdq = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, strdqid);
+                if (mxzdq != null)
                 {
-                    dqid11 = dqGloupFH.dqid;
-                    title = dqGloupFH.shi;
+                    strdqid = mxzdq.dqid;
+                    title = mxzdq.shi;
                 }
-                strWhere.Append(" and dwdm.dqid like '" + (JString.ShorDqid(dqid11) ?? "").Replace("'", "''") + "%'");
+                strWhere.Append(" and dwdm.dqid like '" + (JString.ShorDqid(strdqid) ?? "").Replace("'", "''") + "%'");
 
                 //机构条件
                 if (!string.IsNullOrEmpty(requst["tjdw"]))
