@@ -81,29 +81,28 @@ namespace App.MarriageExam
                     }
                 }
 
-                string field111 = "";
-                string field222 = "";
-                string field333 = "";
+                string groupField = "";
+                string dqField = "";
 
                 if (tjfs == "shi")
                 {
-                    field111 = " LEFT(dwdm.dqid,4)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,4)+'00') as dqmc,LEFT(dwdm.dqid,4)+'00' as dqid";
+                    groupField = " LEFT(dwdm.dqid,4)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,4)+'00') as dqmc,LEFT(dwdm.dqid,4)+'00' as dqid";
                 }
                 else if (tjfs == "xian")
                 {
-                    field111 = " LEFT(dwdm.dqid,6)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,6)) as dqmc,LEFT(dwdm.dqid,6) as dqid";
+                    groupField = " LEFT(dwdm.dqid,6)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,6)) as dqmc,LEFT(dwdm.dqid,6) as dqid";
                 }
                 else if (tjfs == "xiang")
                 {
-                    field111 = " LEFT(dwdm.dqid,9)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,9)) as dqmc,LEFT(dwdm.dqid,9) as dqid";
+                    groupField = " LEFT(dwdm.dqid,9)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,9)) as dqmc,LEFT(dwdm.dqid,9) as dqid";
                 }
                 else if (tjfs == "cun")
                 {
-                    field111 = " LEFT(dwdm.dqid,12)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,12)) as dqmc,LEFT(dwdm.dqid,12) as dqid";
+                    groupField = " LEFT(dwdm.dqid,12)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,12)) as dqmc,LEFT(dwdm.dqid,12) as dqid";
                 }
 
                 strSql.Append(" select  ");
@@ -134,7 +133,7 @@ namespace App.MarriageExam
                 strSql.Append(" from(");
 
                 strSql.Append(" select");
-                strSql.Append("  " + field222 + " ");
+                strSql.Append("  " + dqField + " ");
                 strSql.Append(" ,COUNT(case when jbzl.lxkkh is not null then jbzl.daid end) as hzb_0");
                 strSql.Append(" , COUNT(distinct case when jbzl.hkxz <> '农村' then jbzl.daid end) as hzb_2");
                 strSql.Append(" , COUNT(distinct case when jbzl.hkxz = '农村' then jbzl.daid end) as hzb_3");
@@ -164,10 +163,10 @@ namespace App.MarriageExam
                 strSql.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    "); //机构
                 strSql.Append("  where  jbzl.zt=0   " + strWhere + "   ");
 
-                strSql.Append(" group by " + field111);
+                strSql.Append(" group by " + groupField);
                 strSql.Append(" union all");
                 strSql.Append(" select ");
-                strSql.Append(" " + field222 + " ");
+                strSql.Append(" " + dqField + " ");
                 strSql.Append(" , 0 as hzb_0");
                 strSql.Append(" , 0 as hzb_2");
                 strSql.Append(" , 0 as hzb_3");
@@ -197,7 +196,7 @@ namespace App.MarriageExam
                 strSql.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
                 strSql.Append("  where  jbzl.zt=0   " + strWhere + "  ");
 
-                strSql.Append(" group by " + field111);
+                strSql.Append(" group by " + groupField);
                 strSql.Append(" ) hzb");
                 strSql.Append(" group by hzb.dqid");
                 strSql.Append(" order by hzb.dqid asc;");
