@@ -202,11 +202,11 @@ namespace App.MarriageExam
                 strSql.Append(" order by hzb.dqid asc;");
                 dataset = DbHelper.Query(strSql.ToString());
                 dataset.Dispose();
-                string title222 = tjnf + "年";
+                string tjsx = tjnf + "年";
                 if (!string.IsNullOrEmpty(tjyf))
-                    title222 = tjnf + "年" + tjyf + "月";
+                    tjsx = tjnf + "年" + tjyf + "月";
                 if (!string.IsNullOrEmpty(tjjd))
-                    title222 = tjnf + "年" + tjjd + "季度";
+                    tjsx = tjnf + "年" + tjjd + "季度";
                 dataset.Tables[0].Columns.Add("tbdw");
                 dataset.Tables[0].Columns.Add("tbr");
                 dataset.Tables[0].Columns.Add("tjsx");
@@ -215,7 +215,7 @@ namespace App.MarriageExam
                 {
                     dataset.Tables[0].Rows[i]["tbdw"] = currentOperator.dwmc;
                     dataset.Tables[0].Rows[i]["tbr"] = currentOperator.xm;
-                    dataset.Tables[0].Rows[i]["tjsx"] = title222;
+                    dataset.Tables[0].Rows[i]["tjsx"] = tjsx;
                     dataset.Tables[0].Rows[i]["tbrq"] = System.DateTime.Now;
                 }
 
