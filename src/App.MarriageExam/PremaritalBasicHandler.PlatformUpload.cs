@@ -427,43 +427,43 @@ namespace App.MarriageExam
         public string dataUpload()
         {
             string author = requst["author"];
-            string sfz_hm = string.Empty;
-            string[] str = requst["data"].Split(',');
+            string daid = string.Empty;
+            string[] daidList = requst["data"].Split(',');
 
             try
             {
-                foreach (string dao in str)
+                foreach (string quotedDaid in daidList)
                 {
-                    sfz_hm = dao.Replace("\"", "");
+                    daid = quotedDaid.Replace("\"", "");
                     //1、上传孕优档案数据
-                    string sql = "select a.*  from "+ DbHelper._FN + ".dbo.sj_hjyy_jbzl a  inner join  "+ DbHelper._FN + ".dbo.sj_hjyy_bsxwv b on a.daid = b.daid where b.zt=0   and a.daid='" + sfz_hm.Replace("'", "''") + "' and b.jclx='孕优'";
+                    string sql = "select a.*  from "+ DbHelper._FN + ".dbo.sj_hjyy_jbzl a  inner join  "+ DbHelper._FN + ".dbo.sj_hjyy_bsxwv b on a.daid = b.daid where b.zt=0   and a.daid='" + daid.Replace("'", "''") + "' and b.jclx='孕优'";
                     DataTable dt = DbHelper.Query(sql).Tables[0];
                     if (dt.Rows.Count > 0)
                     {
                         foreach (DataRow dr in dt.Rows)
                         {
-                            sfz_hm = Convert.ToString(dr["daid"]);
-                            dataLoadYw("busiAchive", sfz_hm, author);
+                            daid = Convert.ToString(dr["daid"]);
+                            dataLoadYw("busiAchive", daid, author);
                         }
                     }
                     dt.Dispose();
 
-                    List<rz_yqys_unload> dwearList = bRzyqysunload.GetModelFilter(currentOperator.yhid, "and daid='" + sfz_hm.Replace("'", "''") + "' and dxlb='yy_gjxt_jbxxb' and  cast(msg as varchar(max))='上传成功' and zt=0 ");
+                    List<rz_yqys_unload> dwearList = bRzyqysunload.GetModelFilter(currentOperator.yhid, "and daid='" + daid.Replace("'", "''") + "' and dxlb='yy_gjxt_jbxxb' and  cast(msg as varchar(max))='上传成功' and zt=0 ");
                     if (dwearList.Count > 0)
                     {
                         foreach (rz_yqys_unload model in dwearList)
                         {
-                            dataLoadYw("busiGeneralWife", sfz_hm, author);
-                            dataLoadYw("BusiGeneralHusband", sfz_hm, author);
-                            dataLoadYw("WifeBusiPhysicalExam", sfz_hm, author);
-                            dataLoadYw("HusbandBusiPhysicalExam", sfz_hm, author);
-                            dataLoadYw("BusiReproductionWife", sfz_hm, author);
-                            dataLoadYw("BusiReproductionHusband", sfz_hm, author);
-                            dataLoadYw("ClinicalExaminationWife", sfz_hm, author);
-                            dataLoadYw("ClinicalExaminationHusband", sfz_hm, author);
-                            dataLoadYw("BusiBmodeInfo", sfz_hm, author);
-                            dataLoadYw("EvaluationAdvice", sfz_hm, author);
-                            dataLoadYw("EarlyInfo", sfz_hm, author);
+                            dataLoadYw("busiGeneralWife", daid, author);
+                            dataLoadYw("BusiGeneralHusband", daid, author);
+                            dataLoadYw("WifeBusiPhysicalExam", daid, author);
+                            dataLoadYw("HusbandBusiPhysicalExam", daid, author);
+                            dataLoadYw("BusiReproductionWife", daid, author);
+                            dataLoadYw("BusiReproductionHusband", daid, author);
+                            dataLoadYw("ClinicalExaminationWife", daid, author);
+                            dataLoadYw("ClinicalExaminationHusband", daid, author);
+                            dataLoadYw("BusiBmodeInfo", daid, author);
+                            dataLoadYw("EvaluationAdvice", daid, author);
+                            dataLoadYw("EarlyInfo", daid, author);
                         }
                     }
 
