@@ -448,10 +448,10 @@ namespace App.MarriageExam
                     }
                     dt.Dispose();
 
-                    List<rz_yqys_unload> dwearList = bRzyqysunload.GetModelFilter(currentOperator.yhid, "and daid='" + daid.Replace("'", "''") + "' and dxlb='yy_gjxt_jbxxb' and  cast(msg as varchar(max))='上传成功' and zt=0 ");
-                    if (dwearList.Count > 0)
+                    List<rz_yqys_unload> uploadLogs = bRzyqysunload.GetModelFilter(currentOperator.yhid, "and daid='" + daid.Replace("'", "''") + "' and dxlb='yy_gjxt_jbxxb' and  cast(msg as varchar(max))='上传成功' and zt=0 ");
+                    if (uploadLogs.Count > 0)
                     {
-                        foreach (rz_yqys_unload model in dwearList)
+                        foreach (rz_yqys_unload model in uploadLogs)
                         {
                             dataLoadYw("busiGeneralWife", daid, author);
                             dataLoadYw("BusiGeneralHusband", daid, author);
