@@ -225,7 +225,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
@@ -360,7 +360,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -383,7 +383,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -418,7 +418,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -473,7 +473,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
