@@ -288,7 +288,6 @@ namespace App.MarriageExam
                         DataModels.sj_gtb_yqys _gtb = new DataModels.sj_gtb_yqys();
                         foreach (DataModels.sj_gtb_yqys _sj in _ltGtb)
                         {
-                            bool bstr = false;
                             if (!string.IsNullOrEmpty(_sj.sjid))
                             {
                                 _gtb = BusinessLogic.bSjgtbyqys.GetModel(currentOperator.yhid, _sj.sjid);
@@ -357,7 +356,6 @@ namespace App.MarriageExam
                         DataModels.sj_gtb_yqys old = new DataModels.sj_gtb_yqys();
                         foreach (DataModels.sj_gtb_yqys _gtb in _ltGtb)
                         {
-                            bool bjd = false;
                             if (!string.IsNullOrEmpty(_gtb.sjid))
                             {
                                 old = BusinessLogic.bSjgtbyqys.GetModel(currentOperator.yhid, _gtb.sjid);
@@ -367,7 +365,6 @@ namespace App.MarriageExam
                                     {
                                         old.yhid = currentOperator.yhid;
                                         old.sd = false;            //解锁
-                                        bjd = true;
                                         ListRz.Clear(); listSql.Clear();
                                         ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表解锁"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(old));
@@ -399,7 +396,6 @@ namespace App.MarriageExam
                                     {
                                         old.yhid = currentOperator.yhid;
                                         old.sd = true;            //锁定
-                                        bjd = true;
                                         ListRz.Clear(); listSql.Clear();
                                         ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表锁定"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(old));
@@ -554,7 +550,6 @@ namespace App.MarriageExam
         {
             try
             {
-                DataModels.sj_gtb_yqys _gtb = new DataModels.sj_gtb_yqys();
                 string paramdata = requst["data"];
                 string sjid = requst["sjid"];
                 ArrayList listSql = new ArrayList();
