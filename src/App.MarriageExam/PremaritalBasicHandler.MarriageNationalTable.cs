@@ -291,7 +291,6 @@ namespace App.MarriageExam
                                 object ob = DbHelper.GetSingle("select top(1) sjid from " + DbHelper._FN + ".dbo.sj_gtb_hqbj where zt=0 and sd=0 and dwid='" + currentOperator.dwid + "' and tbr='" + currentOperator.xm + "' " + strw22 + "");
                                 if (ob != null && _gtb.sd == true && requst["fgsj"] == "1")
                                 {
-                                    _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
                                     _gtb.dwid = currentOperator.dwid;
                                     _gtb.gxczyxm = currentOperator.xm;//更新人，更新日期
@@ -313,7 +312,6 @@ namespace App.MarriageExam
                                 }
                                 else if (requst["fgsj"] == "1" || BusinessLogic.bSjgtbhqbj.GetModel(currentOperator.yhid, _gtb.sjid)?.sd != true)
                                 {
-                                    _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
                                     _gtb.dwid = currentOperator.dwid;
                                     _gtb.gxczyxm = currentOperator.xm;//更新人，更新日期

@@ -239,7 +239,6 @@ namespace App.MarriageExam
                                 if (!_gtb.sd)  //锁定标志
                                 {
                                     #region 修改状态
-                                    _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
                                     _gtb.dwid = currentOperator.dwid;
                                     #endregion
