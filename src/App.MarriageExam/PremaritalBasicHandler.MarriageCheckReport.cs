@@ -52,7 +52,7 @@ namespace App.MarriageExam
                 if (dq != null)
                 {
                     sDqid = dq.dqid;
-                    if (sDqid.Length.ToString() == "6")
+                    if (sDqid.Length == 6)
                     {
                         if (sDqid.Substring(sDqid.Length - 2, 2) == "00")
                         {

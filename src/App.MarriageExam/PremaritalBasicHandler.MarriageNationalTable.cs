@@ -44,7 +44,7 @@ namespace App.MarriageExam
                     if (mxzdq != null)
                     {
                         strdqid = mxzdq.dqid;
-                        if (strdqid.Length.ToString() == "6")
+                        if (strdqid.Length == 6)
                         {
                             if (strdqid.Substring(strdqid.Length - 2, 2) == "00")
                             {

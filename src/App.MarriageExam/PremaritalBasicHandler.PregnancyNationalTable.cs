@@ -468,7 +468,7 @@ namespace App.MarriageExam
                     string strXzq = string.Empty;
                     strXzq = _xzd.dqid;
 
-                    if (strXzq.Length.ToString() == "6")
+                    if (strXzq.Length == 6)
                     {
                         if (strXzq.Substring(strXzq.Length - 2, 2) == "00")
                         {
