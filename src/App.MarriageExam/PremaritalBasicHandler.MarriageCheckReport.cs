@@ -325,7 +325,7 @@ namespace App.MarriageExam
             }
             catch (Exception ex)
             {
-                this.strMsg = JString.ReplaceAll(ex.Message.ToString());
+                this.strMsg = JString.ReplaceAll(ex.Message);
             }
             return JString.CallBackCode(this.strCode, this.strMsg, "data", _json.ToString());
         }

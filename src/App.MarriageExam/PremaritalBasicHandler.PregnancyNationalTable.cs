@@ -582,7 +582,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             string _s = JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
             return _s;
