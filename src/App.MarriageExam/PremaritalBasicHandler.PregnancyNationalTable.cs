@@ -448,8 +448,7 @@ namespace App.MarriageExam
             {
                 strMsg = JString.ReplaceAll(e.Message);
             }
-            string _s = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return _s;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         #region 孕优统计分析国统表拼接Where条件,然后返回Where条件
         /// <summary>
@@ -584,8 +583,7 @@ namespace App.MarriageExam
             {
                 strMsg = JString.ReplaceAll(e.Message);
             }
-            string _s = JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
-            return _s;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
         #endregion
     }
