@@ -457,7 +457,7 @@ namespace App.MarriageExam
         /// <returns>返回Where条件</returns>
         private string GtbBuildStrWhere()
         {
-            System.Text.StringBuilder _ss = new StringBuilder();
+            StringBuilder strWhere = new StringBuilder();
             //区域条件
             if (!string.IsNullOrEmpty(requst["dqid"]))
             {
@@ -477,19 +477,19 @@ namespace App.MarriageExam
                     string _dqlx = requst["dqlx"];
                     if (_dqlx == "n_hkdz_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='n_hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='n_hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
                     }
                     else if (_dqlx == "hkdz_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
                     }
                     else if (_dqlx == "xzdz_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='xzdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='xzdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
                     }
                     else if (_dqlx == "fwjg_xian_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='fwjg_xian_dqid' and gtb.xzdqid  like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='fwjg_xian_dqid' and gtb.xzdqid  like '" + strXzq + "%'");
                     }
                 }
             }
@@ -498,34 +498,34 @@ namespace App.MarriageExam
             {
                 if (requst["bblx"] == "nbb") //年报类型
                 {
-                    _ss.Append(" and gtb.bblx='nbb' and gtb.nf=" + SqlNumberText(requst["tjnf"]));
+                    strWhere.Append(" and gtb.bblx='nbb' and gtb.nf=" + SqlNumberText(requst["tjnf"]));
                 }
                 else if (requst["bblx"] == "ybb")
                 {
                     //月报类型
-                    _ss.Append(" and gtb.bblx='ybb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.yf>=" + SqlNumberText(requst["tjyf"]) + " and gtb.yf<=" + SqlNumberText(requst["tjyf"]));
+                    strWhere.Append(" and gtb.bblx='ybb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.yf>=" + SqlNumberText(requst["tjyf"]) + " and gtb.yf<=" + SqlNumberText(requst["tjyf"]));
                 }
                 else if (requst["bblx"] == "jbb")
                 {
                     //季报类型
-                    _ss.Append(" and gtb.bblx='jbb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.jd=" + SqlNumberText(requst["tjjd"]));
+                    strWhere.Append(" and gtb.bblx='jbb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.jd=" + SqlNumberText(requst["tjjd"]));
                 }
             }
 
             if (!string.IsNullOrEmpty(requst["hkxz"]))
             {
                 if (requst["hkxz"] == "nc")
-                    _ss.Append(" and gtb.hjlx='农村'");
+                    strWhere.Append(" and gtb.hjlx='农村'");
                 else if (requst["hkxz"] == "cs")
-                    _ss.Append(" and gtb.hjlx='城镇'");
+                    strWhere.Append(" and gtb.hjlx='城镇'");
             }
             //统计方式
             if (!string.IsNullOrEmpty(requst["tjfs"]))
             {
-                _ss.Append(" and jb='" + EscapeSqlText(requst["tjfs"]) + "'");
+                strWhere.Append(" and jb='" + EscapeSqlText(requst["tjfs"]) + "'");
             }
 
-            return _ss.ToString();
+            return strWhere.ToString();
         }
         #endregion
 
