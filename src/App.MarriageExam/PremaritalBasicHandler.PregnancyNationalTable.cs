@@ -310,7 +310,7 @@ namespace App.MarriageExam
                                             strMsg = "数据删除成功";
                                             strCode = StatusCode._200;
                                             ArrayList _rz = new ArrayList(ListRz);
-                                            Task TaskJbqkDelete = new Task(() =>
+                                            Task TaskGtbyqysDelete = new Task(() =>
                                             {
                                                 try
                                                 {
@@ -325,7 +325,7 @@ namespace App.MarriageExam
                                                     BusinessLogic.bRzexcption.WriteExcption("yqgtbDelete", e, currentOperator); //日志异常信息记录
                                                 }
                                             });
-                                            TaskJbqkDelete.Start();
+                                            TaskGtbyqysDelete.Start();
                                             #endregion
                                         }
                                     }
