@@ -205,27 +205,27 @@ namespace App.MarriageExam
                     {
                         foreach (NationalTableRecord _gtb in listyyzy)
                         {
-                            string strw22 = string.Empty;
+                            string strwhere_gtb = string.Empty;
                             //生成的外键对地区进行查询，因为插入的地区id都是户籍的
                             string dqid_h = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
                             AdminDistrict mxzdq_h = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, dqid_h);
 
                             if (mxzdq_h != null)
                             {
-                                strw22 = strw22 + " and dl='" + EscapeSqlText(bblx) + "' and lx='" + EscapeSqlText(tjfs) + "' and dqid='" + mxzdq_h.dqid + "'";
+                                strwhere_gtb = strwhere_gtb + " and dl='" + EscapeSqlText(bblx) + "' and lx='" + EscapeSqlText(tjfs) + "' and dqid='" + mxzdq_h.dqid + "'";
                             }
 
                             if (bblx == "nbb")
                             {
-                                strw22 = strw22 + " and nf='" + EscapeSqlText(tjnf) + "'";
+                                strwhere_gtb = strwhere_gtb + " and nf='" + EscapeSqlText(tjnf) + "'";
                             }
                             else if (bblx == "ybb")
                             {
-                                strw22 = strw22 + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjyf) + "'";
+                                strwhere_gtb = strwhere_gtb + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjyf) + "'";
                             }
                             else if (bblx == "jbb")
                             {
-                                strw22 = strw22 + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjjd) + "'";
+                                strwhere_gtb = strwhere_gtb + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjjd) + "'";
                             }
 
                             //生成的外键对地区进行查询，因为插入的地区id都是户籍的
@@ -288,7 +288,7 @@ namespace App.MarriageExam
                             }
                             else
                             {
-                                object ob = DbHelper.GetSingle("select top(1) sjid from " + DbHelper._FN + ".dbo.sj_gtb_hqbj where zt=0 and sd=0 and dwid='" + currentOperator.dwid + "' and tbr='" + currentOperator.xm + "' " + strw22 + "");
+                                object ob = DbHelper.GetSingle("select top(1) sjid from " + DbHelper._FN + ".dbo.sj_gtb_hqbj where zt=0 and sd=0 and dwid='" + currentOperator.dwid + "' and tbr='" + currentOperator.xm + "' " + strwhere_gtb + "");
                                 if (ob != null && _gtb.sd == true && requst["fgsj"] == "1")
                                 {
                                     _gtb.yhid = currentOperator.yhid;
