@@ -199,11 +199,11 @@ namespace App.MarriageExam
                 else if (tjlb == "save")
                 {
 
-                    List<NationalTableRecord> listyyzy = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
+                    List<NationalTableRecord> listGtb = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
 
-                    if (listyyzy.Count > 0)
+                    if (listGtb.Count > 0)
                     {
-                        foreach (NationalTableRecord _gtb in listyyzy)
+                        foreach (NationalTableRecord _gtb in listGtb)
                         {
                             string strwhere_gtb = string.Empty;
                             //生成的外键对地区进行查询，因为插入的地区id都是户籍的
@@ -351,9 +351,9 @@ namespace App.MarriageExam
                 {
                     if (!string.IsNullOrEmpty(data))
                     {
-                        List<NationalTableRecord> listyyzy = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
+                        List<NationalTableRecord> listGtb = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
                         NationalTableRecord gtb = new NationalTableRecord();
-                        foreach (NationalTableRecord _hqbj in listyyzy)
+                        foreach (NationalTableRecord _hqbj in listGtb)
                         {
                             if (!string.IsNullOrEmpty(_hqbj.sjid))
                             {
@@ -419,9 +419,9 @@ namespace App.MarriageExam
 
                     if (!string.IsNullOrEmpty(data))
                     {
-                        List<NationalTableRecord> listyyzy = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
+                        List<NationalTableRecord> listGtb = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
                         NationalTableRecord old = new NationalTableRecord();
-                        foreach (NationalTableRecord _hqbj in listyyzy)
+                        foreach (NationalTableRecord _hqbj in listGtb)
                         {
                             if (!string.IsNullOrEmpty(_hqbj.sjid))
                             {
