@@ -22,10 +22,7 @@ namespace App.MarriageExam
             try
             {
                 StringBuilder objStr = new StringBuilder();
-                StringBuilder csStr = new StringBuilder();
-                StringBuilder xjStr = new StringBuilder();
                 StringBuilder dmStr = new StringBuilder();
-                StringBuilder bdStr = new StringBuilder();
 
                 //地区类型
                 string dqlx = requst["dqlx"];
