@@ -132,7 +132,7 @@ namespace App.MarriageExam
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn bsxwn on bsxwn.daid=jbzl.daid and bsxwn.jclx='婚检'  and bsxwn.zt=0   ");
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv bsxwv on bsxwv.daid=jbzl.daid and bsxwv.jclx='婚检'   and bsxwv.zt=0  ");
                         objStr.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
-                        objStr.Append("  where  jbzl.zt=0   " + (dmStr != null ? dmStr.ToString() : "") + "  ; ");
+                        objStr.Append("  where  jbzl.zt=0   " + dmStr + "  ; ");
                         objStr.Append(" select '" + EscapeSqlLiteral(dqname) + "' as dqmc, '" + EscapeSqlLiteral(currentOperator.dwmc) + "' as tbdw, '" + EscapeSqlLiteral(currentOperator.xm) + "' as tbr, '" + EscapeSqlLiteral(nf) + "' + '年' + '" + EscapeSqlLiteral(yf) + "' + '月' as tjsx, getdate() as tbrq");
                         dataSet1 = DbHelper.Query(objStr.ToString());
 
@@ -167,7 +167,7 @@ namespace App.MarriageExam
                         objStr.Append(" from " + DbHelper._FN + ".dbo.sj_hjyy_jbzl jbzl   ");
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv bsxwv on bsxwv.daid=jbzl.daid and bsxwv.jclx='婚检'   and bsxwv.zt=0  ");
                         objStr.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
-                        objStr.Append("  where  jbzl.zt=0   " + (dmStr != null ? dmStr.ToString() : "") + "  ; ");
+                        objStr.Append("  where  jbzl.zt=0   " + dmStr + "  ; ");
                         objStr.Append(" select '" + EscapeSqlLiteral(dqname) + "' as dqmc, '" + EscapeSqlLiteral(currentOperator.dwmc) + "' as tbdw, '" + EscapeSqlLiteral(currentOperator.xm) + "' as tbr, '" + EscapeSqlLiteral(nf) + "' + '年' + '" + EscapeSqlLiteral(yf) + "' + '月' as tjsx, getdate() as tbrq");
                         dataSet1 = DbHelper.Query(objStr.ToString());
 
@@ -213,7 +213,7 @@ namespace App.MarriageExam
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn bsxwn on bsxwn.daid=jbzl.daid and bsxwn.jclx='婚检'  and bsxwn.zt=0   ");
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv bsxwv on bsxwv.daid=jbzl.daid and bsxwv.jclx='婚检'   and bsxwv.zt=0  ");
                         objStr.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
-                        objStr.Append("  where  jbzl.zt=0   " + (dmStr != null ? dmStr.ToString() : "") + "  ; ");
+                        objStr.Append("  where  jbzl.zt=0   " + dmStr + "  ; ");
                         objStr.Append(" select '" + EscapeSqlLiteral(dqname) + "' as dqmc, '" + EscapeSqlLiteral(currentOperator.dwmc) + "' as tbdw, '" + EscapeSqlLiteral(currentOperator.xm) + "' as tbr, '" + EscapeSqlLiteral(nf) + "' + '年' + '" + EscapeSqlLiteral(yf) + "' + '月' as tjsx, getdate() as tbrq");
                         dataSet1 = DbHelper.Query(objStr.ToString());
 
@@ -271,7 +271,7 @@ namespace App.MarriageExam
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn bsxwn on bsxwn.daid=jbzl.daid and bsxwn.jclx='婚检'  and bsxwn.zt=0   ");
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv bsxwv on bsxwv.daid=jbzl.daid and bsxwv.jclx='婚检'   and bsxwv.zt=0  ");
                         objStr.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
-                        objStr.Append(" where  jbzl.zt=0   " + (dmStr != null ? dmStr.ToString() : "") + " ");
+                        objStr.Append(" where  jbzl.zt=0   " + dmStr + " ");
                         objStr.Append(" group by CONVERT(varchar, bsxwn.jcrq, 23)");
                         objStr.Append(" union all");
                         objStr.Append(" select");
@@ -293,7 +293,7 @@ namespace App.MarriageExam
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwn bsxwn on bsxwn.daid=jbzl.daid and bsxwn.jclx='婚检'  and bsxwn.zt=0   ");
                         objStr.Append(" left join   " + DbHelper._FN + ".dbo.sj_hjyy_bsxwv bsxwv on bsxwv.daid=jbzl.daid and bsxwv.jclx='婚检'   and bsxwv.zt=0  ");
                         objStr.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
-                        objStr.Append(" where  jbzl.zt=0   " + (dmStr != null ? dmStr.ToString() : "") + "   ");
+                        objStr.Append(" where  jbzl.zt=0   " + dmStr + "   ");
                         objStr.Append(" group by CONVERT(varchar, bsxwv.jcrq, 23)");
                         objStr.Append(" ) a");
                         objStr.Append(" where isnull(a.rq,'')!='' group by a.rq");
