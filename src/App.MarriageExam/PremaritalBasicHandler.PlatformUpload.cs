@@ -38,14 +38,12 @@ namespace App.MarriageExam
 
                 //获取地区ID
                 string strdqid = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
-                string title = string.Empty;
 
                 //获取编码
                 var mxzdq = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, strdqid);
                 if (mxzdq != null)
                 {
                     strdqid = mxzdq.dqid;
-                    title = mxzdq.shi;
                 }
                 strWhere.Append(" and dwdm.dqid like '" + (JString.ShorDqid(strdqid) ?? "").Replace("'", "''") + "%'");
 
