@@ -44,7 +44,7 @@ namespace App.MarriageExam
                     if (mxzdq != null)
                     {
                         strdqid = mxzdq.dqid;
-                        if (strdqid.Length.ToString() == "6")
+                        if (strdqid.Length == 6)
                         {
                             if (strdqid.Substring(strdqid.Length - 2, 2) == "00")
                             {
@@ -199,33 +199,33 @@ namespace App.MarriageExam
                 else if (tjlb == "save")
                 {
 
-                    List<NationalTableRecord> listyyzy = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
+                    List<NationalTableRecord> listGtb = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
 
-                    if (listyyzy.Count > 0)
+                    if (listGtb.Count > 0)
                     {
-                        foreach (NationalTableRecord _gtb in listyyzy)
+                        foreach (NationalTableRecord _gtb in listGtb)
                         {
-                            string strw22 = string.Empty;
+                            string strwhere_gtb = string.Empty;
                             //生成的外键对地区进行查询，因为插入的地区id都是户籍的
                             string dqid_h = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
                             AdminDistrict mxzdq_h = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, dqid_h);
 
                             if (mxzdq_h != null)
                             {
-                                strw22 = strw22 + " and dl='" + EscapeSqlText(bblx) + "' and lx='" + EscapeSqlText(tjfs) + "' and dqid='" + mxzdq_h.dqid + "'";
+                                strwhere_gtb = strwhere_gtb + " and dl='" + EscapeSqlText(bblx) + "' and lx='" + EscapeSqlText(tjfs) + "' and dqid='" + mxzdq_h.dqid + "'";
                             }
 
                             if (bblx == "nbb")
                             {
-                                strw22 = strw22 + " and nf='" + EscapeSqlText(tjnf) + "'";
+                                strwhere_gtb = strwhere_gtb + " and nf='" + EscapeSqlText(tjnf) + "'";
                             }
                             else if (bblx == "ybb")
                             {
-                                strw22 = strw22 + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjyf) + "'";
+                                strwhere_gtb = strwhere_gtb + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjyf) + "'";
                             }
                             else if (bblx == "jbb")
                             {
-                                strw22 = strw22 + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjjd) + "'";
+                                strwhere_gtb = strwhere_gtb + " and nf='" + EscapeSqlText(tjnf) + "' and jd='" + EscapeSqlText(tjjd) + "'";
                             }
 
                             //生成的外键对地区进行查询，因为插入的地区id都是户籍的
@@ -288,10 +288,9 @@ namespace App.MarriageExam
                             }
                             else
                             {
-                                object ob = DbHelper.GetSingle("select top(1) sjid from " + DbHelper._FN + ".dbo.sj_gtb_hqbj where zt=0 and sd=0 and dwid='" + currentOperator.dwid + "' and tbr='" + currentOperator.xm + "' " + strw22 + "");
+                                object ob = DbHelper.GetSingle("select top(1) sjid from " + DbHelper._FN + ".dbo.sj_gtb_hqbj where zt=0 and sd=0 and dwid='" + currentOperator.dwid + "' and tbr='" + currentOperator.xm + "' " + strwhere_gtb + "");
                                 if (ob != null && _gtb.sd == true && requst["fgsj"] == "1")
                                 {
-                                    _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
                                     _gtb.dwid = currentOperator.dwid;
                                     _gtb.gxczyxm = currentOperator.xm;//更新人，更新日期
@@ -313,7 +312,6 @@ namespace App.MarriageExam
                                 }
                                 else if (requst["fgsj"] == "1" || BusinessLogic.bSjgtbhqbj.GetModel(currentOperator.yhid, _gtb.sjid)?.sd != true)
                                 {
-                                    _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
                                     _gtb.dwid = currentOperator.dwid;
                                     _gtb.gxczyxm = currentOperator.xm;//更新人，更新日期
@@ -353,9 +351,9 @@ namespace App.MarriageExam
                 {
                     if (!string.IsNullOrEmpty(data))
                     {
-                        List<NationalTableRecord> listyyzy = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
+                        List<NationalTableRecord> listGtb = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
                         NationalTableRecord gtb = new NationalTableRecord();
-                        foreach (NationalTableRecord _hqbj in listyyzy)
+                        foreach (NationalTableRecord _hqbj in listGtb)
                         {
                             if (!string.IsNullOrEmpty(_hqbj.sjid))
                             {
@@ -421,9 +419,9 @@ namespace App.MarriageExam
 
                     if (!string.IsNullOrEmpty(data))
                     {
-                        List<NationalTableRecord> listyyzy = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
+                        List<NationalTableRecord> listGtb = JsonConvert.DeserializeObject<List<NationalTableRecord>>(data);
                         NationalTableRecord old = new NationalTableRecord();
-                        foreach (NationalTableRecord _hqbj in listyyzy)
+                        foreach (NationalTableRecord _hqbj in listGtb)
                         {
                             if (!string.IsNullOrEmpty(_hqbj.sjid))
                             {

@@ -239,7 +239,6 @@ namespace App.MarriageExam
                                 if (!_gtb.sd)  //锁定标志
                                 {
                                     #region 修改状态
-                                    _gtb.sjid = _gtb.sjid;
                                     _gtb.yhid = currentOperator.yhid;
                                     _gtb.dwid = currentOperator.dwid;
                                     #endregion
@@ -288,7 +287,6 @@ namespace App.MarriageExam
                         DataModels.sj_gtb_yqys _gtb = new DataModels.sj_gtb_yqys();
                         foreach (DataModels.sj_gtb_yqys _sj in _ltGtb)
                         {
-                            bool bstr = false;
                             if (!string.IsNullOrEmpty(_sj.sjid))
                             {
                                 _gtb = BusinessLogic.bSjgtbyqys.GetModel(currentOperator.yhid, _sj.sjid);
@@ -312,7 +310,7 @@ namespace App.MarriageExam
                                             strMsg = "数据删除成功";
                                             strCode = StatusCode._200;
                                             ArrayList _rz = new ArrayList(ListRz);
-                                            Task TaskJbqkDelete = new Task(() =>
+                                            Task TaskGtbyqysDelete = new Task(() =>
                                             {
                                                 try
                                                 {
@@ -327,7 +325,7 @@ namespace App.MarriageExam
                                                     BusinessLogic.bRzexcption.WriteExcption("yqgtbDelete", e, currentOperator); //日志异常信息记录
                                                 }
                                             });
-                                            TaskJbqkDelete.Start();
+                                            TaskGtbyqysDelete.Start();
                                             #endregion
                                         }
                                     }
@@ -357,7 +355,6 @@ namespace App.MarriageExam
                         DataModels.sj_gtb_yqys old = new DataModels.sj_gtb_yqys();
                         foreach (DataModels.sj_gtb_yqys _gtb in _ltGtb)
                         {
-                            bool bjd = false;
                             if (!string.IsNullOrEmpty(_gtb.sjid))
                             {
                                 old = BusinessLogic.bSjgtbyqys.GetModel(currentOperator.yhid, _gtb.sjid);
@@ -367,7 +364,6 @@ namespace App.MarriageExam
                                     {
                                         old.yhid = currentOperator.yhid;
                                         old.sd = false;            //解锁
-                                        bjd = true;
                                         ListRz.Clear(); listSql.Clear();
                                         ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表解锁"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(old));
@@ -399,7 +395,6 @@ namespace App.MarriageExam
                                     {
                                         old.yhid = currentOperator.yhid;
                                         old.sd = true;            //锁定
-                                        bjd = true;
                                         ListRz.Clear(); listSql.Clear();
                                         ListRz.Add(BusinessLogic.bRzsjgtbyqys.WrieteRzSql(old, currentOperator, "lock", "孕优国统表锁定"));
                                         listSql.Add(BusinessLogic.bSjgtbyqys.UpdateSql(old));
@@ -453,8 +448,7 @@ namespace App.MarriageExam
             {
                 strMsg = JString.ReplaceAll(e.Message);
             }
-            string _s = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
-            return _s;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
         #region 孕优统计分析国统表拼接Where条件,然后返回Where条件
         /// <summary>
@@ -463,7 +457,7 @@ namespace App.MarriageExam
         /// <returns>返回Where条件</returns>
         private string GtbBuildStrWhere()
         {
-            System.Text.StringBuilder _ss = new StringBuilder();
+            StringBuilder strWhere = new StringBuilder();
             //区域条件
             if (!string.IsNullOrEmpty(requst["dqid"]))
             {
@@ -473,7 +467,7 @@ namespace App.MarriageExam
                     string strXzq = string.Empty;
                     strXzq = _xzd.dqid;
 
-                    if (strXzq.Length.ToString() == "6")
+                    if (strXzq.Length == 6)
                     {
                         if (strXzq.Substring(strXzq.Length - 2, 2) == "00")
                         {
@@ -483,19 +477,19 @@ namespace App.MarriageExam
                     string _dqlx = requst["dqlx"];
                     if (_dqlx == "n_hkdz_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='n_hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='n_hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
                     }
                     else if (_dqlx == "hkdz_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='hkdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
                     }
                     else if (_dqlx == "xzdz_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='xzdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='xzdz_dqid' and gtb.xzdqid like '" + strXzq + "%'");
                     }
                     else if (_dqlx == "fwjg_xian_dqid")
                     {
-                        _ss.Append(" and gtb.dzlx='fwjg_xian_dqid' and gtb.xzdqid  like '" + strXzq + "%'");
+                        strWhere.Append(" and gtb.dzlx='fwjg_xian_dqid' and gtb.xzdqid  like '" + strXzq + "%'");
                     }
                 }
             }
@@ -504,34 +498,34 @@ namespace App.MarriageExam
             {
                 if (requst["bblx"] == "nbb") //年报类型
                 {
-                    _ss.Append(" and gtb.bblx='nbb' and gtb.nf=" + SqlNumberText(requst["tjnf"]));
+                    strWhere.Append(" and gtb.bblx='nbb' and gtb.nf=" + SqlNumberText(requst["tjnf"]));
                 }
                 else if (requst["bblx"] == "ybb")
                 {
                     //月报类型
-                    _ss.Append(" and gtb.bblx='ybb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.yf>=" + SqlNumberText(requst["tjyf"]) + " and gtb.yf<=" + SqlNumberText(requst["tjyf"]));
+                    strWhere.Append(" and gtb.bblx='ybb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.yf>=" + SqlNumberText(requst["tjyf"]) + " and gtb.yf<=" + SqlNumberText(requst["tjyf"]));
                 }
                 else if (requst["bblx"] == "jbb")
                 {
                     //季报类型
-                    _ss.Append(" and gtb.bblx='jbb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.jd=" + SqlNumberText(requst["tjjd"]));
+                    strWhere.Append(" and gtb.bblx='jbb'  and gtb.nf=" + SqlNumberText(requst["tjnf"]) + " and gtb.jd=" + SqlNumberText(requst["tjjd"]));
                 }
             }
 
             if (!string.IsNullOrEmpty(requst["hkxz"]))
             {
                 if (requst["hkxz"] == "nc")
-                    _ss.Append(" and gtb.hjlx='农村'");
+                    strWhere.Append(" and gtb.hjlx='农村'");
                 else if (requst["hkxz"] == "cs")
-                    _ss.Append(" and gtb.hjlx='城镇'");
+                    strWhere.Append(" and gtb.hjlx='城镇'");
             }
             //统计方式
             if (!string.IsNullOrEmpty(requst["tjfs"]))
             {
-                _ss.Append(" and jb='" + EscapeSqlText(requst["tjfs"]) + "'");
+                strWhere.Append(" and jb='" + EscapeSqlText(requst["tjfs"]) + "'");
             }
 
-            return _ss.ToString();
+            return strWhere.ToString();
         }
         #endregion
 
@@ -554,7 +548,6 @@ namespace App.MarriageExam
         {
             try
             {
-                DataModels.sj_gtb_yqys _gtb = new DataModels.sj_gtb_yqys();
                 string paramdata = requst["data"];
                 string sjid = requst["sjid"];
                 ArrayList listSql = new ArrayList();
@@ -588,10 +581,9 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
-            string _s = JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
-            return _s;
+            return JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
         #endregion
     }

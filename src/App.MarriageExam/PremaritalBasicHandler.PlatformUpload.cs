@@ -37,17 +37,15 @@ namespace App.MarriageExam
 
 
                 //获取地区ID
-                string dqid11 = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
-                string title = string.Empty;
+                string strdqid = BusinessLogic.bDmxtglxzdq.GetDqid(requst["dqid"]);
 
                 //获取编码
-                var dqGloupFH = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, dqid11);
-                if (dqGloupFH != null)
+                var mxzdq = BusinessLogic.bDmxtglxzdq.GetModel(currentOperator.yhid, strdqid);
+                if (mxzdq != null)
                 {
-                    dqid11 = dqGloupFH.dqid;
-                    title = dqGloupFH.shi;
+                    strdqid = mxzdq.dqid;
                 }
-                strWhere.Append(" and dwdm.dqid like '" + (JString.ShorDqid(dqid11) ?? "").Replace("'", "''") + "%'");
+                strWhere.Append(" and dwdm.dqid like '" + (JString.ShorDqid(strdqid) ?? "").Replace("'", "''") + "%'");
 
                 //机构条件
                 if (!string.IsNullOrEmpty(requst["tjdw"]))
@@ -81,29 +79,28 @@ namespace App.MarriageExam
                     }
                 }
 
-                string field111 = "";
-                string field222 = "";
-                string field333 = "";
+                string groupField = "";
+                string dqField = "";
 
                 if (tjfs == "shi")
                 {
-                    field111 = " LEFT(dwdm.dqid,4)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,4)+'00') as dqmc,LEFT(dwdm.dqid,4)+'00' as dqid";
+                    groupField = " LEFT(dwdm.dqid,4)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,4)+'00') as dqmc,LEFT(dwdm.dqid,4)+'00' as dqid";
                 }
                 else if (tjfs == "xian")
                 {
-                    field111 = " LEFT(dwdm.dqid,6)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,6)) as dqmc,LEFT(dwdm.dqid,6) as dqid";
+                    groupField = " LEFT(dwdm.dqid,6)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,6)) as dqmc,LEFT(dwdm.dqid,6) as dqid";
                 }
                 else if (tjfs == "xiang")
                 {
-                    field111 = " LEFT(dwdm.dqid,9)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,9)) as dqmc,LEFT(dwdm.dqid,9) as dqid";
+                    groupField = " LEFT(dwdm.dqid,9)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,9)) as dqmc,LEFT(dwdm.dqid,9) as dqid";
                 }
                 else if (tjfs == "cun")
                 {
-                    field111 = " LEFT(dwdm.dqid,12)";
-                    field222 = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,12)) as dqmc,LEFT(dwdm.dqid,12) as dqid";
+                    groupField = " LEFT(dwdm.dqid,12)";
+                    dqField = DbHelper._DM + ".dbo.fun_pub_getdqmc(LEFT(dwdm.dqid,12)) as dqmc,LEFT(dwdm.dqid,12) as dqid";
                 }
 
                 strSql.Append(" select  ");
@@ -134,7 +131,7 @@ namespace App.MarriageExam
                 strSql.Append(" from(");
 
                 strSql.Append(" select");
-                strSql.Append("  " + field222 + " ");
+                strSql.Append("  " + dqField + " ");
                 strSql.Append(" ,COUNT(case when jbzl.lxkkh is not null then jbzl.daid end) as hzb_0");
                 strSql.Append(" , COUNT(distinct case when jbzl.hkxz <> '农村' then jbzl.daid end) as hzb_2");
                 strSql.Append(" , COUNT(distinct case when jbzl.hkxz = '农村' then jbzl.daid end) as hzb_3");
@@ -164,10 +161,10 @@ namespace App.MarriageExam
                 strSql.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    "); //机构
                 strSql.Append("  where  jbzl.zt=0   " + strWhere + "   ");
 
-                strSql.Append(" group by " + field111);
+                strSql.Append(" group by " + groupField);
                 strSql.Append(" union all");
                 strSql.Append(" select ");
-                strSql.Append(" " + field222 + " ");
+                strSql.Append(" " + dqField + " ");
                 strSql.Append(" , 0 as hzb_0");
                 strSql.Append(" , 0 as hzb_2");
                 strSql.Append(" , 0 as hzb_3");
@@ -197,17 +194,17 @@ namespace App.MarriageExam
                 strSql.Append(" inner join   " + DbHelper._DM + ".dbo.dm_xtgl_dwdm dwdm on jbzl.dwid=dwdm.dwid  and dwdm.zt=0    ");
                 strSql.Append("  where  jbzl.zt=0   " + strWhere + "  ");
 
-                strSql.Append(" group by " + field111);
+                strSql.Append(" group by " + groupField);
                 strSql.Append(" ) hzb");
                 strSql.Append(" group by hzb.dqid");
                 strSql.Append(" order by hzb.dqid asc;");
                 dataset = DbHelper.Query(strSql.ToString());
                 dataset.Dispose();
-                string title222 = tjnf + "年";
+                string tjsx = tjnf + "年";
                 if (!string.IsNullOrEmpty(tjyf))
-                    title222 = tjnf + "年" + tjyf + "月";
+                    tjsx = tjnf + "年" + tjyf + "月";
                 if (!string.IsNullOrEmpty(tjjd))
-                    title222 = tjnf + "年" + tjjd + "季度";
+                    tjsx = tjnf + "年" + tjjd + "季度";
                 dataset.Tables[0].Columns.Add("tbdw");
                 dataset.Tables[0].Columns.Add("tbr");
                 dataset.Tables[0].Columns.Add("tjsx");
@@ -216,7 +213,7 @@ namespace App.MarriageExam
                 {
                     dataset.Tables[0].Rows[i]["tbdw"] = currentOperator.dwmc;
                     dataset.Tables[0].Rows[i]["tbr"] = currentOperator.xm;
-                    dataset.Tables[0].Rows[i]["tjsx"] = title222;
+                    dataset.Tables[0].Rows[i]["tjsx"] = tjsx;
                     dataset.Tables[0].Rows[i]["tbrq"] = System.DateTime.Now;
                 }
 
@@ -226,7 +223,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
@@ -361,7 +358,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -384,7 +381,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -419,7 +416,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
@@ -428,43 +425,43 @@ namespace App.MarriageExam
         public string dataUpload()
         {
             string author = requst["author"];
-            string sfz_hm = string.Empty;
-            string[] str = requst["data"].Split(',');
+            string daid = string.Empty;
+            string[] daidList = requst["data"].Split(',');
 
             try
             {
-                foreach (string dao in str)
+                foreach (string quotedDaid in daidList)
                 {
-                    sfz_hm = dao.Replace("\"", "");
+                    daid = quotedDaid.Replace("\"", "");
                     //1、上传孕优档案数据
-                    string sql = "select a.*  from "+ DbHelper._FN + ".dbo.sj_hjyy_jbzl a  inner join  "+ DbHelper._FN + ".dbo.sj_hjyy_bsxwv b on a.daid = b.daid where b.zt=0   and a.daid='" + sfz_hm.Replace("'", "''") + "' and b.jclx='孕优'";
+                    string sql = "select a.*  from "+ DbHelper._FN + ".dbo.sj_hjyy_jbzl a  inner join  "+ DbHelper._FN + ".dbo.sj_hjyy_bsxwv b on a.daid = b.daid where b.zt=0   and a.daid='" + daid.Replace("'", "''") + "' and b.jclx='孕优'";
                     DataTable dt = DbHelper.Query(sql).Tables[0];
                     if (dt.Rows.Count > 0)
                     {
                         foreach (DataRow dr in dt.Rows)
                         {
-                            sfz_hm = Convert.ToString(dr["daid"]);
-                            dataLoadYw("busiAchive", sfz_hm, author);
+                            daid = Convert.ToString(dr["daid"]);
+                            dataLoadYw("busiAchive", daid, author);
                         }
                     }
                     dt.Dispose();
 
-                    List<rz_yqys_unload> dwearList = bRzyqysunload.GetModelFilter(currentOperator.yhid, "and daid='" + sfz_hm.Replace("'", "''") + "' and dxlb='yy_gjxt_jbxxb' and  cast(msg as varchar(max))='上传成功' and zt=0 ");
-                    if (dwearList.Count > 0)
+                    List<rz_yqys_unload> uploadLogs = bRzyqysunload.GetModelFilter(currentOperator.yhid, "and daid='" + daid.Replace("'", "''") + "' and dxlb='yy_gjxt_jbxxb' and  cast(msg as varchar(max))='上传成功' and zt=0 ");
+                    if (uploadLogs.Count > 0)
                     {
-                        foreach (rz_yqys_unload model in dwearList)
+                        foreach (rz_yqys_unload model in uploadLogs)
                         {
-                            dataLoadYw("busiGeneralWife", sfz_hm, author);
-                            dataLoadYw("BusiGeneralHusband", sfz_hm, author);
-                            dataLoadYw("WifeBusiPhysicalExam", sfz_hm, author);
-                            dataLoadYw("HusbandBusiPhysicalExam", sfz_hm, author);
-                            dataLoadYw("BusiReproductionWife", sfz_hm, author);
-                            dataLoadYw("BusiReproductionHusband", sfz_hm, author);
-                            dataLoadYw("ClinicalExaminationWife", sfz_hm, author);
-                            dataLoadYw("ClinicalExaminationHusband", sfz_hm, author);
-                            dataLoadYw("BusiBmodeInfo", sfz_hm, author);
-                            dataLoadYw("EvaluationAdvice", sfz_hm, author);
-                            dataLoadYw("EarlyInfo", sfz_hm, author);
+                            dataLoadYw("busiGeneralWife", daid, author);
+                            dataLoadYw("BusiGeneralHusband", daid, author);
+                            dataLoadYw("WifeBusiPhysicalExam", daid, author);
+                            dataLoadYw("HusbandBusiPhysicalExam", daid, author);
+                            dataLoadYw("BusiReproductionWife", daid, author);
+                            dataLoadYw("BusiReproductionHusband", daid, author);
+                            dataLoadYw("ClinicalExaminationWife", daid, author);
+                            dataLoadYw("ClinicalExaminationHusband", daid, author);
+                            dataLoadYw("BusiBmodeInfo", daid, author);
+                            dataLoadYw("EvaluationAdvice", daid, author);
+                            dataLoadYw("EarlyInfo", daid, author);
                         }
                     }
 
@@ -474,7 +471,7 @@ namespace App.MarriageExam
             }
             catch (Exception e)
             {
-                strMsg = JString.ReplaceAll(e.Message.ToString());
+                strMsg = JString.ReplaceAll(e.Message);
             }
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
