@@ -293,8 +293,8 @@ namespace App.MarriageExam
                         //各个细项
                         if (!string.IsNullOrEmpty(requst["list"]))
                         {
-                            List<PermissionDetailJson> qxlist = JsonHelper.DeserializeJsonToList<PermissionDetailJson>(requst["list"]);
-                            foreach (PermissionDetailJson qx in qxlist)
+                            List<DefectDetailJson> qxlist = JsonHelper.DeserializeJsonToList<DefectDetailJson>(requst["list"]);
+                            foreach (DefectDetailJson qx in qxlist)
                             {
                                 bool isAddMx = false;
                                 qxedjmx = bSjycfckqxedjmx.GetModel(currentOperator.yhid, qx.RecordId);

@@ -22,7 +22,7 @@ namespace App.MarriageExam
     {
         #region 检验结果写入
         [DataContract]
-        public class PermissionDetailJson
+        public class DefectDetailJson
         {
             string recordId = string.Empty;
             [DataMember(Name = "sjid")]
