@@ -431,13 +431,13 @@ namespace App.MarriageExam
                     if (isNew)
                     {
                         thisModel.sjid = JImportData.GetTableid(currentOperator.dwid);
-                        ycsfdjWirtieModel(thisModel);
+                        ycsfdjWriteModel(thisModel);
                         updateSql.Add(bSjhjyyycsfdj.AddSql(thisModel));
                     }
                     else
                     {
                         thisModel = bSjhjyyycsfdj.GetModel(currentOperator.yhid, thisModel.daid, thisModel.grid, szSjid);
-                        ycsfdjWirtieModel(thisModel);
+                        ycsfdjWriteModel(thisModel);
                         updateSql.Add(bSjhjyyycsfdj.UpdateSql(thisModel));
                     }
                     strMsg = ycsfdjSaveVal(isNew, thisModel);
@@ -499,7 +499,7 @@ namespace App.MarriageExam
             }
             return erro.ToString();
         }
-        public sj_hjyy_ycsfdj ycsfdjWirtieModel(sj_hjyy_ycsfdj _ycsfdj)
+        public sj_hjyy_ycsfdj ycsfdjWriteModel(sj_hjyy_ycsfdj _ycsfdj)
         {
             _ycsfdj.jclx = requst["jclx"] == null ? _ycsfdj.jclx : System.Convert.ToString(requst["jclx"]);
             _ycsfdj.dybid = requst["dybid"] == null ? _ycsfdj.dybid : System.Convert.ToString(requst["dybid"]);
