@@ -44,24 +44,24 @@ namespace App.MarriageExam
                         {
                             string bsxwYsid = model.bsxw_jcysid;
                             string bsxwJgid = model.bsxw_jcjgid;
-                            model.n_xygx = (string)requst["n_xygx"] == null ? "" : requst["n_xygx"].ToString();
-                            model.n_jwhys = (string)requst["n_jwhys"] == null ? "" : requst["n_jwhys"].ToString();
-                            model.n_zn = (string)requst["n_zn"] == null ? "" : requst["n_zn"].ToString();
-                            model.n_jws = (string)requst["n_jws"] == null ? "" : requst["n_jws"].ToString();
-                            model.n_sss = (string)requst["n_sss"] == null ? "" : requst["n_sss"].ToString();
-                            model.n_sss_mx = (string)requst["n_sss_mx"] == null ? "" : requst["n_sss_mx"].ToString();
-                            model.n_jzycs = (string)requst["n_jzycs"] == null ? "" : requst["n_jzycs"].ToString();
-                            model.n_ycshzgx = (string)requst["n_ycshzgx"] == null ? "" : requst["n_ycshzgx"].ToString();
-                            model.n_xbs = (string)requst["n_xbs"] == null ? "" : requst["n_xbs"].ToString();
-                            model.n_qksm = (string)requst["n_qksm"] == null ? "" : requst["n_qksm"].ToString();
-                            model.n_jqhps = (string)requst["n_jqhps"] == null ? "" : requst["n_jqhps"].ToString();
+                            model.n_xygx = requst["n_xygx"] == null ? "" : requst["n_xygx"];
+                            model.n_jwhys = requst["n_jwhys"] == null ? "" : requst["n_jwhys"];
+                            model.n_zn = requst["n_zn"] == null ? "" : requst["n_zn"];
+                            model.n_jws = requst["n_jws"] == null ? "" : requst["n_jws"];
+                            model.n_sss = requst["n_sss"] == null ? "" : requst["n_sss"];
+                            model.n_sss_mx = requst["n_sss_mx"] == null ? "" : requst["n_sss_mx"];
+                            model.n_jzycs = requst["n_jzycs"] == null ? "" : requst["n_jzycs"];
+                            model.n_ycshzgx = requst["n_ycshzgx"] == null ? "" : requst["n_ycshzgx"];
+                            model.n_xbs = requst["n_xbs"] == null ? "" : requst["n_xbs"];
+                            model.n_qksm = requst["n_qksm"] == null ? "" : requst["n_qksm"];
+                            model.n_jqhps = requst["n_jqhps"] == null ? "" : requst["n_jqhps"];
                             if (!string.IsNullOrEmpty(requst["bsxw_jcysid"]))
                             {
                                 model.bsxw_jcysid = requst["bsxw_jcysid"];
                                 model.bsxw_jcys = string.IsNullOrEmpty(requst["bsxw_jcysid"]) ? model.bsxw_jcys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["bsxw_jcysid"]).xm;
                             }
-                            model.bsxw_jcrq = (string)requst["bsxw_jcrq"] == null ? model.bsxw_jcrq : JGeneral.JString.GMTToLocal(requst["bsxw_jcrq"]);
-                            model.bsxw_jcjgid = (string)requst["bsxw_jcjgid"] == null ? model.bsxw_jcjgid : Convert.ToString(requst["bsxw_jcjgid"]);
+                            model.bsxw_jcrq = requst["bsxw_jcrq"] == null ? model.bsxw_jcrq : JGeneral.JString.GMTToLocal(requst["bsxw_jcrq"]);
+                            model.bsxw_jcjgid = requst["bsxw_jcjgid"] == null ? model.bsxw_jcjgid : requst["bsxw_jcjgid"];
                             if (string.IsNullOrEmpty(model.bsxw_jcjgid))
                             {
                                 model.bsxw_jcjgid = currentOperator.dwid;
@@ -75,17 +75,17 @@ namespace App.MarriageExam
                                     model.bsxw_jcjg = dw.mc;
                                 }
                             }
-                            model.n_jws_jbmc = (string)requst["n_jws_jbmc"] == null ? "" : requst["n_jws_jbmc"].ToString();
+                            model.n_jws_jbmc = requst["n_jws_jbmc"] == null ? "" : requst["n_jws_jbmc"];
                             model.n_jws_jsjb_fbcs = requst["n_jws_jsjb_fbcs"] != null && requst["n_jws_jsjb_fbcs"] != "" ? Convert.ToInt32(requst["n_jws_jsjb_fbcs"]) : eroStandComm.DefaultValue.DefaultValueForInt;
                             model.n_jws_jsjb_fbrq = requst["n_jws_jsjb_fbrq"] != null && requst["n_jws_jsjb_fbrq"] != "" ? JGeneral.JString.GMTToLocal(requst["n_jws_jsjb_fbrq"]) : model.n_jws_jsjb_fbrq;
-                            model.fyyw = (string)requst["fyyw"] == null ? model.fyyw : Convert.ToString(requst["fyyw"]);
-                            model.shsynl = (string)requst["shsynl"] == null ? "" : requst["shsynl"].ToString();
+                            model.fyyw = requst["fyyw"] == null ? model.fyyw : requst["fyyw"];
+                            model.shsynl = requst["shsynl"] == null ? "" : requst["shsynl"];
                             model.n_sss_ssrq = requst["n_sss_ssrq"] != null && requst["n_sss_ssrq"] != "" ? JGeneral.JString.GMTToLocal(requst["n_sss_ssrq"]) : model.n_sss_ssrq;
                             model.n_zn_n = requst["n_zn_n"] != null && requst["n_zn_n"] != "" ? Convert.ToInt32(requst["n_zn_n"]) : eroStandComm.DefaultValue.DefaultValueForInt;
                             model.n_zn_v = requst["n_zn_v"] != null && requst["n_zn_v"] != "" ? Convert.ToInt32(requst["n_zn_v"]) : eroStandComm.DefaultValue.DefaultValueForInt;
-                            model.ycxjb_zn = (string)requst["ycxjb_zn"] == null ? "" : requst["ycxjb_zn"].ToString();
-                            model.n_xygx_qt = (string)requst["n_xygx_qt"] == null ? "" : requst["n_xygx_qt"].ToString();
-                            model.ycxjb_zn_mc = (string)requst["ycxjb_zn_mc"] == null ? "" : requst["ycxjb_zn_mc"].ToString();
+                            model.ycxjb_zn = requst["ycxjb_zn"] == null ? "" : requst["ycxjb_zn"];
+                            model.n_xygx_qt = requst["n_xygx_qt"] == null ? "" : requst["n_xygx_qt"];
+                            model.ycxjb_zn_mc = requst["ycxjb_zn_mc"] == null ? "" : requst["ycxjb_zn_mc"];
                             //必填项
                             if (model.bsxw_jcrq == DefaultValue.DefaultValueForNullDate)
                             {
@@ -135,9 +135,9 @@ namespace App.MarriageExam
                     {
                         if (dqyw == "tgjc" || currentOperator.ryid == model.tgjc_jcysid)
                         {
-                            model.sg = (string)requst["sg"] == null ? model.sg : Convert.ToString(requst["sg"]);
-                            model.tz = (string)requst["tz"] == null ? model.tz : Convert.ToString(requst["tz"]);
-                            model.tzzs = (string)requst["tzzs"] == null ? model.tzzs : Convert.ToString(requst["tzzs"]);
+                            model.sg = requst["sg"] == null ? model.sg : requst["sg"];
+                            model.tz = requst["tz"] == null ? model.tz : requst["tz"];
+                            model.tzzs = requst["tzzs"] == null ? model.tzzs : requst["tzzs"];
                             if (!string.IsNullOrEmpty(requst["xy1"]))
                             {
                                 model.xy1 = Convert.ToByte(requst["xy1"]);
@@ -154,28 +154,28 @@ namespace App.MarriageExam
                             {
                                 model.xy2 = eroStandComm.DefaultValue.DefaultValueForByte;
                             }
-                            model.jszt = (string)requst["jszt"] == null ? model.jszt : Convert.ToString(requst["jszt"]);
-                            model.jszt_yc = (string)requst["jszt_yc"] == null ? model.jszt_yc : Convert.ToString(requst["jszt_yc"]);
-                            model.tstt = (string)requst["tstt"] == null ? model.tstt : Convert.ToString(requst["tstt"]);
-                            model.tstt_yc = (string)requst["tstt_yc"] == null ? model.tstt_yc : Convert.ToString(requst["tstt_yc"]);
-                            model.wg = (string)requst["wg"] == null ? model.wg : Convert.ToString(requst["wg"]);
-                            model.wg_yc = (string)requst["wg_yc"] == null ? model.wg_yc : Convert.ToString(requst["wg_yc"]);
-                            model.tsmr = (string)requst["tsmr"] == null ? model.tsmr : Convert.ToString(requst["tsmr"]);
-                            model.tsmr_yc = (string)requst["tsmr_yc"] == null ? model.tsmr_yc : Convert.ToString(requst["tsmr_yc"]);
-                            model.pf = (string)requst["pf"] == null ? model.pf : Convert.ToString(requst["pf"]);
-                            model.pf_yc = (string)requst["pf_yc"] == null ? model.pf_yc : Convert.ToString(requst["pf_yc"]);
-                            model.jzx = (string)requst["jzx"] == null ? model.jzx : Convert.ToString(requst["jzx"]);
-                            model.jzx_yc = (string)requst["jzx_yc"] == null ? model.jzx_yc : Convert.ToString(requst["jzx_yc"]);
-                            model.zy = (string)requst["zy"] == null ? model.zy : Convert.ToString(requst["zy"]);
-                            model.zy_yc = (string)requst["zy_yc"] == null ? model.zy_yc : Convert.ToString(requst["zy_yc"]);
-                            model.fei = (string)requst["fei"] == null ? model.fei : Convert.ToString(requst["fei"]);
-                            model.fei_yc = (string)requst["fei_yc"] == null ? model.fei_yc : Convert.ToString(requst["fei_yc"]);
-                            model.gan = (string)requst["gan"] == null ? model.gan : Convert.ToString(requst["gan"]);
-                            model.gan_yc = (string)requst["gan_yc"] == null ? model.gan_yc : Convert.ToString(requst["gan_yc"]);
-                            model.szjz = (string)requst["szjz"] == null ? model.szjz : Convert.ToString(requst["szjz"]);
-                            model.szjz_yc = (string)requst["szjz_yc"] == null ? model.szjz_yc : Convert.ToString(requst["szjz_yc"]);
-                            model.zl = (string)requst["zl"] == null ? model.zl : Convert.ToString(requst["zl"]);
-                            model.bsnl = (string)requst["bsnl"] == null ? model.bsnl : Convert.ToString(requst["bsnl"]);
+                            model.jszt = requst["jszt"] == null ? model.jszt : requst["jszt"];
+                            model.jszt_yc = requst["jszt_yc"] == null ? model.jszt_yc : requst["jszt_yc"];
+                            model.tstt = requst["tstt"] == null ? model.tstt : requst["tstt"];
+                            model.tstt_yc = requst["tstt_yc"] == null ? model.tstt_yc : requst["tstt_yc"];
+                            model.wg = requst["wg"] == null ? model.wg : requst["wg"];
+                            model.wg_yc = requst["wg_yc"] == null ? model.wg_yc : requst["wg_yc"];
+                            model.tsmr = requst["tsmr"] == null ? model.tsmr : requst["tsmr"];
+                            model.tsmr_yc = requst["tsmr_yc"] == null ? model.tsmr_yc : requst["tsmr_yc"];
+                            model.pf = requst["pf"] == null ? model.pf : requst["pf"];
+                            model.pf_yc = requst["pf_yc"] == null ? model.pf_yc : requst["pf_yc"];
+                            model.jzx = requst["jzx"] == null ? model.jzx : requst["jzx"];
+                            model.jzx_yc = requst["jzx_yc"] == null ? model.jzx_yc : requst["jzx_yc"];
+                            model.zy = requst["zy"] == null ? model.zy : requst["zy"];
+                            model.zy_yc = requst["zy_yc"] == null ? model.zy_yc : requst["zy_yc"];
+                            model.fei = requst["fei"] == null ? model.fei : requst["fei"];
+                            model.fei_yc = requst["fei_yc"] == null ? model.fei_yc : requst["fei_yc"];
+                            model.gan = requst["gan"] == null ? model.gan : requst["gan"];
+                            model.gan_yc = requst["gan_yc"] == null ? model.gan_yc : requst["gan_yc"];
+                            model.szjz = requst["szjz"] == null ? model.szjz : requst["szjz"];
+                            model.szjz_yc = requst["szjz_yc"] == null ? model.szjz_yc : requst["szjz_yc"];
+                            model.zl = requst["zl"] == null ? model.zl : requst["zl"];
+                            model.bsnl = requst["bsnl"] == null ? model.bsnl : requst["bsnl"];
                             model.xn = requst["xn"];
                             if (!string.IsNullOrEmpty(requst["xl"]))
                             {
@@ -185,15 +185,15 @@ namespace App.MarriageExam
                             {
                                 model.xl = eroStandComm.DefaultValue.DefaultValueForByte;
                             }
-                            model.slz = (string)requst["slz"] == null ? model.slz : Convert.ToString(requst["slz"]);
-                            model.sly = (string)requst["sly"] == null ? model.sly : Convert.ToString(requst["sly"]);
+                            model.slz = requst["slz"] == null ? model.slz : requst["slz"];
+                            model.sly = requst["sly"] == null ? model.sly : requst["sly"];
                             string tgjcYsid = model.tgjc_jcysid;
                             if (!string.IsNullOrEmpty(requst["tgjc_jcysid"]))
                             {
                                 model.tgjc_jcysid = requst["tgjc_jcysid"];
                                 model.tgjc_jcys = string.IsNullOrEmpty(requst["tgjc_jcysid"]) ? model.tgjc_jcys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["tgjc_jcysid"]).xm;
                             }
-                            model.tgjc_jcrq = (string)requst["tgjc_jcrq"] == null ? model.tgjc_jcrq : JGeneral.JString.GMTToLocal(requst["tgjc_jcrq"]);
+                            model.tgjc_jcrq = requst["tgjc_jcrq"] == null ? model.tgjc_jcrq : JGeneral.JString.GMTToLocal(requst["tgjc_jcrq"]);
                             //必填项
                             if (model.tgjc_jcrq == DefaultValue.DefaultValueForNullDate)
                             {
@@ -239,11 +239,11 @@ namespace App.MarriageExam
                     {
                         if (dqyw == "nkjc" || currentOperator.ryid == model.nkjc_jcysid)
                         {
-                            model.hj = (string)requst["hj"] == null ? model.hj : Convert.ToString(requst["hj"]);
-                            model.bp = (string)requst["bp"] == null ? model.bp : Convert.ToString(requst["bp"]);
-                            model.ym = (string)requst["ym"] == null ? model.ym : Convert.ToString(requst["ym"]);
-                            model.yinj = (string)requst["yinj"] == null ? model.yinj : Convert.ToString(requst["yinj"]);
-                            model.gw = (string)requst["gw"] == null ? model.gw : Convert.ToString(requst["gw"]);
+                            model.hj = requst["hj"] == null ? model.hj : requst["hj"];
+                            model.bp = requst["bp"] == null ? model.bp : requst["bp"];
+                            model.ym = requst["ym"] == null ? model.ym : requst["ym"];
+                            model.yinj = requst["yinj"] == null ? model.yinj : requst["yinj"];
+                            model.gw = requst["gw"] == null ? model.gw : requst["gw"];
                             if (!string.IsNullOrEmpty(requst["tjz"]))
                             {
                                 model.tjz = Convert.ToByte(requst["tjz"]);
@@ -276,27 +276,27 @@ namespace App.MarriageExam
                             {
                                 model.jjy = eroStandComm.DefaultValue.DefaultValueForByte;
                             }
-                            model.fg = (string)requst["fg"] == null ? model.fg : Convert.ToString(requst["fg"]);
-                            model.jsjmqz = (string)requst["jsjmqz"] == null ? model.jsjmqz : Convert.ToString(requst["jsjmqz"]);
-                            model.bw = (string)requst["bw"] == null ? model.bw : Convert.ToString(requst["bw"]);
-                            model.cd = (string)requst["cd"] == null ? model.cd : Convert.ToString(requst["cd"]);
-                            model.ndxl = (string)requst["ndxl"] == null ? model.ndxl : Convert.ToString(requst["ndxl"]);
-                            model.qtnkjc = (string)requst["qtnkjc"] == null ? model.qtnkjc : Convert.ToString(requst["qtnkjc"]);
+                            model.fg = requst["fg"] == null ? model.fg : requst["fg"];
+                            model.jsjmqz = requst["jsjmqz"] == null ? model.jsjmqz : requst["jsjmqz"];
+                            model.bw = requst["bw"] == null ? model.bw : requst["bw"];
+                            model.cd = requst["cd"] == null ? model.cd : requst["cd"];
+                            model.ndxl = requst["ndxl"] == null ? model.ndxl : requst["ndxl"];
+                            model.qtnkjc = requst["qtnkjc"] == null ? model.qtnkjc : requst["qtnkjc"];
                             string nkjcYsid = model.nkjc_jcysid;
                             if (requst["nkjc_jcysid"] != null)
                             {
                                 model.nkjc_jcysid = requst["nkjc_jcysid"];
                                 model.nkjc_jcys = string.IsNullOrEmpty(requst["nkjc_jcysid"]) ? model.nkjc_jcys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["nkjc_jcysid"]).xm;
                             }
-                            model.nkjc_jcrq = (string)requst["nkjc_jcrq"] == null ? model.nkjc_jcrq : JGeneral.JString.GMTToLocal(requst["nkjc_jcrq"]);
-                            model.fg_z = (string)requst["fg_z"] == null ? model.fg_z : Convert.ToString(requst["fg_z"]);
-                            model.fg_z_yc = (string)requst["fg_z_yc"] == null ? model.fg_z_yc : Convert.ToString(requst["fg_z_yc"]);
-                            model.fg_y = (string)requst["fg_y"] == null ? model.fg_y : Convert.ToString(requst["fg_y"]);
-                            model.fg_y_yc = (string)requst["fg_y_yc"] == null ? model.fg_y_yc : Convert.ToString(requst["fg_y_yc"]);
-                            model.gwz = (string)requst["gwz"] == null ? model.gwz : Convert.ToString(requst["gwz"]);
-                            model.gwy = (string)requst["gwy"] == null ? model.gwy : Convert.ToString(requst["gwy"]);
-                            model.jsjmqz_z = (string)requst["jsjmqz_z"] == null ? model.jsjmqz_z : Convert.ToString(requst["jsjmqz_z"]);
-                            model.jsjmqz_y = (string)requst["jsjmqz_y"] == null ? model.jsjmqz_y : Convert.ToString(requst["jsjmqz_y"]);
+                            model.nkjc_jcrq = requst["nkjc_jcrq"] == null ? model.nkjc_jcrq : JGeneral.JString.GMTToLocal(requst["nkjc_jcrq"]);
+                            model.fg_z = requst["fg_z"] == null ? model.fg_z : requst["fg_z"];
+                            model.fg_z_yc = requst["fg_z_yc"] == null ? model.fg_z_yc : requst["fg_z_yc"];
+                            model.fg_y = requst["fg_y"] == null ? model.fg_y : requst["fg_y"];
+                            model.fg_y_yc = requst["fg_y_yc"] == null ? model.fg_y_yc : requst["fg_y_yc"];
+                            model.gwz = requst["gwz"] == null ? model.gwz : requst["gwz"];
+                            model.gwy = requst["gwy"] == null ? model.gwy : requst["gwy"];
+                            model.jsjmqz_z = requst["jsjmqz_z"] == null ? model.jsjmqz_z : requst["jsjmqz_z"];
+                            model.jsjmqz_y = requst["jsjmqz_y"] == null ? model.jsjmqz_y : requst["jsjmqz_y"];
                             //必填项
                             if (model.nkjc_jcrq == DefaultValue.DefaultValueForNullDate)
                             {
@@ -377,7 +377,7 @@ namespace App.MarriageExam
                                 model.sys_jcysid = requst["sys_jcysid"];
                                 model.sys_jcys = string.IsNullOrEmpty(requst["sys_jcysid"]) ? model.sys_jcys : bDmxtgldwrydm.GetModel(currentOperator.yhid, requst["sys_jcysid"]).xm;
                             }
-                            model.sys_jcrq = (string)requst["sys_jcrq"] == null ? model.sys_jcrq : JGeneral.JString.GMTToLocal(requst["sys_jcrq"]);
+                            model.sys_jcrq = requst["sys_jcrq"] == null ? model.sys_jcrq : JGeneral.JString.GMTToLocal(requst["sys_jcrq"]);
                             //必填项
                             if (model.sys_jcrq == DefaultValue.DefaultValueForNullDate)
                             {
@@ -423,11 +423,11 @@ namespace App.MarriageExam
                     {
                         if (dqyw == "jcxx" || currentOperator.ryid == model.jcysid)
                         {
-                            model.jcjg = (string)requst["jcjg"] == null ? model.jcjg : Convert.ToString(requst["jcjg"]);
-                            model.jcjg_qt = (string)requst["jcjg_qt"] == null ? model.jcjg_qt : Convert.ToString(requst["jcjg_qt"]);
-                            model.hqwszx = (string)requst["hqwszx"] == null ? model.hqwszx : Convert.ToString(requst["hqwszx"]);
-                            model.zxzdjg = (string)requst["zxzdjg"] == null ? model.zxzdjg : Convert.ToString(requst["zxzdjg"]);
-                            model.yxyj = (string)requst["yxyj"] == null ? model.yxyj : Convert.ToString(requst["yxyj"]);
+                            model.jcjg = requst["jcjg"] == null ? model.jcjg : requst["jcjg"];
+                            model.jcjg_qt = requst["jcjg_qt"] == null ? model.jcjg_qt : requst["jcjg_qt"];
+                            model.hqwszx = requst["hqwszx"] == null ? model.hqwszx : requst["hqwszx"];
+                            model.zxzdjg = requst["zxzdjg"] == null ? model.zxzdjg : requst["zxzdjg"];
+                            model.yxyj = requst["yxyj"] == null ? model.yxyj : requst["yxyj"];
                             if (string.IsNullOrEmpty(requst["jcjgid"]))
                             {
                                 model.jcjgid = currentOperator.dwid;
@@ -453,8 +453,8 @@ namespace App.MarriageExam
                                 model.jcysid = currentOperator.ryid;
                                 model.jcys = currentOperator.xm;
                             }
-                            model.jcrq = (string)requst["jcrq"] == null ? model.jcrq : JGeneral.JString.GMTToLocal(requst["jcrq"]);
-                            model.zz = (string)requst["zz"] == null ? model.zz : Convert.ToString(requst["zz"]);
+                            model.jcrq = requst["jcrq"] == null ? model.jcrq : JGeneral.JString.GMTToLocal(requst["jcrq"]);
+                            model.zz = requst["zz"] == null ? model.zz : requst["zz"];
                             if (!string.IsNullOrEmpty(requst["zzjgid"]))
                             {
                                 model.zzjgid = requst["zzjgid"];
@@ -469,14 +469,14 @@ namespace App.MarriageExam
                                 model.zzjgid = currentOperator.dwid;
                                 model.zzjgmc = currentOperator.dwmc;
                             }
-                            model.zzrq = (string)requst["zzrq"] == null ? model.zzrq : JGeneral.JString.GMTToLocal(requst["zzrq"]);
-                            model.jbzd = (string)requst["jbzd"] == null ? model.jbzd : Convert.ToString(requst["jbzd"]);
-                            model.bcbs = (string)requst["bcbs"] == null ? model.bcbs : Convert.ToString(requst["bcbs"]);
-                            model.jyb_jcjy = (string)requst["jyb_jcjy"] == null ? model.jyb_jcjy : Convert.ToString(requst["jyb_jcjy"]);
-                            model.jyjcxm = (string)requst["jyjcxm"] == null ? model.jyjcxm : Convert.ToString(requst["jyjcxm"]);
-                            model.jyjc_td = (string)requst["jyjc_td"] == null ? model.jyjc_td : Convert.ToString(requst["jyjc_td"]);
-                            model.qfyxzm = (string)requst["qfyxzm"] == null ? model.qfyxzm : Convert.ToString(requst["qfyxzm"]);
-                            model.qfsj = (string)requst["qfsj"] == null ? model.qfsj : JGeneral.JString.GMTToLocal(requst["qfsj"]);
+                            model.zzrq = requst["zzrq"] == null ? model.zzrq : JGeneral.JString.GMTToLocal(requst["zzrq"]);
+                            model.jbzd = requst["jbzd"] == null ? model.jbzd : requst["jbzd"];
+                            model.bcbs = requst["bcbs"] == null ? model.bcbs : requst["bcbs"];
+                            model.jyb_jcjy = requst["jyb_jcjy"] == null ? model.jyb_jcjy : requst["jyb_jcjy"];
+                            model.jyjcxm = requst["jyjcxm"] == null ? model.jyjcxm : requst["jyjcxm"];
+                            model.jyjc_td = requst["jyjc_td"] == null ? model.jyjc_td : requst["jyjc_td"];
+                            model.qfyxzm = requst["qfyxzm"] == null ? model.qfyxzm : requst["qfyxzm"];
+                            model.qfsj = requst["qfsj"] == null ? model.qfsj : JGeneral.JString.GMTToLocal(requst["qfsj"]);
                             //必填项
                             if (string.IsNullOrEmpty(model.jcjg))
                             {
@@ -567,29 +567,29 @@ namespace App.MarriageExam
                             model.n_chb_qt = requst["n_chb_qt"];
                             model.n_csqx = requst["n_csqx"];
                             model.n_csqx_jtbm = requst["n_csqx_jtbm"];
-                            model.nkjb = (string)requst["nkjb"] == null ? model.nkjb : Convert.ToString(requst["nkjb"]);
-                            model.nkjb_qt = (string)requst["nkjb_qt"] == null ? model.nkjb_qt : Convert.ToString(requst["nkjb_qt"]);
-                            model.fyyw = (string)requst["fyyw"] == null ? model.fyyw : Convert.ToString(requst["fyyw"]);
-                            model.fyyw_qt = (string)requst["fyyw_qt"] == null ? model.fyyw_qt : Convert.ToString(requst["fyyw_qt"]);
-                            model.zsym = (string)requst["zsym"] == null ? model.zsym : Convert.ToString(requst["zsym"]);
-                            model.zsym_qt = (string)requst["zsym_qt"] == null ? model.zsym_qt : Convert.ToString(requst["zsym_qt"]);
-                            model.jsrl = (string)requst["jsrl"] == null ? model.jsrl : Convert.ToString(requst["jsrl"]);
-                            model.yssc = (string)requst["yssc"] == null ? model.yssc : Convert.ToString(requst["yssc"]);
-                            model.sysrsh = (string)requst["sysrsh"] == null ? model.sysrsh : Convert.ToString(requst["sysrsh"]);
-                            model.xy = (string)requst["xy"] == null ? model.xy : Convert.ToString(requst["xy"]);
-                            model.xyzs = (string)requst["xyzs"] == null ? model.xyzs : Convert.ToString(requst["xyzs"]);
-                            model.bdxy = (string)requst["bdxy"] == null ? model.bdxy : Convert.ToString(requst["bdxy"]);
-                            model.bdxyfz = (string)requst["bdxyfz"] == null ? model.bdxyfz : Convert.ToString(requst["bdxyfz"]);
-                            model.yj = (string)requst["yj"] == null ? model.yj : Convert.ToString(requst["yj"]);
-                            model.yjl = (string)requst["yjl"] == null ? model.yjl : Convert.ToString(requst["yjl"]);
-                            model.sydp = (string)requst["sydp"] == null ? model.sydp : Convert.ToString(requst["sydp"]);
-                            model.dpmc = (string)requst["dpmc"] == null ? model.dpmc : Convert.ToString(requst["dpmc"]);
-                            model.hjys = (string)requst["hjys"] == null ? model.hjys : Convert.ToString(requst["hjys"]);
-                            model.hjys_qt = (string)requst["hjys_qt"] == null ? model.hjys_qt : Convert.ToString(requst["hjys_qt"]);
-                            model.gzyl = (string)requst["gzyl"] == null ? model.gzyl : Convert.ToString(requst["gzyl"]);
-                            model.tsgx = (string)requst["tsgx"] == null ? model.tsgx : Convert.ToString(requst["tsgx"]);
-                            model.jjyl = (string)requst["jjyl"] == null ? model.jjyl : Convert.ToString(requst["jjyl"]);
-                            model.hyzb = (string)requst["hyzb"] == null ? model.hyzb : Convert.ToString(requst["hyzb"]);
+                            model.nkjb = requst["nkjb"] == null ? model.nkjb : requst["nkjb"];
+                            model.nkjb_qt = requst["nkjb_qt"] == null ? model.nkjb_qt : requst["nkjb_qt"];
+                            model.fyyw = requst["fyyw"] == null ? model.fyyw : requst["fyyw"];
+                            model.fyyw_qt = requst["fyyw_qt"] == null ? model.fyyw_qt : requst["fyyw_qt"];
+                            model.zsym = requst["zsym"] == null ? model.zsym : requst["zsym"];
+                            model.zsym_qt = requst["zsym_qt"] == null ? model.zsym_qt : requst["zsym_qt"];
+                            model.jsrl = requst["jsrl"] == null ? model.jsrl : requst["jsrl"];
+                            model.yssc = requst["yssc"] == null ? model.yssc : requst["yssc"];
+                            model.sysrsh = requst["sysrsh"] == null ? model.sysrsh : requst["sysrsh"];
+                            model.xy = requst["xy"] == null ? model.xy : requst["xy"];
+                            model.xyzs = requst["xyzs"] == null ? model.xyzs : requst["xyzs"];
+                            model.bdxy = requst["bdxy"] == null ? model.bdxy : requst["bdxy"];
+                            model.bdxyfz = requst["bdxyfz"] == null ? model.bdxyfz : requst["bdxyfz"];
+                            model.yj = requst["yj"] == null ? model.yj : requst["yj"];
+                            model.yjl = requst["yjl"] == null ? model.yjl : requst["yjl"];
+                            model.sydp = requst["sydp"] == null ? model.sydp : requst["sydp"];
+                            model.dpmc = requst["dpmc"] == null ? model.dpmc : requst["dpmc"];
+                            model.hjys = requst["hjys"] == null ? model.hjys : requst["hjys"];
+                            model.hjys_qt = requst["hjys_qt"] == null ? model.hjys_qt : requst["hjys_qt"];
+                            model.gzyl = requst["gzyl"] == null ? model.gzyl : requst["gzyl"];
+                            model.tsgx = requst["tsgx"] == null ? model.tsgx : requst["tsgx"];
+                            model.jjyl = requst["jjyl"] == null ? model.jjyl : requst["jjyl"];
+                            model.hyzb = requst["hyzb"] == null ? model.hyzb : requst["hyzb"];
                             string bsxwYsid = model.bsxw_jcysid;
                             string bsxwJgid = model.bsxw_jcjgid;
                             if (requst["bsxw_jcysid"] != null)
@@ -601,7 +601,7 @@ namespace App.MarriageExam
                             {
                                 model.bsxw_jcrq = JGeneral.JString.GMTToLocal(requst["bsxw_jcrq"]);
                             }
-                            model.bsxw_jcjgid = (string)requst["bsxw_jcjgid"] == null ? model.bsxw_jcjgid : Convert.ToString(requst["bsxw_jcjgid"]);
+                            model.bsxw_jcjgid = requst["bsxw_jcjgid"] == null ? model.bsxw_jcjgid : requst["bsxw_jcjgid"];
                             if (string.IsNullOrEmpty(model.bsxw_jcjgid))
                             {
                                 model.bsxw_jcjgid = currentOperator.dwid;
@@ -664,9 +664,9 @@ namespace App.MarriageExam
                     {
                         if (dqyw == "tgjc" || currentOperator.ryid == model.tgjc_jcysid)
                         {
-                            model.sg = (string)requst["sg"] == null ? model.sg : Convert.ToString(requst["sg"]);
-                            model.tz = (string)requst["tz"] == null ? model.tz : Convert.ToString(requst["tz"]);
-                            model.tzzs = (string)requst["tzzs"] == null ? model.tzzs : Convert.ToString(requst["tzzs"]);
+                            model.sg = requst["sg"] == null ? model.sg : requst["sg"];
+                            model.tz = requst["tz"] == null ? model.tz : requst["tz"];
+                            model.tzzs = requst["tzzs"] == null ? model.tzzs : requst["tzzs"];
                             if (!string.IsNullOrEmpty(requst["xy1"]))
                             {
                                 model.xy1 = Convert.ToByte(requst["xy1"]);
@@ -683,28 +683,28 @@ namespace App.MarriageExam
                             {
                                 model.xy2 = eroStandComm.DefaultValue.DefaultValueForByte;
                             }
-                            model.jszt = (string)requst["jszt"] == null ? model.jszt : Convert.ToString(requst["jszt"]);
-                            model.jszt_yc = (string)requst["jszt_yc"] == null ? model.jszt_yc : Convert.ToString(requst["jszt_yc"]);
-                            model.tstt = (string)requst["tstt"] == null ? model.tstt : Convert.ToString(requst["tstt"]);
-                            model.tstt_yc = (string)requst["tstt_yc"] == null ? model.tstt_yc : Convert.ToString(requst["tstt_yc"]);
-                            model.wg = (string)requst["wg"] == null ? model.wg : Convert.ToString(requst["wg"]);
-                            model.wg_yc = (string)requst["wg_yc"] == null ? model.wg_yc : Convert.ToString(requst["wg_yc"]);
-                            model.tsmr = (string)requst["tsmr"] == null ? model.tsmr : Convert.ToString(requst["tsmr"]);
-                            model.tsmr_yc = (string)requst["tsmr_yc"] == null ? model.tsmr_yc : Convert.ToString(requst["tsmr_yc"]);
-                            model.pf = (string)requst["pf"] == null ? model.pf : Convert.ToString(requst["pf"]);
-                            model.pf_yc = (string)requst["pf_yc"] == null ? model.pf_yc : Convert.ToString(requst["pf_yc"]);
-                            model.jzx = (string)requst["jzx"] == null ? model.jzx : Convert.ToString(requst["jzx"]);
-                            model.jzx_yc = (string)requst["jzx_yc"] == null ? model.jzx_yc : Convert.ToString(requst["jzx_yc"]);
-                            model.zy = (string)requst["zy"] == null ? model.zy : Convert.ToString(requst["zy"]);
-                            model.zy_yc = (string)requst["zy_yc"] == null ? model.zy_yc : Convert.ToString(requst["zy_yc"]);
-                            model.fei = (string)requst["fei"] == null ? model.fei : Convert.ToString(requst["fei"]);
-                            model.fei_yc = (string)requst["fei_yc"] == null ? model.fei_yc : Convert.ToString(requst["fei_yc"]);
-                            model.gan = (string)requst["gan"] == null ? model.gan : Convert.ToString(requst["gan"]);
-                            model.gan_yc = (string)requst["gan_yc"] == null ? model.gan_yc : Convert.ToString(requst["gan_yc"]);
-                            model.szjz = (string)requst["szjz"] == null ? model.szjz : Convert.ToString(requst["szjz"]);
-                            model.szjz_yc = (string)requst["szjz_yc"] == null ? model.szjz_yc : Convert.ToString(requst["szjz_yc"]);
-                            model.zl = (string)requst["zl"] == null ? model.zl : Convert.ToString(requst["zl"]);
-                            model.bsnl = (string)requst["bsnl"] == null ? model.bsnl : Convert.ToString(requst["bsnl"]);
+                            model.jszt = requst["jszt"] == null ? model.jszt : requst["jszt"];
+                            model.jszt_yc = requst["jszt_yc"] == null ? model.jszt_yc : requst["jszt_yc"];
+                            model.tstt = requst["tstt"] == null ? model.tstt : requst["tstt"];
+                            model.tstt_yc = requst["tstt_yc"] == null ? model.tstt_yc : requst["tstt_yc"];
+                            model.wg = requst["wg"] == null ? model.wg : requst["wg"];
+                            model.wg_yc = requst["wg_yc"] == null ? model.wg_yc : requst["wg_yc"];
+                            model.tsmr = requst["tsmr"] == null ? model.tsmr : requst["tsmr"];
+                            model.tsmr_yc = requst["tsmr_yc"] == null ? model.tsmr_yc : requst["tsmr_yc"];
+                            model.pf = requst["pf"] == null ? model.pf : requst["pf"];
+                            model.pf_yc = requst["pf_yc"] == null ? model.pf_yc : requst["pf_yc"];
+                            model.jzx = requst["jzx"] == null ? model.jzx : requst["jzx"];
+                            model.jzx_yc = requst["jzx_yc"] == null ? model.jzx_yc : requst["jzx_yc"];
+                            model.zy = requst["zy"] == null ? model.zy : requst["zy"];
+                            model.zy_yc = requst["zy_yc"] == null ? model.zy_yc : requst["zy_yc"];
+                            model.fei = requst["fei"] == null ? model.fei : requst["fei"];
+                            model.fei_yc = requst["fei_yc"] == null ? model.fei_yc : requst["fei_yc"];
+                            model.gan = requst["gan"] == null ? model.gan : requst["gan"];
+                            model.gan_yc = requst["gan_yc"] == null ? model.gan_yc : requst["gan_yc"];
+                            model.szjz = requst["szjz"] == null ? model.szjz : requst["szjz"];
+                            model.szjz_yc = requst["szjz_yc"] == null ? model.szjz_yc : requst["szjz_yc"];
+                            model.zl = requst["zl"] == null ? model.zl : requst["zl"];
+                            model.bsnl = requst["bsnl"] == null ? model.bsnl : requst["bsnl"];
                             model.xn = requst["xn"];
                             if (!string.IsNullOrEmpty(requst["xl"]))
                             {
@@ -714,8 +714,8 @@ namespace App.MarriageExam
                             {
                                 model.xl = eroStandComm.DefaultValue.DefaultValueForByte;
                             }
-                            model.slz = (string)requst["slz"] == null ? model.slz : Convert.ToString(requst["slz"]);
-                            model.sly = (string)requst["sly"] == null ? model.sly : Convert.ToString(requst["sly"]);
+                            model.slz = requst["slz"] == null ? model.slz : requst["slz"];
+                            model.sly = requst["sly"] == null ? model.sly : requst["sly"];
                             string tgjcYsid = model.tgjc_jcysid;
                             if (requst["tgjc_jcysid"] != null)
                             {
@@ -771,11 +771,11 @@ namespace App.MarriageExam
                     {
                         if (dqyw == "nkjc" || currentOperator.ryid == model.nkjc_jcysid)
                         {
-                            model.hj = (string)requst["hj"] == null ? model.hj : Convert.ToString(requst["hj"]);
-                            model.bp = (string)requst["bp"] == null ? model.bp : Convert.ToString(requst["bp"]);
-                            model.ym = (string)requst["ym"] == null ? model.ym : Convert.ToString(requst["ym"]);
-                            model.yinj = (string)requst["yinj"] == null ? model.yinj : Convert.ToString(requst["yinj"]);
-                            model.gw = (string)requst["gw"] == null ? model.gw : Convert.ToString(requst["gw"]);
+                            model.hj = requst["hj"] == null ? model.hj : requst["hj"];
+                            model.bp = requst["bp"] == null ? model.bp : requst["bp"];
+                            model.ym = requst["ym"] == null ? model.ym : requst["ym"];
+                            model.yinj = requst["yinj"] == null ? model.yinj : requst["yinj"];
+                            model.gw = requst["gw"] == null ? model.gw : requst["gw"];
                             if (!string.IsNullOrEmpty(requst["tjz"]))
                             {
                                 model.tjz = Convert.ToByte(requst["tjz"]);
@@ -808,12 +808,12 @@ namespace App.MarriageExam
                             {
                                 model.jjy = eroStandComm.DefaultValue.DefaultValueForByte;
                             }
-                            model.fg = (string)requst["fg"] == null ? model.fg : Convert.ToString(requst["fg"]);
-                            model.jsjmqz = (string)requst["jsjmqz"] == null ? model.jsjmqz : Convert.ToString(requst["jsjmqz"]);
-                            model.bw = (string)requst["bw"] == null ? model.bw : Convert.ToString(requst["bw"]);
-                            model.cd = (string)requst["cd"] == null ? model.cd : Convert.ToString(requst["cd"]);
-                            model.ndxl = (string)requst["ndxl"] == null ? model.ndxl : Convert.ToString(requst["ndxl"]);
-                            model.qtnkjc = (string)requst["qtnkjc"] == null ? model.qtnkjc : Convert.ToString(requst["qtnkjc"]);
+                            model.fg = requst["fg"] == null ? model.fg : requst["fg"];
+                            model.jsjmqz = requst["jsjmqz"] == null ? model.jsjmqz : requst["jsjmqz"];
+                            model.bw = requst["bw"] == null ? model.bw : requst["bw"];
+                            model.cd = requst["cd"] == null ? model.cd : requst["cd"];
+                            model.ndxl = requst["ndxl"] == null ? model.ndxl : requst["ndxl"];
+                            model.qtnkjc = requst["qtnkjc"] == null ? model.qtnkjc : requst["qtnkjc"];
                             string nkjcYsid = model.nkjc_jcysid;
                             if (requst["nkjc_jcysid"] != null)
                             {
@@ -869,11 +869,11 @@ namespace App.MarriageExam
                     {
                         if (dqyw == "sysjc" || currentOperator.ryid == model.sys_jcysid)
                         {
-                            model.hbsag = (string)requst["hbsag"] == null ? model.hbsag : Convert.ToString(requst["hbsag"]);
-                            model.hbsab = (string)requst["hbsab"] == null ? model.hbsab : Convert.ToString(requst["hbsab"]);
-                            model.hbeag = (string)requst["hbeag"] == null ? model.hbeag : Convert.ToString(requst["hbeag"]);
-                            model.hbeab = (string)requst["hbeab"] == null ? model.hbeab : Convert.ToString(requst["hbeab"]);
-                            model.hbcab = (string)requst["hbcab"] == null ? model.hbcab : Convert.ToString(requst["hbcab"]);
+                            model.hbsag = requst["hbsag"] == null ? model.hbsag : requst["hbsag"];
+                            model.hbsab = requst["hbsab"] == null ? model.hbsab : requst["hbsab"];
+                            model.hbeag = requst["hbeag"] == null ? model.hbeag : requst["hbeag"];
+                            model.hbeab = requst["hbeab"] == null ? model.hbeab : requst["hbeab"];
+                            model.hbcab = requst["hbcab"] == null ? model.hbcab : requst["hbcab"];
                             if (!string.IsNullOrEmpty(requst["gbzam"]))
                             {
                                 model.gbzam = Convert.ToDecimal(requst["gbzam"]);
@@ -890,12 +890,12 @@ namespace App.MarriageExam
                             {
                                 model.jg = eroStandComm.DefaultValue.DefaultValueForDecimal;
                             }
-                            model.hivsc = (string)requst["hivsc"] == null ? model.hivsc : Convert.ToString(requst["hivsc"]);
-                            model.abo = (string)requst["abo"] == null ? model.abo : Convert.ToString(requst["abo"]);
-                            model.rh = (string)requst["rh"] == null ? model.rh : Convert.ToString(requst["rh"]);
-                            model.mdlxt = (string)requst["mdlxt"] == null ? model.mdlxt : Convert.ToString(requst["mdlxt"]);
-                            model.ncg = (string)requst["ncg"] == null ? model.ncg : Convert.ToString(requst["ncg"]);
-                            model.ncg_yc = (string)requst["ncg_yc"] == null ? model.ncg_yc : Convert.ToString(requst["ncg_yc"]);
+                            model.hivsc = requst["hivsc"] == null ? model.hivsc : requst["hivsc"];
+                            model.abo = requst["abo"] == null ? model.abo : requst["abo"];
+                            model.rh = requst["rh"] == null ? model.rh : requst["rh"];
+                            model.mdlxt = requst["mdlxt"] == null ? model.mdlxt : requst["mdlxt"];
+                            model.ncg = requst["ncg"] == null ? model.ncg : requst["ncg"];
+                            model.ncg_yc = requst["ncg_yc"] == null ? model.ncg_yc : requst["ncg_yc"];
                             string sysYsid = model.sys_jcysid;
                             if (requst["sys_jcysid"] != null)
                             {
