@@ -107,7 +107,7 @@ namespace App.MarriageExam
                 string vhttpUrl = JGeneral.JString.Base64toHttpUrl(requst, vUrl, vSignid, nfolderName);//女性知情同意书路径
 
 
-                ArrayList sqlSingList = new ArrayList();
+                ArrayList sqlSignList = new ArrayList();
                 string[] strArr = requst["checkedValues"].Split(',');
                 foreach (string strItem in strArr)
                 {
@@ -115,61 +115,61 @@ namespace App.MarriageExam
                     switch (strItem)
                     {
                         case "男性婚前医学检查表":
-                            DataModels.sj_sign_img singnItemM = new DataModels.sj_sign_img();
-                            singnItemM = singWriteModel(singnItemM, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemM));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemM, currentOperator, "add", "新增病人签名"));
+                            DataModels.sj_sign_img signItemM = new DataModels.sj_sign_img();
+                            signItemM = signWriteModel(signItemM, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemM));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemM, currentOperator, "add", "新增病人签名"));
 
-                            singnItemM = singWriteModel(singnItemM, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemM));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemM, currentOperator, "add", "新增病人签名"));
+                            signItemM = signWriteModel(signItemM, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemM));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemM, currentOperator, "add", "新增病人签名"));
                             break;
                         case "女性婚前医学检查表":
-                            DataModels.sj_sign_img singnItemMY = new DataModels.sj_sign_img();
-                            singnItemMY = singWriteModel(singnItemMY, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemMY));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemMY, currentOperator, "add", "新增病人签名"));
+                            DataModels.sj_sign_img signItemMY = new DataModels.sj_sign_img();
+                            signItemMY = signWriteModel(signItemMY, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemMY));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemMY, currentOperator, "add", "新增病人签名"));
 
-                            singnItemMY = singWriteModel(singnItemMY, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemMY));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemMY, currentOperator, "add", "新增病人签名"));
+                            signItemMY = signWriteModel(signItemMY, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemMY));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemMY, currentOperator, "add", "新增病人签名"));
                             break;
                         case "知情同意书":
-                            DataModels.sj_sign_img singnItemZQ = new DataModels.sj_sign_img();
-                            singnItemZQ = singWriteModel(singnItemZQ, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemZQ));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemZQ, currentOperator, "add", "新增病人签名"));
+                            DataModels.sj_sign_img signItemZQ = new DataModels.sj_sign_img();
+                            signItemZQ = signWriteModel(signItemZQ, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemZQ));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemZQ, currentOperator, "add", "新增病人签名"));
 
-                            singnItemZQ = singWriteModel(singnItemZQ, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemZQ));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemZQ, currentOperator, "add", "新增病人签名"));
+                            signItemZQ = signWriteModel(signItemZQ, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemZQ));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemZQ, currentOperator, "add", "新增病人签名"));
                             break;
                         case "评估结果告知书":
-                            DataModels.sj_sign_img singnItemPG = new DataModels.sj_sign_img();
-                            singnItemPG = singWriteModel(singnItemPG, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemPG));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemPG, currentOperator, "add", "新增病人签名"));
+                            DataModels.sj_sign_img signItemPG = new DataModels.sj_sign_img();
+                            signItemPG = signWriteModel(signItemPG, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemPG));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemPG, currentOperator, "add", "新增病人签名"));
 
-                            singnItemPG = singWriteModel(singnItemPG, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemPG));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemPG, currentOperator, "add", "新增病人签名"));
+                            signItemPG = signWriteModel(signItemPG, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemPG));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemPG, currentOperator, "add", "新增病人签名"));
                             break;
                         case "地贫筛查同意书":
-                            DataModels.sj_sign_img singnItemDP = new DataModels.sj_sign_img();
-                            singnItemDP = singWriteModel(singnItemDP, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemDP));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemDP, currentOperator, "add", "新增病人签名"));
+                            DataModels.sj_sign_img signItemDP = new DataModels.sj_sign_img();
+                            signItemDP = signWriteModel(signItemDP, "n", strItem, nhttpUrl, vhttpUrl, nSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemDP));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemDP, currentOperator, "add", "新增病人签名"));
 
-                            singnItemDP = singWriteModel(singnItemDP, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
-                            sqlSingList.Add(bSjsignimg.AddSql(singnItemDP));
-                            sqlSingList.Add(bRzsjsignimg.WrieteRzSql(singnItemDP, currentOperator, "add", "新增病人签名"));
+                            signItemDP = signWriteModel(signItemDP, "v", strItem, nhttpUrl, vhttpUrl, vSignid);
+                            sqlSignList.Add(bSjsignimg.AddSql(signItemDP));
+                            sqlSignList.Add(bRzsjsignimg.WrieteRzSql(signItemDP, currentOperator, "add", "新增病人签名"));
                             break;
                     }
                 }
 
-                if (sqlSingList.Count > 0)
+                if (sqlSignList.Count > 0)
                 {
-                    JDBGeneral.DbHelper.ExecuteSqlTran(sqlSingList);
+                    JDBGeneral.DbHelper.ExecuteSqlTran(sqlSignList);
                     strCode = JGeneral.StatusCode._200;
                     strMsg = "签名提交成功";
                 }
@@ -184,7 +184,7 @@ namespace App.MarriageExam
             }
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
         }
-        public DataModels.sj_sign_img singWriteModel(DataModels.sj_sign_img model, string lb, string value, string _nUrl, string _vUrl, string _groupId)
+        public DataModels.sj_sign_img signWriteModel(DataModels.sj_sign_img model, string lb, string value, string _nUrl, string _vUrl, string _groupId)
         {
             if (lb == "n")
             {
