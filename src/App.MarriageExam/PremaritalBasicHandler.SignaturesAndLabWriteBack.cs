@@ -261,18 +261,18 @@ namespace App.MarriageExam
                     {
                         sj_id.Append("'" + SqlEscape(item.dybid) + "',");
                     }
-                    List<DataModels.ExamRecord> jbzlNList = bSjhjyybsxwn.GetModelFilter(yhid, " and (sjid in (" + sj_id.ToString().TrimEnd(',') + ") or daid in (" + sj_id.ToString().TrimEnd(',') + "))");
-                    List<DataModels.FemaleHistoryRecord> jbzlVList = bSjhjyybsxwv.GetModelFilter(yhid, " and (sjid in (" + sj_id.ToString().TrimEnd(',') + ") or daid in (" + sj_id.ToString().TrimEnd(',') + "))");
+                    List<DataModels.ExamRecord> bsxwnList = bSjhjyybsxwn.GetModelFilter(yhid, " and (sjid in (" + sj_id.ToString().TrimEnd(',') + ") or daid in (" + sj_id.ToString().TrimEnd(',') + "))");
+                    List<DataModels.FemaleHistoryRecord> bsxwvList = bSjhjyybsxwv.GetModelFilter(yhid, " and (sjid in (" + sj_id.ToString().TrimEnd(',') + ") or daid in (" + sj_id.ToString().TrimEnd(',') + "))");
 
 
-                    foreach (DataModels.ExamRecord jbzl in jbzlNList)
+                    foreach (DataModels.ExamRecord bsxwn in bsxwnList)
                     {
-                        LoadMaleExamResults(jbzl, Czy, res, ljList[0].jzid);
+                        LoadMaleExamResults(bsxwn, Czy, res, ljList[0].jzid);
                     }
 
-                    foreach (DataModels.FemaleHistoryRecord jbzl in jbzlVList)
+                    foreach (DataModels.FemaleHistoryRecord bsxwv in bsxwvList)
                     {
-                        LoadLabResults(jbzl, Czy, res, ljList[0].jzid);
+                        LoadLabResults(bsxwv, Czy, res, ljList[0].jzid);
                     }
 
                 }
@@ -286,21 +286,21 @@ namespace App.MarriageExam
         /// <summary>
         ///  男--化验数据更新
         /// </summary>
-        /// <param name="jbzl"></param>
+        /// <param name="bsxwn"></param>
         /// <param name="Czy"></param>
         /// <param name="res"></param>
         /// <param name="jzid"></param>
-        private static void LoadMaleExamResults(DataModels.ExamRecord jbzl, DataModels.loginCzy Czy, System.Web.HttpRequest res, string jzid)
+        private static void LoadMaleExamResults(DataModels.ExamRecord bsxwn, DataModels.loginCzy Czy, System.Web.HttpRequest res, string jzid)
         {
             ArrayList sqlList = new ArrayList();
 
-            DataTable dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_jzjl_hyjg where jg is not null and daid='" + SqlEscape(jbzl.daid) + "' and jzid='" + SqlEscape(jzid) + "' and yhid='" + SqlEscape(jbzl.yhid) + "'").Tables[0];
+            DataTable dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper._FN + ".dbo.vw_fybj_jzjl_hyjg where jg is not null and daid='" + SqlEscape(bsxwn.daid) + "' and jzid='" + SqlEscape(jzid) + "' and yhid='" + SqlEscape(bsxwn.yhid) + "'").Tables[0];
             dt.Dispose();
 
             //血常规
-            object xcgScalarobj = JDBGeneral.DbHelper.GetSingle("select  top 1 hyjc.hyjg from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid   where  yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='血常规'     and yzjl.jzid='" + SqlEscape(jzid) + "' and yzjl.yhid='" + SqlEscape(jbzl.yhid) + "'");
+            object xcgScalarobj = JDBGeneral.DbHelper.GetSingle("select  top 1 hyjc.hyjg from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid   where  yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='血常规'     and yzjl.jzid='" + SqlEscape(jzid) + "' and yzjl.yhid='" + SqlEscape(bsxwn.yhid) + "'");
             //尿液分析
-            object ncgScalarobj = JDBGeneral.DbHelper.GetSingle("select top 1 hyjc.hyjg  from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid  where   yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='尿液分析'     and yzjl.jzid='" + SqlEscape(jzid) + "' and yzjl.yhid='" + SqlEscape(jbzl.yhid) + "'");
+            object ncgScalarobj = JDBGeneral.DbHelper.GetSingle("select top 1 hyjc.hyjg  from " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl yzjl inner join " + JDBGeneral.DbHelper._FN + ".dbo.sj_fybj_yzjl_hyjc hyjc on yzjl.jzid=hyjc.jzid  where   yzjl.zt=0 and hyjc.zt=0  and yzjl.yzmc='尿液分析'     and yzjl.jzid='" + SqlEscape(jzid) + "' and yzjl.yhid='" + SqlEscape(bsxwn.yhid) + "'");
 
             if (dt.Rows.Count > 0)
             {
@@ -311,9 +311,9 @@ namespace App.MarriageExam
                     if (row_HIV.Length > 0)
                     {
                         if (row_HIV[0]["jg"].ToString() == "阳性" || row_HIV[0]["jg"].ToString() == "+")
-                            jbzl.hivscjg = "阳性";
+                            bsxwn.hivscjg = "阳性";
                         else
-                            jbzl.hivscjg = "阴性";
+                            bsxwn.hivscjg = "阴性";
                     }
                     //乙肝
                     //e抗体有无
@@ -321,16 +321,16 @@ namespace App.MarriageExam
                     DataRow[] row_HBeAb = dt.Select("ywsx='HBeAb'", "jzrq desc");
                     if (row_HBeAb.Length > 0)
                     {
-                        jbzl.ygbmky_zx = "有";
+                        bsxwn.ygbmky_zx = "有";
                         if (row_HBeAb[0]["jg"].ToString() == "阳性" || row_HBeAb[0]["jg"].ToString() == "+")
                         {
-                            jbzl.ygykt_jg = "阳性";
-                            jbzl.hbeab = "阳性";
+                            bsxwn.ygykt_jg = "阳性";
+                            bsxwn.hbeab = "阳性";
                         }
                         else
                         {
-                            jbzl.ygykt_jg = "阴性";
-                            jbzl.hbeab = "阴性";
+                            bsxwn.ygykt_jg = "阴性";
+                            bsxwn.hbeab = "阴性";
                         }
                     }
                     //e抗原检测结果
@@ -339,13 +339,13 @@ namespace App.MarriageExam
                     {
                         if (row_HBeAg[0]["jg"].ToString() == "阳性" || row_HBeAg[0]["jg"].ToString() == "+")
                         {
-                            jbzl.ygeky_jg = "阳性";
-                            jbzl.hbeag = "阳性";
+                            bsxwn.ygeky_jg = "阳性";
+                            bsxwn.hbeag = "阳性";
                         }
                         else
                         {
-                            jbzl.ygeky_jg = "阴性";
-                            jbzl.hbeag = "阴性";
+                            bsxwn.ygeky_jg = "阴性";
+                            bsxwn.hbeag = "阴性";
                         }
                     }
 
@@ -355,13 +355,13 @@ namespace App.MarriageExam
                     {
                         if (row_HBsAb[0]["jg"].ToString() == "阳性" || row_HBsAb[0]["jg"].ToString() == "+")
                         {
-                            jbzl.ygbmkt_jg = "阳性";
-                            jbzl.hbsab = "阳性";
+                            bsxwn.ygbmkt_jg = "阳性";
+                            bsxwn.hbsab = "阳性";
                         }
                         else
                         {
-                            jbzl.ygbmkt_jg = "阴性";
-                            jbzl.hbsab = "阴性";
+                            bsxwn.ygbmkt_jg = "阴性";
+                            bsxwn.hbsab = "阴性";
                         }
                     }
 
@@ -370,13 +370,13 @@ namespace App.MarriageExam
                     {
                         if (row_HBsAg[0]["jg"].ToString() == "阳性" || row_HBsAg[0]["jg"].ToString() == "+")
                         {
-                            jbzl.ygbmky_jg = "阳性";
-                            jbzl.hbsag = "阳性";
+                            bsxwn.ygbmky_jg = "阳性";
+                            bsxwn.hbsag = "阳性";
                         }
                         else
                         {
-                            jbzl.ygbmky_jg = "阴性";
-                            jbzl.hbsag = "阴性";
+                            bsxwn.ygbmky_jg = "阴性";
+                            bsxwn.hbsag = "阴性";
                         }
                     }
 
@@ -385,13 +385,13 @@ namespace App.MarriageExam
                     {
                         if (row_HBcAb[0]["jg"].ToString() == "阳性" || row_HBcAb[0]["jg"].ToString() == "+")
                         {
-                            jbzl.yghxktjg = "阳性";
-                            jbzl.hbcab = "阳性";
+                            bsxwn.yghxktjg = "阳性";
+                            bsxwn.hbcab = "阳性";
                         }
                         else
                         {
-                            jbzl.yghxktjg = "阴性";
-                            jbzl.hbcab = "阴性";
+                            bsxwn.yghxktjg = "阴性";
+                            bsxwn.hbcab = "阴性";
                         }
                     }
                     //梅毒
@@ -400,15 +400,15 @@ namespace App.MarriageExam
                     {
                         if (row_TPHA[0]["jg"].ToString() == "阳性" || row_TPHA[0]["jg"].ToString() == "+")
                         {
-                            jbzl.mdlxt = "阳性";
-                            jbzl.mdscjg = "阳性";
-                            jbzl.mdzx = "有";
+                            bsxwn.mdlxt = "阳性";
+                            bsxwn.mdscjg = "阳性";
+                            bsxwn.mdzx = "有";
                         }
                         else
                         {
-                            jbzl.mdlxt = "阴性";
-                            jbzl.mdscjg = "阴性";
-                            jbzl.mdzx = "有";
+                            bsxwn.mdlxt = "阴性";
+                            bsxwn.mdscjg = "阴性";
+                            bsxwn.mdzx = "有";
                         }
                     }
                     //ABO及RH血型
@@ -416,38 +416,38 @@ namespace App.MarriageExam
                     if (row_ABO.Length > 0)
                     {
                         if (row_ABO[0]["jg"].ToString() == "A" || row_ABO[0]["jg"].ToString() == "A型")
-                            jbzl.abo = "A型";
+                            bsxwn.abo = "A型";
                         else if (row_ABO[0]["jg"].ToString() == "B" || row_ABO[0]["jg"].ToString() == "B型")
-                            jbzl.abo = "B型";
+                            bsxwn.abo = "B型";
                         else if (row_ABO[0]["jg"].ToString() == "AB" || row_ABO[0]["jg"].ToString() == "AB型")
-                            jbzl.abo = "AB型";
+                            bsxwn.abo = "AB型";
                         else if (row_ABO[0]["jg"].ToString() == "O" || row_ABO[0]["jg"].ToString() == "O型")
-                            jbzl.abo = "O型";
+                            bsxwn.abo = "O型";
                     }
                     DataRow[] row_RH = dt.Select("ywsx='RH'", "jzrq desc");
                     if (row_RH.Length > 0)
                     {
                         if (row_RH[0]["jg"].ToString() == "阳性" || row_RH[0]["jg"].ToString() == "+")
-                            jbzl.rh = "阳性";
+                            bsxwn.rh = "阳性";
                         else
-                            jbzl.rh = "阴性";
+                            bsxwn.rh = "阴性";
                     }
                     DataRow[] row_Cr = dt.Select("ywsx='Cr'", "jzrq desc");
                     if (row_Cr.Length > 0)
                     {
                         if (decimal.TryParse(row_Cr[0]["jg"].ToString(), out decimal cr))
-                            jbzl.jg = cr;
+                            bsxwn.jg = cr;
                     }
                     DataRow[] row_LQJSC = dt.Select("ywsx='LQJSC'", "jzrq desc");
                     if (row_LQJSC.Length > 0)
                     {
                         if (row_LQJSC[0]["jg"].ToString() == "阳性" || row_LQJSC[0]["jg"].ToString() == "+")
                         {
-                            jbzl.lqjjc = "阳性";
+                            bsxwn.lqjjc = "阳性";
                         }
                         else
                         {
-                            jbzl.lqjjc = "阴性";
+                            bsxwn.lqjjc = "阴性";
                         }
                     }
                     DataRow[] row_GB = dt.Select("ywsx='ALT'", "jzrq desc");
@@ -455,11 +455,11 @@ namespace App.MarriageExam
                     {
                         if (decimal.TryParse(row_GB[0]["jg"].ToString(), out decimal alt))
                         {
-                            jbzl.gbzam = alt;
-                            jbzl.zam_yc = row_GB[0]["jg"].ToString();
+                            bsxwn.gbzam = alt;
+                            bsxwn.zam_yc = row_GB[0]["jg"].ToString();
                             if (alt > 40)
                             {
-                                jbzl.zam = "异常";
+                                bsxwn.zam = "异常";
                             }
                         }
                     }
@@ -468,29 +468,29 @@ namespace App.MarriageExam
                     {
                         if (ncgScalarobj.ToString() == "未见异常" || ncgScalarobj.ToString() == "正常")
                         {
-                            jbzl.ncg = "正常";
+                            bsxwn.ncg = "正常";
                         }
                         else if (ncgScalarobj.ToString() == "异常")
                         {
-                            jbzl.ncg = "异常";
+                            bsxwn.ncg = "异常";
                         }
                     }
                     if (xcgScalarobj != null)
                     {
                         if (xcgScalarobj.ToString() == "未见异常" || xcgScalarobj.ToString() == "正常")
                         {
-                            jbzl.xcg = "正常";
+                            bsxwn.xcg = "正常";
                         }
                         else if (xcgScalarobj.ToString() == "异常")
                         {
-                            jbzl.xcg = "异常";
+                            bsxwn.xcg = "异常";
                         }
                     }
 
-                    sqlList.Add(bSjhjyybsxwn.UpdateSql(jbzl));
+                    sqlList.Add(bSjhjyybsxwn.UpdateSql(bsxwn));
 
 
-                    DataModels.ExamRecord logModel = bSjhjyybsxwn.GetModel(jbzl.yhid, jbzl.sjid);
+                    DataModels.ExamRecord logModel = bSjhjyybsxwn.GetModel(bsxwn.yhid, bsxwn.sjid);
                     sqlList.Add(bRzsjhjyybsxwn.WrieteRzSql(logModel, Czy, "edit", "化验数据更新"));
                     JDBGeneral.DbHelper.ExecuteSqlTran(sqlList);
 
