@@ -1199,97 +1199,97 @@ namespace App.MarriageExam
                     if (!string.IsNullOrEmpty(requst["tgjc_jcysid"]))                   
                     {
                         #region 推送数据集
-                        bool ycbj = true;
-                        bool jybj =false;
+                        bool zc = true;
+                        bool yc =false;
                         if (model.jszt == "异常" || model.tstt == "异常"|| model.wg == "异常"|| model.tsmr == "异常"|| model.pf == "异常"|| model.jzx == "异常"|| model.fei == "异常"|| model.gan == "异常" || model.szjz == "异常" || !string.IsNullOrEmpty(model.zl) && model.zl != "未见异常"|| !string.IsNullOrEmpty(model.bsnl) && model.bsnl != "未见异常"&&model.bsnl!="未查")
                         {
-                            ycbj = false;
-                            jybj = true;
+                            zc = false;
+                            yc = true;
                         }
                         else
                         {
-                            ycbj = true;
-                            jybj = false;
+                            zc = true;
+                            yc = false;
                         }
-                        insetTjfxywData(model.daid, "女", "yqys", "tgjc", ycbj, jybj);
+                        insetTjfxywData(model.daid, "女", "yqys", "tgjc", zc, yc);
                         #endregion
                     }
                     if (!string.IsNullOrEmpty(requst["fkjc_jcysid"]))
                     {
                         #region 推送数据集
-                        bool ycbj = true;
-                        bool jybj = false;
+                        bool zc = true;
+                        bool yc = false;
                         if (!string.IsNullOrEmpty(model.gc_wy) && model.gc_wy != "未见异常" || (!string.IsNullOrEmpty(model.gc_fmw) && model.gc_fmw.IndexOf("正常")==-1)  || !string.IsNullOrEmpty(model.gc_fj) && model.gc_fj != "未见异常" ||!string.IsNullOrEmpty(model.ydjc_wy) &&model.ydjc_wy != "未见异常" || !string.IsNullOrEmpty(model.ydjc_yd) && model.ydjc_yd != "未见异常" || !string.IsNullOrEmpty(model.ydjc_gj) && model.ydjc_gj != "未见异常" || !string.IsNullOrEmpty(model.ydjc_szdjx) && model.ydjc_szdjx != "未见异常" || !string.IsNullOrEmpty(model.ydjc_fj) && model.ydjc_fj != "未见异常" || !string.IsNullOrEmpty(model.rfqk) && model.rfqk == "异常")
                         {
-                            ycbj = false;
-                            jybj = true;
+                            zc = false;
+                            yc = true;
                         }
                         else
                         {
-                            ycbj = true;
-                            jybj = false;
+                            zc = true;
+                            yc = false;
                         }
-                        insetTjfxywData(model.daid, "女", "yqys", "szxt", ycbj, jybj);
+                        insetTjfxywData(model.daid, "女", "yqys", "szxt", zc, yc);
                         #endregion
                     }
                     if (!string.IsNullOrEmpty(requst["hyjc_ysid"]))
                     {
                         #region 推送数据集
                         #region
-                        bool ycbj = true;
-                        bool jybj = false;
+                        bool zc = true;
+                        bool yc = false;
                         if (!string.IsNullOrEmpty(model.qjd ))
                         {
                             if (model.qjd == "III" || model.qjd== "IV")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "bdjc", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "bdjc", zc, yc);
                         }
                         #endregion
                         #region
-                        ycbj =  true;
-                        jybj =  false;
+                        zc =  true;
+                        yc =  false;
                         if (!string.IsNullOrEmpty(model.lqjsc)&&model.lqjsc!="未做")
                         {
                             if (model.lqjsc == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "lqj", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "lqj", zc, yc);
                         }
-                        ycbj =  true;
-                        jybj =  false;
+                        zc =  true;
+                        yc =  false;
                         if (!string.IsNullOrEmpty(model.syyytsc) && model.syyytsc != "未做")
                         {
                             if (model.syyytsc == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "syyytsc", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "syyytsc", zc, yc);
                         }
                         #endregion
                         #region 血常规
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!(string.IsNullOrEmpty(requst[ "hxb"]) && string.IsNullOrEmpty(requst["bxb"]) && string.IsNullOrEmpty(requst["xxb"]) && string.IsNullOrEmpty(requst["xhdb"]) && string.IsNullOrEmpty(requst["dhxbbl"]) && string.IsNullOrEmpty(requst["lbxbbl"]) && string.IsNullOrEmpty(requst["sjxlxbbl"]) && string.IsNullOrEmpty(requst["ssxlxbbl"]) && string.IsNullOrEmpty(requst["zxxlxbbl"])))
                         {
                             if (!string.IsNullOrEmpty(requst["xhdb"]) && (model.xhdb < 110 ||
@@ -1305,120 +1305,120 @@ namespace App.MarriageExam
                                         !string.IsNullOrEmpty(model.dhxbbl) && (Convert.ToDecimal(model.dhxbbl) < 3||
                                         Convert.ToDecimal(model.dhxbbl) > 8)  )
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "xycg", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "xycg", zc, yc);
                         }
                         #endregion
                         #region Rh
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(model.rh)&&model.rh=="阴性")
                         {
-                            ycbj = false;
-                            jybj = true;
+                            zc = false;
+                            yc = true;
                         }
                         else
                         {
-                            ycbj = true;
-                            jybj = false;
+                            zc = true;
+                            yc = false;
                         }
-                        insetTjfxywData(model.daid, "女", "yqys", "xx", ycbj, jybj);
+                        insetTjfxywData(model.daid, "女", "yqys", "xx", zc, yc);
                         #endregion
                         #region 血糖
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(requst["xt"]))
                         {
                             if(model.xt>7)
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "xt", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "xt", zc, yc);
                         }
                         #endregion
                         #region 谷丙转氨酶
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(requst["gbzam"]))
                         {
                             if(model.gbzam<0||model.gbzam>40)
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "ggn", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "ggn", zc, yc);
                         }
                         #endregion
                         #region
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(requst["jg"])  )
                         {
                             if (model.jg < 44 || model.jg > 133)
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "sgn", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "sgn", zc, yc);
                         }
                         #endregion
                         #region
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(requst["cjzxjs"]))
                         {
                             if (model.cjzxjs < 2 || model.cjzxjs > 10)
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "jzx", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "jzx", zc, yc);
                         }
                         #endregion
                         #region
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(requst["fzbdigg"])&&requst["fzbdigg"]!="未做")
                         {
                             if (requst["fzbdigg"] == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "fzbdigg", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "fzbdigg", zc, yc);
                         }
                         #endregion
                         #region
@@ -1426,29 +1426,29 @@ namespace App.MarriageExam
                         {
                             if (requst["jxbbdigm"] == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "jxbbdigm", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "jxbbdigm", zc, yc);
                         }
                         if (!string.IsNullOrEmpty(requst["jxbbdigg"]) && requst["jxbbdigg"] != "未做")
                         {
                             if (requst["jxbbdigg"] == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "jxbbdigg", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "jxbbdigg", zc, yc);
                         }
                         #endregion
                         #region
@@ -1456,15 +1456,15 @@ namespace App.MarriageExam
                         {
                             if (requst["gxtigg"] == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "gxtigg", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "gxtigg", zc, yc);
                         }
                         #endregion
                         #region
@@ -1472,70 +1472,70 @@ namespace App.MarriageExam
                         {
                             if (requst["gxtigm"] == "阳性")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "gxtigm", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "gxtigm", zc, yc);
                         }
                         #endregion
                         #region 妇科B超
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(requst["bcjcjg"]) && requst["bcjcjg"] != "拒检")
                         {
                             if (requst["bcjcjg"] == "异常")
                             {
-                                ycbj = false;
-                                jybj = true;
+                                zc = false;
+                                yc = true;
                             }
                             else
                             {
-                                ycbj = true;
-                                jybj = false;
+                                zc = true;
+                                yc = false;
                             }
-                            insetTjfxywData(model.daid, "女", "yqys", "bcjcjg", ycbj, jybj);
+                            insetTjfxywData(model.daid, "女", "yqys", "bcjcjg", zc, yc);
                         }
                         #endregion
                         #region 乙肝
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (!string.IsNullOrEmpty(model.hbsag) && (model.hbsag == "阳性") && !string.IsNullOrEmpty(model.hbeag)&& (model.hbeag == "阳性")
                             && !string.IsNullOrEmpty(model.hbcab) && (model.hbcab == "阳性") )
                         {
-                            ycbj = false;
-                            jybj = true;
+                            zc = false;
+                            yc = true;
                         }
                         else if (!string.IsNullOrEmpty(model.hbsag) && (model.hbsag == "阳性") && !string.IsNullOrEmpty(model.hbeab) && (model.hbeab == "阳性" )&& !string.IsNullOrEmpty(model.hbcab) && (model.hbcab == "阳性") )
                         {
-                            ycbj = false;
-                            jybj = true;
+                            zc = false;
+                            yc = true;
                         }
                         else
                         {
-                            ycbj = true;
-                            jybj = false;                            
+                            zc = true;
+                            yc = false;                            
                         }
-                        insetTjfxywData(model.daid, "女", "yqys", "yg", ycbj, jybj);
+                        insetTjfxywData(model.daid, "女", "yqys", "yg", zc, yc);
                         #endregion
                         #region 梅毒
-                        ycbj = true;
-                        jybj = false;
+                        zc = true;
+                        yc = false;
                         if (model.mdlxt != null && (model.mdlxt == "阳性") )
                         {
-                            ycbj = false;
-                            jybj = true;
+                            zc = false;
+                            yc = true;
                         }
                         else
                         {
-                            ycbj = true;
-                            jybj = false;
+                            zc = true;
+                            yc = false;
                         }
-                        insetTjfxywData(model.daid, "女", "yqys", "md", ycbj, jybj);
+                        insetTjfxywData(model.daid, "女", "yqys", "md", zc, yc);
                         #endregion
 
                         #endregion
